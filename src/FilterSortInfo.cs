@@ -1,0 +1,20 @@
+using I2.Loc;
+using BriviTec;
+using BriviTec.BriviTecMultiplayer;
+using ZalreLia.Gdpr;
+using UnityEngine;
+
+/// <summary>
+/// Stores a filter or sort flag together with its direction value.
+/// </summary>
+public class FilterSortInfo
+{
+    public bool Active = false;
+    public int Direction = 0;
+
+    public FilterSortInfo(bool a, int d)
+    {
+        Active = a;
+        Direction = d;
+    }
+}

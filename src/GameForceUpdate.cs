@@ -1,0 +1,12 @@
+using UnityEngine;
+using ZalreLia.Utilities;
+using ZalreLia.WebLoginTelemetrySystem;
+using DarkTonic.MasterAudio;
+using I2.Loc;
+
+/// <summary>
+/// Declares no fields or methods, so attaching it adds nothing.
+/// </summary>
+public class GameForceUpdate : MonoBehaviour {
+
+}

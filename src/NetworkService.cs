@@ -1,0 +1,8 @@
+public enum NetworkService {
+	/// <summary>
+	/// P2P is zero, so it is the default when unset.
+	/// </summary>
+	P2P,
+	UFEOnline,
+	Unity
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Panel with no behaviour beyond PanelBase.
+/// </summary>
+public class PanelAchDisplay : PanelBase
+{
+
+}

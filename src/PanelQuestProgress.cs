@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Panel with no behaviour beyond PanelBase.
+/// </summary>
+public class PanelQuestProgress : PanelBase {
+}

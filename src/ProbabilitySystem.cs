@@ -1,0 +1,10 @@
+public class ProbabilitySystem
+{
+	public ProbabilitySystem ()
+	{
+	}
+
+	~ProbabilitySystem ()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public enum UFEBoolean {
+	/// <summary>
+	/// TRUE is zero, so the default value is TRUE, not FALSE.
+	/// </summary>
+	TRUE,
+	FALSE
+}

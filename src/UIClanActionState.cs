@@ -1,0 +1,12 @@
+public enum UIClanActionState
+{
+    /// <summary>
+    /// none is zero, so an unset state reads as none.
+    /// </summary>
+    none,
+    manage,
+    dissolve,
+    donate,
+    join,
+    leave
+}

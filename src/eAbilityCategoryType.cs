@@ -1,0 +1,53 @@
+/// <summary>
+/// ability categories managed by AbilityManager.
+/// </summary>
+public enum eAbilityCategoryType
+{
+	/// <summary>
+	/// NONE is zero, so an unset category reads as NONE.
+	/// </summary>
+	NONE,
+	DAMAGE,
+	DAMAGE_T2T,
+	DAMAGE_CHARGE,
+	DAMAGE_SPECIAL,
+	DAMAGE_SIGNATURE,
+	ENERGY_GAIN,
+	ENERGY_BLEED,
+	ENERGY_STEAL,
+	HEALTH_BLEED,
+	HEALTH_REGEN,
+	HEALTH_STEAL,
+	REDUCE_DAMAGE,
+	REDUCE_CRITICAL_RATE,
+	REDUCE_CRITICAL_DAMAGE,
+	REDUCE_CRITICAL_ALL,
+	REDUCE_BLOCK,
+	CRITICAL_RATE,
+	CRITICAL_DAMAGE,
+	CRITICAL_ALL,
+	RANDOM_BUFF,
+	RANDOM_DEBUFF,
+	CHARGE_UNBLOCKABLE,
+	STUN,
+	NO_STUN,
+	NO_REDUCE_DAMAGE,
+	NO_ENERGY_BLEED,
+	NO_HEALTH_BLEED,
+	NO_DEBUFFS,
+	NO_oBUFFS,
+	PIN_EARLY,
+	PIN_EASY,
+	PIN_2_LAST_CHANCE,
+	PIN_NO_LAST_CHANCE,
+	NO_REVERSE_ALL,
+	NO_REVERSE_CHARGE,
+	NO_REVERSE_SPECIAL,
+	NO_REVERSE_SIGNATURE,
+	AUTO_REVERSE_ALL,
+	HOT_TAG,
+	/// <summary>
+	/// MAX is 40, the count of the categories above including NONE.
+	/// </summary>
+	MAX
+}

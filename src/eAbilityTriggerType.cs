@@ -1,0 +1,53 @@
+/// <summary>
+/// ability types managed by AbilityManager.
+/// </summary>
+public enum eAbilityTriggerType
+{
+	NONE,
+	ALL,
+	BLOCK_SUCCESS,
+	TAP_SWIPE_SUCCESS,
+	SPECIAL_SUCCESS,
+	CHARGE_SUCESS,
+	SHARED_SP_SUCCESS,
+	SIGNATURE_SUCCESS,
+	REVERSE_SUCCESS,
+	SIGNATURE_ACTIVE,
+
+	/// <summary>
+	/// Blank lines only group members; numbering continues, so COMBO_NUMBER is 10.
+	/// </summary>
+	COMBO_NUMBER,
+	LOW_HEALTH,
+	FULL_ENERGY,
+	PIN_BREAK,
+	SUBMISSION_SUCCESS,
+	TAUNT_SUCCESS,
+	PARRY_SUCCESS,
+	DODGE_SUCCESS,
+	PASSIVE,
+	HIT_SUCCESS,
+	SPECIFIC_MOVE,
+	CRITICAL_HIT_SUCCESS,
+
+	INIT_ALL,
+	INIT_CHARGE,
+	INIT_SHARED_SP,
+	INIT_SIGNATURE,
+	ABILITY_ALL,
+	ABILITY_BUFF,
+	ABILITY_DEBUFF,
+	NODQ_SUCCESS,
+	TAG_SUCCESS,
+	BIG_DAMAGE,
+
+	START_MATCH,
+	START_MATCH_LOWHEALTH,
+
+	TIME_INTERVAL,
+	SUPER_SUCCESS,
+	/// <summary>
+	/// MAX is 36, one past SUPER_SUCCESS.
+	/// </summary>
+	MAX
+}

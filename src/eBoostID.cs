@@ -1,0 +1,23 @@
+public enum eBoostID
+{
+	/// <summary>
+	/// Order and values match eAllianceBoostID, and NONE is zero.
+	/// </summary>
+	NONE,
+	SUPER_BOOST_BRAWLER_1,
+	SUPER_BOOST_WILDCARD_1,
+	SUPER_BOOST_TECHNICAL_1,
+	SUPER_BOOST_POWERHOUSE_1,
+	SUPER_BOOST_HIGHFLYER_1,
+	SUPER_BOOST_SHOWMAN_1,
+	XP_BOOST_1,
+	HP_BOOST_1,
+	ATK_BOOST_1,
+	SUPER_BOOST_1,
+    XP_BOOST_XL_1,
+    HP_BOOST_XL_1,
+    ATK_BOOST_XL_1,
+    SUPER_BOOST_XL_1,
+
+    MAX
+}
