@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using WMG_Extensions;
 using BriviTec;
 
 public class AllianceEventProgressionData : PvEProgressionData
@@ -577,7 +576,7 @@ public class AllianceEventProgressionData : PvEProgressionData
 
     public void UpdateActiveEventSet()
     {
-        if ((int)ActiveEventSet.Status >= (int)eEventSetStatus.LOCKED && (int)ActiveEventSet.Status < (int)eEventSetStatus.EXPIRED)
+        if ((int)ActiveEventSet.Status >= (int)eEventSetStatus.INITIALIZED && (int)ActiveEventSet.Status < (int)eEventSetStatus.EXPIRED)
         {
             ActiveEventSet.UpdateStatus();
             if (ActiveEventSet.Status == eEventSetStatus.EXPIRED)
@@ -715,7 +714,7 @@ public class AllianceEventProgressionData : PvEProgressionData
     {
         if (BriviTecMultiplayer.Instance.CurrentPlayer != null &&
             BriviTecMultiplayer.Instance.CurrentPlayer.HasJoinedClan &&
-            ActiveEventSet != null && (int)ActiveEventSet.Status >= (int)eEventSetStatus.LOCKED && (int)ActiveEventSet.Status < (int)eEventSetStatus.EXPIRED)
+            ActiveEventSet != null && (int)ActiveEventSet.Status >= (int)eEventSetStatus.INITIALIZED && (int)ActiveEventSet.Status < (int)eEventSetStatus.EXPIRED)
         {
             foreach (var i in ActiveEventSet.m_BattleGroupList)
             {

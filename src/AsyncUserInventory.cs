@@ -442,7 +442,7 @@ public class AsyncUserInventory : IAsyncListener
         // eTierType, eCharacterColors or eRankUpMaterialTypes changes which balances are sent.
         for (int i = (int)eTierType.TIER_1; i <= (int)eTierType.TIER_5; i++)
         {
-            for (int j = (int)eCharacterColors.Red; j <= (int)eCharacterColors.Yellow; j++)
+            for (int j = (int)eCharacterColors.BRAWLER; j <= (int)eCharacterColors.SHOWMAN; j++)
             {
                 int cnt = playerInventory.GetOwnedLevelUpMaterialCount((eTierType)i, (eCharacterColors)j);
                 eventJsonData.Add("Balance_" + Utility.GetProductId(eItemCategory.CHAR_LEVELUP_MATERIAL, i, j), cnt.ToString());
@@ -483,7 +483,7 @@ public class AsyncUserInventory : IAsyncListener
         // reported per color, including zero counts.
         for (int i = (int)eRarity.COMMON; i < (int)eRarity.MAX; i++)
         {
-            for (int j = (int)eCharacterColors.Red; j <= (int)eCharacterColors.Yellow; j++)
+            for (int j = (int)eCharacterColors.BRAWLER; j <= (int)eCharacterColors.SHOWMAN; j++)
             {
                 int cnt = playerInventory.GetOwnedOverDriveMaterialCount((eRarity)i, (eCharacterColors)j);
                 eventJsonData.Add("Balance_" + Utility.GetProductId(eItemCategory.OVERDRIVE_MATERIAL, (int)i, (int)j), cnt.ToString());
@@ -515,7 +515,7 @@ public class AsyncUserInventory : IAsyncListener
 
         // Only outfits with a positive count are sent. The range depends on enum order between its
         // first and last named members.
-        for (int i = (int)eCharOutFitIDs.COMMON_FIRST_SEASON; i <= (int)eCharOutFitIDs.MINI_SKYLINE_NEON_LIGHTS; i++)
+        for (int i = (int)eCharOutFitIDs.RAW_Shirt_RomanReigns; i <= (int)eCharOutFitIDs.Sweater_UltimateWarrior; i++)
         {
             int cnt = playerInventory.GetOwnedCharOutfitCount((eCharOutFitIDs)i);
             if (cnt > 0)

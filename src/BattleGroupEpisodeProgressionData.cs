@@ -1,4 +1,3 @@
-using RGSK;
 using System.Xml.Serialization;
 
 /// <summary>

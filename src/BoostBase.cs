@@ -96,7 +96,7 @@ public class BoostBase : StoreItem
         bool match = false;
         bool rarityMatch = false;
         bool colMatch = false;
-        if (((m_eEffectiveCharColor != eCharacterColors.all) &&(m_eEffectiveCharColor == a_char.CharacterColor)) || m_eEffectiveCharColor == eCharacterColors.all)
+        if (((m_eEffectiveCharColor != eCharacterColors.MAX) &&(m_eEffectiveCharColor == a_char.CharacterColor)) || m_eEffectiveCharColor == eCharacterColors.MAX)
         { match = true; }
         if (m_eEffectiveCharRarity == eRarity.MAX || m_eEffectiveCharRarity == eRarity.NONE
             || ((m_eEffectiveCharRarity != eRarity.MAX && m_eEffectiveCharRarity != eRarity.NONE) && (m_eEffectiveCharRarity == a_char.CharacterRarity)))

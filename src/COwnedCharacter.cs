@@ -1,5 +1,4 @@
 using UnityEngine;
-using RGSK;
 using BriviTec;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using System.Linq;
-using JsonFx;
-using RaveGirls;
 
 #if UNITY_EDITOR
 using UnityEditor;
@@ -320,7 +318,7 @@ public class CharMasterCollection : ScriptableObject
             || a_randomType == ePvEEventRandomOpponentType.RARITY_SHOW
             || a_randomType == ePvEEventRandomOpponentType.CLASS_SHOW)
         {
-            if (a_showType > eShowType.None && a_showType < eShowType.Max)
+            if (a_showType > eShowType.NONE && a_showType < eShowType.MAX)
             {
                 itemCharDetails = itemCharDetails.Where(x => x.m_ShowList.Contains(a_showType)).ToList<CharacterDetails>();
             }

@@ -1,4 +1,3 @@
-using RGSK;
 using UnityEngine;
 
 public class CharUpgradeInfo

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using I2.MiniJSON;
 
 [Serializable]
 public class DeckObjectCollection

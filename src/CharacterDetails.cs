@@ -9,6 +9,7 @@ using UnityEngine;
 public class CharacterDetails : StoreItem
 {
     public static string ColorHTMLOverDriveText = "[00D9FF]";
+    public static Color ColorOverDrive2 = new Color(0f, 0.851f, 1f);
     public const string PATH_TEXTURE = "03_UI_Assets/Textures/Characters/{0}";
     public const string PATH_TEXTURE_LOGO = "03_UI_Assets/Textures/Menu/Vault/{0}";
     public const string TEXT_INFO = "k_ABILITY_{0}";

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RGSDK;
 
 /// <summary>
 /// Per-character upgrade record; only the level is public, the key stays private.

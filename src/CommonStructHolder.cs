@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using RGSK;
 
 [System.Serializable]
 // These configs depict different types of games. (1v1, Free for All, Tag Team) 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using MiniJSON;
-using Foundation;
 using BriviTec;
 using System.Linq;
 using DG.Tweening;
@@ -581,7 +580,7 @@ public class CooperativeTargets
 
             // After a finished target's state has reached the server, its per-round parameters are
             // cleared.
-            if (current.Status >= CooperativeTarget.eStatus.finished)
+            if (current.Status >= CooperativeTarget.eStatus.completed)
             {
                 current.ResetParam();
             }
@@ -903,7 +902,7 @@ public class CooperativeTargets
         }
         // Only forward status changes of the current target, up to finished, start a sync.
         if (prev < curr && target != null
-            && curr <= CooperativeTarget.eStatus.finished && targets != null && targets.Count > 0
+            && curr <= CooperativeTarget.eStatus.completed && targets != null && targets.Count > 0
             && targets.Contains(target) && current != null && current.ID == target.ID)
         {
                 UpdateCommonData();

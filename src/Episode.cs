@@ -445,7 +445,7 @@ public class SeasonData
         {
             if (GameManager.Instance.ProgressionData.GetStoryModeData(a_storyindex).SeasonData[a_seasonIndex].Status != eStatus.UNLOCKED
                 && GameManager.Instance.ProgressionData.GetStoryModeData(a_storyindex).SeasonData[a_seasonIndex].Status != eStatus.ACTIVE
-                && GameManager.Instance.ProgressionData.GetStoryModeData(a_storyindex).SeasonData[a_seasonIndex].Status != eStatus.NONE)
+                && GameManager.Instance.ProgressionData.GetStoryModeData(a_storyindex).SeasonData[a_seasonIndex].Status != eStatus.INVALID)
             {
                 count = 0;
             }

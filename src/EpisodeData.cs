@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using SevenZip;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
-using RGSK;
-using SBP;
 
 /// <summary>
 /// Serializable class to represent episode data.

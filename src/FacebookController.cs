@@ -7,10 +7,8 @@ using Facebook.Unity;
 #if UNITY_ANDROID
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine.SocialPlatforms;
 #endif
-using Facebook.MiniJSON;
 using ZalreLia;
 using ZalreLia.Utilities;
 

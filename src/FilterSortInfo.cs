@@ -1,7 +1,6 @@
 using I2.Loc;
 using BriviTec;
-using BriviTec.BriviTecMultiplayer;
-using ZalreLia.Gdpr;
+using static BriviTec.BriviTecMultiplayer;
 using UnityEngine;
 
 /// <summary>

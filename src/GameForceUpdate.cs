@@ -1,7 +1,5 @@
 using UnityEngine;
 using ZalreLia.Utilities;
-using ZalreLia.WebLoginTelemetrySystem;
-using DarkTonic.MasterAudio;
 using I2.Loc;
 
 /// <summary>

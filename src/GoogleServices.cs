@@ -6,7 +6,6 @@ using ZalreLia;
 #if UNITY_ANDROID
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 #endif
 	
 public class GoogleServices

@@ -3,15 +3,12 @@ using System.Threading;
 using System;
 using System.Extension;
 using UnityEngine;
-using Spine;
 using System.Runtime.Serialization.Formatters.Binary;
-using RGFramework;
 using I2.Loc;
 using ZalreLia;
 using ZalreLia.InboxSystem;
 using ZalreLia.Utilities;
 using BriviTec;
-using ZalreLia.CodelessIAP;
 
 /// <summary>
 /// Client-side view of one inbox entry. It holds the parsed flags, link fields and reward items
@@ -321,7 +318,7 @@ public class InboxMessage//MessageData
 			// An empty second subtype for energy refills defaults to MODE_X_ENERGYZERO.
 			if( string.IsNullOrEmpty(type2))
 			{
-				return (int)eEnergyMode.MODE_X_ENERGYZERO;
+				return (int)eEnergyMode.DEFAULT;
 			}
 			eEnergyMode energyToAdd = (eEnergyMode)System.Enum.Parse(typeof(eEnergyMode), type2);
 			return (int)energyToAdd;
@@ -370,7 +367,7 @@ public class InboxMessage//MessageData
 			// Parse does not fail.
 			if( type2 < 0 || type2 >= (int)eEnergyMode.MAX )
 			{
-				type2 = (int)eEnergyMode.MODE_X_ENERGYZERO;
+				type2 = (int)eEnergyMode.DEFAULT;
 			}
 			eEnergyMode energyToAdd = (eEnergyMode)System.Enum.Parse(typeof(eEnergyMode), ((eEnergyMode)type2).ToString());
 			return energyToAdd.ToString();

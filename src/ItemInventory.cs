@@ -2510,7 +2510,7 @@ public class ItemInventory
         }
         #endregion
 
-        if (gachaItemOption.m_eGachaItemOptionType == eGachaItemOptionType.ITEMS)
+        if (gachaItemOption.m_eGachaItemOptionType == eGachaItemOptionType.OPTION_ITEM)
         {
             int prob = 0;
             List<GachaItem> newGachaList = new List<GachaItem>();
@@ -2832,7 +2832,7 @@ public class ItemInventory
     private bool CheckInRecievedGachaItems(GachaItem items, eGachaContentType contentType)
     {
         /*For Characters*/
-        if (contentType == eGachaContentType.CHARACTERS)
+        if (contentType == eGachaContentType.NOT_APPLICABLE)
         {
             if (GameManager.Instance.MyPlayerData.MyPlayerInventory.RecievedGachaItems == null)
                 return false;

@@ -6,10 +6,6 @@ using ZalreLia;
 using BriviTec;
 using ZalreLia.Utilities;
 using I2.Loc;
-using Spine.Unity;
-using QuestSystem;
-using UnTyped_Game;
-using TMPro;
 using DG.Tweening;
 
 /// <summary>
@@ -707,7 +703,7 @@ public class LevelManager : InGameManagerBase
     {
         if (playerWon)
         {
-            if (PanelMenuVersus.Mode == eVersusMode.ONE_VS_ONE)
+            if (PanelMenuVersus.Mode == eVersusMode.SINGLE)
             {
                 PanelMenuVersus.ModeProgress = true;
                 GameManager.Instance.ProgressionData.PvPProgressionData.PvP1v1ProgressionData.Proceess1v1FightReward();
@@ -805,7 +801,7 @@ public class LevelManager : InGameManagerBase
         }
         else
         {
-            if (PanelMenuVersus.Mode == eVersusMode.ONE_VS_ONE)
+            if (PanelMenuVersus.Mode == eVersusMode.SINGLE)
             {
                 GameManager.Instance.ProgressionData.PvPProgressionData.PvPStatsData.ResetWinStreak_1v1();
                 GameManager.Instance.ProgressionData.PvPProgressionData.PvPStatsData.LoseCount_1v1++;
@@ -1095,7 +1091,7 @@ public class LevelManager : InGameManagerBase
                 RGA.OnEventsFightStart();
                 break;
             case eGameMode.PVP_EVENT:
-                if (PanelMenuVersus.Mode == eVersusMode.ONE_VS_ONE)
+                if (PanelMenuVersus.Mode == eVersusMode.SINGLE)
                 {
                     RGA.OnPVP_FightStart();
                 }
@@ -1121,7 +1117,7 @@ public class LevelManager : InGameManagerBase
         bFightEnded = false;
 
         bool isSpecialMatch = FightBase.GetFightTitle(GameManager.Instance.CurrentFight.CurrentFightType)
-            || GameManager.Instance.MyTagManager.OpponentTagTeam.PlayerList[0].CharacterDetails.StatOverrideValid || GameManager.Instance.CurrentFight.CurrentMatchType == eMatchType.ELIMINATION || GameManager.Instance.CurrentFight.CurrentMatchType == eMatchType.HIAC || GameManager.Instance.CurrentEpisode.m_showType > eShowType.EXHIBITION;
+            || GameManager.Instance.MyTagManager.OpponentTagTeam.PlayerList[0].CharacterDetails.StatOverrideValid || GameManager.Instance.CurrentFight.CurrentMatchType == eMatchType.ELIMINATION || GameManager.Instance.CurrentFight.CurrentMatchType == eMatchType.HIAC || GameManager.Instance.CurrentEpisode.m_showType > eShowType.FREE_AGENTS;
 
         if (!m_cameraAnim.enabled)
         {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RGSK;
 using DG.Tweening;
 using CodeStage.AntiCheat.ObscuredTypes;
 

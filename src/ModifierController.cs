@@ -104,7 +104,7 @@ public class ModifierController : MonoBehaviour {
 
             AudioManager.Instance.PlayAudio(a_modState.m_audioChannel, l_Sound);
         }
-        if (a_modState.m_hitVfx != eVFXType.NONE)
+        if (a_modState.m_hitVfx != eVFXName.None)
         {
 
             VFXManager.Instance.PlayVFX(a_modState.m_hitVfx, gameObject.transform, -1, a_modState.m_hitEffectOffset);

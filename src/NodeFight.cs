@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RGSK;
 
 /// <summary>
 /// This represents one user belt
@@ -87,8 +86,8 @@ public class NodeFight : NodeBase
         if (m_fightType == eFightType.FIGHT_2v2_MIX_TAG)
             return eFightGender.MIX;
         if(GetCharacterDetails().Exists(x=> !x.m_IsMale))
-            return eFightGender.WOMEN;
-        return eFightGender.MEN;
+            return eFightGender.FEMALE;
+        return eFightGender.MALE;
     }
 
     /// <summary>

@@ -76,7 +76,7 @@ public class OverDriveMaterial : StoreItem
     {
         if (m_eRarity == a_rarity)
         {
-            if (m_eWrestlerCat == eCharacterColors.NONE)
+            if (m_eWrestlerCat == eCharacterColors.TRANSPERENT)
             {
                 return m_iOverDriveLevels;
             }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RGSDK;
 
 public class OwnedItem
 {

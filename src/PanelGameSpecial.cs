@@ -292,7 +292,7 @@ public class PanelGameSpecial : PanelBase
 		int i;
 		// For reversal buttons 08 to 10, every special highlight is hidden and only the matching
 		// player slot starts its reversal timer; any other button clears all timers.
-		if (button >= eButton.BUTTON_08 && button <= eButton.BUTTON_10) 
+		if (button >= eButton.MOVE_1 && button <= eButton.MOVE_3) 
 		{
 			for (i=0; i<specialObjects.Count; i++) {
 				specialObjects[i].objSpecial.SetActive(false);

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using BriviTec.BriviTecMultiplayer;
+using static BriviTec.BriviTecMultiplayer;
 
 public class PanelMenuAllianceEventsObject : PanelMenuEventsObject
 {

@@ -139,7 +139,7 @@ public class PanelMenuBattleGroupSelect : PanelBase
 				// between NONE and RUNNING. Outside that window leaders get the count grid and
 				// polling restarts, so that a set planned elsewhere is picked up on the next
 				// refresh.
-				if (eventData.AllianceModeData != null && eventData.AllianceModeData.ActiveEventSet != null && eventData.AllianceModeData.ActiveEventSet.Status > EventSetStatus.NONE && eventData.AllianceModeData.ActiveEventSet.Status < EventSetStatus.RUNNING)
+				if (eventData.AllianceModeData != null && eventData.AllianceModeData.ActiveEventSet != null && eventData.AllianceModeData.ActiveEventSet.Status > eEventSetStatus.NONE && eventData.AllianceModeData.ActiveEventSet.Status < eEventSetStatus.COMPLETED)
 				{
 					panelBGCountGrid.gameObject.SetActive (false);
 					buttonContinue.gameObject.SetActive (true);
@@ -165,7 +165,7 @@ public class PanelMenuBattleGroupSelect : PanelBase
 				panelBGCountGrid.gameObject.SetActive (false);
 				// Members who are not leaders can never pick a count. They wait, with Continue
 				// dimmed and its collider off, until a leader plans the set.
-				if (eventData.AllianceModeData != null && eventData.AllianceModeData.ActiveEventSet != null && eventData.AllianceModeData.ActiveEventSet.Status > EventSetStatus.NONE && eventData.AllianceModeData.ActiveEventSet.Status < EventSetStatus.RUNNING)
+				if (eventData.AllianceModeData != null && eventData.AllianceModeData.ActiveEventSet != null && eventData.AllianceModeData.ActiveEventSet.Status > eEventSetStatus.NONE && eventData.AllianceModeData.ActiveEventSet.Status < eEventSetStatus.COMPLETED)
 				{
 					buttonContinue.gameObject.SetActive (true);
 
@@ -194,7 +194,7 @@ public class PanelMenuBattleGroupSelect : PanelBase
 		else 
 		{
 			panelBGCountGrid.gameObject.SetActive (false);
-			if (eventData.AllianceModeData != null && eventData.AllianceModeData.ActiveEventSet != null && eventData.AllianceModeData.ActiveEventSet.Status > EventSetStatus.NONE && eventData.AllianceModeData.ActiveEventSet.Status < EventSetStatus.RUNNING)
+			if (eventData.AllianceModeData != null && eventData.AllianceModeData.ActiveEventSet != null && eventData.AllianceModeData.ActiveEventSet.Status > eEventSetStatus.NONE && eventData.AllianceModeData.ActiveEventSet.Status < eEventSetStatus.COMPLETED)
 			{
 				buttonContinue.gameObject.SetActive (true);
 
@@ -308,7 +308,7 @@ public class PanelMenuBattleGroupSelect : PanelBase
         {
             if (eventData.AllianceModeData.ActiveEventSet != null)
             {
-				if (eventData.AllianceModeData.ActiveEventSet.Status >= EventSetStatus.PLANNED && eventData.AllianceModeData.ActiveEventSet.Status < EventSetStatus.RUNNING)
+				if (eventData.AllianceModeData.ActiveEventSet.Status >= eEventSetStatus.INITIALIZED && eventData.AllianceModeData.ActiveEventSet.Status < eEventSetStatus.COMPLETED)
 				{
 					timeRemaining = eventData.AllianceModeData.ActiveEventSet.TimeRemaining;
 				}else
@@ -611,7 +611,7 @@ public class PanelMenuBattleGroupSelect : PanelBase
 		// Continue goes straight into the event only if this player already belongs to a group
 		// (m_battleGroupIndex >= 0) in a set that is planned but not running. Otherwise it opens
 		// group joining, which dereferences ActiveEventSet without a null check.
-		if(eventProgressionData!=null && eventProgressionData.ActiveEventSet!=null && eventProgressionData.ActiveEventSet.Status > EventSetStatus.NONE && eventProgressionData.ActiveEventSet.Status < EventSetStatus.RUNNING && eventProgressionData.m_battleGroupIndex >= 0)
+		if(eventProgressionData!=null && eventProgressionData.ActiveEventSet!=null && eventProgressionData.ActiveEventSet.Status > eEventSetStatus.NONE && eventProgressionData.ActiveEventSet.Status < eEventSetStatus.COMPLETED && eventProgressionData.m_battleGroupIndex >= 0)
 		{
 			Debug.LogError("ActiveEventSet.TimeRemaining = "+ eventProgressionData.ActiveEventSet.TimeRemaining+" m_battleGroupIndex = "+eventProgressionData.m_battleGroupIndex);
 			// The map of the joined group becomes the current difficulty that is passed to the
@@ -700,7 +700,7 @@ public class PanelMenuBattleGroupSelect : PanelBase
 	void OnMoveToBattleGroupSelection()
 	{
 		// Status values are ordered, so ">= PLANNED" covers planned, running and any later state.
-		if (eventData.AllianceModeData.ActiveEventSet.Status >= EventSetStatus.PLANNED) 
+		if (eventData.AllianceModeData.ActiveEventSet.Status >= eEventSetStatus.INITIALIZED) 
 		{
 			ShowJoinBattleGroups (eventData.AllianceModeData.ActiveEventSet);
 		}

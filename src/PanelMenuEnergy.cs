@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using NorneRex;
-using SyreRo;
 
 /// <summary>
 /// Energy screen for one game mode: sells or applies unit and max refills, offers a rewarded video,

@@ -1,6 +1,6 @@
 using I2.Loc;
 using BriviTec;
-using BriviTec.BriviTecMultiplayer;
+using static BriviTec.BriviTecMultiplayer;
 using ZalreLia.Location;
 using ZalreLia.Utilities;
 using System;

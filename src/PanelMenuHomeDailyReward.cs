@@ -84,7 +84,7 @@ public class PanelMenuHomeDailyReward : MonoBehaviour
 					{
 						RG_RawRewardData rewardData = RG_DailyReward.Instance.DailyRewardManager[i].RewardsList[RG_DailyReward.Instance.DailyRewardManager[i].CurrentReward];
 						_PanelMenuHomeDailyRewardObject.SetupItem(rewardData, RG_DailyReward.Instance.DailyRewardManager[i]);
-						_PanelMenuHomeDailyRewardObject.UpdateTime = rewardData.status == RewardStatus.LOCKED;
+						_PanelMenuHomeDailyRewardObject.UpdateTime = rewardData.status == RG_DailyRewards.RewardStatus.LOCKED;
 						// Only the first manager's panel starts visible; if that manager was
 						// skipped, the count check below or the cycle turns one on.
 						_PanelMenuHomeDailyRewardObject.gameObject.SetActive(i <= 0);

@@ -204,7 +204,7 @@ public class PanelMenuHomeTimedGacha : MonoBehaviour
             if (gachaDaily != null && gachaDaily.Quantity > 0)
                 PanelMenuLoot.OnAttemptLootClaimEvent(gachaDaily.GachaRef.m_eGachaCollectionType,true);
             else
-                PanelMenuLoot.OnLootSubStateChangeEvent(gachaDaily != null && gachaDaily.GachaRef != null && gachaDaily.GachaRef.m_eGachaTab== eGachaTabType.SHARDS ? PanelMenuLoot.eLootState.SHARD : PanelMenuLoot.eLootState.COLLECTABLE, true);
+                PanelMenuLoot.OnLootSubStateChangeEvent(gachaDaily != null && gachaDaily.GachaRef != null && gachaDaily.GachaRef.m_eGachaTab== eGachaTabType.SHARDS ? eLootState.GACHA_SHARDS : eLootState.GACHA, true);
         }
         else
         {
@@ -212,7 +212,7 @@ public class PanelMenuHomeTimedGacha : MonoBehaviour
             if (gachaHour != null && gachaHour.Quantity > 0)
                 PanelMenuLoot.OnAttemptLootClaimEvent(gachaHour.GachaRef.m_eGachaCollectionType,true);
             else
-                PanelMenuLoot.OnLootSubStateChangeEvent(gachaHour != null && gachaHour.GachaRef != null && gachaHour.GachaRef.m_eGachaTab == eGachaTabType.SHARDS ? PanelMenuLoot.eLootState.SHARD : PanelMenuLoot.eLootState.COLLECTABLE, true);
+                PanelMenuLoot.OnLootSubStateChangeEvent(gachaHour != null && gachaHour.GachaRef != null && gachaHour.GachaRef.m_eGachaTab == eGachaTabType.SHARDS ? eLootState.GACHA_SHARDS : eLootState.GACHA, true);
         }
 
         //RGA Event

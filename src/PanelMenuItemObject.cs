@@ -368,11 +368,11 @@ public class PanelMenuItemObject : MonoBehaviour
 			// in flat units.
 			switch ((eHealKitValueType)_info.Subtype2)
 			{
-			case eHealKitValueType.HEALTH_PERCENTAGE:
+			case eHealKitValueType.PERCENTAGE:
 				labelInfo.text = string.Format("+{0}%", _info.Value);
 				spriteInfoName = "IconHealth";
 				break;
-			case eHealKitValueType.HEALTH_UNITS:
+			case eHealKitValueType.FLAT:
 				labelInfo.text = string.Format("+{0}", _info.Value);
 				spriteInfoName = "IconHealth";
 				break;

@@ -61,13 +61,13 @@ public class PanelMenuItemTeamObject : MonoBehaviour
         {
             switch ((eHealKitValueType)info.Subtype2)
             {
-                case eHealKitValueType.HEALTH_PERCENTAGE:
+                case eHealKitValueType.PERCENTAGE:
                     if (character.CurrentHealth <= 0f)
                         squadObject.UpdateHeal(Mathf.Min(1f, character.CurrentHealthFactor + (info.Value * (amount / 100f))));
                     else
                         squadObject.UpdateHeal(0f);
                     break;
-                case eHealKitValueType.HEALTH_UNITS:
+                case eHealKitValueType.FLAT:
                     if (character.CurrentHealth <= 0f)
                         squadObject.UpdateHeal(Mathf.Min((character.CurrentHealth + info.Value * amount) / character.Health, 1f));
                     else
@@ -79,13 +79,13 @@ public class PanelMenuItemTeamObject : MonoBehaviour
         {
             switch ((eHealKitValueType)info.Subtype2)
             {
-                case eHealKitValueType.HEALTH_PERCENTAGE:
+                case eHealKitValueType.PERCENTAGE:
                     if (character.CurrentHealth > 0f)
                         squadObject.UpdateHeal(Mathf.Min(1f, character.CurrentHealthFactor + (info.Value * (amount / 100f))));
                     else
                         squadObject.UpdateHeal(0f);
                     break;
-                case eHealKitValueType.HEALTH_UNITS:
+                case eHealKitValueType.FLAT:
                     if (character.CurrentHealth > 0f)
                         squadObject.UpdateHeal(Mathf.Min((character.CurrentHealth + info.Value * amount) / character.Health, 1f));
                     else

@@ -865,7 +865,7 @@ public class PanelMenuItems : PanelBase
 			    {
 				    switch (valType)
 				    {
-				    	case eHealKitValueType.HEALTH_PERCENTAGE:
+				    	case eHealKitValueType.PERCENTAGE:
 					    	for (i = 0; i < teamDetails.Count; i++)
 					    	{
 						    	if (teamDetails[i] == null)
@@ -884,7 +884,7 @@ public class PanelMenuItems : PanelBase
 						    	}
 					    	}
 					    	break;
-				    	case eHealKitValueType.HEALTH_UNITS:
+				    	case eHealKitValueType.FLAT:
 					    	for (i = 0; i < teamDetails.Count; i++)
 					    	{
 						    	if (teamDetails[i] == null)
@@ -908,7 +908,7 @@ public class PanelMenuItems : PanelBase
 			    {
 				    switch (valType)
 				    {
-				    	case eHealKitValueType.HEALTH_PERCENTAGE:
+				    	case eHealKitValueType.PERCENTAGE:
 					    	for (i = 0; i < teamDetails.Count; i++)
 					    	{
 						    	if (teamDetails[i] == null)
@@ -924,7 +924,7 @@ public class PanelMenuItems : PanelBase
 						
 					    	}
 					    	break;
-				    	case eHealKitValueType.HEALTH_UNITS:
+				    	case eHealKitValueType.FLAT:
 					    	for (i = 0; i < teamDetails.Count; i++)
 					    	{
 						    	if (teamDetails[i] == null)

@@ -482,7 +482,7 @@ public class PanelMenuNarration : PanelBase
 						// Before dynamic episodes begin, rival messages from RIVAL_LOSE_PRE_MSG
 						// upward are looked up under the generic rival speaker.
 						if((GameManager.Instance.ProgressionData.GetStoryModeData(storyIndex).IsDynamicEpisodeGenerationStarted == false)
-							&& (int)narrationNode.m_messageType >= (int)MessageType.RIVAL_LOSE_PRE_MSG)
+							&& (int)narrationNode.m_messageType >= (int)eMessageType.RIVAL_LOSE_PRE_MSG)
 						{
 							speakerType = eSpeakerType.RIVAL;
 						}

@@ -1171,7 +1171,7 @@ public class PanelMenuNodeSelect : PanelBase
 		{
 			EventData ev = GameManager.Instance.CurrentAllianceEvent;
 			if ((ev.IsAllianceEventSet && 
-			     ev.AllianceModeData.ActiveEventSet.Status > AllianceEventSetStatus.OFF && 
+			     ev.AllianceModeData.ActiveEventSet.Status > eEventSetStatus.NONE && 
 			     ev.AllianceModeData.ActiveEventSet.TimeRemaining <= 0.0f) ||
 			    ev.league.timeRemaining <= 0)
 			{
@@ -1381,7 +1381,7 @@ public class PanelMenuNodeSelect : PanelBase
 				{
 					// A coop target that is already fully killed needs no fight. The node is
 					// completed in place, its rewards are shown, and the path moves on.
-					if (currentTarget.Status >= CooperativeTargetStatus.ALL_KILLED)
+					if (currentTarget.Status >= CooperativeTarget.eStatus.completed)
 					{
 						PanelMenuPlayer.OnToggleTallyEvent(false);
 						SaveNodeIndex(nodeIndex);

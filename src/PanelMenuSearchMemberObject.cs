@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rewards;
 using BriviTec;
 using I2.Loc;
 

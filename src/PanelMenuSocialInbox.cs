@@ -4,13 +4,9 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using ZalreLia.InboxSystem;
-using ZalreLia.Multiplayer;
-using ZalreLia.GDPR;
 using System.Extension;
 using BriviTec;
 using ZalreLia.Utilities;
-using ZalreLia.Pricing;
-using ZalreLia.AdWaterfall;
 
 /// <summary>
 /// Mailbox panel with two views, a paged list and a single message. The static events below let row

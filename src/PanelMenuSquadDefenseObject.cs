@@ -21,7 +21,7 @@ public class PanelMenuSquadDefenseObject : PanelMenuSquadSelectTeamObject
 		_color = slot.ClassForDefenseTeam;
 
 		//	Visual:
-		if (_color != eCharacterColors.NONE && _color != eCharacterColors.MAX)
+		if (_color != eCharacterColors.TRANSPERENT && _color != eCharacterColors.MAX)
 		{
 			spriteBonusGlow.color = GetTypeColor(_color, false);
 			spriteBonus.spriteName = GetTypeSprite(_color);

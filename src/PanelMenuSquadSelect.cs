@@ -5,7 +5,6 @@ using I2.Loc;
 
 using DORTEDEX.MainMenu;
 using UnityEngine;
-using AssetPack;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class PanelMenuSquadSelect : PanelBase
@@ -331,7 +330,7 @@ public class PanelMenuSquadSelect : PanelBase
 		// force revive
 		if (countPlayersAlive <= 0 && surprise == false && healEnabled) 
 		{
-			eHealKitType kitType = (countPlayers > 1 ? eHealKitType.REVIVE_FULL_TEAM : eHealKitType.REVIVE_SINGLE);
+			eHealKitType kitType = (countPlayers > 1 ? eHealKitType.TEAM_REVIVE_KIT : eHealKitType.REVIVE_KIT);
 			StoreDataItem item = GameManager.Instance.MyStoreDataManager.GetStoreDataItem(new ItemInfo(eItemCategory.HEAL_REVIVE_KIT, (int)kitType, 0, 0, 0));
 			if(item != null)
 			{
@@ -550,7 +549,7 @@ public class PanelMenuSquadSelect : PanelBase
 			// The target is looked up by node index here, while EnableSquadSelect looks it up by
 			// the progression fight number.
 			CooperativeTarget coopTargetSelected = GameManager.Instance.CurrentAllianceEvent.coopTargets.GetTargetByFightIndex(nodeIndex);
-			if (coopTargetSelected != null && coopTargetSelected.Status < eCoopTargetStatus.DEFEATED)
+			if (coopTargetSelected != null && coopTargetSelected.Status < CooperativeTarget.eStatus.completed)
 			{
 				GameManager.Instance.CurrentAllianceEvent.PvEModeData.NodeStartHealth -= (int)coopTargetSelected.Score;
 			}

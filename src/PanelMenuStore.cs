@@ -1,7 +1,6 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
-using RGSK;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using I2.Loc;
-using RGSDK;
 using DG.Tweening;
 
 /// <summary>

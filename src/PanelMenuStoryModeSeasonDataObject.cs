@@ -1,6 +1,5 @@
 using UnityEngine;
 using I2.Loc;
-using RGSDK;
 
 /// <summary>
 /// One season row inside an expanded story card: title, character portrait, and either a progress

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using I2.Loc;
-using RGSDK;
 using DG.Tweening;
 
 /// <summary>

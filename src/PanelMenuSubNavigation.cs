@@ -1,5 +1,4 @@
 using UnityEngine;
-using RGSDK;
 using System;
 using System.Collections.Generic;
 using DG.Tweening;

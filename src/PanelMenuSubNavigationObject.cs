@@ -1,5 +1,4 @@
 using UnityEngine;
-using RGSDK;
 
 /// <summary>
 /// Responsible for Menu Navigatino Button Logic

@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Linq;
 
-using IronSourceJSON;
 
 using I2.Loc;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using IronSourceJSON;
 
 using I2.Loc;
 

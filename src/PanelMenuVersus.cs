@@ -188,7 +188,7 @@ public class PanelMenuVersus : PanelBase
         BriviTecMultiplayer.OnGetSessionsSuccessEvent += OnGetSessionsSuccessEvent;
 
         //to refresh coins if server data updates
-        if (GameManager.Instance.ProgressionData.PvPRivalData.SquadIncomeObj.State == eCoinGenerationStates.Generating &&
+        if (GameManager.Instance.ProgressionData.PvPRivalData.SquadIncomeObj.State == eCoinGenerationStates.Active &&
             BriviTecMultiplayer.Instance != null)
         {
             GameManager.Instance.ProgressionData.PvPRivalData.SquadIncomeObj.Synchronize();

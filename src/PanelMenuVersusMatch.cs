@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using I2.Loc;
-using BriviTec.BriviTecMultiplayer;
+using static BriviTec.BriviTecMultiplayer;
 using BriviTec;
-using SimpleJSON;
 
 /// <summary>
 /// Shows the player and the found opponent side by side before a versus match. InitializePanel must

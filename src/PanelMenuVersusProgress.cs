@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using BriviTec.BriviTecMultiplayer;
+using static BriviTec.BriviTecMultiplayer;
 using ZalreLia;
 
 /// <summary>

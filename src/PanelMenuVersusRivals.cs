@@ -917,7 +917,7 @@ public class PanelMenuVersusRivals : PanelBase
 				GameManager.Instance.ProgressionData.PvPRivalData.EpisodeData.m_difficulty[ 0 ].m_targetRating = GameManager.Instance.ProgressionData.PvPRivalData.EpisodeData.m_difficulty[ 0 ].GetTargetRating( eDifficulty.EASY );
 			}
 			
-			panelVersus.State = GameManager.Instance.MyPlayerData.MyTeam.GetTeam( eGameMode.PVP_RIVAL ).TeamEditable ? eVersusState.TEAM_SELECT : eVersusState.MATCH_RIVALS; //Continue Matching (Async Load)
+			panelVersus.State = GameManager.Instance.MyPlayerData.MyTeam.GetTeam( eGameMode.PVP_RIVAL ).TeamEditable ? eVersusState.SELECT_TEAM : eVersusState.RIVALS; //Continue Matching (Async Load)
 		}
 	}
 

@@ -167,7 +167,7 @@ public class PanelPopUpAbility : PopUpBase
 		// Locked preview of the passive, shown only for rarity above zero with no overdrive yet
 		// and a real passive set. It is fetched and initialised here because the character does
 		// not hold it as an active ability.
-		if ((int)details.CharacterRarity > 0 && (int)details.OverDriveLevel <= 0 && details.m_PassiveAbility != eCharacterAbility.NO_ABILITY)
+		if ((int)details.CharacterRarity > 0 && (int)details.OverDriveLevel <= 0 && details.m_PassiveAbility != eCharacterAbility.NONE)
 		{
 			AbilityBase ability = GameManager.Instance.MyWareHouse.MyAbilitiesCollection.GetAbility(details.m_PassiveAbility, true);
 			if (ability != null)
@@ -211,7 +211,7 @@ public class PanelPopUpAbility : PopUpBase
 	/// </summary>
 	private bool LoadAbility(CharacterDetails details, AbilityBase ability, GameObject baseObj, GameObject parentObj, bool locked = false)
 	{
-		if (ability == null || ability.m_eAbility == eCharacterAbility.NO_ABILITY || ability.m_eAbility == eCharacterAbility.MAX)
+		if (ability == null || ability.m_eAbility == eCharacterAbility.NONE || ability.m_eAbility == eCharacterAbility.MAX)
 		{
 			return false;
 		}
@@ -227,7 +227,7 @@ public class PanelPopUpAbility : PopUpBase
 	/// </summary>
 	private bool LoadSignatureMoveAbility(CharacterDetails details, AbilityBase ability, GameObject baseObj, GameObject parentObj, eMyButton moveName, bool triggerAtStart, bool locked = false)
 	{
-		if (ability == null || ability.m_eAbility == eCharacterAbility.NO_ABILITY || ability.m_eAbility == eCharacterAbility.MAX)
+		if (ability == null || ability.m_eAbility == eCharacterAbility.NONE || ability.m_eAbility == eCharacterAbility.MAX)
 		{
 			return false;
 		}

@@ -4,7 +4,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using I2.Loc;
 using UnityEngine;
 using BriviTec;
-using EnhancedUI.EnhancedScroller;
 
 public class PanelPopupBrandEvent : PopUpBase
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DifferentMethods;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GeminiNetworking.Requests;
 using I2.Loc;
 using ZalreLia.Utilities;
 using System.Linq;

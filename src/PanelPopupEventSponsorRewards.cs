@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GeminiNetworking.Requests;
 using I2.Loc;
 using ZalreLia.Utilities;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GeminiNetworking.Requests;
 using I2.Loc;
 using ZalreLia.Utilities;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GeminiNetworking.Requests;
 using I2.Loc;
 using ZalreLia.AdMediation;
 using ZalreLia;

@@ -49,7 +49,7 @@ public class PanelPopupMoves : PopUpBase {
 
 			// Keeps only tiers strictly between NORMAL and WAR_RESULT; this relies on the enum's
 			// numeric order.
-			if(item.Value.m_specialTier > eCardTier.NORMAL && item.Value.m_specialTier < eCardTier.WAR_RESULT) {
+			if(item.Value.m_specialTier > eCardTier.BASIC && item.Value.m_specialTier < eCardTier.TAG_TRANSITION) {
 				cards.Add(item.Value);
 			}
 		}

@@ -1,6 +1,3 @@
-using spitfire.Core;
-using spitfire.Engine;
-using spitfire.UI;
 using UnityEngine;
 
 /// <summary>

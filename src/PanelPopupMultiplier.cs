@@ -1,5 +1,4 @@
 using BriviTec;
-using ZalreLia.Utils;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using spitfire.Engine;
-using spitfire.UI;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using BriviTec;
-using spitfire.Core;
 using UnityEngine;
 
 /// <summary>

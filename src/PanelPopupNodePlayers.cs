@@ -1,6 +1,4 @@
 using BriviTec;
-using spitfire.Core;
-using spitfire.Engine;
 using System.Collections.Generic;
 using UnityEngine;
 

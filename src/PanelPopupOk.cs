@@ -1,4 +1,3 @@
-using spitfire.Engine;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using spitfire.Core;
-using spitfire.Engine;
 using UnityEngine;
 
 /// <summary>

@@ -53,7 +53,7 @@ public class PanelPopupStoreItemInfo : PanelPopupItemInfo {
 	private int _amountMax;
 
 	protected StoreDataItem _itemStore;
-	private DoubleMoney _cost;
+	private dm _cost;
 	protected RGIAPErrorCodes eSubscriptionCode;
 
 	private const string PATH_STORE = "03_UI_Assets/Textures/Store/{0}";
@@ -83,7 +83,7 @@ public class PanelPopupStoreItemInfo : PanelPopupItemInfo {
 		}
 	}
 
-	public void ShowPopup(StoreDataItem item, DoubleMoney cost, string title = "", bool refresh = false) {
+	public void ShowPopup(StoreDataItem item, dm cost, string title = "", bool refresh = false) {
 		_itemStore = item;
 
 		// Remaining purchases = limit minus times already bought; a limit of -1 or lower means
@@ -162,7 +162,7 @@ public class PanelPopupStoreItemInfo : PanelPopupItemInfo {
 		spriteNPC.enabled = !UIManager.LowWidth;
 	}
 
-	public void ShowPopupOverride(ItemInfo info, DoubleMoney cost, string title = "") {
+	public void ShowPopupOverride(ItemInfo info, dm cost, string title = "") {
 		// Override mode has no store item, so the timer, discount and subscription logic is
 		// bypassed and the quantity is fixed at 1.
 		_itemStore = null;
@@ -179,7 +179,7 @@ public class PanelPopupStoreItemInfo : PanelPopupItemInfo {
 			SetCost(cost);
 		}
 		else {
-			_cost = new DoubleMoney(eCurrency.None, 0);
+			_cost = new dm(eCurrency.None, 0);
 		}
 
 		SetAmount(1);
@@ -193,7 +193,7 @@ public class PanelPopupStoreItemInfo : PanelPopupItemInfo {
 		spriteNPC.enabled = !UIManager.LowWidth;
 	}
 
-	private void SetCost(DoubleMoney c) {
+	private void SetCost(dm c) {
 		_cost = c;
 
 		switch (c.Type) {
@@ -258,7 +258,7 @@ public class PanelPopupStoreItemInfo : PanelPopupItemInfo {
 
 			string cost = string.Empty;
 			string currency = IAPManager.Instance.GetIAPCurrency(_itemStore.m_ItemID);
-			DoubleMoney norm = _itemStore.GetItemCost(false);
+			dm norm = _itemStore.GetItemCost(false);
 			float dis = _itemStore.GetItemDiscount();
 
 			if (!string.IsNullOrEmpty(currency)) {

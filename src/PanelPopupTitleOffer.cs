@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using I2.Loc;
-using RGSDK;
 using UnityEngine;
 using NorneRex;
 
@@ -71,7 +70,7 @@ public class PanelPopupTitleOffer : PopUpBase
 
 	private List<RewardItem> _items;
 
-	private Currency _cost;
+	private CurrencyAmount _cost;
 
 	private List<PanelPopupTitleOfferItemObject> itemObjects;
 
@@ -80,7 +79,7 @@ public class PanelPopupTitleOffer : PopUpBase
 		AudioManager.Instance.PlayAudio(eAudioSource.UI_STATE, "Popup");
 		_offer = offer;
 		_items = _offer.RewardsItemList;
-		_cost = new Currency(eCurrency.Gold, offer.CostTotal);
+		_cost = new CurrencyAmount(eCurrency.Gold, offer.CostTotal);
 		spriteCostSlash.enabled = !GameManager.Instance.MyStoreDataManager.m_DisableSlashedPricing;
 		// Back and close stay blocked until DelayedLoadItems finishes the reveal and re-enables
 		// them.
@@ -265,7 +264,7 @@ public class PanelPopupTitleOffer : PopUpBase
 		// Ignores presses while the popup is animating in or out.
 		if (!InTransition)
 		{
-			GameManager.Instance.MyPlayerData.MyWallet.AttemptTransaction(_cost.Type, (int)_cost.Amount, "TitleOffer", 1, OnAttemptPurchase);
+			GameManager.Instance.MyPlayerData.MyWallet.AttemptTransaction(_cost.Currency, (int)_cost.Amount, "TitleOffer", 1, OnAttemptPurchase);
 		}
 	}
 

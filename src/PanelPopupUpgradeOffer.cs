@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using I2.Loc;
-using RGSK;
 using BriviTec;
 
 public class PanelPopupUpgradeOffer : PopUpBase
@@ -358,7 +357,7 @@ public class PanelPopupUpgradeOffer : PopUpBase
 			return;
 
 		// Charges the discounted total built in ShowPopup, not CostBase.
-		GameManager.Instance.MyPlayerData.MyWallet.UseCurrencies(_cost.Type, (int)_cost.Amount, "UpgradeOffer", 1, OnAttemptPurchase);
+		GameManager.Instance.MyPlayerData.MyWallet.UseCurrencies(_cost.Currency, (int)_cost.Amount, "UpgradeOffer", 1, OnAttemptPurchase);
 	}
 	#endregion
 

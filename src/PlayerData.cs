@@ -44,7 +44,7 @@ public class PlayerData
     public bool m_hasUpdatedSources = false;
  
  
-    public eUserControlStatus m_HackerState = eUserControlStatus.NORMAL;
+    public eUserControlStatus m_HackerState = eUserControlStatus.NONE;
 
     ProfileSelectData m_profileSelectData;
 

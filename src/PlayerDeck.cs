@@ -218,7 +218,7 @@ public class PlayerDeck
 							}
 						}
 					}
-					if (cardBy.m_isSubmission && (TutorialManager.Tutorial == eTutorial.INTRO_MOVE || TutorialManager.Tutorial == eTutorial.GAMEPLAY_2 || TutorialManager.Tutorial == eTutorial.GAMEPLAY_3))
+					if (cardBy.m_isSubmission && (TutorialManager.Tutorial == eTutorial.GAMEPLAY_1 || TutorialManager.Tutorial == eTutorial.GAMEPLAY_2 || TutorialManager.Tutorial == eTutorial.GAMEPLAY_3))
 					{
 						continue;
 					}

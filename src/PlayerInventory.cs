@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
-using RGSK;
 using UnityEngine;
 
 public class PlayerInventory
@@ -1611,7 +1610,7 @@ public class PlayerInventory
         // The whole sale is paid in Cash, so the Cash branches below apply to it.
         NorneRex.CurrencyAmount saleCurrency = new NorneRex.CurrencyAmount(NorneRex.eCurrency.Cash, totalAmount);
         NorneRex.Wallet wallet = GameManager.Instance.MyPlayerData.MyWallet;
-        NorneRex.eCurrency currencyToAdd = saleCurrency.Type;
+        NorneRex.eCurrency currencyToAdd = saleCurrency.Currency;
         int amount = (int)saleCurrency.Amount;
         string source = string.Empty;
         string awardSource = null;

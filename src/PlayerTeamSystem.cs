@@ -4,8 +4,6 @@ using UnityEngine;
 using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using ZalreLia;
-using ZalreLia.PatchingSystem;
-using ZalreLia.EventModeSystemV3;
 using ZalreLia.InboxSystem;
 using I2.Loc;
 using System;

@@ -131,6 +131,13 @@ public class PopupManager : MonoBehaviour
         ActivateNextPopup();
     }
 
+    public void ClosePopup(PopUpBase popup)
+    {
+        if (popup == currentActivePopup) { DeactivatePopup(); return; }
+        popupQueue = new Queue<PopUpBase>(popupQueue.Where(o => o != null && o != popup));
+        Destroy(popup.gameObject);
+    }
+
     private void ActivateNextPopup()
     {
         if (popupQueue == null)

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RGSKCore;
 
 /// <summary>
 /// Summary of a player's profile, stored as one '|'-separated string of nine fields in a fixed

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BriviTec;
-using ArabicSupport;
 
 [Serializable]
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MaterialUI;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 
@@ -21,7 +20,7 @@ public class PvPOpponentUserData
     private List<CharacterDataSummary> m_OpponetUserAllCharacter = new List<CharacterDataSummary>();
     private List<CharacterDataSummary> m_OpponetUserDefenceCharacter = new List<CharacterDataSummary>();   
     private List<OpponentData> m_OpponentTeam = new List<OpponentData>();
-    private NorneRex m_opponentWallet = new NorneRex();
+    private NorneRex.OpponentWallet m_opponentWallet = new NorneRex.OpponentWallet();
     private PvPStatsData m_OppPvPStatsData = new PvPStatsData();
     private EventSpecificDataHandler m_OppEventSpecificDataHandler = new EventSpecificDataHandler();
     public PvPOpponentUserData()
@@ -162,7 +161,7 @@ public class PvPOpponentUserData
     /// </summary>
     public string Pack()
     {
-        string del = SummaryData._opSep;
+        string del = SummaryData.SummaryFieldSeparator;
 
         string dataToPack = string.Empty;
 
@@ -188,7 +187,7 @@ public class PvPOpponentUserData
     {
         if (!string.IsNullOrEmpty(data))
         {
-            string[] _delimitter = new string[] { SummaryData._opSep };
+            string[] _delimitter = new string[] { SummaryData.SummaryFieldSeparator };
             string[] newData = data.Split(_delimitter, StringSplitOptions.None);
 
             if (newData != null && newData.Length > 0)
@@ -214,8 +213,8 @@ public class PvPOpponentUserData
     /// </summary>
     public void LoadData(string data)
     {
-        string[] _delimitter = new string[] { SummaryData._opSep };
-        string[] _delimitter1 = new string[] { SummaryData._opSep1 };
+        string[] _delimitter = new string[] { SummaryData.SummaryFieldSeparator };
+        string[] _delimitter1 = new string[] { SummaryData.SectionSeparator };
         string[] arrDataSep = data.Split(_delimitter1, StringSplitOptions.None);
         string[] allData = arrDataSep[0].Split(_delimitter, StringSplitOptions.None);
         string[] defData = arrDataSep.Length > 1 ? arrDataSep[1].Split(_delimitter, StringSplitOptions.None) : new string[0];

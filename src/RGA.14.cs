@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using RGSdk;
 using ZalreLia;
 using System.Reflection;
 using UnityEngine.UI;

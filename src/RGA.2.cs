@@ -4,7 +4,6 @@ using System.Reflection;
 using UnityEngine;
 
 using ZalreLia;
-using AI4Unity.Fuzzy;
 
 /// <summary>
 /// Class that handles DORTEDEX_RGA Network.

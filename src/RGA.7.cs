@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using DortedexGameDotNet;
 using System.Collections.Generic;
 using ZalreLia;
 using UnityEngine;

@@ -7,10 +7,6 @@ using System.Runtime.CompilerServices;
 
 public partial class RGA
 {
-    /// <summary>
-    /// This Property is just to prevent bugs while teting during local development, 
-    /// </summary>
-    public static bool BlockAllRGA = false;
 
     #region RGA BALANCING PARAMS
 

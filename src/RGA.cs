@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZalreLia;
 using BriviTec;         //  RG NAMESPACES
-using DortedexGachaMgrLib;
-using DortedexGameBoostMgrLib;
 
 /// <summary>
 /// This script is for analytics integration

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
-using RGSK;
 
 /// <summary>
 /// Store item for a rank-up material, keyed by tier and material type.

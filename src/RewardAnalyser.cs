@@ -411,9 +411,9 @@ public static class RewardAnalyser
 			case eItemCategory.ENERGY_REFILLS:
 				// An out-of-range energy mode is replaced with ALLIANCE, so bad data cannot
 				// produce an invalid enum cast.
-				if (item.Subtype2 < 0 || item.Subtype2 >= (int)eEnergyMode.MAX_ENERGY_MODE) 
+				if (item.Subtype2 < 0 || item.Subtype2 >= (int)eEnergyMode.MAX) 
                 {
-					item.Subtype2 = (int)eEnergyMode.ALLIANCE;
+					item.Subtype2 = (int)eEnergyMode.ALLIANCE_EVENTS;
 				}
 				for(i=0;i<count;i++) gm.MyPlayerData.MyPlayerInventory.AddEnergyRefills ((eEnergyRefillsTypes) item.Subtype1, (eEnergyMode) item.Subtype2);
 				GameManager.Instance.UpdateProgression(item.Item, item.Subtype1, count);

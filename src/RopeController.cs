@@ -89,7 +89,7 @@ public class RopeController : MonoBehaviour
         }
 
         // Sets other than standard start hidden; MultiRopeController activates them when used.
-        if (m_ropeControllerType != eRopeControllerType.ROPES_STANDARD)
+        if (m_ropeControllerType != eRopeControllerType.ROPES_DEFAULT)
             gameObject.SetActive(false);
     }
 

@@ -1,4 +1,3 @@
-using ZalreLia.MethodExtensions;
 
 using System;
 

@@ -57,7 +57,7 @@ public class StoreDataItem : ItemBase
     public int m_spendingMax;
     public bool m_inhouseSubscription;
     public int m_inhouseSubscriptionDays;
-    public eSubscriptionState m_subscriptionState = eSubscriptionState.None;
+    public eSubscriptionState m_subscriptionState = eSubscriptionState.INACTIVE;
     public List<int> countryTierList;
     #region OFFER SECTION
     public bool m_GOW_IsOfferItem;

@@ -846,7 +846,7 @@ public class StoreDataManager
 
 		if(param1Split.Length > 5 && !String.IsNullOrEmpty (param1Split[5]) )
 		{
-			item.m_dayOfWeek = (int)((WeekDays)System.Enum.Parse(typeof(WeekDays) , param1Split[5].Trim()));
+			item.m_dayOfWeek = (int)((System.DayOfWeek)System.Enum.Parse(typeof(System.DayOfWeek) , param1Split[5].Trim()));
 		}
 
 		if(param1Split.Length > 6 && !String.IsNullOrEmpty (param1Split[6]) )

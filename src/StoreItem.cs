@@ -1,5 +1,4 @@
 using UnityEngine;
-using RGSDK;
 using ZalreLia.PricingTool;
 
 [System.Serializable]

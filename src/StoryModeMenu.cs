@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Rewards;
-using GameDataEditor;
 
 public class FightBase
 {
@@ -109,7 +107,7 @@ public class FightBase
             case eGameMode.STORY_MODE:
                 {
                     StoryModeProgressionData spData = GameManager.Instance.ProgressionData.GetStoryModeData(GameManager.Instance.StoryModeMgr.StoryIndex);
-                    Difficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(spData.CurrentDifficultyIndex);
+                    EpisodeDifficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(spData.CurrentDifficultyIndex);
                     EpisodeNode node = difficulty.Nodes[nodeIndex];
                     opData = node.m_nodeFightList[a_fightIndex].m_opponentList[0];
                     m_oppList.Add(opData);
@@ -132,7 +130,7 @@ public class FightBase
             case eGameMode.PVE_EVENT:
                 {
                     PvEProgressionData progressionData = GameManager.Instance.CurrentEvent.PvEModeData;
-                    Difficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(progressionData.CurrentDifficultyIndex);
+                    EpisodeDifficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(progressionData.CurrentDifficultyIndex);
                     EpisodeNode node = difficulty.Nodes[nodeIndex];
                     // Only choice, fight-reward and alliance co-op nodes give opponents here;
                     // other node types leave m_oppList empty.
@@ -178,7 +176,7 @@ public class FightBase
 
                         if (GameManager.Instance.CurrentEpisode != null)
                         {
-                            Difficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(0);
+                            EpisodeDifficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(0);
                             EpisodeNode node = difficulty.Nodes[nodeIndex];
                             opData = node.m_nodeFightList[0].m_opponentList[0];
                         }
@@ -202,7 +200,7 @@ public class FightBase
                         if (a_fightType == eFightType.FIGHT_1v1)
                         {
                             //MUTUAL
-                            Difficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(0);
+                            EpisodeDifficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(0);
                             EpisodeNode node = difficulty.Nodes[nodeIndex];
                             EpisodeData episodeData = GameManager.Instance.CurrentEpisode;
                             GameManager.Instance.m_progressionData.PvPProgressionData.PvP1v1ProgressionData.Copy1v1Rewards(ref episodeData);
@@ -216,7 +214,7 @@ public class FightBase
                         }
                         else if (GetFightTag(a_fightType))
                         {
-                            Difficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(0);
+                            EpisodeDifficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(0);
                             EpisodeNode node = difficulty.Nodes[nodeIndex];
                             EpisodeData episodeData = GameManager.Instance.CurrentEpisode;
                             GameManager.Instance.CurrentEvent.PvPTagModeData.CopyTagRewards(ref episodeData);
@@ -238,7 +236,7 @@ public class FightBase
                         }
                         else if(GetFightTag3v3(a_fightType))
                         {
-                            Difficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(0);
+                            EpisodeDifficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(0);
                             EpisodeNode node = difficulty.Nodes[nodeIndex];
                             EpisodeData episodeData = GameManager.Instance.CurrentEpisode;
                             GameManager.Instance.CurrentEvent.PvPTagModeData.CopyTagRewards(ref episodeData);
@@ -268,7 +266,7 @@ public class FightBase
             case eGameMode.ALLIANCE_EVENT:
                 {
                     AllianceEventProgressionData progressionData = GameManager.Instance.CurrentAllianceEvent.AllianceModeData;
-                    Difficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(progressionData.CurrentDifficultyIndex);
+                    EpisodeDifficulty difficulty = GameManager.Instance.CurrentEpisode.GetDifficulty(progressionData.CurrentDifficultyIndex);
                     EpisodeNode node = difficulty.Nodes[nodeIndex];
                     if (node.m_nodeType == eNodeType.CHOICE_NODE || node.m_nodeType == eNodeType.FIGHT_REWARD || node.m_nodeType == eNodeType.ALLIANCE_COOP_NODE)
                     {

@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using RGNetwork;
 using BriviTec;
 using System;
 using System.Collections.Generic;

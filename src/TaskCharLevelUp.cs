@@ -22,7 +22,7 @@ public class TaskCharLevelUp : TaskBase {
             eRarity eRarity = (eRarity)m_TaskDefn.m_EnumParam2;
 
             // NONE and MAX both leave a filter unset; only real enum values appear in the text.
-            bool isWrestlerCat = (eCharClass != eCharacterColors.NONE && eCharClass != eCharacterColors.MAX) ? true : false;
+            bool isWrestlerCat = (eCharClass != eCharacterColors.TRANSPERENT && eCharClass != eCharacterColors.MAX) ? true : false;
             bool isRarity = (eRarity != eRarity.NONE && eRarity != eRarity.MAX) ? true : false;
 
             if (isWrestlerCat && isRarity)
@@ -96,12 +96,12 @@ public class TaskCharLevelUp : TaskBase {
 
         ///Class
         if (m_TaskDefn.m_EnumParam1 == (int)eCharacterColors.MAX ||
-            m_TaskDefn.m_EnumParam1 == (int)eCharacterColors.NONE)
+            m_TaskDefn.m_EnumParam1 == (int)eCharacterColors.TRANSPERENT)
         {
             charClass = true;
         }
         else if ( m_TaskDefn.m_EnumParam1 != (int)eCharacterColors.MAX &&
-                  m_TaskDefn.m_EnumParam1 != (int)eCharacterColors.NONE &&
+                  m_TaskDefn.m_EnumParam1 != (int)eCharacterColors.TRANSPERENT &&
                   (int)a_eColor == m_TaskDefn.m_EnumParam1)
         {
             charClass = true;

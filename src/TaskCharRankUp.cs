@@ -22,7 +22,7 @@ public class TaskCharRankUp : TaskBase {
             eRarity eRarity = (eRarity)m_TaskDefn.m_EnumParam2;
 
             // Either NONE or MAX means "any" for that filter, so the description leaves it out.
-            bool isWrestlerCat = (eCharClass != eCharacterColors.NONE && eCharClass != eCharacterColors.MAX) ? true : false;
+            bool isWrestlerCat = (eCharClass != eCharacterColors.TRANSPERENT && eCharClass != eCharacterColors.MAX) ? true : false;
             bool isRarity = (eRarity != eRarity.NONE && eRarity != eRarity.MAX) ? true : false;
 
             if (isWrestlerCat && isRarity)
@@ -91,12 +91,12 @@ public class TaskCharRankUp : TaskBase {
 
         ///Class
         if (m_TaskDefn.m_EnumParam1 == (int)eCharacterColors.MAX ||
-            m_TaskDefn.m_EnumParam1 == (int)eCharacterColors.NONE)
+            m_TaskDefn.m_EnumParam1 == (int)eCharacterColors.TRANSPERENT)
         {
             charClass = true;
         }
         else if ( m_TaskDefn.m_EnumParam1 != (int)eCharacterColors.MAX &&
-                  m_TaskDefn.m_EnumParam1 != (int)eCharacterColors.NONE &&
+                  m_TaskDefn.m_EnumParam1 != (int)eCharacterColors.TRANSPERENT &&
                   (int)a_eColor == m_TaskDefn.m_EnumParam1)
         {
             charClass = true;

@@ -28,7 +28,7 @@ public class TaskFightWinFightType : TaskBase
 
             // A filter counts as set only when it is neither NONE nor MAX; both values mean "any".
             bool isFightType = (eFightType != eFightType.NONE && eFightType != eFightType.MAX) ? true : false;
-            bool isWrestlerCat = (eCharClass != eCharacterColors.NONE && eCharClass != eCharacterColors.MAX) ? true : false;
+            bool isWrestlerCat = (eCharClass != eCharacterColors.TRANSPERENT && eCharClass != eCharacterColors.MAX) ? true : false;
             bool isRarity = (eRarity != eRarity.NONE && eRarity != eRarity.MAX) ? true : false;
             bool isMode = (eMode != eGameMode.NONE && eMode != eGameMode.MAX) ? true : false;
 
@@ -166,12 +166,12 @@ public class TaskFightWinFightType : TaskBase
 
         ///Class
         if (m_TaskDefn.m_EnumParam2 == (int)eCharacterColors.MAX ||
-            m_TaskDefn.m_EnumParam2 == (int)eCharacterColors.NONE)
+            m_TaskDefn.m_EnumParam2 == (int)eCharacterColors.TRANSPERENT)
         {
             charClass = true;
         }
         else if (m_TaskDefn.m_EnumParam2 != (int)eCharacterColors.MAX &&
-                 m_TaskDefn.m_EnumParam2 != (int)eCharacterColors.NONE &&
+                 m_TaskDefn.m_EnumParam2 != (int)eCharacterColors.TRANSPERENT &&
                  (int)a_eP1Color == m_TaskDefn.m_EnumParam2)
         {
             charClass = true;

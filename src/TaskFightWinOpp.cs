@@ -33,7 +33,7 @@ public class TaskFightWinOpp : TaskBase
 
             // NONE and MAX both mean "no filter" for a parameter, so either value drops that part
             // from the description.
-            bool isWrestlerCat = (eCharClass != eCharacterColors.NONE && eCharClass != eCharacterColors.MAX) ? true : false;
+            bool isWrestlerCat = (eCharClass != eCharacterColors.TRANSPERENT && eCharClass != eCharacterColors.MAX) ? true : false;
             bool isRarity = (eRarity != eRarity.NONE && eRarity != eRarity.MAX) ? true : false;
             bool isMode = (eMode != eGameMode.NONE && eMode != eGameMode.MAX) ? true : false;
 
@@ -122,12 +122,12 @@ public class TaskFightWinOpp : TaskBase
 
         ///Class
         if (m_TaskDefn.m_EnumParam1 == (int)eCharacterColors.MAX ||
-            m_TaskDefn.m_EnumParam1 == (int)eCharacterColors.NONE)
+            m_TaskDefn.m_EnumParam1 == (int)eCharacterColors.TRANSPERENT)
         {
             charClass = true;
         }
         else if (m_TaskDefn.m_EnumParam1 != (int)eCharacterColors.MAX &&
-                 m_TaskDefn.m_EnumParam1 != (int)eCharacterColors.NONE &&
+                 m_TaskDefn.m_EnumParam1 != (int)eCharacterColors.TRANSPERENT &&
                  (int)a_eOppColor == m_TaskDefn.m_EnumParam1)
         {
             charClass = true;

@@ -34,7 +34,7 @@ public class TaskOverDriveChar : TaskBase {
 			eCharacterColors l_eClass = (eCharacterColors)m_TaskDefn.m_EnumParam1;
 			eRarity l_eRarity = (eRarity)m_TaskDefn.m_EnumParam2;
 
-			if(l_eClass != eCharacterColors.NONE && l_eClass != eCharacterColors.MAX)
+			if(l_eClass != eCharacterColors.TRANSPERENT && l_eClass != eCharacterColors.MAX)
 			{
 				if(l_eRarity != eRarity.NONE && l_eRarity != eRarity.MAX)
 				{
@@ -98,7 +98,7 @@ public class TaskOverDriveChar : TaskBase {
 		var l_CharList = GameManager.Instance.MyPlayerData.OwnedCharacters.Values.ToList();
 		int l_iOverDrivedCharCount = 0;
 		if(m_TaskDefn.m_EnumParam1 == (int)eCharacterColors.MAX 
-		   || m_TaskDefn.m_EnumParam1 == (int)eCharacterColors.NONE)
+		   || m_TaskDefn.m_EnumParam1 == (int)eCharacterColors.TRANSPERENT)
 		{
 			if(m_TaskDefn.m_EnumParam2 == (int)eRarity.MAX
 			   || m_TaskDefn.m_EnumParam2 ==  (int)eRarity.NONE)

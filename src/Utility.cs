@@ -1164,7 +1164,7 @@ public static class Utility {
 	/// <summary>
 	/// Must stay in step with GetProductId(ItemInfo) so both give the same id for the same item.
 	/// </summary>
-	public static string GetProductId(eItemCategory eCat , int Subtype1, int Subtype2)
+	public static string GetProductId(eItemCategory eCat , int Subtype1, int Subtype2 = 0)
 	{
 		
 		

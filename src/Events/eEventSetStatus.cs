@@ -1,4 +1,3 @@
-using SRF;
 
 namespace Events
 {

@@ -1,5 +1,3 @@
-namespace Gacha
-{
     public enum eGachaTabType
     {
         /// <summary>
@@ -9,4 +7,3 @@ namespace Gacha
         SHARDS,
         ALL
     }
-}

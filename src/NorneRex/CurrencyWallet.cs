@@ -259,7 +259,7 @@ namespace NorneRex
         /// of 50 and zero sends no wallet request. The profile is still repacked and uploaded even
         /// when the amount is zero.
         /// </summary>
-        private void UpdateGold(ObscuredLong currencyBalanceAmount, ObscuredInt
+        internal void UpdateGold(ObscuredLong currencyBalanceAmount, ObscuredInt
             currencyAmount, string guid = null)
         {
             ObscuredFloat value = Math.Abs((int)currencyAmount);
@@ -284,7 +284,7 @@ namespace NorneRex
         /// <summary>
         /// Works like UpdateGold, except the profile is not repacked.
         /// </summary>
-        private void UpdateCash(ObscuredLong currencyBalanceAmount, ObscuredInt
+        internal void UpdateCash(ObscuredLong currencyBalanceAmount, ObscuredInt
             currencyAmount, string guid = null)
         {
             ObscuredFloat value = Math.Abs((int)currencyAmount);
@@ -301,7 +301,7 @@ namespace NorneRex
             }
         }
 
-        private void UpdateHustle(ObscuredLong currencyBalanceAmount, ObscuredInt
+        internal void UpdateHustle(ObscuredLong currencyBalanceAmount, ObscuredInt
             currencyAmount, string guid = null)
         {
             ObscuredFloat value = Math.Abs((int)currencyAmount);

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using BriviTec;
+
+/// <summary>
+/// Logs the player in: with the login kept on the device, else with a profile made on this
+/// device (after the player's choice), else with a new guest profile.
+/// </summary>
+public class AsyncLoginHandler
+{
+    const string DEVICE_TAG = "DEVICE_LOGINS";
+    public static List<RG_Login> ValidLoginDetails;
+    public RG_Player player;
+    public Action loginupdateCallback;
+    AsyncLoginSettings settings;
+    bool retried;
+
+    BriviTecMultiplayer Client { get { return BriviTecMultiplayer.Instance; } }
+
+    public AsyncLoginHandler(AsyncLoginSettings settings)
+    {
+        this.settings = settings;
+        BriviTecMultiplayer.OnLoginSuccessEvent += OnLogin;
+        BriviTecMultiplayer.OnCreateLoginSuccessEvent += OnCreated;
+        BriviTecMultiplayer.OnLoginFailureEvent += OnLoginFailed;
+        BriviTecMultiplayer.OnSearchProfilesSuccessEvent += OnDeviceLogins;
+    }
+
+    public void OnAsyncSuccess(object[] callbackParams)
+    {
+        RG_Login saved = Client.SavedLogin;
+        if (saved != null) Login(saved);
+        else Client.FindDeviceLogins(null);
+    }
+
+    public void Login(RG_Login login) { Client.Login(login); }
+
+    void OnDeviceLogins(List<RG_Login> logins, string tag)
+    {
+        if (tag == null || !tag.StartsWith(DEVICE_TAG)) return;
+        ValidLoginDetails = logins;
+        if (logins.Count > 0 && AsyncMessageManager.ShowUserChoiceSelectionEvent != null) AsyncMessageManager.ShowUserChoiceSelectionEvent(logins[0]);
+        else Client.CreateGuestProfile();
+    }
+
+    void OnLogin(RG_Player p, string tag)
+    {
+        player = p;
+        AsyncGameManager.AsyncModuleCallBackEvent(AsyncGameManager.AsyncCallType.LoginHandler, true, new object[] { p });
+    }
+
+    void OnCreated(RG_Player p, string tag)
+    {
+        OnLogin(p, tag);
+        AsyncMessageManager.OnAsyncLoginCreated();
+    }
+
+    // A kept login that the server does not know (any more) gives way to a new guest profile, once.
+    void OnLoginFailed(int code, string msg, string tag)
+    {
+        if (!retried) { retried = true; Client.CreateGuestProfile(); return; }
+        AsyncGameManager.AsyncModuleCallBackEvent(AsyncGameManager.AsyncCallType.LoginHandler, false, null);
+        if (AsyncMessageManager.ShowLoginMessageEvent != null) AsyncMessageManager.ShowLoginMessageEvent("Login", msg);
+    }
+
+    // The login popup: the name the player enters becomes the profile's name.
+    public void ShowLoginPopUp(Action callback)
+    {
+        if (AsyncMessageManager.ShowLoginPopUpEvent == null) return;
+        AsyncMessageManager.ShowLoginPopUpEvent(name =>
+        {
+            if (string.IsNullOrEmpty(name)) return;
+            Client.UpdateUserName(settings.loginsetting.PatternValidate(name), null);
+            if (callback != null) callback();
+        });
+    }
+
+    // Sign-in answers signed out here.
+    public void FacebookLogin()
+    {
+        if (AsyncMessageManager.LinkingSocialAccount != null) AsyncMessageManager.LinkingSocialAccount(BriviTecMultiplayer.RG_Login_Type.Facebook, null, false);
+    }
+
+    public void UnSubscribeListener()
+    {
+        BriviTecMultiplayer.OnLoginSuccessEvent -= OnLogin;
+        BriviTecMultiplayer.OnCreateLoginSuccessEvent -= OnCreated;
+        BriviTecMultiplayer.OnLoginFailureEvent -= OnLoginFailed;
+        BriviTecMultiplayer.OnSearchProfilesSuccessEvent -= OnDeviceLogins;
+    }
+}

@@ -1,0 +1,3 @@
+global using Events;
+global using Gameplay;
+global using Was_Properties;

@@ -1,0 +1,115 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Base of every screen: Initialize once, then Enable/Disable show and hide it, calling the
+/// Prepare step at once and the Complete step when the transition time has passed.
+/// </summary>
+public class PanelBase : MonoBehaviour
+{
+    public float delayOn = 0.25f;
+    public float delayOff = 0.25f;
+
+    private bool _active;
+    private bool _inTransition;
+    private bool _initialized;
+    private Coroutine _transition;
+
+    public bool Active { get { return _active; } }
+    public bool InTransition { get { return _inTransition; } }
+
+    public virtual void InitializePanel() { }
+    public virtual void DestroyPanel() { }
+    public virtual void PrepareEnablePanel(bool instant) { }
+    public virtual void CompleteEnablePanel() { }
+    public virtual void PrepareDisablePanel(bool instant) { }
+    public virtual void CompleteDisablePanel() { }
+
+    /// <summary>
+    /// Runs InitializePanel once; with hide the panel starts inactive.
+    /// </summary>
+    public void Initialize(bool hide)
+    {
+        if (!_initialized)
+        {
+            _initialized = true;
+            InitializePanel();
+        }
+        if (hide)
+        {
+            _active = false;
+            _inTransition = false;
+            gameObject.SetActive(false);
+        }
+    }
+
+    public void Enable(bool instant = false)
+    {
+        if (!_initialized) Initialize(false);
+        _active = true;
+        gameObject.SetActive(true);
+        StopTransition();
+        PrepareEnablePanel(instant);
+        if (instant || delayOn <= 0f || !gameObject.activeInHierarchy)
+        {
+            _inTransition = false;
+            CompleteEnablePanel();
+        }
+        else
+        {
+            _inTransition = true;
+            _transition = StartCoroutine(TransitionOn());
+        }
+    }
+
+    public void Disable(bool instant = false)
+    {
+        if (!_initialized) Initialize(false);
+        _active = false;
+        StopTransition();
+        PrepareDisablePanel(instant);
+        if (instant || delayOff <= 0f || !gameObject.activeInHierarchy)
+        {
+            FinishDisable();
+        }
+        else
+        {
+            _inTransition = true;
+            _transition = StartCoroutine(TransitionOff());
+        }
+    }
+
+    void StopTransition()
+    {
+        if (_transition != null) StopCoroutine(_transition);
+        _transition = null;
+    }
+
+    IEnumerator TransitionOn()
+    {
+        yield return new WaitForSecondsRealtime(delayOn);
+        _transition = null;
+        _inTransition = false;
+        CompleteEnablePanel();
+    }
+
+    IEnumerator TransitionOff()
+    {
+        yield return new WaitForSecondsRealtime(delayOff);
+        _transition = null;
+        FinishDisable();
+    }
+
+    void FinishDisable()
+    {
+        _inTransition = false;
+        CompleteDisablePanel();
+        // A panel enabled again from CompleteDisablePanel stays up.
+        if (!_active) gameObject.SetActive(false);
+    }
+
+    void OnDestroy()
+    {
+        if (_initialized) DestroyPanel();
+    }
+}

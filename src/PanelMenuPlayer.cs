@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The player's header over the menu: name, level, currencies and the inbox and store badges.
+/// Rewards earned but not yet shown are cached and held back from the figures until the tally
+/// is toggled off, so the header counts up when they are shown.
+/// </summary>
+public class PanelMenuPlayer : PanelBase
+{
+    public static Action<bool> OnToggleTallyEvent;
+    public static Action<bool, bool, int> OnSoftCurrencyToggleEvent;
+    public static Action<bool, bool, int> OnHardCurrencyToggleEvent;
+    public static Action<bool, bool> OnExperienceToggleEvent;
+    public static Action<int> OnInboxRefreshEvent;
+    public static Action OnStoreBadgeEvent;
+    public static Action<bool> OnStoreOfferEvent;
+    public static Action<string, string> OnCharacterBestEvent;
+    public static Action<int, eEnergyMode> OnEnergyConsumeEvent;
+    public static Action OnEnergyEffectEvent;
+
+    private static readonly List<RewardItem> _cachedRewards = new List<RewardItem>();
+
+    public UILabel labelName;
+    public UILabel labelLevel;
+    public UILabel labelSoftCurrency;
+    public UILabel labelHardCurrency;
+    public UILabel labelInbox;
+    public UISprite spriteCharacter;
+    public UISprite spriteFrame;
+    public GameObject objStoreOffer;
+
+    private long _softHeld;
+    private long _hardHeld;
+
+    /// <summary>
+    /// Keeps the rewards just granted so that the header shows them when the tally runs.
+    /// </summary>
+    public static void CacheEarnedRewards(List<RewardItem> rewards)
+    {
+        if (rewards != null) _cachedRewards.AddRange(rewards);
+    }
+
+    public override void InitializePanel()
+    {
+        OnToggleTallyEvent += OnToggleTally;
+        OnSoftCurrencyToggleEvent += OnSoftCurrencyToggle;
+        OnHardCurrencyToggleEvent += OnHardCurrencyToggle;
+        OnExperienceToggleEvent += OnExperienceToggle;
+        OnInboxRefreshEvent += OnInboxRefresh;
+        OnStoreOfferEvent += OnStoreOffer;
+        OnCharacterBestEvent += OnCharacterBest;
+        labelInbox.text = string.Empty;
+        objStoreOffer.SetActive(false);
+    }
+
+    public override void DestroyPanel()
+    {
+        OnToggleTallyEvent -= OnToggleTally;
+        OnSoftCurrencyToggleEvent -= OnSoftCurrencyToggle;
+        OnHardCurrencyToggleEvent -= OnHardCurrencyToggle;
+        OnExperienceToggleEvent -= OnExperienceToggle;
+        OnInboxRefreshEvent -= OnInboxRefresh;
+        OnStoreOfferEvent -= OnStoreOffer;
+        OnCharacterBestEvent -= OnCharacterBest;
+    }
+
+    public override void PrepareEnablePanel(bool instant)
+    {
+        Refresh();
+    }
+
+    void Update()
+    {
+        Refresh();
+    }
+
+    /// <summary>
+    /// The figures of the saved player, less what the tally still holds back.
+    /// </summary>
+    void Refresh()
+    {
+        GameManager gm = GameManager.Instance;
+        if (gm == null || gm.MyPlayerData == null) return;
+        labelName.text = AsyncGameManager.GetInstance != null ? AsyncGameManager.GetInstance.GetUserName() : string.Empty;
+        labelLevel.text = gm.MyPlayerData.MyXpLevels.GetCurrentXpLevel().ToString();
+        labelSoftCurrency.text = string.Format("{0:n0}", Math.Max(0, (long)gm.MyPlayerData.MyWallet.Gold - _softHeld));
+        labelHardCurrency.text = string.Format("{0:n0}", Math.Max(0, (long)gm.MyPlayerData.MyWallet.Cash - _hardHeld));
+    }
+
+    void OnToggleTally(bool hold)
+    {
+        _softHeld = _hardHeld = 0;
+        if (hold)
+        {
+            foreach (RewardItem item in _cachedRewards)
+            {
+                if (item.ItemCat != eItemCategory.CURRENCY) continue;
+                if (item.SubType1 == 1) _softHeld += item.Quantity;
+                else _hardHeld += item.Quantity;
+            }
+        }
+        else
+        {
+            _cachedRewards.Clear();
+        }
+        Refresh();
+    }
+
+    void OnSoftCurrencyToggle(bool show, bool animate, int amount)
+    {
+        _softHeld = Math.Max(0, _softHeld - amount);
+        Refresh();
+    }
+
+    void OnHardCurrencyToggle(bool show, bool animate, int amount)
+    {
+        _hardHeld = Math.Max(0, _hardHeld - amount);
+        Refresh();
+    }
+
+    void OnExperienceToggle(bool show, bool animate)
+    {
+        Refresh();
+    }
+
+    void OnInboxRefresh(int count)
+    {
+        labelInbox.text = count > 0 ? count.ToString() : string.Empty;
+    }
+
+    void OnStoreOffer(bool active)
+    {
+        objStoreOffer.SetActive(active);
+    }
+
+    void OnCharacterBest(string icon, string frame)
+    {
+        spriteCharacter.spriteName = icon;
+        spriteFrame.spriteName = frame;
+    }
+}

@@ -1,0 +1,4 @@
+public static class ScoreTracker
+{
+    public static long hsn(int value) { return value; }
+}

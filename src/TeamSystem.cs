@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The player's teams, one for each game mode that takes a squad.
+/// </summary>
+public class TeamSystem
+{
+    Dictionary<eGameMode, Team> m_teams = new Dictionary<eGameMode, Team>();
+
+    public void InitializeTeamSystem()
+    {
+        m_teams.Clear();
+        foreach (eGameMode mode in new eGameMode[] { eGameMode.STORY_MODE, eGameMode.PVE_EVENT, eGameMode.PVP_EVENT, eGameMode.PVP_RIVAL, eGameMode.PVP_DEFENSE, eGameMode.ALLIANCE_EVENT })
+        {
+            Team team = new Team("Team_" + mode);
+            team.Load();
+            m_teams[mode] = team;
+        }
+    }
+
+    public Team GetTeam(eGameMode a_mode)
+    {
+        Team team;
+        return m_teams.TryGetValue(a_mode, out team) ? team : GetStoryModeTeam;
+    }
+
+    public Team GetTeam(eVersusMode a_mode)
+    {
+        return GetTeam(a_mode == eVersusMode.RIVALS ? eGameMode.PVP_RIVAL : eGameMode.PVP_EVENT);
+    }
+
+    Team Find(eGameMode a_mode)
+    {
+        Team team;
+        return m_teams.TryGetValue(a_mode, out team) ? team : null;
+    }
+
+    public Team GetStoryModeTeam { get { return Find(eGameMode.STORY_MODE); } }
+    public Team GetPvEEventTeam { get { return Find(eGameMode.PVE_EVENT); } }
+    public Team GetPvPEventTeam { get { return Find(eGameMode.PVP_EVENT); } }
+    public Team GetPvPRivalTeam { get { return Find(eGameMode.PVP_RIVAL); } }
+    public Team GetPvPRivalDefenseTeam { get { return Find(eGameMode.PVP_DEFENSE); } }
+}

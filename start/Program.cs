@@ -1,0 +1,112 @@
+// The start: does the Unity player's part headless. Builds the first scene from the scene table, runs frames, reads commands from standard input.
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+static class Program
+{
+	// Each scene (as SceneIdentifier names it, in build order) with the manager components its roots hold; classes are found by name in Game.dll.
+	static readonly (string, string[])[] SceneTable =
+	{
+		("_Intro", new[] { "AsyncGameManager", "GameManager", "UIManager", "PopupManager", "AudioManager", "IAPManager" }),
+		("Loading", new string[0]),
+		("MainMenu", new[] { "MenuManager", "TutorialManager" }),
+		("Fight", new[] { "LevelManager", "HealthManager", "ModifierManager", "VFXManager" }),
+		("InGameUI", new string[0]),
+		("Arena_1", new[] { "ArenaManager" }), ("Arena_2", new[] { "ArenaManager" }), ("Arena_3", new[] { "ArenaManager" }),
+		("Arena_4", new[] { "ArenaManager" }), ("Arena_5", new[] { "ArenaManager" }), ("Arena_6", new[] { "ArenaManager" }),
+		("Arena_7", new[] { "ArenaManager" }), ("Arena_8", new[] { "ArenaManager" }), ("Arena_9", new[] { "ArenaManager" }),
+	};
+	const float IdleBound = 10f;
+	static Assembly game;
+
+	static int Main()
+	{
+		try { game = Assembly.Load("Game"); } catch (Exception e) { Console.WriteLine("Game.dll: " + e.Message); }
+		SceneManager.SetSceneTable(SceneTable);
+		Host.LoadScene(0);
+		Host.RunUntilIdle(IdleBound);
+		Host.SendFocus(true);
+		Host.SendPause(false);
+		Host.RunUntilIdle(IdleBound);
+		string line;
+		while (!Host.quitRequested && (line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			Console.WriteLine("> " + line);
+			string[] p = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+			string rest = p.Length > 1 ? p[1] : "";
+			if (p[0] == "quit") break;
+			switch (p[0])
+			{
+				case "wait":
+					float s;
+					if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Host.RunSeconds(s); else Console.WriteLine("usage: wait SECONDS");
+					continue;
+				case "call": Call(rest); break;
+				case "type": Type(rest); break;
+				case "screen": Screen(); break;
+				default: Console.WriteLine("unknown command: " + p[0] + " (wait, call, type, screen, quit)"); continue;
+			}
+			Host.RunUntilIdle(IdleBound);
+		}
+		Host.Quit();
+		return 0;
+	}
+
+	static void Call(string rest)
+	{
+		string[] a = rest.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length < 2) { Console.WriteLine("usage: call OBJECT METHOD [ARG]"); return; }
+		GameObject g = Host.FindActive(a[0]);
+		if (g == null) { Console.WriteLine("no active object " + a[0]); return; }
+		if (a.Length > 2) g.SendMessage(a[1], a[2]); else g.SendMessage(a[1]);
+	}
+
+	static void Type(string rest)
+	{
+		string[] a = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length < 1) { Console.WriteLine("usage: type OBJECT TEXT"); return; }
+		string text = a.Length > 1 ? a[1] : "";
+		GameObject g = Host.FindActive(a[0]);
+		System.Type t = game?.GetType("UIInput");
+		Component input = g == null || t == null ? null : g.GetComponent(t) ?? g.GetComponentInChildren(t);
+		if (input == null) { Console.WriteLine("no UIInput on " + a[0]); return; }
+		const BindingFlags F = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+		PropertyInfo vp = t.GetProperty("value", F);
+		FieldInfo vf = t.GetField("value", F);
+		if (vp != null) vp.SetValue(input, text); else if (vf != null) vf.SetValue(input, text);
+		else { Console.WriteLine("UIInput has no value"); return; }
+		MemberInfo cur = (MemberInfo)t.GetProperty("current", F) ?? t.GetField("current", F);
+		Set(cur, input);
+		if (vp == null) Execute(t, input, "onChange");
+		MethodInfo submit = t.GetMethod("Submit", F, null, System.Type.EmptyTypes, null);
+		if (submit != null) submit.Invoke(input, null); else Execute(t, input, "onSubmit");
+		Set(cur, null);
+	}
+
+	static void Set(MemberInfo m, object v)
+	{
+		try { if (m is PropertyInfo p && p.CanWrite) p.SetValue(null, v); else if (m is FieldInfo f) f.SetValue(null, v); } catch (Exception) { }
+	}
+
+	static void Execute(System.Type t, object input, string list)
+	{
+		const BindingFlags F = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+		object l = t.GetField(list, F)?.GetValue(input) ?? t.GetProperty(list, F)?.GetValue(input);
+		MethodInfo ex = game?.GetType("EventDelegate")?.GetMethod("Execute", BindingFlags.Public | BindingFlags.Static, null, new[] { l?.GetType() ?? typeof(object) }, null);
+		if (l != null && ex != null) ex.Invoke(null, new[] { l });
+	}
+
+	static void Screen()
+	{
+		MethodInfo r = game?.GetType("ScreenRenderer")?.GetMethod("Render", BindingFlags.Public | BindingFlags.Static, null, System.Type.EmptyTypes, null);
+		if (r == null) { Console.WriteLine("(no renderer)"); return; }
+		try { Console.WriteLine(r.Invoke(null, null)); }
+		catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+	}
+}

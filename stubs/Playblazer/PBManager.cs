@@ -1,0 +1,331 @@
+// Stand-in for the Playblazer game server SDK (PBManager): a plain in-process server that keeps what the game sends in memory and in GAME_DATA_DIR/playblazer.json and answers each request on the next frames.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Playblazer.Events;
+
+namespace Playblazer
+{
+    public enum ENVIRONMENT { STAGING, PRODUCTION }
+    public enum PBRuntimePlatform { Unity }
+    public delegate void PBSuccess(JToken data, string tag);
+    public delegate void PBFailure(int code, string message, string tag);
+    public class PBPollConfig { public int pollInterval, pollSize; }
+    public class PBConnectionSettings { public int retryCount, connectTimeout; }
+
+    public class PBUser
+    {
+        public string userName;
+        public PBUser(string userName) { this.userName = userName; }
+    }
+
+    public class PBManager : MonoBehaviour
+    {
+        public static bool use_http, debug_output;
+        public static PBFailure OnNetworkError, OnServerError, OnProfileLockedError, OnServerMaintenanceError;
+        public int notification_poll_interval, notification_msg_limit;
+        public PBPollConfig clanActivityPollConfig = new PBPollConfig();
+        public PBConnectionSettings connectionSettings = new PBConnectionSettings();
+        public string app_id, secret_key;
+        public ENVIRONMENT env;
+        public PBRuntimePlatform runtimePlatform;
+        Dictionary<ENVIRONMENT, string> urls = new Dictionary<ENVIRONMENT, string>();
+        static readonly Queue<Action> replies = new Queue<Action>();
+        static JObject db;
+
+        public void SetBaseUrl(ENVIRONMENT e, string url) { urls[e] = url; }
+        public string BaseURL { get { string u; urls.TryGetValue(env, out u); return u; } }
+
+        void Awake() { DontDestroyOnLoad(gameObject); }
+
+        void Update()
+        {
+            for (int n = replies.Count; n > 0; n--) replies.Dequeue()();
+        }
+
+        public static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+
+        static string DbFile { get { return Path.Combine(Application.persistentDataPath, "playblazer.json"); } }
+
+        public static JObject DB
+        {
+            get
+            {
+                if (db == null)
+                {
+                    db = File.Exists(DbFile) ? JObject.Parse(File.ReadAllText(DbFile)) : new JObject();
+                    foreach (string k in new[] { "users", "clans", "chat", "groups" })
+                        if (db[k] == null) db[k] = new JObject();
+                }
+                return db;
+            }
+        }
+
+        static void Save()
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(DbFile, DB.ToString());
+        }
+
+        public static void Reply(Func<PBSuccess> ev, JToken data, string tag)
+        {
+            Save();
+            JToken d = data == null ? null : data.DeepClone();
+            replies.Enqueue(() => { PBSuccess h = ev(); if (h != null) h(d, tag); });
+        }
+
+        public static void Fail(Func<PBFailure> ev, int code, string msg, string tag)
+        {
+            if (debug_output) Debug.Log("Playblazer: " + code + " " + msg);
+            replies.Enqueue(() => { PBFailure h = ev(); if (h != null) h(code, msg, tag); });
+        }
+
+        public static JObject Users { get { return (JObject)DB["users"]; } }
+        public static JObject Clans { get { return (JObject)DB["clans"]; } }
+
+        public static JObject User(string userName)
+        {
+            return string.IsNullOrEmpty(userName) ? null : Users[userName.ToLowerInvariant()] as JObject;
+        }
+
+        public static string NewId(string prefix)
+        {
+            int n = (int)(DB["seq"] ?? 0) + 1;
+            DB["seq"] = n;
+            return prefix + n;
+        }
+
+        public static JObject Obj(JObject o, string key)
+        {
+            if (!(o[key] is JObject)) o[key] = new JObject();
+            return (JObject)o[key];
+        }
+
+        public static JObject Merge<T>(JObject o, string key, IDictionary<string, T> values)
+        {
+            JObject t = Obj(o, key);
+            if (values != null) foreach (KeyValuePair<string, T> kv in values) t[kv.Key] = JToken.FromObject(kv.Value);
+            return t;
+        }
+
+        // Adds sign*amount to each currency; a debit past the balance changes nothing and returns false.
+        public static bool Add(JObject wallet, IDictionary<string, float> amounts, int sign)
+        {
+            foreach (KeyValuePair<string, float> kv in amounts)
+                if ((float)(wallet[kv.Key] ?? 0f) + sign * kv.Value < 0) return false;
+            foreach (KeyValuePair<string, float> kv in amounts)
+                wallet[kv.Key] = (float)(wallet[kv.Key] ?? 0f) + sign * kv.Value;
+            return true;
+        }
+
+        public static void GetCurrentTime(string tag) { Reply(() => Timer.OnCurrentTimeRequestSuccess, new JObject { ["time"] = Now }, tag); }
+
+        #region PROFILE
+        public static void CreateProfile(JObject profile, string tag)
+        {
+            string userName = (string)profile["userName"];
+            if (User(userName) != null) { Fail(() => UserProfile.OnProfileCreationFailed, 409, "user exists", tag); return; }
+            profile["created"] = Now;
+            foreach (string k in new[] { "attrs", "profileScores", "wallet", "inventory", "savedData" }) Obj(profile, k);
+            profile["sessions"] = new JArray();
+            Users[userName.ToLowerInvariant()] = profile;
+            Reply(() => UserProfile.OnProfileCreated, profile, tag);
+        }
+
+        public static void Login(string userName, IDictionary<string, string> login, string tag)
+        {
+            JObject u = User(userName);
+            if (u == null) { Fail(() => UserProfile.OnLoginFailed, 404, "unknown user", tag); return; }
+            JObject l = Obj(u, "login");
+            l["prev_rg_version"] = l["rg_version"] ?? "";
+            Merge(u, "login", login);
+            u["lastLogin"] = Now;
+            Reply(() => UserProfile.OnLoginSucceeded, u, tag);
+        }
+
+        public static void GetProfile(string userName, string tag)
+        {
+            JObject u = User(userName);
+            if (u == null) Fail(() => UserProfile.OnProfileRetrievalFailed, 404, "unknown user", tag);
+            else Reply(() => UserProfile.OnProfileRetrieved, u, tag);
+        }
+
+        public static void UpdateProfile(string userName, IDictionary<string, object> values, string tag)
+        {
+            JObject u = User(userName);
+            if (u == null) { Fail(() => UserProfile.OnProfileUpdateFailed, 404, "unknown user", tag); return; }
+            foreach (KeyValuePair<string, object> kv in values) u[kv.Key] = kv.Value == null ? null : JToken.FromObject(kv.Value);
+            Reply(() => UserProfile.OnProfileUpdated, u, tag);
+        }
+
+        // Profiles whose user name, name or device matches the query (case-insensitive part of it).
+        public static void SearchProfiles(string query, string tag)
+        {
+            string q = (query ?? "").ToLowerInvariant();
+            JArray found = new JArray(Users.Properties().Select(p => p.Value).Where(u =>
+                ((string)u["userName"] ?? "").ToLowerInvariant().Contains(q) || ((string)u["name"] ?? "").ToLowerInvariant().Contains(q) || (string)u["deviceID"] == query));
+            Reply(() => UserProfile.OnProfileSearchCompleted, found, tag);
+        }
+
+        public static void GetHistory(string userName, int limit, string tag)
+        {
+            JObject u = User(userName);
+            if (u == null) { Fail(() => UserProfile.OnHistoryRequestFailed, 404, "unknown user", tag); return; }
+            Reply(() => UserProfile.OnHistoryRetrieved, new JArray(((JArray)u["sessions"]).Reverse().Take(limit)), tag);
+        }
+
+        // Random opponents: other profiles, at most limit of them.
+        public static void FindOpponents(string userName, int limit, string tag)
+        {
+            List<JToken> others = Users.Properties().Where(p => p.Name != (userName ?? "").ToLowerInvariant()).Select(p => p.Value).ToList();
+            System.Random r = new System.Random();
+            JArray found = new JArray(others.OrderBy(x => r.Next()).Take(limit));
+            if (found.Count == 0) Fail(() => Lobby.OnRandomOppnSearchFailed, 404, "no opponents", tag);
+            else Reply(() => Lobby.OnRandomOppnsFound, found, tag);
+        }
+        #endregion
+
+        #region SCORES_WALLET_STORAGE_SESSIONS
+        public static void UpdateScores(string userName, IDictionary<string, string> scores, string leagueId, string tag)
+        {
+            JObject u = User(userName);
+            if (u == null) { Fail(() => Scores.OnProfileScoreUpdateFailed, 404, "unknown user", tag); return; }
+            // Scores of a league are kept apart from the profile's own.
+            JObject s = string.IsNullOrEmpty(leagueId) ? Obj(u, "profileScores") : Obj(Obj(u, "leagueScores"), leagueId);
+            foreach (KeyValuePair<string, string> kv in scores) { double d; s[kv.Key] = double.TryParse(kv.Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d) ? (JToken)d : kv.Value; }
+            Reply(() => Scores.OnProfileScoresUpdated, new JObject { ["userName"] = u["userName"], ["scores"] = u["profileScores"] }, tag);
+        }
+
+        // Leaderboard of a score key, in a league (or overall): {id, entries: [{userName, name, clan, score, rank}]}, best first.
+        public static void GetLeaderboard(string id, string leagueId, string key, string clanId, int limit, bool nearby, string tag)
+        {
+            var rows = Users.Properties().Select(p => (JObject)p.Value)
+                .Where(u => clanId == null || (string)u["clan"] == clanId)
+                .Select(u => new { u, s = string.IsNullOrEmpty(leagueId) ? u["profileScores"] : u.SelectToken("leagueScores." + leagueId) })
+                .Where(x => x.s != null && x.s[key] != null)
+                .OrderByDescending(x => (double)x.s[key]).ToList();
+            JArray list = new JArray();
+            for (int i = 0; i < rows.Count && list.Count < limit; i++)
+                list.Add(new JObject { ["userName"] = rows[i].u["userName"], ["name"] = rows[i].u["name"], ["clan"] = rows[i].u["clan"], ["score"] = rows[i].s[key], ["rank"] = i + 1 });
+            JObject res = new JObject { ["id"] = id, ["entries"] = list };
+            if (nearby) Reply(() => Leaderboards.OnUserLBNearbyEntriesRetrieved, res, tag);
+            else Reply(() => Leaderboards.OnGlobalLBRetrieved, res, tag);
+        }
+
+        public static void ChangeWallet(string userName, IDictionary<string, float> amounts, int sign, string tag)
+        {
+            JObject u = User(userName);
+            if (u == null || !Add(Obj(u, "wallet"), amounts, sign))
+            {
+                if (sign > 0) Fail(() => Wallet.OnWalletCreditFailed, u == null ? 404 : 400, "credit failed", tag);
+                else Fail(() => Wallet.OnWalletDebitFailed, u == null ? 404 : 400, u == null ? "unknown user" : "insufficient balance", tag);
+                return;
+            }
+            if (sign > 0) Reply(() => Wallet.OnWalletCreditSuccess, u["wallet"], tag);
+            else Reply(() => Wallet.OnWalletDebitSuccess, u["wallet"], tag);
+        }
+
+        public static void GetState(string userName, string tag)
+        {
+            JObject u = User(userName);
+            if (u == null) Fail(() => Storage.OnStateRetrievalFailed, 404, "unknown user", tag);
+            else Reply(() => Storage.OnStateRetrieved, new JObject { ["userName"] = u["userName"], ["data"] = u["savedData"], ["version"] = u["savedDataVersion"] ?? 0 }, tag);
+        }
+
+        public static void UpdateState(string userName, IDictionary<string, string> data, string tag)
+        {
+            JObject u = User(userName);
+            if (u == null) { Fail(() => Storage.OnStateUpdateFailed, 404, "unknown user", tag); return; }
+            Merge(u, "savedData", data);
+            u["savedDataVersion"] = (int)(u["savedDataVersion"] ?? 0) + 1;
+            Reply(() => Storage.OnStateUpdated, new JObject { ["data"] = u["savedData"], ["version"] = u["savedDataVersion"] }, tag);
+        }
+
+        public static void SendSession(JObject session, string tag)
+        {
+            JObject u = User((string)session["userName"]);
+            if (u == null) { Fail(() => Sessions.OnNewCompletedSessionFailed, 404, "unknown user", tag); return; }
+            session["id"] = NewId("s");
+            session["time"] = Now;
+            ((JArray)u["sessions"]).Add(session);
+            JObject opp = User((string)session["opponent"]);
+            if (opp != null && opp != u) { JObject c = (JObject)session.DeepClone(); c["revenge"] = true; ((JArray)opp["sessions"]).Add(c); }
+            Reply(() => Sessions.OnNewCompletedSessionSent, session, tag);
+        }
+        #endregion
+
+        #region NOTIFICATIONS_CHAT
+        // Messages posted to the user (or to a channel the user reads) since the last poll.
+        public static void PollNotifications(string userName, string tag)
+        {
+            JObject u = User(userName);
+            if (u == null) { Fail(() => Notifications.OnNotificationReqFailed, 404, "unknown user", tag); return; }
+            JArray inbox = u["inbox"] as JArray ?? new JArray();
+            u["inbox"] = new JArray();
+            Reply(() => Notifications.OnNotificationMsgsReceived, inbox, tag);
+        }
+
+        public static void PostMessage(string from, string to, string channel, string text, string tag)
+        {
+            JObject sender = User(from), target = User(to);
+            if (sender == null || (to != null && target == null)) { Fail(() => Notifications.OnPostNotificationFailed, 404, "unknown user", tag); return; }
+            JObject msg = new JObject { ["id"] = NewId("m"), ["from"] = sender["userName"], ["fromName"] = sender["name"], ["to"] = to, ["channel"] = channel, ["message"] = text, ["time"] = Now };
+            JArray chat = DB["chat"][channel] as JArray ?? new JArray();
+            chat.Add(msg);
+            DB["chat"][channel] = chat;
+            if (target != null) { JArray inbox = target["inbox"] as JArray ?? new JArray(); inbox.Add(msg); target["inbox"] = inbox; }
+            Reply(() => Notifications.OnPostNotificationSuccess, msg, tag);
+        }
+
+        public static void JoinChat(IEnumerable<string> channels, string tag)
+        {
+            JObject res = new JObject();
+            foreach (string c in channels) res[c] = DB["chat"][c] ?? new JArray();
+            Reply(() => Chat.OnChatJoinSuccess, res, tag);
+        }
+        #endregion
+
+        #region LEAGUES
+        // Leagues come from the league file: each repeats every "every" seconds from "start" and runs "duration" seconds.
+        // The instance before the current one is completed, the current one runs (or waits), the next is upcoming.
+        public static JArray DataFile(string list)
+        {
+            TextAsset t = Resources.Load<TextAsset>("Playblazer");
+            return t == null ? new JArray() : (JArray)JObject.Parse(t.text)[list];
+        }
+
+        public static JArray LeagueInstances(int from, int to)
+        {
+            JArray res = new JArray();
+            long now = Now;
+            foreach (JObject l in DataFile("leagues"))
+            {
+                long start = (long)l["start"], every = (long)l["every"], dur = (long)l["duration"];
+                long n = (now - start) / every;
+                for (long i = n + from; i <= n + to; i++)
+                {
+                    JObject x = (JObject)l.DeepClone();
+                    x["id"] = (string)l["id"] + "_" + i;
+                    x["startTimeStamp"] = start + i * every;
+                    x["endTimeStamp"] = start + i * every + dur;
+                    res.Add(x);
+                }
+            }
+            return res;
+        }
+
+        public static void GetRunningLeagues(string tag) { Reply(() => Leagues.OnRunningLeaguesRetrieved, LeagueInstances(-1, 1), tag); }
+        public static void GetFutureLeagues(string tag) { Reply(() => Leagues.OnFutureLeaguesRetrieved, LeagueInstances(1, 1), tag); }
+
+        public static void GetLeagueDetails(string id, string tag)
+        {
+            JToken l = LeagueInstances(-1, 1).FirstOrDefault(x => (string)x["id"] == id);
+            if (l == null) Fail(() => Leagues.OnLeagueDetailsRetrievalFailed, 404, "unknown league", tag);
+            else Reply(() => Leagues.OnLeagueDetailsRetrieved, l, tag);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,177 @@
+// Stand-in for Unity's scene and prefab deserialization: fills serialized fields as the loader leaves them, and Instantiate's copy of a hierarchy.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Filler
+	{
+		internal const int MaxDepth = 6;
+		internal static List<GameObject> sceneRoots;
+		static readonly HashSet<Type> chain = new HashSet<Type>();
+		internal static void Fill(Component c) { Fill(c, 0); }
+		static void Fill(Component c, int depth)
+		{
+			Type t = c.GetType();
+			bool added = chain.Add(t);
+			try
+			{
+				foreach (FieldInfo f in Serial.Fields(t))
+				{
+					object v;
+					try { v = f.GetValue(c); } catch (Exception) { continue; }
+					if (v is Object o ? o != null : v != null) { if (Serial.IsPlainSerializable(f.FieldType)) FillPlain(v, depth + 1, c.go); continue; }
+					object n = Make(f.FieldType, f.Name, c.go, depth);
+					if (n != null) try { f.SetValue(c, n); } catch (Exception) { }
+				}
+			}
+			finally { if (added) chain.Remove(t); }
+		}
+		internal static void FillPlain(object o, int depth, GameObject host = null)
+		{
+			if (o == null || depth > MaxDepth) return;
+			foreach (FieldInfo f in Serial.Fields(o.GetType()))
+			{
+				if (f.FieldType.IsValueType) continue;
+				object v = f.GetValue(o);
+				if (v is Object uo ? uo != null : v != null) { if (Serial.IsPlainSerializable(f.FieldType)) FillPlain(v, depth + 1, host); continue; }
+				if (host == null && (typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject))) continue;
+				object n = Make(f.FieldType, f.Name, host, depth);
+				if (n != null) f.SetValue(o, n);
+			}
+		}
+		static object Make(Type t, string field, GameObject host, int depth)
+		{
+			if (t == typeof(string)) return "";
+			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+			if (t == typeof(GameObject)) return Child(host, field).go;
+			if (typeof(Component).IsAssignableFrom(t))
+			{
+				if (t == typeof(Transform)) return Child(host, field);
+				for (Transform x = host.tr; x != null; x = x.p) { Component a = x.go.GetComponent(t); if (a != null) return a; }
+				foreach (GameObject r in (IEnumerable<GameObject>)sceneRoots ?? new GameObject[0]) { Component a = r.GetComponent(t); if (a != null) return a; }
+				foreach (GameObject r in World.roots) if (r.keep || r.m_scene == SceneManagement.SceneManager.GetActiveScene()) { Component a = r.GetComponent(t); if (a != null && !(a is Transform)) return a; }
+				if (t.IsAbstract || t.IsGenericTypeDefinition || chain.Contains(t)) return null;
+				Transform k = Child(host, field);
+				Component c = World.AddComponent(k.go, t, false);
+				if (c == null) return null;
+				if (depth < MaxDepth) Fill(c, depth + 1); else FillPlain(c, MaxDepth, null);
+				if (k.go.activeInHierarchy) { World.Awaken(c); }
+				return c;
+			}
+			if (Serial.IsPlainSerializable(t))
+			{
+				if (depth > MaxDepth) return null;
+				object o;
+				try { o = Activator.CreateInstance(t, true); } catch (Exception) { return null; }
+				FillPlain(o, depth + 1, host);
+				return o;
+			}
+			return null;
+		}
+		static Transform Child(GameObject host, string n)
+		{
+			GameObject g = new GameObject(n, true);
+			g.tr.SetParent(host.tr, false);
+			return g.tr;
+		}
+	}
+
+	internal static class Cloner
+	{
+		internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+		{
+			if (original == null) { Debug.LogError("The Object you want to instantiate is null."); throw new ArgumentException("The Object you want to instantiate is null."); }
+			GameObject src = original as GameObject ?? (original as Component)?.go;
+			if (src == null)
+			{
+				Object o;
+				if (original is ScriptableObject) { o = (Object)Activator.CreateInstance(original.GetType(), true); CopyFields(original, o, null, 0); World.CallMsg(o, "Awake"); World.CallMsg(o, "OnEnable"); }
+				else o = original.Shallow();
+				o.name = original.name + "(Clone)";
+				return o;
+			}
+			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			GameObject dst = Build(src, map);
+			dst.name = src.name + "(Clone)";
+			dst.selfActive = false;
+			World.roots.Add(dst);
+			foreach (var kv in new List<KeyValuePair<object, object>>(map)) if (kv.Key is Component a && !(a is Transform)) CopyFields(a, (Component)kv.Value, map, 0);
+			if (parent != null) dst.tr.SetParent(parent, worldStays);
+			else { dst.tr.lp = src.tr.position; dst.tr.lr = src.tr.rotation; dst.tr.ls = src.tr.lossyScale; }
+			if (pos.HasValue) dst.tr.position = pos.Value;
+			if (rot.HasValue) dst.tr.rotation = rot.Value;
+			dst.m_scene = parent != null ? parent.go.m_scene : SceneManagement.SceneManager.GetActiveScene();
+			if (parent == null) World.SetScene(dst, dst.m_scene);
+			dst.SetActive(src.selfActive);
+			return map[original] as Object;
+		}
+		static GameObject Build(GameObject src, Dictionary<object, object> map)
+		{
+			GameObject g = new GameObject(src.name, src.selfActive); World.roots.Remove(g);
+			g.layer = src.layer; g.tag = src.tag; g.isStatic = src.isStatic;
+			map[src] = g; map[src.tr] = g.tr;
+			g.tr.lp = src.tr.lp; g.tr.lr = src.tr.lr; g.tr.ls = src.tr.ls;
+			foreach (Component c in src.comps)
+			{
+				if (c is Transform || c.dead) continue;
+				Component n;
+				try { n = (Component)Activator.CreateInstance(c.GetType(), true); }
+				catch (Exception e) { Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e); continue; }
+				n.go = g; g.comps.Add(n); map[c] = n;
+				if (c is Behaviour b) ((Behaviour)n).SetEnabledSilently(b.enabled);
+			}
+			foreach (Transform k in src.tr.kids)
+			{
+				GameObject kg = Build(k.go, map);
+				kg.tr.p = g.tr; g.tr.kids.Add(kg.tr);
+			}
+			return g;
+		}
+		static IEnumerable<FieldInfo> CloneFields(Type t)
+		{
+			foreach (FieldInfo f in Serial.Fields(t)) yield return f;
+			for (Type x = t; x != null && x != typeof(Object); x = x.BaseType)
+				if (x.Assembly == typeof(Object).Assembly)
+					foreach (FieldInfo f in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly) yield return f;
+		}
+		internal static void CopyFields(object from, object to, Dictionary<object, object> map, int depth)
+		{
+			foreach (FieldInfo f in CloneFields(from.GetType()))
+			{
+				try { f.SetValue(to, Copy(f.GetValue(from), map, depth)); } catch (Exception) { }
+			}
+		}
+		static object Copy(object v, Dictionary<object, object> map, int depth)
+		{
+			if (v == null) return null;
+			object m;
+			if (v is Object) return map != null && map.TryGetValue(v, out m) ? m : v;
+			Type t = v.GetType();
+			if (t.IsValueType || v is string || depth > 10) return v;
+			if (v is Array a && t.GetArrayRank() == 1)
+			{
+				Array r = Array.CreateInstance(t.GetElementType(), a.Length);
+				for (int i = 0; i < a.Length; i++) r.SetValue(Copy(a.GetValue(i), map, depth + 1), i);
+				return r;
+			}
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList r = (IList)Activator.CreateInstance(t);
+				foreach (object x in (IList)v) r.Add(Copy(x, map, depth + 1));
+				return r;
+			}
+			if (Serial.IsPlainSerializable(t))
+			{
+				object r = Activator.CreateInstance(t, true);
+				CopyFields(v, r, map, depth + 1);
+				return r;
+			}
+			return v;
+		}
+	}
+}

@@ -1,0 +1,51 @@
+// The host's side of the player (not Unity API): runs frames on the game clock, sends the phone's focus/pause/quit messages, resets the world for tests.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	public static class Host
+	{
+		public static bool quitRequested;
+		public static float FrameTime { get { return Time.frameStep; } }
+		public static void Step() { World.Step(); }
+		public static void RunFrames(int n) { for (int i = 0; i < n; i++) World.Step(); }
+		public static void RunSeconds(float s) { RunFrames(Math.Max(0, (int)Math.Ceiling(s / Time.frameStep - 1e-4))); }
+		public static bool IsIdle { get { return World.Idle(1f); } }
+		public static int RunUntilIdle(float maxSeconds = 10f)
+		{
+			int n = 0, max = (int)Math.Ceiling(maxSeconds / Time.frameStep);
+			do { World.Step(); n++; } while (n < max && !World.Idle(1f) && !quitRequested);
+			return n;
+		}
+		public static void AddBusyCheck(Func<bool> busy) { World.busy.Add(busy); }
+		public static Action<string> LogOutput { get { return Debug.output; } set { Debug.output = value ?? (s => Console.Out.WriteLine(s)); } }
+		public static Scene LoadScene(string name) { int i = SceneManager.Index(name); if (i < 0) { Debug.LogError("Scene '" + name + "' is not in the scene table."); return default(Scene); } return SceneManager.Build(i, LoadSceneMode.Single); }
+		public static Scene LoadScene(int index) { return SceneManager.Build(index, LoadSceneMode.Single); }
+		public static void SendFocus(bool focus) { Application.FireFocus(focus); World.BroadcastAll("OnApplicationFocus", focus); }
+		public static void SendPause(bool pause) { World.BroadcastAll("OnApplicationPause", pause); }
+		public static void Quit()
+		{
+			SendPause(true);
+			World.BroadcastAll("OnApplicationQuit");
+			Application.FireQuitting();
+			try { PlayerPrefs.Save(); } catch (Exception e) { Debug.LogError("PlayerPrefs.Save: " + e.Message); }
+		}
+		public static void PressKey(KeyCode k) { Input.down.Add(k); }
+		public static GameObject FindActive(string name)
+		{
+			GameObject g = GameObject.Find(name);
+			if (g != null) return g;
+			foreach (Object o in World.FindAll(typeof(MonoBehaviour), false)) if (o.GetType().Name == name) return ((Component)o).go;
+			return null;
+		}
+		public static IEnumerable<GameObject> Roots { get { return World.roots.Where(g => !g.dead).ToArray(); } }
+		public static void Reset()
+		{
+			World.Clear(); Time.Reset(); SceneManager.Reset(); Resources.Reset(); PlayerPrefs.Forget(); Application.ResetPaths(); Screen.Reset();
+			Random.InitState(0); Input.down.Clear(); Input.held.Clear(); quitRequested = false;
+		}
+	}
+}
