@@ -8,11 +8,12 @@ using BriviTec;
 /// </summary>
 public class AsyncLoginHandler
 {
-    const string DEVICE_TAG = "DEVICE_LOGINS";
+    const string DEVICE_TAG = "DEVICE_LOGINS", NAME_TAG = "LOGIN_NAME";
     public static List<RG_Login> ValidLoginDetails;
     public RG_Player player;
     public Action loginupdateCallback;
     AsyncLoginSettings settings;
+    Action nameCallback;
     bool retried;
 
     BriviTecMultiplayer Client { get { return BriviTecMultiplayer.Instance; } }
@@ -20,6 +21,8 @@ public class AsyncLoginHandler
     public AsyncLoginHandler(AsyncLoginSettings settings)
     {
         this.settings = settings;
+        loginupdateCallback = () => AsyncMessageManager.OnAsyncUserName(AsyncGameManager.GetInstance.GetUserName());
+        BriviTecMultiplayer.OnUpdateProfileSuccessEvent += OnNameUpdated;
         BriviTecMultiplayer.OnLoginSuccessEvent += OnLogin;
         BriviTecMultiplayer.OnCreateLoginSuccessEvent += OnCreated;
         BriviTecMultiplayer.OnLoginFailureEvent += OnLoginFailed;
@@ -63,16 +66,25 @@ public class AsyncLoginHandler
         if (AsyncMessageManager.ShowLoginMessageEvent != null) AsyncMessageManager.ShowLoginMessageEvent("Login", msg);
     }
 
-    // The login popup: the name the player enters becomes the profile's name.
+    // The login popup: the name the player enters becomes the profile's name; the callback runs
+    // once the server has it.
     public void ShowLoginPopUp(Action callback)
     {
         if (AsyncMessageManager.ShowLoginPopUpEvent == null) return;
         AsyncMessageManager.ShowLoginPopUpEvent(name =>
         {
             if (string.IsNullOrEmpty(name)) return;
-            Client.UpdateUserName(settings.loginsetting.PatternValidate(name), null);
-            if (callback != null) callback();
+            nameCallback = callback;
+            Client.UpdateUserName(settings.loginsetting.PatternValidate(name), NAME_TAG);
         });
+    }
+
+    void OnNameUpdated(RG_Player p, string tag)
+    {
+        if (tag != NAME_TAG || nameCallback == null) return;
+        Action a = nameCallback;
+        nameCallback = null;
+        a();
     }
 
     // Sign-in answers signed out here.
@@ -87,5 +99,6 @@ public class AsyncLoginHandler
         BriviTecMultiplayer.OnCreateLoginSuccessEvent -= OnCreated;
         BriviTecMultiplayer.OnLoginFailureEvent -= OnLoginFailed;
         BriviTecMultiplayer.OnSearchProfilesSuccessEvent -= OnDeviceLogins;
+        BriviTecMultiplayer.OnUpdateProfileSuccessEvent -= OnNameUpdated;
     }
 }

@@ -330,7 +330,7 @@ public class COwnedCharacter : OwnedItem
 			return;
 
 		//For Color check
-		if(_mat.m_eWrestlerCat != eWrestlerCat.TRANSCENDENT)
+		if(_mat.m_eWrestlerCat != eCharacterColors.TRANSPERENT)
 		{
 			if(this.Character.CharacterColor != _mat.m_eWrestlerCat)
 				return;
@@ -340,7 +340,7 @@ public class COwnedCharacter : OwnedItem
 		if(_mat.m_eWrestlerCat == this.Character.CharacterColor)
 			this.Character.m_iCountAppliedODMatsMyType++;
 
-		if(_mat.m_eWrestlerCat == eWrestlerCat.TRANSCENDENT)
+		if(_mat.m_eWrestlerCat == eCharacterColors.TRANSPERENT)
 			this.Character.m_iCountAppliedODMatsTrans++;
 		
 		// Stats are rebuilt after the counters change, so the new counts take effect.

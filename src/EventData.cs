@@ -136,6 +136,7 @@ public class EventData
     public AllianceEventProgressionData AllianceModeData
     {
         get { if (m_AllianceMode == null) m_AllianceMode = new AllianceEventProgressionData(this); return m_AllianceMode; }
+        set { m_AllianceMode = value; }
     }
 
     public PvPTagProgressionData PvPTagModeData

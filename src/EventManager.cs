@@ -186,7 +186,7 @@ public class EventManager
     {
         RG_Player player = BriviTecMultiplayer.Instance.CurrentPlayer;
         if (e == null || player == null || !player.HasJoinedClan) return;
-        if (e.GroupInfo == null || !e.GroupInfo.clanList.Contains(player.clan.id))
+        if (e.GroupInfo == null || !e.GroupInfo.clanList.Exists(c => c != null && c.id == player.clan.id))
             BriviTecMultiplayer.Instance.GetLeagueGroup(e.league, "AutoJoin");
     }
 }

@@ -20,10 +20,8 @@ public enum eModifierTypes { HellInTheCellCage }
 public enum eModifierState { ENABLE, DISABLE, EFFECT_ONLY, Clip_1, Clip_2, Clip_3, Clip_4, Clip_5, Clip_6 }
 public enum eOutroNames { NONE }
 public enum eRankConfigName { NONE }
-public enum eCharOverDriveLevel { None, Level_1 }
+public static class eCharOverDriveLevel { public const int None = 0, Level_1 = 1; }
 public enum eOverDriveLevel { NO_OVERDRIVE }
-public enum eWrestlerCat { NONE, TRANSCENDENT }
-public enum eCharacterSpecialType { NONE }
 public enum eSpecialSubType { GACHAPOOL = -1 }
 public enum eEllaRexRwdID { NONE }
 public enum eItemSponsoredCategory { NONE, MT_DEW }
@@ -34,7 +32,7 @@ public enum eFilterRankUpItemType { ITEM = 100 }
 public enum eFilterSkillMaterialItemType { ITEM = 101 }
 public enum eFilterClassType { NONE }
 public enum eItemTimerType { NONE, VISIBILITY, PRICE_DISCOUNT, QUANTITY_BONUS }
-public enum eCurrencyType { NONE, PVE_EVENT_CURRENCY, PREMIUM_CURRENCY, PVP_EVENT_CURRENCY, ALLI_CURRENCY, GOLD = PVE_EVENT_CURRENCY, CASH = PREMIUM_CURRENCY, DIAMOND = PREMIUM_CURRENCY }
+public enum eCurrencyType { NONE = -1, PVE_EVENT_CURRENCY, PREMIUM_CURRENCY, PVP_EVENT_CURRENCY, ALLI_CURRENCY, GOLD = PVE_EVENT_CURRENCY, CASH = PREMIUM_CURRENCY, DIAMOND = PREMIUM_CURRENCY }
 public enum eBoostsPackContentType { NORMAL, XP }
 public enum eRewardItemOptionType { REWARD_ITEM, REWARD_POOL }
 public enum eStoryModeRewardType { DIFFICULTY, FIGHT_100, CHEST, WC_BELT_STORY_FIGHT_BONUS }
@@ -43,17 +41,13 @@ public enum eQuestTaskTypes { FIGHT_WIN_AGAINST_OPP, FIGHT_WIN_FIGHT_TYPE, CHAR_
 public enum eMessageType { RIVAL_WIN_PRE_MSG, RIVAL_WIN_POST_MSG, RIVAL_LOSE_PRE_MSG, RIVAL_LOSE_POST_MSG }
 public enum ePlayerSpendingType { NPU, PU }
 public enum ePVPRewardsType { PVP_1v1_Rewards, PVP_Tag_Rewards }
-public enum eRivalsGroup { NONE }
+public enum eRivalsGroup { PHOENIX, ROYALCOBRA, NONE }
 public enum eRequestFilter { LEVEL, XP, TOTAL_LOYALTY }
 public enum ePlayerTeamType { NONE, RAW_VS_SMACKDOWN, ICONS_VS_FREE_AGENTS }
 public enum eLoginType { None, Facebook }
 public enum ePurchaseType { Consumable, Subscription }
 public enum BundlePurchaseType { CONSUMABLE, SUBSCRIPTION }
 public enum eIAPPurchaseType { CONSUMABLE, NON_INHOUSE_SUBSCRIPTION }
-public enum eSubscriptionStatus { ACTIVE, EXPIRED }
 public enum eCountryTier { TIER_1, TIER_2, TIER_3 }
-public enum eSubStates { SETTINGS }
-public enum eMenuNavigation { INVALID = -1 }
-public enum ePlaylistEndState { Stop, Loop }
+public enum ePlaylistEndState { Stop, Loop, PlayNext }
 public enum ePlaylistRestartState { Restart, Continue }
-public static class eWalletMode { public static readonly NorneRex.dm Normal = NorneRex.dm.hup; }

@@ -55,7 +55,7 @@ public class GameManager : MonoBehaviour
     public GameVariables m_gameVariables;
     public PromotionEvent m_PromotionEvent;
     public LevelManager CurrentSceneManager;
-    public ClanService.ClanRulesDataList m_clanRulesDataList;
+    public ClanService.ClanRulesData m_clanRulesDataList;
     public NarrationData NarrationDataForFixedSeason;
     public SeasonNarrationData SeasonNarrationData;
     public EpisodeNarrationData EpisodeNarrationData;
@@ -165,7 +165,10 @@ public class GameManager : MonoBehaviour
         MySaveData = new PlayerSaveData();
         m_PromotionEvent = new PromotionEvent();
         moreGamesFeeds = new List<UIFeed>();
-        m_clanRulesDataList = Resources.Load<ClanService.ClanRulesDataList>(ClanService.ClanRulesDataList.AssetPath);
+        ClanService.ClanRulesDataList clanRules = Instantiate(Resources.Load<ClanService.ClanRulesDataList>(ClanService.ClanRulesDataList.AssetPath));
+        clanRules.name = "_ClanRulesDataList";
+        clanRules.Load();
+        m_clanRulesDataList = clanRules.dataList;
         NarrationDataForFixedSeason = Resources.Load<NarrationData>(StringIdentifier.SO_PATH_FIXED_SEASON_NARRATION_DATA);
         SeasonNarrationData = Resources.Load<SeasonNarrationData>(StringIdentifier.SO_PATH_SEASON_NARRATION_DATA);
         EpisodeNarrationData = Resources.Load<EpisodeNarrationData>(StringIdentifier.SO_PATH_EPISODE_NARRATION_DATA);
@@ -200,12 +203,14 @@ public class GameManager : MonoBehaviour
         yield return null;
 
         MyGameSettingsData.Load();
-        MyStoreDataManager.Initialize();
-        FlushPricingCallbacks();
+        MyWareHouse.Initialiaze();
         PanelSplash.Progress = 0.2f;
         yield return null;
 
-        MyWareHouse.Initialiaze();
+        // The store links the warehouse's items to their prices; items that asked before get
+        // theirs now.
+        MyStoreDataManager.Initialize();
+        FlushPricingCallbacks();
         PanelSplash.Progress = 0.4f;
         yield return null;
 
@@ -226,10 +231,11 @@ public class GameManager : MonoBehaviour
         PanelSplash.Progress = 0.7f;
         yield return null;
 
-        // The saved state fills the player and the progression made above.
+        // The timed loot cases exist before the saved state fills them, with the player and the
+        // progression made above.
+        TimedGachaManager.Initialize();
         MySaveData.Load();
         MyPlayerData.InitialiazeTeamSystem();
-        TimedGachaManager.Initialize();
         MyPlayerData.Initialiaze();
         AchivementManager.InitializeAchievementsHandlers();
         m_GOW_IsFirstLaunch = string.IsNullOrEmpty(MyPlayerData.m_intallDate);

@@ -15,8 +15,9 @@ public class MenuManager : MonoBehaviour
     public static Action<string> OnStageAnimEvent;
     public static Action<eGameMode> OnStageBackgroundEvent;
     public static Action<eArenaType> OnStageArenaEvent;
-    public static Action<SquadInfo, CameraState, Action<MenuCharacterBase>> OnUnitPlayerPreviewEvent;
-    public static Action<SquadInfo, CameraState, Action<MenuCharacterBase>> OnUnitOpponentPreviewEvent;
+    public delegate void UnitPreviewDelegate(SquadInfo info, CameraState state, Action<MenuCharacterBase> callback = null);
+    public static UnitPreviewDelegate OnUnitPlayerPreviewEvent;
+    public static UnitPreviewDelegate OnUnitOpponentPreviewEvent;
     public static Action<SquadInfo, string, Action<MenuCharacterBase>> OnUnitOutfitPreviewEvent;
     public static Action<MenuCharacterController.eCharAnimStates> OnUnitAnimEvent;
     public static Action<LockerRoomController.eLockerRoomVFX> OnLockerRoomVFXEvent;
@@ -34,6 +35,9 @@ public class MenuManager : MonoBehaviour
     private bool _blur;
     private bool _lootActive;
     private bool _lootOpen;
+    private string _stageAnim = string.Empty;
+    private eGameMode _stageMode = eGameMode.NONE;
+    private eArenaType _stageArena;
 
     public CameraState CurrentCamera { get { return _camera; } }
     public bool Blur { get { return _blur; } }
@@ -57,6 +61,13 @@ public class MenuManager : MonoBehaviour
         OnUnitOpponentPreviewEvent += OnUnitOpponentPreview;
         OnLootLoadEvent += OnLootLoad;
         OnLootOpenEvent += OnLootOpened;
+        OnStageAnimEvent += OnStageAnim;
+        OnStageBackgroundEvent += OnStageBackground;
+        OnStageArenaEvent += OnStageArena;
+        OnUnitAnimEvent += OnUnitAnim;
+        OnLockerRoomVFXEvent += OnLockerRoomVFX;
+        OnLootDragEvent += OnLootDrag;
+        OnUnitOutfitPreviewEvent += OnUnitOutfitPreview;
     }
 
     void Start()
@@ -72,6 +83,13 @@ public class MenuManager : MonoBehaviour
         OnUnitOpponentPreviewEvent -= OnUnitOpponentPreview;
         OnLootLoadEvent -= OnLootLoad;
         OnLootOpenEvent -= OnLootOpened;
+        OnStageAnimEvent -= OnStageAnim;
+        OnStageBackgroundEvent -= OnStageBackground;
+        OnStageArenaEvent -= OnStageArena;
+        OnUnitAnimEvent -= OnUnitAnim;
+        OnLockerRoomVFXEvent -= OnLockerRoomVFX;
+        OnLootDragEvent -= OnLootDrag;
+        OnUnitOutfitPreviewEvent -= OnUnitOutfitPreview;
         Instance = null;
     }
 
@@ -93,6 +111,21 @@ public class MenuManager : MonoBehaviour
     }
 
     void OnCameraBlur(bool blur) { _blur = blur; }
+    void OnStageAnim(string anim) { _stageAnim = anim; }
+    void OnStageBackground(eGameMode mode) { _stageMode = mode; }
+    void OnStageArena(eArenaType arena) { _stageArena = arena; }
+    void OnLockerRoomVFX(LockerRoomController.eLockerRoomVFX vfx) { }
+    void OnLootDrag(bool world) { }
+
+    void OnUnitAnim(MenuCharacterController.eCharAnimStates anim)
+    {
+        if (UnitPlayer != null && UnitPlayer.m_animator != null) UnitPlayer.AnimUnit(anim);
+    }
+
+    void OnUnitOutfitPreview(SquadInfo info, string mesh, Action<MenuCharacterBase> callback)
+    {
+        UnitPlayer = GetUnit(UnitPlayer, "UnitPlayer");
+    }
 
     void OnUnitPlayerPreview(SquadInfo info, CameraState state, Action<MenuCharacterBase> callback)
     {

@@ -9,6 +9,8 @@ public class PanelBase : MonoBehaviour
 {
     public float delayOn = 0.25f;
     public float delayOff = 0.25f;
+    public Vector3 posOn;
+    public Vector3 posOff;
 
     private bool _active;
     private bool _inTransition;
@@ -28,7 +30,7 @@ public class PanelBase : MonoBehaviour
     /// <summary>
     /// Runs InitializePanel once; with hide the panel starts inactive.
     /// </summary>
-    public void Initialize(bool hide)
+    public void Initialize(bool hide = true)
     {
         if (!_initialized)
         {
@@ -50,6 +52,7 @@ public class PanelBase : MonoBehaviour
         gameObject.SetActive(true);
         StopTransition();
         PrepareEnablePanel(instant);
+        Slide(posOff, posOn, instant ? 0f : delayOn);
         if (instant || delayOn <= 0f || !gameObject.activeInHierarchy)
         {
             _inTransition = false;
@@ -68,6 +71,7 @@ public class PanelBase : MonoBehaviour
         _active = false;
         StopTransition();
         PrepareDisablePanel(instant);
+        Slide(posOn, posOff, instant ? 0f : delayOff);
         if (instant || delayOff <= 0f || !gameObject.activeInHierarchy)
         {
             FinishDisable();
@@ -77,6 +81,17 @@ public class PanelBase : MonoBehaviour
             _inTransition = true;
             _transition = StartCoroutine(TransitionOff());
         }
+    }
+
+    /// <summary>
+    /// A panel with on and off positions slides between them.
+    /// </summary>
+    void Slide(Vector3 from, Vector3 to, float time)
+    {
+        if (posOn == posOff) return;
+        transform.localPosition = from;
+        if (time > 0f && gameObject.activeInHierarchy) TweenPosition.Begin(gameObject, time, to);
+        else transform.localPosition = to;
     }
 
     void StopTransition()

@@ -18,7 +18,18 @@ public class PanelGameInput : PanelBase
     public Coroutine m_TagInCoroutine;
     bool m_timeEnded;
 
+    public Camera cameraUI;
+
     public static ControlsScript ControlScript { get { return UFE.GetPlayer1ControlsScript(); } }
+
+    // The fight starts when its input comes up in the fight scene: the two sides, then the arena.
+    public override void CompleteEnablePanel()
+    {
+        LevelManager level = LevelManager.Instance;
+        if (level == null || level.InputHandler != null) return;
+        level.AttemptStartGame(cameraUI);
+        level.LoadArena();
+    }
 
     public void InitControlCallbacks()
     {
@@ -80,7 +91,9 @@ public class PanelGameInput : PanelBase
     public void OnButton_DashBack() { Cast(eButton.DASH_BACK, m_disableBck); }
     public void OnButton_DashForward() { Cast(eButton.DASH_FORWARD, m_disableFwd); }
     public void OnButton_Taunt() { Cast(eButton.TAUNT, m_disableTaunt); }
-    public void OnButton_Special(int a_slot) { Cast((eButton)((int)eButton.MOVE_1 + a_slot), m_disableSpecialAttacks); }
+    public void OnButton_Special1() { Cast(eButton.MOVE_1, m_disableSpecialAttacks); }
+    public void OnButton_Special2() { Cast(eButton.MOVE_2, m_disableSpecialAttacks); }
+    public void OnButton_Special3() { Cast(eButton.MOVE_3, m_disableSpecialAttacks); }
 
     public void OnButton_Charge()
     {

@@ -49,12 +49,14 @@ public class PanelMenuAlliance : PanelBase
         panelHome.Initialize(true);
         OnAllianceUserInfoEvent += OnAllianceUserInfo;
         OnAllianceSendInviteEvent += OnAllianceSendInvite;
+        OnAllianceSeasonRefreshEvent += OnAllianceSeasonRefresh;
     }
 
     public override void DestroyPanel()
     {
         OnAllianceUserInfoEvent -= OnAllianceUserInfo;
         OnAllianceSendInviteEvent -= OnAllianceSendInvite;
+        OnAllianceSeasonRefreshEvent -= OnAllianceSeasonRefresh;
         if (Instance == this) Instance = null;
     }
 
@@ -68,6 +70,14 @@ public class PanelMenuAlliance : PanelBase
     public override void PrepareDisablePanel(bool instant)
     {
         if (panelHome.Active) panelHome.Disable(instant);
+    }
+
+    /// <summary>
+    /// A season changed: the alliance's leagues are asked for again.
+    /// </summary>
+    void OnAllianceSeasonRefresh()
+    {
+        GameManager.Instance.EventManager.SortEvents(true);
     }
 
     void OnAllianceUserInfo(RG_User user)

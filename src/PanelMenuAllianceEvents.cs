@@ -983,7 +983,7 @@ public class PanelMenuAllianceEvents : PanelMenuEvents
                     // A new event set is added when none is active or the active one has
                     // completed; otherwise an unchosen battle group (index -1) sends the player
                     // back to battle group select.
-                    if (eventData.AllianceModeData.ActiveEventSet == null || eventData.AllianceModeData.ActiveEventSet.Status >= eStatus.COMPLETED)
+                    if (eventData.AllianceModeData.ActiveEventSet == null || eventData.AllianceModeData.ActiveEventSet.Status >= eEventSetStatus.COMPLETED)
                     {
                         eventData.AllianceModeData.AddNewEventSet((BattleGroupEpisodeData)eventData.m_episodeData);
                         State = eEventsState.SELECT_BATTLEGROUP;
@@ -1174,7 +1174,7 @@ public class PanelMenuAllianceEvents : PanelMenuEvents
                 UIManager.OnMenuQuitPopupEvent();
                 break;
             case eEventsState.SELECT_BATTLEGROUP:
-                if (PanelMenuBattleGroupSelect.state == PanelMenuEpisodeSelect.eState.LIST)
+                if (PanelMenuBattleGroupSelect.state == eBattleGroupSelect.SELECT_BATTLEGROUP_COUNT)
                 {
                     State = eEventsState.EVENTS;
                 }

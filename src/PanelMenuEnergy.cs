@@ -31,7 +31,7 @@ public class PanelMenuEnergy : PanelBase
 
 	private PanelMenuItemSelectObject selectCurrent = null;
 
-	private NorneRex.dm selectCost = null;
+	private NorneRex.dm selectCost;
 
 	private UIManager.MenuState selectMenu;
 

@@ -653,7 +653,7 @@ public class PanelMenuHome : PanelBase
 
 		// A navigation target takes precedence over a pack purchase; a feed with neither only
 		// sends analytics.
-		if (characterFeed.navigate != eMenuNavigation.INVALID)
+		if (characterFeed.navigate != UIFeedNavigation.NONE)
 		{
 			feedController.GotoScreen(characterFeed);
 		}

@@ -1230,7 +1230,7 @@ public class PanelMenuItems : PanelBase
                 break;
             case PopupButtonClick.LeftButtonClick:
                 break;
-            case PopupButtonClick.OutofBoundsButtonClick:
+            case PopupButtonClick.CloseButtonClick:
                 break;
         }
 

@@ -1941,7 +1941,7 @@ public class PanelMenuLoot : PanelBase
             // The sale returns the currency type and amount, which are wrapped in an ItemInfo only
             // to show the reward popup.
             var norneRex = GameManager.Instance.MyPlayerData.MyPlayerInventory.SellStashItems(stashSelected);
-            ItemInfo itemInfo = new ItemInfo(eItemCategory.CURRENCY, (int)norneRex.eCurrencyType, 0, (int)norneRex.eType, 0);
+            ItemInfo itemInfo = new ItemInfo(eItemCategory.CURRENCY, (int)norneRex.Currency, 0, (int)norneRex.Amount, 0);
             PanelPopupItemReward rewardPopup = PopupManager.GetInstance.ActivatePopUp<PanelPopupItemReward>("PanelPopupItemReward");
             rewardPopup.ShowPopup(I2.Loc.ScriptLocalization.Get("k_INVENTORY_STASH_SELL"), new List<ItemInfo>() { itemInfo });
         }

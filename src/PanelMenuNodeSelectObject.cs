@@ -1434,7 +1434,7 @@ public class PanelMenuNodeSelectObject : MonoBehaviour
 		// present and below COMPLETED, and the node's first fight must have at least one opponent.
 		// In any other case the giant bar is shown as defeated with zero health.
 		if (a_nodeIndex < GameManager.Instance.CurrentAllianceEvent.m_episodeData.GetDifficulty(curDifficulty).Nodes.Count && a_target != null &&
-			a_target.Status < eStatus.COMPLETED && GameManager.Instance.CurrentAllianceEvent.m_episodeData.GetDifficulty(curDifficulty).Nodes[a_nodeIndex].m_nodeFightList.Count > 0 &&
+			a_target.Status < CooperativeTarget.eStatus.completed && GameManager.Instance.CurrentAllianceEvent.m_episodeData.GetDifficulty(curDifficulty).Nodes[a_nodeIndex].m_nodeFightList.Count > 0 &&
 			GameManager.Instance.CurrentAllianceEvent.m_episodeData.GetDifficulty(curDifficulty).Nodes[a_nodeIndex].m_nodeFightList[0].m_opponentList.Count > 0)
 		{
 			// Boss health starts at the target's limit, loses the score only while the target is
@@ -1442,7 +1442,7 @@ public class PanelMenuNodeSelectObject : MonoBehaviour
 			// shows 0 instead of a negative value.
 			float displayHealth = a_target.Limit;
 			if (a_target.IsInProgress) displayHealth -= a_target.Score;
-			if (a_target.Status >= eStatus.COMPLETED) displayHealth = 0.0f;
+			if (a_target.Status >= CooperativeTarget.eStatus.completed) displayHealth = 0.0f;
 			displayHealth = displayHealth < 0.0f ? 0.0f : displayHealth;
 
 			if (squadGiantObject != null) squadGiantObject.UpdateHealth(displayHealth, a_target.Limit, false);

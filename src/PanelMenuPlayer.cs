@@ -27,6 +27,9 @@ public class PanelMenuPlayer : PanelBase
     public UILabel labelSoftCurrency;
     public UILabel labelHardCurrency;
     public UILabel labelInbox;
+    public UISprite spriteCurrencySoft;
+    public UISprite spriteCurrencyHard;
+    public UIProgressBar barExperience;
     public UISprite spriteCharacter;
     public UISprite spriteFrame;
     public GameObject objStoreOffer;

@@ -71,7 +71,7 @@ public class PanelMenuSettings : PanelBase
         FacebookController.loginCallback += OnLoginFacebook;
         FacebookController.logoutCallback += OnLoginFacebook;
 
-        UIManager.OnMenuSubstateChangeEvent(eSubStates.SETTINGS);
+        UIManager.OnMenuSubstateChangeEvent((int)eSettingsState.SETTINGS);
         UIManager.Instance.ToggleBackground(true);
 
         MenuManager.OnCameraBlurEvent(true);
@@ -696,7 +696,7 @@ public class PanelMenuSettings : PanelBase
         GameManager.Instance.MyPlayerData.MyXpLevels.CacheXpLevelUp();
         // Adds the XP needed for the next level plus 0..199 extra, so one press always reaches at
         // least the next level. The level-up is cached before the XP is added.
-        GameManager.Instance.MyPlayerData.MyXpLevels.AddXp(GameManager.Instance.MyPlayerData.MyXpLevels.GetNextXpLevel() + Random.Range(0, 200));
+        GameManager.Instance.MyPlayerData.MyXpLevels.AddXp((int)(GameManager.Instance.MyPlayerData.MyXpLevels.GetNextXpLevel() + Random.Range(0, 200)));
         GameManager.Instance.MySaveData.Save(false, false);
         UIManager.Instance.GetMenuTutorialActive();
     }

@@ -23,8 +23,8 @@ public class PanelMenuSquadDefenseObject : PanelMenuSquadSelectTeamObject
 		//	Visual:
 		if (_color != eCharacterColors.TRANSPERENT && _color != eCharacterColors.MAX)
 		{
-			spriteBonusGlow.color = GetTypeColor(_color, false);
-			spriteBonus.spriteName = GetTypeSprite(_color);
+			spriteBonusGlow.color = PanelMenuSquadObject.GetTypeColor(_color, false);
+			spriteBonus.spriteName = PanelMenuSquadObject.GetTypeSprite(_color);
 
 			spriteBonus.MakePixelPerfect();
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using I2.Loc;
 
-using DORTEDEX.MainMenu;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -432,7 +431,7 @@ public class PanelMenuSquadSelect : PanelBase
 				data.m_characterDetails = GameManager.Instance.MyWareHouse.MyCharMasterCollection.GetCharacter(data.m_eName, data.m_eRarityType);
 			}
 
-			if(data.m_overrideType != eCharacterSpecialType.NONE)
+			if(data.m_overrideType != eOpponentOverride.NONE)
 			{
 				data.m_characterDetails.InitCharacterDetailsForRankAndLevel(data.m_rank, data.m_level, data.m_overridenHealth, data.m_overridenDamage, data.m_overrideType, data.m_statMultiplier);           
 			}

@@ -288,7 +288,7 @@ public class PanelMenuVersusEventObject : PanelMenuVersusModeObject
                 {
                     // Star count minus one gives the sprite index, e.g. three stars lights
                     // spriteStars[2].
-                    stars.Add(data.modeData.rarityList[i].GetCharacterStars() - 1);
+                    stars.Add(CharacterDetails.GetCharacterStars(data.modeData.rarityList[i]) - 1);
                 }
                 for (i = 0; i < spriteStars.Length; i++)
                 {
@@ -341,7 +341,7 @@ public class PanelMenuVersusEventObject : PanelMenuVersusModeObject
 
                 for (i = 0; i < data.modeData.overDriveList.Count; i++)
 				{
-                    stars.Add(data.modeData.overDriveList[i].GetCharacterStars() - 1);
+                    stars.Add(CharacterDetails.GetCharacterStars(data.modeData.overDriveList[i]) - 1);
 				}
                 for (i = 0; i < spriteStars.Length; i++)
                 {

@@ -13,7 +13,7 @@ public class PopUpBase : PanelBase
 
     [HideInInspector] public string callbackTag;
     [HideInInspector] public int creationOrder;
-    public PopupManager.PopupManagerButtonDelegate callback;
+    [System.NonSerialized] public PopupManager.PopupManagerButtonDelegate callback;
 
     private bool _closed;
 
@@ -35,6 +35,8 @@ public class PopUpBase : PanelBase
     /// </summary>
     public virtual void EscapeKeyHandler()
     {
+        // The manager closes this popup itself, so a close from the callback does nothing.
+        _closed = true;
         if (callbackOnEscape) Report(PopupButtonClick.CloseButtonClick);
     }
 

@@ -190,6 +190,8 @@ public class DifficultyProgressionData
             if (!m_NodesCaptured.Contains(id)) m_NodesCaptured.Add(id);
     }
 
+    public int NodesCaptured { get { return m_NodesCaptured.Count; } }
+    public int NodesCount { get { return Nodes.Count; } }
     public float NodesProgress { get { return Nodes.Count == 0 ? 0f : Math.Min(1f, (float)m_NodesCaptured.Count / Nodes.Count); } }
 
     public float GetProgressTotal() { return NodesProgress; }
@@ -512,9 +514,10 @@ public class StoryModeRivalCacheData
 
     public Reward GetReward(eCharacterNames id)
     {
-        int index = Choices.FindIndex(x => x.ID == id);
-        return index >= 0 && index < Rewards.Count ? Rewards[index] : null;
+        return GetReward(Choices.FindIndex(x => x.ID == id));
     }
+
+    public Reward GetReward(int index) { return index >= 0 && index < Rewards.Count ? Rewards[index] : null; }
 
     public string Pack(int storyIndex)
     {
@@ -609,15 +612,3 @@ public class EpisodeNarrationAttributes { public eFightType m_FightType; public 
 public class CharacterNarrationData { public eSpeakerType m_speakerType; public List<MessageData> m_messageData = new List<MessageData>(); }
 [Serializable]
 public class MessageData { public eMessageType m_messageType; public List<string> m_listofMessageList = new List<string>(); }
-public class RwdData { }
-public class RwdCondition { }
-public class RewardPool { }
-public class DailyOfferItem { }
-public class DailyOfferCollection { }
-public class SquadIncome { }
-public class ModeData { }
-public class EnergyRefills { }
-public class GachaWarehouse { }
-public class CharacterData { }
-public class MemberDonationStats { }
-public class WalletDonation { }

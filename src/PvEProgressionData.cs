@@ -269,7 +269,7 @@ public class PvEProgressionData
     /// required, and Convert throws if any of them is missing or not a number. The losing streaks
     /// and later fields are optional, so shorter saves still load.
     /// </summary>
-    public void Load(string data)
+    public virtual void Load(string data)
     {
         if (!string.IsNullOrEmpty(data))
         {
@@ -1327,7 +1327,7 @@ public class PvEProgressionData
     /// is kept in branch episodes. The bounds check below does not reject -1, so a difficulty index
     /// of -1 gets past it.
     /// </summary>
-    public void ResetProgression()
+    public virtual void ResetProgression()
     {
         if (m_episodes == null || m_episodes.Count <= m_currentEpisodeIndex || m_episodes[m_currentEpisodeIndex].DifficultyData == null || m_episodes[m_currentEpisodeIndex].DifficultyData.Count <= m_currentDifficultyIndex)
             return;

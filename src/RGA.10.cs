@@ -207,7 +207,7 @@ public partial class RGA {
                 }
             case eItemCategory.BOOSTS:
                 {
-                    Boost.sBoostData boostBoost = GameManager.Instance.MyWareHouse.BoostMasterCollection.GetBoostByKey((eBoostID)_item.Subtype1);
+                    BoostBase boostBoost = GameManager.Instance.MyWareHouse.BoostMasterCollection.GetBoostByKey((eBoostID)_item.Subtype1);
                     // This casts the boost's first master parameter to float for param6.
                     // GetBoostByKey must return data for every boost ID sold in the store.
                     float boostValue = (float)boostBoost.m_Param1;
@@ -490,7 +490,7 @@ public partial class RGA {
                 }
                 case eItemCategory.BOOSTS:
                 {
-                    Boost.sBoostData boostBoost = GameManager.Instance.MyWareHouse.BoostMasterCollection.GetBoostByKey((eBoostID)item.SubType1);
+                    BoostBase boostBoost = GameManager.Instance.MyWareHouse.BoostMasterCollection.GetBoostByKey((eBoostID)item.SubType1);
                     float boostValue = (float)boostBoost.m_Param1;
                         eventParams = RGA.GetCompleteParamString(subID, (_subscriptionItem.days - _subscriptionItem.remainingCollections).ToString(), _subscriptionItem.productId, ((eBoostID)item.SubType1).ToString(), item.Quantity.ToString(), boostValue.ToString(), RGA.GetXPLevel(), string.Empty, string.Empty, string.Empty, string.Empty);
                         break;

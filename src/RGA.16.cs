@@ -297,7 +297,7 @@ public partial class RGA
 			PrintEventLogs(System.Reflection.MethodBase.GetCurrentMethod().Name, "Inventory_Snapshot_Rank_Up_Showman",strParam_rank_up_showman);
 		}
 
-		for (int i = (int)eCharacterColors.TRANSPERENT; i < (int)eCharacterColors.RANDOM; i++)
+		for (int i = (int)eCharacterColors.TRANSPERENT; i < (int)eCharacterColors.MAX; i++)
 		{
 			string owned_param = "Inventory_Snapshot_OVERDRIVE_MAT_" + ((eCharacterColors)i).ToString();
 			string strParam_overdrive = GetCompleteParamString(_sessionId.ToString(), inventory.GetOwnedOverDriveMaterialCount(eRarity.STAR_1, (eCharacterColors)i).ToString(), inventory.GetOwnedOverDriveMaterialCount(eRarity.STAR_2, (eCharacterColors)i).ToString(), inventory.GetOwnedOverDriveMaterialCount(eRarity.STAR_3, (eCharacterColors)i).ToString(), inventory.GetOwnedOverDriveMaterialCount(eRarity.STAR_4, (eCharacterColors)i).ToString(), inventory.GetOwnedOverDriveMaterialCount(eRarity.HERO, (eCharacterColors)i).ToString(), string.Empty, string.Empty, string.Empty,GetXPLevel(), string.Empty);
@@ -314,7 +314,7 @@ public partial class RGA
 			}
 		}
 
-		for (int i = (int)eCharacterColors.TRANSPERENT; i < (int)eCharacterColors.RANDOM; i++)
+		for (int i = (int)eCharacterColors.TRANSPERENT; i < (int)eCharacterColors.MAX; i++)
 		{
 			string owned_param = "Inventory_Snapshot_SMASHING_SKILL_" + ((eCharacterColors)i).ToString();
 			string strParam_Smashing = GetCompleteParamString(_sessionId.ToString(), inventory.GetOwnedSmashingSkillsMaterialCount(eRarity.STAR_1, (eCharacterColors)i).ToString(), inventory.GetOwnedSmashingSkillsMaterialCount(eRarity.STAR_2, (eCharacterColors)i).ToString(), inventory.GetOwnedSmashingSkillsMaterialCount(eRarity.STAR_3, (eCharacterColors)i).ToString(), inventory.GetOwnedSmashingSkillsMaterialCount(eRarity.STAR_4, (eCharacterColors)i).ToString(), inventory.GetOwnedSmashingSkillsMaterialCount(eRarity.HERO, (eCharacterColors)i).ToString(), string.Empty, string.Empty, string.Empty,GetXPLevel(), string.Empty);

@@ -261,7 +261,7 @@ public partial class RGA
 
 		string eventParams = state.ToString();
 
-		if (state == eSettingsState.SETTINGS_MENU)
+		if (state == eSettingsState.SETTINGS)
 		{
 			eventParams = GetCompleteParamString
 			(

@@ -778,13 +778,13 @@ public partial class RGA
 			return m_param;
 		}
 		
-		List<RewardItem> m_whiteLvlUpMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.WHITE);
-		List<RewardItem> m_blueLvlUpMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.BLUE);
-		List<RewardItem> m_greenLvlUpMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.GREEN);
-		List<RewardItem> m_orangeLvlUpMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.ORANGE);
-		List<RewardItem> m_purpleLvlUpMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.PURPLE);
-		List<RewardItem> m_yellowLvlUpMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.YELLOW);
-		List<RewardItem> m_redLvlupMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.RED);
+		List<RewardItem> m_whiteLvlUpMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.TRANSPERENT);
+		List<RewardItem> m_blueLvlUpMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.POWERHOUSE);
+		List<RewardItem> m_greenLvlUpMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.BRAWLER);
+		List<RewardItem> m_orangeLvlUpMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.HIGHFLYER);
+		List<RewardItem> m_purpleLvlUpMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.SHOWMAN);
+		List<RewardItem> m_yellowLvlUpMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.TECHNICAL);
+		List<RewardItem> m_redLvlupMat = m_lvlup_param.FindAll(x => x.SubType2 == (int)eCharacterColors.WILDCARD);
 		
 		if (m_whiteLvlUpMat == null || m_whiteLvlUpMat.Count == 0)
 			m_param += ";";

@@ -1115,7 +1115,7 @@ public class StoreDataManager
 					if(storeDataItem.m_inhouseSubscription)
 					{
 						SavedSubscription savedSubscription = GameManager.Instance.ProgressionData.SubscriptionSaveData.GetSubscription(storeDataItem.m_ItemID);
-						if(savedSubscription != null && savedSubscription.GetStatus(GameManager.TimeInSeconds) != eSubscriptionStatus.EXPIRED)
+						if(savedSubscription != null && savedSubscription.GetStatus(GameManager.TimeInSeconds) != eSubscriptionState.INACTIVE)
 						{
 							storeDataItem.m_bIsProductVisble = true;
 							storeDataItem.m_bIsPurschaseEnabled = true; 

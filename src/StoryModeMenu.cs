@@ -184,8 +184,8 @@ public class FightBase
                         {
                             if (GameManager.Instance.ProgressionData.PvPRivalData.OpponentData != null)
                             {
-                                List<OpponentSaveData> oppList = GameManager.Instance.ProgressionData.PvPRivalData.OpponentData.DefenseTeamList;
-                                OpponentSaveData opSaveData = oppList[nodeIndex];
+                                List<CharacterDataSummary> oppList = GameManager.Instance.ProgressionData.PvPRivalData.OpponentData.DefenseTeamList;
+                                CharacterDataSummary opSaveData = oppList[nodeIndex];
                                 opData = new OpponentData(opSaveData, true);
                             }
                         }

@@ -214,7 +214,7 @@ public class UIEvent
 		progression = eventData.Progress;
 		if (eventData.modeData != null)
 		{
-			if (eventData.modeData.costType == RG_LeagueMode.RG_CostType.Gem)
+			if (eventData.modeData.costType == NorneRex.eCurrency.Cash)
 			{
 				entryCurrencyIcon = "Gem";
 			}

@@ -39,6 +39,7 @@ public class UIManager : MonoBehaviour
     public static UIManager Instance { get; private set; }
 
     public UIWidget _pnlMainBG;
+    public UILabel labelToast;
     public PanelSplash panelSplash;
     public PanelLoading panelLoading;
     public PanelBlocker panelBlocker;
@@ -85,6 +86,9 @@ public class UIManager : MonoBehaviour
     private bool _background;
     private bool _nodeSelectChat;
     private MenuManager.CameraState _camera = MenuManager.CameraState.NONE;
+    private int _menuSubstate;
+    private bool _panelsReady;
+    private PopUpBase _quitPopup;
 
     public bool BlockActive { get { return panelBlocker != null && panelBlocker.Active; } }
     public bool NavigationActive { get { return _navigation; } }
@@ -106,12 +110,122 @@ public class UIManager : MonoBehaviour
         LowWidth = aspect < 1.5f;
         OnMenuUITransitionEvent += OnMenuUITransition;
         OnGameUITransitionEvent += OnGameUITransition;
+        OnMenuSubstateChangeEvent += OnMenuSubstateChange;
+        OnMenuQuitPopupEvent += OnMenuQuitPopup;
+        OnGameQuitPopupEvent += OnGameQuitPopup;
+        OnMenuShowToastEvent += OnMenuShowToast;
     }
 
     void Start()
     {
-        foreach (PanelBase panel in AllPanels()) panel.Initialize(true);
+        // The intro's panels start now; the others wait for the game's data (InitializePanels).
+        foreach (PanelBase panel in AllPanels())
+        {
+            if (IsBootPanel(panel)) panel.Initialize(true);
+            else panel.gameObject.SetActive(false);
+        }
+        labelToast.text = string.Empty;
         if (panelSplash != null) panelSplash.Enable(true);
+    }
+
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape)) OnBack();
+    }
+
+    /// <summary>
+    /// The device's back key: a popup closes first, else the screen on top goes back.
+    /// </summary>
+    public void OnBack()
+    {
+        if (PopupManager.GetInstance != null && PopupManager.GetInstance.AttemptClosePopup()) return;
+        if (BlockActive || State == UIState.NULL) return;
+        if (State == UIState.GAME)
+        {
+            if (StateGame == GameState.FIGHT) OnGameUITransitionEvent(GameState.PAUSE);
+            return;
+        }
+        Action back = null;
+        switch (StateMenu)
+        {
+            case MenuState.HOME: back = PanelMenuHome.OnHomeBackEvent; break;
+            case MenuState.STORY: back = PanelMenuStory.OnStoryBackEvent; break;
+            case MenuState.EVENTS: back = PanelMenuEvents.OnEventsBackEvent; break;
+            case MenuState.VERSUS: back = PanelMenuVersus.OnVersusBackEvent; break;
+            case MenuState.SQUAD: back = PanelMenuSquadInfo.OnSquadInfoBackEvent; break;
+            case MenuState.ITEMS: back = PanelMenuItems.OnItemsBackEvent; break;
+            case MenuState.LOOT: back = PanelMenuLoot.OnLootBackEvent; break;
+            case MenuState.STORE: back = PanelMenuStore.OnStoreBackEvent; break;
+            case MenuState.ALLIANCE: back = PanelMenuAllianceEvents.OnAllianceEventsBackEvent; break;
+            case MenuState.SOCIAL: back = PanelMenuSocial.OnSocialBackEvent; break;
+            case MenuState.ENERGY: back = PanelMenuEnergy.OnEnergyBackEvent; break;
+            case MenuState.TTL: back = PanelMenuTTL.OnTTLBackEvent; break;
+        }
+        if (back != null) back();
+        else OnMenuUITransitionEvent(StateMenuPrev != MenuState.NULL && StateMenuPrev != StateMenu ? StateMenuPrev : MenuState.HOME);
+    }
+
+    public int MenuSubstate { get { return _menuSubstate; } }
+
+    void OnMenuSubstateChange(int substate)
+    {
+        _menuSubstate = substate;
+    }
+
+    void OnMenuShowToast()
+    {
+        StopCoroutine("DelayedHideToast");
+        labelToast.text = I2.Loc.ScriptLocalization.Get("k_TOAST_BACK_RESTRICTED");
+        StartCoroutine("DelayedHideToast");
+    }
+
+    System.Collections.IEnumerator DelayedHideToast()
+    {
+        yield return new WaitForSecondsRealtime(1.5f);
+        labelToast.text = string.Empty;
+    }
+
+    /// <summary>
+    /// Back at the top of the menu: the player is asked whether to leave the game.
+    /// </summary>
+    void OnMenuQuitPopup()
+    {
+        if (_quitPopup != null) return;
+        PanelPopupYesNo popup = PopupManager.GetInstance.ActivatePopUp<PanelPopupYesNo>("PanelPopupYesNo", "QuitGame", OnQuitPopup);
+        popup.ShowPopup(I2.Loc.ScriptLocalization.Get("k_POP_QUIT_HEADER"), I2.Loc.ScriptLocalization.Get("k_POP_QUIT_BODY"));
+        _quitPopup = popup;
+    }
+
+    /// <summary>
+    /// Leaving a paused fight: it ends as a loss once the player confirms.
+    /// </summary>
+    void OnGameQuitPopup()
+    {
+        if (_quitPopup != null) return;
+        PanelPopupYesNo popup = PopupManager.GetInstance.ActivatePopUp<PanelPopupYesNo>("PanelPopupYesNo", "QuitFight", OnQuitPopup);
+        popup.ShowPopup(I2.Loc.ScriptLocalization.Get("k_POP_QUIT_FIGHT_HEADER"), I2.Loc.ScriptLocalization.Get("k_POP_QUIT_FIGHT_BODY"));
+        _quitPopup = popup;
+    }
+
+    void OnQuitPopup(string tag, PopupButtonClick button, object obj)
+    {
+        _quitPopup = null;
+        ((PopUpBase)obj).ClosePopup(true);
+        bool yes = button == PopupButtonClick.RightButtonClick;
+        if (tag == "QuitGame")
+        {
+            if (yes) Application.Quit();
+        }
+        else if (yes)
+        {
+            OnGameUITransitionEvent(GameState.FIGHT);
+            UFE.PauseGame(false);
+            UFE.GetPlayer1ControlsScript().EndRound();
+        }
+        else if (UFE.MyLevelManager != null)
+        {
+            UFE.MyLevelManager.m_fightQuit = false;
+        }
     }
 
     void OnDestroy()
@@ -119,6 +233,10 @@ public class UIManager : MonoBehaviour
         if (Instance != this) return;
         OnMenuUITransitionEvent -= OnMenuUITransition;
         OnGameUITransitionEvent -= OnGameUITransition;
+        OnMenuSubstateChangeEvent -= OnMenuSubstateChange;
+        OnMenuQuitPopupEvent -= OnMenuQuitPopup;
+        OnGameQuitPopupEvent -= OnGameQuitPopup;
+        OnMenuShowToastEvent -= OnMenuShowToast;
         Instance = null;
     }
 
@@ -141,6 +259,19 @@ public class UIManager : MonoBehaviour
             panelAchDisplay, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause, panelGameResults };
         foreach (PanelBase p in all) if (p != null) list.Add(p);
         return list;
+    }
+
+    bool IsBootPanel(PanelBase p)
+    {
+        return p == panelSplash || p == panelLoading || p == panelBlocker || p == panelConnecting || p == panelEula || p == panelIntro;
+    }
+
+    void InitializePanels()
+    {
+        if (_panelsReady) return;
+        _panelsReady = true;
+        foreach (PanelBase panel in AllPanels())
+            if (!IsBootPanel(panel)) panel.Initialize(true);
     }
 
     PanelBase GetMenuPanel(MenuState s)
@@ -180,6 +311,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void ShowMenu()
     {
+        InitializePanels();
         State = UIState.MENU;
         StateGame = StateGamePrev = GameState.NULL;
         foreach (PanelBase p in new PanelBase[] { panelSplash, panelLoading, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause, panelGameResults })
@@ -197,6 +329,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void ShowGame()
     {
+        InitializePanels();
         PanelBase menu = GetMenuPanel(StateMenu);
         if (menu != null && menu.Active) menu.Disable(true);
         HidePlayer();
@@ -250,6 +383,7 @@ public class UIManager : MonoBehaviour
 
     public void ShowLoading()
     {
+        if (panelSplash != null && panelSplash.Active) panelSplash.Disable(true);
         if (panelLoading != null) panelLoading.Enable(false);
     }
 
@@ -286,7 +420,7 @@ public class UIManager : MonoBehaviour
         ToggleNavigation(on, false);
     }
 
-    public void ToggleBackground(bool on, bool instant)
+    public void ToggleBackground(bool on, bool instant = false)
     {
         _background = on;
         if (_pnlMainBG != null) _pnlMainBG.cachedGameObject.SetActive(on);

@@ -41,17 +41,21 @@ static class Program
 			string[] p = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 			string rest = p.Length > 1 ? p[1] : "";
 			if (p[0] == "quit") break;
-			switch (p[0])
+			try
 			{
-				case "wait":
-					float s;
-					if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Host.RunSeconds(s); else Console.WriteLine("usage: wait SECONDS");
-					continue;
-				case "call": Call(rest); break;
-				case "type": Type(rest); break;
-				case "screen": Screen(); break;
-				default: Console.WriteLine("unknown command: " + p[0] + " (wait, call, type, screen, quit)"); continue;
+				switch (p[0])
+				{
+					case "wait":
+						float s;
+						if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Host.RunSeconds(s); else Console.WriteLine("usage: wait SECONDS");
+						continue;
+					case "call": Call(rest); break;
+					case "type": TypeInto(rest); break;
+					case "screen": ShowScreen(); continue;
+					default: Console.WriteLine("unknown command: " + p[0] + " (wait, call, type, screen, quit)"); continue;
+				}
 			}
+			catch (Exception e) { Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e); }
 			Host.RunUntilIdle(IdleBound);
 		}
 		Host.Quit();
@@ -67,7 +71,7 @@ static class Program
 		if (a.Length > 2) g.SendMessage(a[1], a[2]); else g.SendMessage(a[1]);
 	}
 
-	static void Type(string rest)
+	static void TypeInto(string rest)
 	{
 		string[] a = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 		if (a.Length < 1) { Console.WriteLine("usage: type OBJECT TEXT"); return; }
@@ -81,12 +85,13 @@ static class Program
 		FieldInfo vf = t.GetField("value", F);
 		if (vp != null) vp.SetValue(input, text); else if (vf != null) vf.SetValue(input, text);
 		else { Console.WriteLine("UIInput has no value"); return; }
+		MethodInfo submit = t.GetMethod("Submit", F, null, System.Type.EmptyTypes, null);
 		MemberInfo cur = (MemberInfo)t.GetProperty("current", F) ?? t.GetField("current", F);
 		Set(cur, input);
 		if (vp == null) Execute(t, input, "onChange");
-		MethodInfo submit = t.GetMethod("Submit", F, null, System.Type.EmptyTypes, null);
-		if (submit != null) submit.Invoke(input, null); else Execute(t, input, "onSubmit");
+		if (submit == null) Execute(t, input, "onSubmit");
 		Set(cur, null);
+		if (submit != null) submit.Invoke(input, null);
 	}
 
 	static void Set(MemberInfo m, object v)
@@ -102,11 +107,10 @@ static class Program
 		if (l != null && ex != null) ex.Invoke(null, new[] { l });
 	}
 
-	static void Screen()
+	static void ShowScreen()
 	{
 		MethodInfo r = game?.GetType("ScreenRenderer")?.GetMethod("Render", BindingFlags.Public | BindingFlags.Static, null, System.Type.EmptyTypes, null);
 		if (r == null) { Console.WriteLine("(no renderer)"); return; }
-		try { Console.WriteLine(r.Invoke(null, null)); }
-		catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+		Console.WriteLine(r.Invoke(null, null));
 	}
 }

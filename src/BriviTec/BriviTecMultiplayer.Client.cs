@@ -117,7 +117,12 @@ namespace BriviTec
 
         public static string GetName(string userName, string firstName, string lastName, string email)
         {
-            switch (RG_ServerLayer.DisplayNameSetting)
+            return GetName(RG_ServerLayer.DisplayNameSetting, userName, firstName, lastName, email);
+        }
+
+        static string GetName(RG_ServerLayer.DisplayName setting, string userName, string firstName, string lastName, string email)
+        {
+            switch (setting)
             {
                 case RG_ServerLayer.DisplayName.FirstName: return string.IsNullOrEmpty(firstName) ? userName : firstName;
                 case RG_ServerLayer.DisplayName.FirstName_LastName: return string.IsNullOrEmpty(firstName) ? userName : (firstName + " " + lastName).Trim();
@@ -197,12 +202,14 @@ namespace BriviTec
         {
             RG_Player p = RG_User.From<RG_Player>(data);
             p.pb_id = p.userName;
+            PlayerDisplaySetting = (RG_ServerLayer.DisplayName)(int)(data["displaySetting"] ?? (int)RG_ServerLayer.DisplayName.Default);
             p.wallet = new RG_Wallet { currencies = data["wallet"].ToObject<Dictionary<string, float>>() };
             p.sessions = new RG_Sessions { sessionList = data["sessions"].Select(RG_Session.Create).ToList() };
             p.clan = clan = null;
             CurrentPlayer = p;
             IsNewProfile = created;
             SaveLogin(p.userName, p.fbId, p.bIsGuest ? RG_Login_Type.Guest : RG_Login_Type.UserName);
+            Debug.Log("BriviTecMultiplayer: logged in as " + p.userName + (created ? " (new profile)" : string.Empty));
             RG_ServerLayer.InitInventory(new PBUser(p.userName));
             if (!string.IsNullOrEmpty(p.clanId)) GroupClan.Details(p.clanId, "LOGIN_CLAN");
             Fire(created ? OnCreateLoginSuccessEvent : OnLoginSuccessEvent, p, tag);
@@ -219,7 +226,7 @@ namespace BriviTec
         {
             PlayerDisplaySetting = setting;
             RG_Player p = CurrentPlayer;
-            PBManager.UpdateProfile(p.userName, new Dictionary<string, object> { { "name", GetName(p.userName, p.firstName, p.lastName, p.email) }, { "displaySetting", (int)setting } }, tag);
+            PBManager.UpdateProfile(p.userName, new Dictionary<string, object> { { "name", GetName(setting, p.name, p.firstName, p.lastName, p.email) }, { "displaySetting", (int)setting } }, tag);
         }
 
         // The name the player chose: the profile stops being a guest.
@@ -294,7 +301,7 @@ namespace BriviTec
             return Clan != null && Clan.savedData.TryGetValue("existingEvents_" + leagueId, out v) ? v : null;
         }
         public void UpdateClanProfileScores(string userName, Dictionary<string, string> scores, string leagueId, string tag) { GroupClan.UpdateScores(ClanId, userName, scores, tag); }
-        public void PostClanActivity(ActivityType type, string message) { GroupClan.PostActivity(ClanId, UserName, type.ToString(), message, null); }
+        public void PostClanActivity(ActivityType type, string message, string tag = null) { GroupClan.PostActivity(ClanId, UserName, type.ToString(), message, tag); }
         public void CreditClanWallet(Dictionary<string, float> amounts, string tag) { GroupClan.ChangeWallet(ClanId, amounts, 1, tag); }
         public void DebitClanWallet(Dictionary<string, float> amounts, string tag) { GroupClan.ChangeWallet(ClanId, amounts, -1, tag); }
         public void AcquireLock(int seconds, string tag) { GroupClan.Lock(ClanId, UserName, seconds, tag); }
@@ -361,7 +368,7 @@ namespace BriviTec
         public RG_ChatChannel Add(JToken msg)
         {
             RG_ChatMessage m = msg.ToObject<RG_ChatMessage>();
-            m.timeStampSec = (double)msg["time"];
+            m.timeStampSec = (ulong)msg["time"];
             RG_ChatChannel c = GetChannel(m.channel);
             if (!c.messages.Exists(x => x.id == m.id)) c.messages.Add(m);
             return c;

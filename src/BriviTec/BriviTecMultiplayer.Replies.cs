@@ -246,7 +246,7 @@ namespace BriviTec
             if (OnClanJoinedLeagueGroup != null) OnClanJoinedLeagueGroup(l);
         }
         void OnLeagueJoinFailed(int code, string msg, string tag) { Fire(OnGetLeagueGroupFailureEvent, code, msg, tag); }
-        void OnGroupLockSuccess(JToken data, string tag) { if (OnAcquireClanLockSuccessEvent != null) OnAcquireClanLockSuccessEvent(new RG_ClanLock { tag = tag, user = (string)data["userName"], startTimeStamp = TimeInSeconds, expiryTimeStamp = (long)data["expiry"] }); }
+        void OnGroupLockSuccess(JToken data, string tag) { if (OnAcquireClanLockSuccessEvent != null) OnAcquireClanLockSuccessEvent(new RG_ClanLock { tag = tag, user = RG_User.From<RG_User>(Playblazer.PBManager.User((string)data["userName"])), startTimeStamp = TimeInSeconds, expiryTimeStamp = (long)data["expiry"] }); }
         void OnGroupLockFailed(int code, string msg, string tag) { if (OnAcquireClanLockFailureEvent != null) OnAcquireClanLockFailureEvent(new RG_ClanLock { tag = tag }, code, msg, tag); }
         void OnGroupUnlockSuccess(JToken data, string tag) { }
         void OnGroupUnlockFailed(int code, string msg, string tag) { }

@@ -80,7 +80,8 @@ namespace BriviTec
 
     public class RG_ClanLock
     {
-        public string tag, user;
+        public string tag;
+        public RG_User user;
         public long startTimeStamp, expiryTimeStamp;
         public long timeRemaining { get { return System.Math.Max(0, expiryTimeStamp - BriviTecMultiplayer.Instance.TimeInSeconds); } }
         public long TimeElapsedSec { get { return BriviTecMultiplayer.Instance.TimeInSeconds - startTimeStamp; } }
@@ -91,7 +92,7 @@ namespace BriviTec
         public ActivityType type;
         public RG_User user;
         public object data;
-        public long creationTimeStamp;
+        public ulong creationTimeStamp;
         public bool IsMine { get { return user != null && BriviTecMultiplayer.IsMatched(user.userName); } }
     }
 

@@ -11,7 +11,7 @@ namespace BriviTec
     {
         public string id, userName, opponent, gameType, league, fromCustomData, toCustomData;
         public BriviTecMultiplayer.RG_Result_Type result;
-        public int from_score, to_score;
+        public double from_score, to_score;
         public bool bTempSession, bRevengeLooping, revenge;
         public long time;
         public RG_ProfileScores fromProfileScores = new RG_ProfileScores(), toProfileScores = new RG_ProfileScores();
@@ -63,7 +63,7 @@ namespace BriviTec
         public enum ChatMessageType { CHAT, SYSTEM }
         public string id, from, fromName, to, toName, channel, message;
         public ChatMessageType msgType;
-        public double timeStampSec;
+        public ulong timeStampSec;
     }
 
     public class RG_ChatChannel

@@ -4,46 +4,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace NorneRex
 {
-    public enum eCurrency { None, Gold, Cash, Hustle, Stable, InApp, GOLD = Gold, CASH = Cash, COINS = Gold, Gems = Cash }
-
-    /// <summary>A cost: currency (ayo) and amount (ayp). hup is the empty cost.</summary>
-    public class dm
-    {
-        public static readonly dm hup = new dm();
-        public eCurrency ayo;
-        public float ayp;
-        public dm() { }
-        public dm(eCurrency currency, float amount) { ayo = currency; ayp = amount; }
-        public eCurrency CurrencyType { get { return ayo; } }
-        public float Amount { get { return ayp; } }
-        public bool huo { get { return ayo != eCurrency.None && ayp > 0; } }
-        public static implicit operator dm(CurrencyAmount c) { return new dm(c.Currency, c.Amount); }
-    }
-
-    public class CurrencyType : dm
-    {
-        public static readonly dm Default = hup;
-    }
-
-    public static class eCostType
-    {
-        public static readonly dm None = dm.hup;
-    }
-
-    public class CurrencyData
-    {
-        public ObscuredLong gold, cash, hustle, stable;
-        public long goldAmount { get { return gold; } set { gold = value; } }
-        public long cashAmount { get { return cash; } set { cash = value; } }
-        public long hustleAmount { get { return hustle; } set { hustle = value; } }
-        public long stableAmount { get { return stable; } set { stable = value; } }
-    }
-
-    public static class WalletCurrency
-    {
-        public delegate void OnWalletSuccessDelegate(bool success);
-    }
-
     /// <summary>
     /// The player's wallet: spends and adds the four currencies on the local balances, keeps the
     /// credited and debited totals, and asks the server layer to follow through the update requests.
@@ -56,7 +16,9 @@ namespace NorneRex
         public static Action<ObscuredLong, int, string> serverCurrencyUpdatedCallback, serverGoldUpdatedCallback, serverHustleUpdatedCallback, serverStableUpdatedCallback;
         public static CurrencyTransactionHandler<eCurrency, int, long, string, ds, Dictionary<string, long>> azh;
         public Dictionary<string, ds> azn = new Dictionary<string, ds>();
-        public long m_goldBalInitial, m_goldEarned, m_cashBalInitial, m_cashEarned;
+        public long m_goldBalInitial, m_goldEarned, m_cashBalInitial, m_cashEarned, totalHustleEarned, totalStableEarned;
+        public long totalGoldEarned { get { return m_goldEarned; } set { m_goldEarned = value; } }
+        public long totalCashEarned { get { return m_cashEarned; } set { m_cashEarned = value; } }
 
         public Wallet()
         {
@@ -168,26 +130,6 @@ namespace NorneRex
     }
 
     public class dq : Wallet { }
-
-    /// <summary>An opponent's wallet as read back from the summary it published.</summary>
-    public class OpponentWallet
-    {
-        public long CU1, CU2, RP1, RP2, PTS1, PTS2, PTS3, PTS4;
-        public ObscuredLong DortedexSeasonBonus1_Points, DortedexSeasonBonus1_Shards, DortedexSeasonBonus2_Points, DortedexSeasonBonus2_Shards, DortedexSeasonBonus3_Points, DortedexSeasonBonus3_Shards;
-    }
-
-    /// <summary>The four balances behind CurrencyWallet: cash, gold, hustle, stable.</summary>
-    internal class dp
-    {
-        internal ObscuredLong huq, hur, hus, hut;
-    }
-
-    /// <summary>The constants a currency item starts from: its category and its starting value.</summary>
-    internal static class IntArrayDecoder
-    {
-        private static readonly int[] values = { (int)eItemCategory.CURRENCY, 0 };
-        internal static int hpk(int index) { return values[index]; }
-    }
 
     public static class m_WcInstance
     {

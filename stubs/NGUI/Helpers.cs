@@ -5,41 +5,20 @@ using UnityEngine;
 
 public static class NGUITools
 {
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject("GameObject");
-        Attach(go, parent);
-        return go;
-    }
-
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         GameObject go = UnityEngine.Object.Instantiate(prefab);
-        Attach(go, parent);
-        return go;
-    }
-
-    public static T AddChild<T>(GameObject parent) where T : Component
-    {
-        GameObject go = AddChild(parent);
-        go.name = typeof(T).Name;
-        return go.AddComponent<T>();
-    }
-
-    static void Attach(GameObject go, GameObject parent)
-    {
-        if (go == null || parent == null) return;
+        if (go == null || parent == null) return go;
         Transform t = go.transform;
         t.SetParent(parent.transform, false);
         t.localPosition = Vector3.zero;
         t.localRotation = Quaternion.identity;
         t.localScale = Vector3.one;
+        return go;
     }
 
-    public static void MarkParentAsChanged(GameObject go)
-    {
-        foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>()) w.MarkAsChanged();
-    }
+    // Nothing is drawn, so there is no geometry to rebuild.
+    public static void MarkParentAsChanged(GameObject go) { }
 
     public static T FindInParents<T>(GameObject go) where T : Component
     {
@@ -50,9 +29,6 @@ public static class NGUITools
         }
         return null;
     }
-
-    public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
-    public static void Destroy(UnityEngine.Object obj) { if (obj != null) UnityEngine.Object.Destroy(obj); }
 }
 
 public static class NGUIText

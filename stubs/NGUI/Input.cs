@@ -161,17 +161,12 @@ public class UIProgressBar : MonoBehaviour
 
     public UIWidget foregroundWidget;
     public UIWidget backgroundWidget;
-    public int numberOfSteps;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     float mValue = 1f;
 
     public Transform cachedTransform { get { return transform; } }
 
-    public float value
-    {
-        get { return numberOfSteps > 1 ? Mathf.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1) : mValue; }
-        set { Set(value, true); }
-    }
+    public float value { get { return mValue; } set { Set(value, true); } }
 
     public void Set(float val, bool notify = true)
     {

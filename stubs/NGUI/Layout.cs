@@ -5,18 +5,14 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public delegate void OnReposition();
-    public enum Arrangement { Horizontal, Vertical, CellSnap }
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
+    public enum Arrangement { Horizontal, Vertical }
 
     public Arrangement arrangement;
-    public Sorting sorting;
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
     public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
     public bool hideInactive = true;
-    public OnReposition onReposition;
     public Comparison<Transform> onCustomSort;
 
     public bool repositionNow { set { if (value) enabled = true; } }
@@ -24,13 +20,11 @@ public class UIGrid : MonoBehaviour
     protected virtual void Start() { Reposition(); enabled = false; }
     protected virtual void Update() { Reposition(); enabled = false; }
 
+    // Children in order; a grid given onCustomSort sorts by it (its prefab set the custom sorting).
     public List<Transform> GetChildList()
     {
         List<Transform> list = UITable.Children(transform, hideInactive);
-        if (sorting == Sorting.Alphabetic) list.Sort(UITable.SortByName);
-        else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-        else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
-        else if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
+        if (onCustomSort != null) list.Sort(onCustomSort);
         return list;
     }
 
@@ -38,53 +32,34 @@ public class UIGrid : MonoBehaviour
     {
         List<Transform> list = GetChildList();
         int x = 0, y = 0, maxX = 0, maxY = 0;
+        bool h = arrangement == Arrangement.Horizontal;
         foreach (Transform t in list)
         {
-            float z = t.localPosition.z;
-            if (arrangement == Arrangement.CellSnap)
-            {
-                Vector3 p = t.localPosition;
-                if (cellWidth > 0f) p.x = Mathf.Round(p.x / cellWidth) * cellWidth;
-                if (cellHeight > 0f) p.y = Mathf.Round(p.y / cellHeight) * cellHeight;
-                t.localPosition = p;
-                continue;
-            }
-            t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, z) : new Vector3(cellWidth * y, -cellHeight * x, z);
+            t.localPosition = h ? new Vector3(cellWidth * x, -cellHeight * y, t.localPosition.z) : new Vector3(cellWidth * y, -cellHeight * x, t.localPosition.z);
             maxX = Math.Max(maxX, x);
             maxY = Math.Max(maxY, y);
             if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
         }
-        if (pivot != UIWidget.Pivot.TopLeft && arrangement != Arrangement.CellSnap)
-        {
-            Vector2 po = NGUIMath.GetPivotOffset(pivot);
-            int cols = arrangement == Arrangement.Horizontal ? maxX : maxY, rows = arrangement == Arrangement.Horizontal ? maxY : maxX;
-            Vector3 shift = new Vector3(Mathf.Lerp(0f, cols * cellWidth, po.x), Mathf.Lerp(-rows * cellHeight, 0f, po.y), 0f);
-            foreach (Transform t in list) t.localPosition -= shift;
-        }
-        if (onReposition != null) onReposition();
+        if (pivot == UIWidget.Pivot.TopLeft) return;
+        Vector2 po = NGUIMath.GetPivotOffset(pivot);
+        Vector3 shift = new Vector3(Mathf.Lerp(0f, (h ? maxX : maxY) * cellWidth, po.x), Mathf.Lerp(-(h ? maxY : maxX) * cellHeight, 0f, po.y), 0f);
+        foreach (Transform t in list) t.localPosition -= shift;
     }
 }
 
 public class UITable : MonoBehaviour
 {
-    public delegate void OnReposition();
     public enum Direction { Down, Up }
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
 
     public int columns;
     public Direction direction;
-    public Sorting sorting;
     public bool hideInactive = true;
     public Vector2 padding;
-    public OnReposition onReposition;
-    public Comparison<Transform> onCustomSort;
 
     public bool repositionNow { set { if (value) enabled = true; } }
 
     protected virtual void Start() { Reposition(); enabled = false; }
     protected virtual void Update() { Reposition(); enabled = false; }
-
-    public static int SortByName(Transform a, Transform b) { return string.CompareOrdinal(a.name, b.name); }
 
     public static List<Transform> Children(Transform parent, bool activeOnly)
     {
@@ -101,10 +76,6 @@ public class UITable : MonoBehaviour
     public virtual void Reposition()
     {
         List<Transform> list = Children(transform, hideInactive);
-        if (sorting == Sorting.Alphabetic) list.Sort(SortByName);
-        else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-        else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
-        else if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
         int cols = columns > 0 ? columns : Math.Max(1, list.Count);
         Bounds[] b = new Bounds[list.Count];
         float[] colW = new float[cols], rowH = new float[list.Count / cols + 1];
@@ -115,17 +86,16 @@ public class UITable : MonoBehaviour
             colW[i % cols] = Mathf.Max(colW[i % cols], b[i].size.x);
             rowH[i / cols] = Mathf.Max(rowH[i / cols], b[i].size.y);
         }
-        float x = 0f, y = 0f, sign = direction == Direction.Down ? -1f : 1f;
+        float x = 0f, y = 0f;
         for (int i = 0; i < list.Count; i++)
         {
             Vector3 p = list[i].localPosition;
             p.x = x + padding.x - b[i].min.x;
-            p.y = sign > 0f ? y + padding.y - b[i].min.y : -y - padding.y - b[i].max.y;
+            p.y = direction == Direction.Up ? y + padding.y - b[i].min.y : -y - padding.y - b[i].max.y;
             list[i].localPosition = p;
             x += colW[i % cols] + padding.x * 2f;
             if ((i + 1) % cols == 0) { x = 0f; y += rowH[i / cols] + padding.y * 2f; }
         }
-        if (onReposition != null) onReposition();
     }
 }
 
@@ -254,7 +224,6 @@ public class UICenterOnChild : MonoBehaviour
 
     public float springStrength = 8f;
     public OnCenterCallback onCenter;
-    public GameObject centeredObject { get; private set; }
 
     public void CenterOn(Transform target)
     {
@@ -266,8 +235,7 @@ public class UICenterOnChild : MonoBehaviour
         if (sv.movement == UIScrollView.Movement.Horizontal) offset.y = 0f;
         if (sv.movement == UIScrollView.Movement.Vertical) offset.x = 0f;
         offset.z = 0f;
-        centeredObject = target.gameObject;
         SpringPanel.Begin(p.gameObject, p.transform.localPosition - offset, springStrength);
-        if (onCenter != null) onCenter(centeredObject);
+        if (onCenter != null) onCenter(target.gameObject);
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for NGUI's tweens (UITweener, TweenAlpha, TweenScale, TweenPosition, TweenColor, TweenWidth): they run over the engine's frames on its game clock.
 using System;
 using System.Collections.Generic;
-using AnimationOrTween;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -10,6 +9,10 @@ public abstract class UITweener : MonoBehaviour
     public enum Style { Once, Loop, PingPong }
 
     public static UITweener current;
+    static readonly List<UITweener> running = new List<UITweener>();
+
+    // The host counts the game as busy while a one-shot tween plays (Host is the engine stand-in's player side).
+    static UITweener() { Host.AddBusyCheck(() => running.Exists(t => t != null && t.style == Style.Once && t.gameObject.activeInHierarchy)); }
 
     public Method method;
     public Style style;
@@ -23,10 +26,10 @@ public abstract class UITweener : MonoBehaviour
     bool mStarted;
     float mStartTime, mFactor, mSign = 1f;
 
-    public float amountPerDelta { get { return duration > 0f ? mSign / duration : mSign * 1000f; } }
     public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-    public Direction direction { get { return mSign < 0f ? Direction.Reverse : Direction.Forward; } }
 
+    protected virtual void OnEnable() { if (!running.Contains(this)) running.Add(this); }
+    protected virtual void OnDisable() { running.Remove(this); }
     protected virtual void Start() { Update(); }
 
     protected virtual void Update()
@@ -35,7 +38,7 @@ public abstract class UITweener : MonoBehaviour
         float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
         if (!mStarted) { mStarted = true; mStartTime = now + delay; delta = 0f; }
         if (now < mStartTime) return;
-        mFactor += duration > 0f ? amountPerDelta * delta : mSign;
+        mFactor += duration > 0f ? mSign * delta / duration : mSign;
         if (style == Style.Loop && mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
         else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
         {
@@ -95,7 +98,6 @@ public abstract class UITweener : MonoBehaviour
 
     public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-    public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
 
     public static T Begin<T>(GameObject go, float duration, float delay = 0f) where T : UITweener
     {
@@ -152,7 +154,6 @@ public class TweenAlpha : UITweener
 public class TweenScale : UITweener
 {
     public Vector3 from = Vector3.one, to = Vector3.one;
-    public Transform cachedTransform { get { return transform; } }
     public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
     protected override void OnUpdate(float f, bool done) { value = Vector3.Lerp(from, to, f); }
 

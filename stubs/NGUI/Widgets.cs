@@ -17,6 +17,7 @@ public class UIWidget : UIRect
     int mWidth = 100, mHeight = 100;
     public Pivot pivot = Pivot.Center;
     public int depth;
+    public bool applyGradient;
 
     public Color color { get { return mColor; } set { mColor = value; } }
     public override float alpha { get { return mColor.a; } set { mColor.a = Mathf.Clamp01(value); } }
@@ -27,8 +28,9 @@ public class UIWidget : UIRect
     public Vector3 worldCenter { get { return transform.TransformPoint(localCenter); } }
 
     public void SetDimensions(int w, int h) { width = w; height = h; }
-    public virtual void MarkAsChanged() { }
-    public void SetDirty() { MarkAsChanged(); }
+    // Nothing is drawn or anchored, so there is nothing to rebuild.
+    public void MarkAsChanged() { }
+    public void SetDirty() { }
     public void UpdateAnchors() { }
 
     public void ResizeCollider()
@@ -47,7 +49,6 @@ public class UILabel : UIWidget
     public int fontSize = 20;
     public int spacingY;
     public int maxLineCount;
-    public bool applyGradient;
     public bool supportEncoding = true;
     public Effect effectStyle;
     public Overflow overflowMethod;

@@ -165,8 +165,8 @@ namespace Playblazer
         public static void SearchProfiles(string query, string tag)
         {
             string q = (query ?? "").ToLowerInvariant();
-            JArray found = new JArray(Users.Properties().Select(p => p.Value).Where(u =>
-                ((string)u["userName"] ?? "").ToLowerInvariant().Contains(q) || ((string)u["name"] ?? "").ToLowerInvariant().Contains(q) || (string)u["deviceID"] == query));
+            JArray found = new JArray(Users.Properties().Select(p => p.Value).Where(u => q.Length > 0 &&
+                (((string)u["userName"] ?? "").ToLowerInvariant().Contains(q) || ((string)u["name"] ?? "").ToLowerInvariant().Contains(q) || (string)u["deviceID"] == query)));
             Reply(() => UserProfile.OnProfileSearchCompleted, found, tag);
         }
 

@@ -66,7 +66,12 @@ public static class UFE
         tags.PlayerTagTeam.LoadMoves(tags.OpponentTagTeam);
         tags.OpponentTagTeam.LoadMoves(tags.PlayerTagTeam);
         SetActiveFighters();
-        ((RalletecRandomAI)p2Controller.cpuController).Initialize(p2, p1);
+        if (MyLevelManager != null && MyLevelManager.m_playerEnergySystem != null)
+        {
+            // Each side's energy system follows its own fighter.
+            MyLevelManager.m_playerEnergySystem.m_isPlayer = true;
+            MyLevelManager.m_opponentEnergySystem.m_isPlayer = false;
+        }
     }
 
     static void SetActiveFighters()
@@ -83,6 +88,20 @@ public static class UFE
         p1.MyHealthManager.SetCharacterControllers(p1);
         p2.MyHealthManager.SetCharacterControllers(p2);
         if (p2Controller.cpuController != null) ((RalletecRandomAI)p2Controller.cpuController).Initialize(p2, p1);
+        if (MyLevelManager != null)
+        {
+            SetEnergy(MyLevelManager.m_playerEnergySystem, p1);
+            SetEnergy(MyLevelManager.m_opponentEnergySystem, p2);
+        }
+    }
+
+    // The energy rules of the match and of the fighter in the ring.
+    static void SetEnergy(EnergySystem a_energy, ControlsScript a_fighter)
+    {
+        if (a_energy == null) return;
+        if (GameManager.Instance.CurrentFight != null) a_energy.SetEnergyVariablesPerMode(GameManager.Instance.CurrentFight.CurrentMatchType);
+        CharacterDetails d = a_fighter.CharacterDetailsRef;
+        a_energy.SetCharEnergyVariables(Mathf.InverseLerp(d.m_MinEnergyGain, d.m_MaxEnergyGain, d.m_EnergyGainClassBonus));
     }
 
     public static void FireGameBegins()

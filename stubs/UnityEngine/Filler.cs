@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -11,7 +12,8 @@ namespace UnityEngine
 		internal const int MaxDepth = 6;
 		internal static List<GameObject> sceneRoots;
 		static readonly HashSet<Type> chain = new HashSet<Type>();
-		internal static void Fill(Component c) { Fill(c, 0); }
+		static int made;
+		internal static void Fill(Component c) { made = 0; Fill(c, 0); }
 		static void Fill(Component c, int depth)
 		{
 			Type t = c.GetType();
@@ -23,7 +25,7 @@ namespace UnityEngine
 					object v;
 					try { v = f.GetValue(c); } catch (Exception) { continue; }
 					if (v is Object o ? o != null : v != null) { if (Serial.IsPlainSerializable(f.FieldType)) FillPlain(v, depth + 1, c.go); continue; }
-					object n = Make(f.FieldType, f.Name, c.go, depth);
+					object n = Make(f.FieldType, f.Name, c.go, depth, c);
 					if (n != null) try { f.SetValue(c, n); } catch (Exception) { }
 				}
 			}
@@ -38,11 +40,22 @@ namespace UnityEngine
 				object v = f.GetValue(o);
 				if (v is Object uo ? uo != null : v != null) { if (Serial.IsPlainSerializable(f.FieldType)) FillPlain(v, depth + 1, host); continue; }
 				if (host == null && (typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject))) continue;
-				object n = Make(f.FieldType, f.Name, host, depth);
+				object n = Make(f.FieldType, f.Name, host, depth, null);
 				if (n != null) f.SetValue(o, n);
 			}
 		}
-		static object Make(Type t, string field, GameObject host, int depth)
+		static readonly Dictionary<Type, bool> single = new Dictionary<Type, bool>();
+		static bool Singleton(Type t)
+		{
+			bool r;
+			if (single.TryGetValue(t, out r)) return r;
+			const BindingFlags F = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			foreach (FieldInfo f in t.GetFields(F)) if (f.FieldType == t) r = true;
+			foreach (PropertyInfo p in t.GetProperties(F)) if (p.PropertyType == t) r = true;
+			return single[t] = r;
+		}
+		static Component Within(GameObject g, Type t) { Component c = g.GetComponent(t); if (c != null) return c; foreach (Transform k in g.tr.kids) { c = Within(k.go, t); if (c != null) return c; } return null; }
+		static object Make(Type t, string field, GameObject host, int depth, Component self)
 		{
 			if (t == typeof(string)) return "";
 			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
@@ -51,10 +64,13 @@ namespace UnityEngine
 			if (typeof(Component).IsAssignableFrom(t))
 			{
 				if (t == typeof(Transform)) return Child(host, field);
-				for (Transform x = host.tr; x != null; x = x.p) { Component a = x.go.GetComponent(t); if (a != null) return a; }
+				for (Transform x = host.tr; x != null; x = x.p) foreach (Component a in x.go.comps) if (a != self && !a.dead && t.IsInstanceOfType(a)) return a;
+				if (Singleton(t)) { foreach (GameObject r in ((IEnumerable<GameObject>)sceneRoots ?? new GameObject[0]).Concat(World.roots).Append(host.tr.root.go)) { Component a = Within(r, t); if (a != null) return a; } }
 				foreach (GameObject r in (IEnumerable<GameObject>)sceneRoots ?? new GameObject[0]) { Component a = r.GetComponent(t); if (a != null) return a; }
 				foreach (GameObject r in World.roots) if (r.keep || r.m_scene == SceneManagement.SceneManager.GetActiveScene()) { Component a = r.GetComponent(t); if (a != null && !(a is Transform)) return a; }
 				if (t.IsAbstract || t.IsGenericTypeDefinition || chain.Contains(t)) return null;
+				if (++made == 20000) Debug.LogWarning("Serialized-field filling of " + host.name + " stopped at 20000 objects");
+				if (made >= 20000) return null;
 				Transform k = Child(host, field);
 				Component c = World.AddComponent(k.go, t, false);
 				if (c == null) return null;

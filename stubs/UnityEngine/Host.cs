@@ -9,6 +9,7 @@ namespace UnityEngine
 	public static class Host
 	{
 		public static bool quitRequested;
+		public static int IdleFrames = 15;
 		public static float FrameTime { get { return Time.frameStep; } }
 		public static void Step() { World.Step(); }
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) World.Step(); }
@@ -16,10 +17,11 @@ namespace UnityEngine
 		public static bool IsIdle { get { return World.Idle(1f); } }
 		public static int RunUntilIdle(float maxSeconds = 10f)
 		{
-			int n = 0, max = (int)Math.Ceiling(maxSeconds / Time.frameStep);
-			do { World.Step(); n++; } while (n < max && !World.Idle(1f) && !quitRequested);
+			int n = 0, calm = 0, max = (int)Math.Ceiling(maxSeconds / Time.frameStep);
+			while (n < max && calm < IdleFrames && !quitRequested) { World.Step(); n++; calm = World.Idle(1f) ? calm + 1 : 0; }
 			return n;
 		}
+		public static void Post(Action a) { World.posted.Enqueue(a); }
 		public static void AddBusyCheck(Func<bool> busy) { World.busy.Add(busy); }
 		public static Action<string> LogOutput { get { return Debug.output; } set { Debug.output = value ?? (s => Console.Out.WriteLine(s)); } }
 		public static Scene LoadScene(string name) { int i = SceneManager.Index(name); if (i < 0) { Debug.LogError("Scene '" + name + "' is not in the scene table."); return default(Scene); } return SceneManager.Build(i, LoadSceneMode.Single); }

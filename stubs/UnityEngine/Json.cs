@@ -17,7 +17,22 @@ namespace UnityEngine
 				foreach (FieldInfo f in Serial.Fields(t)) if (!typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(Delegate).IsAssignableFrom(f.FieldType)) l.Add(f);
 				return l;
 			}
-			protected override JsonProperty CreateProperty(MemberInfo m, MemberSerialization ms) { JsonProperty p = base.CreateProperty(m, ms); p.Readable = p.Writable = true; return p; }
+			protected override JsonProperty CreateProperty(MemberInfo m, MemberSerialization ms) { JsonProperty p = base.CreateProperty(m, ms); p.Readable = p.Writable = true; p.ValueProvider = new NonNull(p.ValueProvider, p.PropertyType); return p; }
+			class NonNull : IValueProvider
+			{
+				readonly IValueProvider b; readonly Type t;
+				public NonNull(IValueProvider b, Type t) { this.b = b; this.t = t; }
+				public void SetValue(object o, object v) { b.SetValue(o, v); }
+				public object GetValue(object o)
+				{
+					object v = b.GetValue(o);
+					if (v != null) return v;
+					if (t == typeof(string)) return "";
+					if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+					if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+					return null;
+				}
+			}
 			protected override JsonContract CreateContract(Type t)
 			{
 				if (t.IsPrimitive || t == typeof(string) || t.IsEnum || typeof(System.Collections.IEnumerable).IsAssignableFrom(t) || t == typeof(decimal) || t == typeof(DateTime) || Nullable.GetUnderlyingType(t) != null) return base.CreateContract(t);
@@ -37,9 +52,11 @@ namespace UnityEngine
 		{
 			if (string.IsNullOrEmpty(json)) return null;
 			if (typeof(ScriptableObject).IsAssignableFrom(t) || typeof(MonoBehaviour).IsAssignableFrom(t)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + t.Name + ".'");
-			return JsonConvert.DeserializeObject(json, t, Settings);
+			object o = JsonConvert.DeserializeObject(json, t, Settings);
+			if (o != null && !t.IsPrimitive && t != typeof(string)) Filler.FillPlain(o, 0);
+			return o;
 		}
-		public static void FromJsonOverwrite(string json, object o) { if (!string.IsNullOrEmpty(json) && o != null) JsonConvert.PopulateObject(json, o, Settings); }
+		public static void FromJsonOverwrite(string json, object o) { if (!string.IsNullOrEmpty(json) && o != null) { JsonConvert.PopulateObject(json, o, Settings); Filler.FillPlain(o, 0); } }
 	}
 
 	internal static class Serial

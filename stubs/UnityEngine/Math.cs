@@ -113,22 +113,6 @@ namespace UnityEngine
 		public string ToString(string f) { return "(" + x.ToString(f, CultureInfo.InvariantCulture) + ", " + y.ToString(f, CultureInfo.InvariantCulture) + ")"; }
 	}
 
-	public struct Vector2Int : IEquatable<Vector2Int>
-	{
-		public int x, y;
-		public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-		public static Vector2Int zero { get { return new Vector2Int(0, 0); } }
-		public static Vector2Int one { get { return new Vector2Int(1, 1); } }
-		public static bool operator ==(Vector2Int a, Vector2Int b) { return a.x == b.x && a.y == b.y; }
-		public static bool operator !=(Vector2Int a, Vector2Int b) { return !(a == b); }
-		public static Vector2Int operator +(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x + b.x, a.y + b.y); }
-		public static Vector2Int operator -(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x - b.x, a.y - b.y); }
-		public static implicit operator Vector2(Vector2Int v) { return new Vector2(v.x, v.y); }
-		public bool Equals(Vector2Int o) { return this == o; }
-		public override bool Equals(object o) { return o is Vector2Int v && v == this; }
-		public override int GetHashCode() { return x ^ (y << 2); }
-		public override string ToString() { return "(" + x + ", " + y + ")"; }
-	}
 
 	public struct Vector3 : IEquatable<Vector3>
 	{
@@ -188,18 +172,6 @@ namespace UnityEngine
 		public string ToString(string f) { return "(" + x.ToString(f, CultureInfo.InvariantCulture) + ", " + y.ToString(f, CultureInfo.InvariantCulture) + ", " + z.ToString(f, CultureInfo.InvariantCulture) + ")"; }
 	}
 
-	public struct Vector3Int : IEquatable<Vector3Int>
-	{
-		public int x, y, z;
-		public Vector3Int(int x, int y, int z) { this.x = x; this.y = y; this.z = z; }
-		public static Vector3Int zero { get { return new Vector3Int(0, 0, 0); } }
-		public static bool operator ==(Vector3Int a, Vector3Int b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
-		public static bool operator !=(Vector3Int a, Vector3Int b) { return !(a == b); }
-		public static implicit operator Vector3(Vector3Int v) { return new Vector3(v.x, v.y, v.z); }
-		public bool Equals(Vector3Int o) { return this == o; }
-		public override bool Equals(object o) { return o is Vector3Int v && v == this; }
-		public override int GetHashCode() { return x ^ (y << 2) ^ (z >> 2); }
-	}
 
 	public struct Vector4 : IEquatable<Vector4>
 	{
@@ -346,18 +318,6 @@ namespace UnityEngine
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
-	public struct Color32 : IEquatable<Color32>
-	{
-		public byte r, g, b, a;
-		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public static implicit operator Color32(Color c) { return new Color32((byte)Mathf.RoundToInt(Mathf.Clamp01(c.r) * 255f), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.g) * 255f), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.b) * 255f), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.a) * 255f)); }
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-		public static Color32 Lerp(Color32 a, Color32 b, float t) { return Color.Lerp(a, b, t); }
-		public bool Equals(Color32 o) { return r == o.r && g == o.g && b == o.b && a == o.a; }
-		public override bool Equals(object o) { return o is Color32 c && Equals(c); }
-		public override int GetHashCode() { return r | g << 8 | b << 16 | a << 24; }
-		public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
-	}
 
 	public struct Rect : IEquatable<Rect>
 	{
@@ -388,14 +348,6 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public class RectOffset
-	{
-		public int left, right, top, bottom;
-		public RectOffset() { }
-		public RectOffset(int l, int r, int t, int b) { left = l; right = r; top = t; bottom = b; }
-		public int horizontal { get { return left + right; } }
-		public int vertical { get { return top + bottom; } }
-	}
 
 	public struct Bounds : IEquatable<Bounds>
 	{
@@ -472,21 +424,7 @@ namespace UnityEngine
 		public static bool operator !=(Matrix4x4 a, Matrix4x4 b) { return !a.Equals(b); }
 	}
 
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 o, Vector3 d) { origin = o; direction = d.normalized; }
-		public Vector3 GetPoint(float d) { return origin + direction * d; }
-	}
 
-	public struct Plane
-	{
-		public Vector3 normal; public float distance;
-		public Plane(Vector3 n, Vector3 p) { normal = n.normalized; distance = -Vector3.Dot(normal, p); }
-		public Plane(Vector3 n, float d) { normal = n.normalized; distance = d; }
-		public bool Raycast(Ray r, out float enter) { float a = Vector3.Dot(r.direction, normal), n = -Vector3.Dot(r.origin, normal) - distance; if (Mathf.Approximately(a, 0f)) { enter = 0f; return false; } enter = n / a; return enter > 0f; }
-		public float GetDistanceToPoint(Vector3 p) { return Vector3.Dot(normal, p) + distance; }
-	}
 
 	public struct LayerMask
 	{
@@ -520,55 +458,6 @@ namespace UnityEngine
 		public static Color ColorHSV(float h0, float h1, float s0, float s1, float v0, float v1) { return Color.HSVToRGB(Range(h0, h1), Range(s0, s1), Range(v0, v1)); }
 	}
 
-	public struct Keyframe
-	{
-		public float time, value, inTangent, outTangent;
-		public Keyframe(float t, float v) { time = t; value = v; inTangent = outTangent = 0; }
-		public Keyframe(float t, float v, float i, float o) { time = t; value = v; inTangent = i; outTangent = o; }
-	}
 
-	[Serializable]
-	public class AnimationCurve
-	{
-		public Keyframe[] keys;
-		public WrapMode preWrapMode, postWrapMode;
-		public AnimationCurve(params Keyframe[] k) { keys = k ?? new Keyframe[0]; }
-		public AnimationCurve() { keys = new Keyframe[0]; }
-		public int length { get { return keys.Length; } }
-		public Keyframe this[int i] { get { return keys[i]; } }
-		public int AddKey(float t, float v) { return AddKey(new Keyframe(t, v)); }
-		public int AddKey(Keyframe k) { var l = new System.Collections.Generic.List<Keyframe>(keys); int i = 0; while (i < l.Count && l[i].time < k.time) i++; l.Insert(i, k); keys = l.ToArray(); return i; }
-		public float Evaluate(float t)
-		{
-			if (keys.Length == 0) return 0; if (t <= keys[0].time) return keys[0].value; Keyframe last = keys[keys.Length - 1]; if (t >= last.time) return last.value;
-			for (int i = 0; i < keys.Length - 1; i++)
-			{
-				Keyframe a = keys[i], b = keys[i + 1]; if (t > b.time) continue;
-				float dt = b.time - a.time; if (dt <= 0) return b.value; float s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
-				if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
-				return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
-			}
-			return last.value;
-		}
-		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { float s = (v1 - v0) / (t1 - t0); return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0)); }
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) { return new AnimationCurve(new Keyframe(t0, v0, 0, 0), new Keyframe(t1, v1, 0, 0)); }
-		public static AnimationCurve Constant(float t0, float t1, float v) { return new AnimationCurve(new Keyframe(t0, v), new Keyframe(t1, v)); }
-	}
 
-	[Serializable]
-	public class Gradient
-	{
-		public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
-		public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
-		public void SetKeys(GradientColorKey[] c, GradientAlphaKey[] a) { colorKeys = c; alphaKeys = a; }
-		public Color Evaluate(float t)
-		{
-			Color c = colorKeys.Length > 0 ? colorKeys[0].color : Color.white;
-			for (int i = 0; i < colorKeys.Length - 1; i++) if (t >= colorKeys[i].time && t <= colorKeys[i + 1].time) c = Color.Lerp(colorKeys[i].color, colorKeys[i + 1].color, Mathf.InverseLerp(colorKeys[i].time, colorKeys[i + 1].time, t));
-			if (colorKeys.Length > 0 && t > colorKeys[colorKeys.Length - 1].time) c = colorKeys[colorKeys.Length - 1].color;
-			return c;
-		}
-	}
-	public struct GradientColorKey { public Color color; public float time; public GradientColorKey(Color c, float t) { color = c; time = t; } }
-	public struct GradientAlphaKey { public float alpha, time; public GradientAlphaKey(float a, float t) { alpha = a; time = t; } }
 }

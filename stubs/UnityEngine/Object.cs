@@ -17,7 +17,7 @@ namespace UnityEngine
 		public virtual string name { get { return m_name; } set { m_name = value; } }
 		public int GetInstanceID() { return m_id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-		public override bool Equals(object o) { return o is Object x ? this == x : (o == null && dead); }
+		public override bool Equals(object o) { return o is Object x ? ReferenceEquals(this, x) : (o == null && dead); }
 		public override int GetHashCode() { return m_id; }
 		public static bool operator ==(Object a, Object b) { bool an = (object)a == null || a.dead, bn = (object)b == null || b.dead; if (an || bn) return an && bn; return ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
@@ -133,7 +133,6 @@ namespace UnityEngine
 		public static GameObject FindWithTag(string t) { return FindGameObjectWithTag(t); }
 		public static GameObject FindGameObjectWithTag(string t) { GameObject[] a = FindGameObjectsWithTag(t); return a.Length > 0 ? a[0] : null; }
 		public static GameObject[] FindGameObjectsWithTag(string t) { List<GameObject> l = new List<GameObject>(); foreach (Object o in World.FindAll(typeof(Transform), false)) if (((Transform)o).go.tag == t) l.Add(((Transform)o).go); return l.ToArray(); }
-		public static GameObject CreatePrimitive(PrimitiveType t) { GameObject g = new GameObject(t.ToString()); g.AddComponent<MeshFilter>(); g.AddComponent<MeshRenderer>(); g.AddComponent<BoxCollider>(); return g; }
 	}
 
 	public class Component : Object
@@ -303,15 +302,6 @@ namespace UnityEngine
 		public void SetLocalPositionAndRotation(Vector3 pos, Quaternion rot) { lp = pos; lr = rot; }
 	}
 
-	public class RectTransform : Transform
-	{
-		public Vector2 anchorMin, anchorMax, anchoredPosition, sizeDelta, pivot = new Vector2(0.5f, 0.5f), offsetMin, offsetMax;
-		public Vector3 anchoredPosition3D { get { return new Vector3(anchoredPosition.x, anchoredPosition.y, lp.z); } set { anchoredPosition = value; } }
-		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
-		public void SetSizeWithCurrentAnchors(RectTransform.Axis a, float s) { if (a == Axis.Horizontal) sizeDelta.x = s; else sizeDelta.y = s; }
-		public void GetWorldCorners(Vector3[] c) { Rect r = rect; c[0] = TransformPoint(new Vector3(r.xMin, r.yMin)); c[1] = TransformPoint(new Vector3(r.xMin, r.yMax)); c[2] = TransformPoint(new Vector3(r.xMax, r.yMax)); c[3] = TransformPoint(new Vector3(r.xMax, r.yMin)); }
-		public enum Axis { Horizontal, Vertical }
-	}
 
 	public class ScriptableObject : Object
 	{

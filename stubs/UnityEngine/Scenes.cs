@@ -6,8 +6,6 @@ using System.Linq;
 namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single, Additive }
-	public enum UnloadSceneOptions { None, UnloadAllEmbeddedSceneObjects }
-	public struct LoadSceneParameters { public LoadSceneMode loadSceneMode; public LoadSceneParameters(LoadSceneMode m) { loadSceneMode = m; } }
 
 	public struct Scene : IEquatable<Scene>
 	{
@@ -71,12 +69,10 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string n, LoadSceneMode m) { Queue(Index(n), n, m); }
 		public static void LoadScene(int i) { LoadScene(i, LoadSceneMode.Single); }
 		public static void LoadScene(int i, LoadSceneMode m) { Queue(i, "#" + i, m); }
-		public static Scene LoadScene(string n, LoadSceneParameters p) { Queue(Index(n), n, p.loadSceneMode); return new Scene { m_handle = handles }; }
 		public static AsyncOperation LoadSceneAsync(string n) { return LoadSceneAsync(n, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string n, LoadSceneMode m) { return Queue(Index(n), n, m); }
 		public static AsyncOperation LoadSceneAsync(int i) { return LoadSceneAsync(i, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(int i, LoadSceneMode m) { return Queue(i, "#" + i, m); }
-		public static AsyncOperation LoadSceneAsync(string n, LoadSceneParameters p) { return Queue(Index(n), n, p.loadSceneMode); }
 		public static AsyncOperation UnloadSceneAsync(string n) { return UnloadSceneAsync(GetSceneByName(n)); }
 		public static AsyncOperation UnloadSceneAsync(int i) { return UnloadSceneAsync(GetSceneByBuildIndex(i)); }
 		public static AsyncOperation UnloadSceneAsync(Scene s) { Unload(s); AsyncOperation o = new AsyncOperation(); o.Finish(); return o; }
@@ -144,10 +140,5 @@ namespace UnityEngine.SceneManagement
 			if (active == hnd && prev != s) activeSceneChanged?.Invoke(prev, s);
 			return s;
 		}
-	}
-	public static class SceneUtility
-	{
-		public static string GetScenePathByBuildIndex(int i) { return i >= 0 && i < SceneManager.sceneCountInBuildSettings ? "Assets/Scenes/" + SceneManager.SceneNames[i] + ".unity" : ""; }
-		public static int GetBuildIndexByScenePath(string p) { return SceneManager.Index(p); }
 	}
 }

@@ -19,11 +19,12 @@ namespace UnityEngine
 		internal static List<KeyValuePair<double, Object>> timedDoom = new List<KeyValuePair<double, Object>>();
 		internal static List<Func<bool>> busy = new List<Func<bool>>();
 		internal static bool inFrame;
+		internal static System.Collections.Concurrent.ConcurrentQueue<Action> posted = new System.Collections.Concurrent.ConcurrentQueue<Action>();
 
 		internal static void Clear()
 		{
 			foreach (GameObject g in roots.ToArray()) Kill(g);
-			roots.Clear(); live.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear(); timedDoom.Clear();
+			roots.Clear(); live.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear(); timedDoom.Clear(); posted.Clear();
 		}
 		static void Kill(GameObject g) { g.dead = true; foreach (Component c in g.comps) c.dead = true; foreach (Transform k in g.tr.kids) Kill(k.go); }
 
@@ -40,10 +41,10 @@ namespace UnityEngine
 			return t;
 		}
 
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static MethodInfo Method(Type t, string n, int args)
 		{
-			string key = t.FullName + ":" + n + ":" + args;
+			var key = (t, n, args);
 			MethodInfo r;
 			if (methods.TryGetValue(key, out r)) return r;
 			for (Type x = t; x != null && r == null; x = x.BaseType)
@@ -64,7 +65,7 @@ namespace UnityEngine
 				ParameterInfo[] ps = m.GetParameters();
 				if (ps.Length == 0) args = null;
 				else if (args == null || args.Length < ps.Length) args = ps.Select(p => p.HasDefaultValue ? p.DefaultValue : (p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)).ToArray();
-				else if (args[0] != null && !ps[0].ParameterType.IsInstanceOfType(args[0]) && args[0] is IConvertible) args = new object[] { Convert.ChangeType(args[0], ps[0].ParameterType) };
+				else if (args[0] != null && !ps[0].ParameterType.IsInstanceOfType(args[0]) && args[0] is IConvertible) args = new object[] { ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, args[0].ToString(), true) : Convert.ChangeType(args[0], ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
 				return m.Invoke(target, args);
 			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
@@ -306,6 +307,8 @@ namespace UnityEngine
 		{
 			inFrame = true;
 			Time.Advance();
+			Action a;
+			while (posted.TryDequeue(out a)) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
 			SceneManager.ProcessPending();
 			foreach (var kv in timedDoom.ToArray()) if (kv.Key <= Time.timeAsDouble) { timedDoom.Remove(kv); Destroy(kv.Value, 0); }
 			RunStarts();
@@ -339,13 +342,14 @@ namespace UnityEngine
 		}
 		internal static bool Idle(float horizon)
 		{
-			if (SceneManager.pending.Count > 0 || doomed.Count > 0) return false;
+			if (SceneManager.pending.Count > 0 || doomed.Count > 0 || !posted.IsEmpty) return false;
 			foreach (MonoBehaviour mb in live) if (!mb.dead && !mb.started && mb.enabled && mb.go != null && mb.go.activeInHierarchy) return false;
 			double now = Time.timeAsDouble;
 			foreach (Coroutine c in routines)
 			{
 				if (c.done) continue;
-				if (c.kind == 0 || c.kind == 3 || c.kind == 4 || (c.kind == 7 && !((AsyncOperation)c.wait).isDone)) return false;
+				if (c.kind == 0 || c.kind == 3 || c.kind == 4 || c.kind == 7 || (c.kind == 5 && ((Coroutine)c.wait).done)) return false;
+				if (c.kind == 6) { try { if (!((CustomYieldInstruction)c.wait).keepWaiting) return false; } catch (Exception) { } }
 				if (c.kind == 1 && c.until - now <= horizon) return false;
 				if (c.kind == 2 && c.until - Time.unscaled <= horizon) return false;
 			}

@@ -29,7 +29,15 @@ namespace ZalreLia.Billing
 
     public class IAPController
     {
-        public static event Action<List<SKUDetails>, RGIAPErrorCodes> onInitializationFinish;
+        static Action<List<SKUDetails>, RGIAPErrorCodes> initFinish;
+        static bool ready;
+
+        // A listener that comes after the products have loaded is told at once.
+        public static event Action<List<SKUDetails>, RGIAPErrorCodes> onInitializationFinish
+        {
+            add { initFinish += value; if (ready) value(new List<SKUDetails>(skus.Values), RGIAPErrorCodes.ERROR_NONE); }
+            remove { initFinish -= value; }
+        }
         public static event Action<PurchaseDetails> onPurchaseComplete;
         public static event Action<bool> onRestoreComplete;
         // Only a test sets this; then a purchase answers paid.
@@ -51,7 +59,8 @@ namespace ZalreLia.Billing
                 string price = Convert.ToString(Util.GetObjectFromJson(items == null ? null : Util.GetObjectFromJson(items, id, null) as Dictionary<string, object>, "price", "")) ?? "";
                 skus[id] = new SKUDetails { productId = id, price = price, priceCurrencyCode = "USD", priceWithLocalCurrencySymbol = "$" + price };
             }
-            if (onInitializationFinish != null) onInitializationFinish(new List<SKUDetails>(skus.Values), RGIAPErrorCodes.ERROR_NONE);
+            ready = true;
+            if (initFinish != null) initFinish(new List<SKUDetails>(skus.Values), RGIAPErrorCodes.ERROR_NONE);
         }
 
         public static RGPurchaseType GetRGPurchaseType(string id)

@@ -89,7 +89,7 @@ namespace ZalreLia.PushNotification
         {
             data.time = DateTime.Now.AddMilliseconds(delayMs);
             Scheduled.Add(data);
-            ZalreLiaLogs.Log("Push scheduled: id " + data.pnid + " at " + data.time.ToString("u") + " \"" + data.title + "\" " + data.message);
+            ZalreLiaLogs.Log("Push scheduled: id " + data.pnid + " at " + data.time.ToString("yyyy-MM-dd HH:mm:ss") + " \"" + data.title + "\" " + data.message);
         }
 
         public static void CancelLocalNotification(int id)
