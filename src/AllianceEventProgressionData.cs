@@ -188,7 +188,7 @@ public class AllianceEventProgressionData : PvEProgressionData
         _eventData.FightProgressionData.InitializeDynamicFightProgression(_eventData, mapIndex, 1);
     }
 
-    public void ResetScoreLeadberBoard(eStatus status, long score, bool bEnteringFight, bool bFormatScore)
+    public void ResetScoreLeadberBoard(eStatus status, long score = 0, bool bEnteringFight = false, bool bFormatScore = false)
     {
         CurrentScore = score;
         string tag = string.Format("{0};{1}", _eventData.league.id, false);

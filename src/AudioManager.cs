@@ -345,7 +345,7 @@ public class AudioManager : MonoBehaviour
     /// <summary>
     /// Unlike PlayAudio, there is no ENEMY remapping and no null check on audioGroups.
     /// </summary>
-    public void PlayAudioQueued(eAudioSource source, string key, bool loop, float fadeIn, float fadeOut, float prevFadeOut, float delay)
+    public void PlayAudioQueued(eAudioSource source, string key, bool loop, float fadeIn = 0f, float fadeOut = 0f, float prevFadeOut = 0f, float delay = 0f)
     {
         // grab
         if (!audioGroups.ContainsKey(source))
@@ -368,7 +368,7 @@ public class AudioManager : MonoBehaviour
             audioSources[source].FadeAudio(fade);
     }
 
-    public void FadeInAudio(eAudioSource source, float fadeSpeed, float targetVolume)
+    public void FadeInAudio(eAudioSource source, float fadeSpeed, float targetVolume = 1f)
     {
         if (audioSources.ContainsKey(source))
             audioSources[source].FadeInAudio(fadeSpeed, targetVolume);

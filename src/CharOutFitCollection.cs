@@ -43,7 +43,7 @@ public class CharOutFitCollection : ScriptableObject
     /// With a_Copy true the caller gets a separate copy; otherwise changes affect the catalogue
     /// entry. Returns the first match by id, or null when none matches.
     /// </summary>
-    public CharOutfit GetCharOutfitbyID(eCharOutFitIDs a_Id, bool a_Copy)
+    public CharOutfit GetCharOutfitbyID(eCharOutFitIDs a_Id, bool a_Copy = false)
     {
         for (int i = 0; i < m_CharOutFitCollection.Count; i++)
         {

@@ -2273,7 +2273,7 @@ public class CharacterDetails : StoreItem
     /// Rank-up is offered only once no level-up remains at the current rank and the rank is below
     /// MaxRank.
     /// </summary>
-    public bool IsRankUpAvailable(bool bCheckRankUpMaterialAvailable)
+    public bool IsRankUpAvailable(bool bCheckRankUpMaterialAvailable = true)
     {
         if (m_currentRank == m_characterRankList.Count)
             return false;

@@ -1168,7 +1168,7 @@ public class FightProgression
     /// <summary>
     /// Returns false without a request when the player has no clan.
     /// </summary>
-    public bool GetClanInfo(string tag)
+    public bool GetClanInfo(string tag = null)
     {
         if (BriviTecMultiplayer.Instance.CurrentPlayer != null && BriviTecMultiplayer.Instance.CurrentPlayer.HasJoinedClan)
         {

@@ -106,7 +106,7 @@ public class OfferManager
         }
     }
 
-    public bool AttemptOffer(eIngameOfferPlacement placement, IngameOfferCondition placementCondition, string title = "")
+    public bool AttemptOffer(eIngameOfferPlacement placement, IngameOfferCondition placementCondition = null, string title = "")
     {
         if (!isIngameOfferEnable)
         {

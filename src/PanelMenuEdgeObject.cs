@@ -34,7 +34,7 @@ public class PanelMenuEdgeObject : MonoBehaviour
 	}
 	
 	
-	public void DisableEdge(float time)
+	public void DisableEdge(float time = 0f)
 	{
 		TweenPosition.Begin(objLeft, time, posLeftOff).method = UITweener.Method.EaseInOut;	
 		TweenPosition.Begin(objRight, time, posRightOff).method = UITweener.Method.EaseInOut;

@@ -532,7 +532,7 @@ public class PanelMenuEvents : PanelBase
 		}
 	}
 	
-	protected virtual void DisplayEvents(List<EventData> events, bool useCategory)
+	protected virtual void DisplayEvents(List<EventData> events, bool useCategory = false)
 	{
 		eEventCategory category;
 		string categoryName;

@@ -714,7 +714,7 @@ public class PanelMenuItemObject : MonoBehaviour
 	/// <summary>
 	/// An unknown currency returns an empty sprite name.
 	/// </summary>
-	public static string GetCurrencyIcon(NorneRex.eCurrency type, bool small)
+	public static string GetCurrencyIcon(NorneRex.eCurrency type, bool small = false)
 	{
 		switch (type)
 		{
@@ -731,7 +731,7 @@ public class PanelMenuItemObject : MonoBehaviour
 	/// Any category or subtype without a match falls back to the "Check" sprite. Kit, boost, energy
 	/// and reward-box cases return directly from their inner switch.
 	/// </summary>
-	public static string GetIcon(eItemCategory item, int subType1, int subType2)
+	public static string GetIcon(eItemCategory item, int subType1, int subType2 = 0)
 	{
 		string spriteName = "Check";
 
@@ -1012,7 +1012,7 @@ public class PanelMenuItemObject : MonoBehaviour
 	/// <summary>
 	/// Returns an empty string for any category or subtype that has no title.
 	/// </summary>
-	public static string GetTitle(eItemCategory item, int subType1, int subType2)
+	public static string GetTitle(eItemCategory item, int subType1, int subType2 = 0)
 	{
 		string subType;
 

@@ -55,7 +55,7 @@ public class PanelMenuItemSelectObject : MonoBehaviour
     /// Boost cards scale the item to 0.9 and raise it to 162 against 1 and 136 for kits, leaving
     /// room for the timer row.
     /// </summary>
-    public void InitItem(int i, PanelMenuItemObject item, bool boost)
+    public void InitItem(int i, PanelMenuItemObject item, bool boost = false)
     {
         _index = i;
         _item = item;

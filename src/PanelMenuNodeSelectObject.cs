@@ -1366,7 +1366,7 @@ public class PanelMenuNodeSelectObject : MonoBehaviour
 		return squadGiantActive;
 	}
 
-	public void UpdateGiantNode(float health, float maxHealth, bool bDefeated)
+	public void UpdateGiantNode(float health, float maxHealth, bool bDefeated = false)
 	{
 		if (squadGiantObject != null) squadGiantObject.UpdateHealth(health, maxHealth, bDefeated);
 	}

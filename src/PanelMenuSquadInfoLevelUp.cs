@@ -160,7 +160,7 @@ public class PanelMenuSquadInfoLevelUp : PanelBase
 
     #region Public Methods
     // Update the UI in case of a level up.
-    public void SetLevelUp(CharacterDetails details, bool rankUp, bool overdrive)
+    public void SetLevelUp(CharacterDetails details, bool rankUp = false, bool overdrive = false)
     {
         // "[-]" closes any NGUI colour tag, so non-overdrive values take the label's default
         // colour.

@@ -82,7 +82,7 @@ public class PanelMenuSquadSelectObject : MonoBehaviour
     }
 
     // highlight fighting team selection
-    public void HighlightSelect(bool highlight, bool instant)
+    public void HighlightSelect(bool highlight, bool instant = false)
     {
         // Highlighted slots grow to 1.1 times normal size; a zero duration applies the change at
         // once.

@@ -128,8 +128,8 @@ public class PanelPopupEventRewards : PopUpBase
     //-------------------------------------------------------------------------
     // PUBLIC METHODS
     //-------------------------------------------------------------------------
-    public void ShowPopup(EventData eventData, long playerRank, long totalEntries, bool guest,
-        Action loginCallback, bool clan = false) // sponsored-alliance, add clan as input
+    public void ShowPopup(EventData eventData, long playerRank, long totalEntries, bool guest = false,
+        Action loginCallback = null, bool clan = false) // sponsored-alliance, add clan as input
     {
         AudioManager.Instance.PlayAudio(eAudioSource.UI_STATE, "Popup");
 

@@ -38,7 +38,7 @@ public class PanelPopupTeamInfo : PopUpBase
 		LoadCharacter(details);
 	}
 
-	public void ShowPopup(eGameMode mode, CharacterDetails details, bool teamSelect)
+	public void ShowPopup(eGameMode mode, CharacterDetails details, bool teamSelect = false)
 	{
 		AudioManager.Instance.PlayAudio(eAudioSource.UI_STATE, "Popup");
 		LoadCharacter(details);

@@ -44,7 +44,7 @@ public class PlayerDeck
 		return result;
 	}
 
-	public Deck GetDeckForKey(CharacterDetails a_character, bool a_isPlayer, bool a_checkMatch, CharacterDetails a_oppCharacter)
+	public Deck GetDeckForKey(CharacterDetails a_character, bool a_isPlayer = true, bool a_checkMatch = false, CharacterDetails a_oppCharacter = null)
 	{
 		string deckKey = TutorialManager.Instance.GetDeckKey(a_character.m_currentDeckKey, a_isPlayer);
 		this.isMale = a_character.m_IsMale;

@@ -58,7 +58,7 @@ public class PopupManager : MonoBehaviour
         container = UICamera.mainCamera.gameObject;
     }
 
-    public T ActivatePopUp<T>(string popupPrefabname, string tag = null,
+    public T ActivatePopUp<T>(string popupPrefabname = null, string tag = null,
         PopupManagerButtonDelegate popupdelegate = null)
         where T : PopUpBase
     {
@@ -70,7 +70,7 @@ public class PopupManager : MonoBehaviour
         }
 
         var instantiatedPrefab = NGUITools.AddChild(container,
-            GetPrefab(popupPrefabname));
+            GetPrefab(popupPrefabname ?? typeof(T).Name));
 
         var popup = instantiatedPrefab.GetComponent<T>();
 

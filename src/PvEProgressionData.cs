@@ -417,7 +417,7 @@ public class PvEProgressionData
     /// opIndex equals the current count. If entries are missing in between, the new entry lands at
     /// a lower index than the one requested.
     /// </summary>
-    public int GetOpponentHealth(int nodeIndex, int fightIndex, int opIndex, bool addData)
+    public int GetOpponentHealth(int nodeIndex, int fightIndex, int opIndex, bool addData = false)
     {
         List<OpponentSaveData> opData = m_episodes[m_currentEpisodeIndex]
                             .DifficultyData[m_currentDifficultyIndex]

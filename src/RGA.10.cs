@@ -601,7 +601,7 @@ public partial class RGA {
     /// This mirrors On_TitleItemPurchased under the "Upgrade_Offer_On_Loss" event name, with the
     /// same slot layout and the same gold-or-cash balance choice.
     /// </summary>
-    public static void On_UpgradeItemPurchased(string purchaseStatus, bool isSink, NorneRex.dm cost)
+    public static void On_UpgradeItemPurchased(string purchaseStatus, bool isSink, NorneRex.dm cost = default)
     {
         if (RGA.BlockAllRGA) {
             return;

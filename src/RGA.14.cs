@@ -84,7 +84,7 @@ public partial class RGA {
 			else if(i == 9){//Add XP level, total income and squad defense wins
 				eventParamDef += ";" + GetXPLevel() + "|" +
 								GameManager.Instance.ProgressionData.PvPRivalData.SquadIncomeObj.TotalIncome.ToString() + "|" + 
-								GameManager.Instance.ProgressionData.PvPRivalData.GetSquadDefenseWins().ToString();
+								GameManager.Instance.ProgressionData.PvPRivalData.GetSquadDefenseWins(true).ToString();
 			}
 			else if(i == 10){//Add RespectPoints,Rating, WinStreak, DefenseWinrate
 				eventParamDef += ";" + pvpData.RespectPoints_Rivals.ToString() + "|" + CharacterDetails.GetTeamRating(squadTeam).ToString() + "|" + pvpData.Winstreak_Rivals.ToString() + "|" + defenseWinRate.ToString();
@@ -411,7 +411,7 @@ public partial class RGA {
 			isWin ? "Win" : "Loss",
 			menuCategory,
 			isWin ? GetXPStatus(xpEarned) : GetXPStatus(),
-			GameManager.Instance.ProgressionData.PvPRivalData.GetSquadDefenseWins().ToString(),
+			GameManager.Instance.ProgressionData.PvPRivalData.GetSquadDefenseWins(true).ToString(),
 			pvpData.RespectPoints_Rivals.ToString() + "|" + CharacterDetails.GetTeamRating(squadTeam).ToString() + "|" + pvpData.Winstreak_Rivals.ToString() + "|" + defenseWinRate.ToString(),
 			shardsType != GachaType.MAX ? GetBarSeperatorParam(GetBarSeperatorParam(shardsType.ToString(), fightShards.ToString()), GameManager.Instance.MyPlayerData.MyPlayerInventory.MyItemsInventory.GetGachaShards(shardsType).ToString()) : string.Empty,
 			string.Empty
@@ -689,7 +689,7 @@ public partial class RGA {
 	/// <summary>
 	/// The alliance count goes in the first field, and XP earned in the seventh.
 	/// </summary>
-	public static void OnAllianceUnlocked(int totalNoOfAlliance, int xpEarned) {
+	public static void OnAllianceUnlocked(int totalNoOfAlliance = 0, int xpEarned = 0) {
 
 		if(BlockAllRGA)
 			return;

@@ -613,7 +613,7 @@ public partial class RGA
 		PrintEventLogs (System.Reflection.MethodInfo.GetCurrentMethod ().Name, eventname, eventParams);  
 	}
 
-	public static void Outfit_Action(CharacterDetails a_details, CharOutfit a_Outfit, bool a_apply)
+	public static void Outfit_Action(CharacterDetails a_details, CharOutfit a_Outfit, bool a_apply = true)
 	{
 		if (BlockAllRGA)
 			return;

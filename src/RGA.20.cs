@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ZalreLia;
 
 public partial class RGA
@@ -9,7 +10,7 @@ public partial class RGA
     /// Sends one event with its fields joined by ";". With a cost the currency type, amount and the
     /// matching balance go along and the event is marked as a sink.
     /// </summary>
-    static void SendEvent(string eventName, NorneRex.dm cost, params object[] fields)
+    static void SendEvent(string eventName, NorneRex.dm? cost, params object[] fields)
     {
         if (BlockAllRGA)
             return;
@@ -20,9 +21,10 @@ public partial class RGA
             PrintEventLogs(eventName, eventName, eventParams);
             return;
         }
-        string balance = ((int)cost.ayo) == 0 ? GetGoldBalance() : GetCashBalance();
-        ZalreLiaManager.SendAnalyticsEvent(eventName, eventParams + ";" + SinkStr, ((int)cost.ayo).ToString(), cost.ayp.ToString(), balance);
-        PrintEventLogs(eventName, eventName, eventParams + ";" + SinkStr, ((int)cost.ayo).ToString(), cost.ayp.ToString(), balance);
+        NorneRex.dm c = cost.Value;
+        string balance = ((int)c.ayo) == 0 ? GetGoldBalance() : GetCashBalance();
+        ZalreLiaManager.SendAnalyticsEvent(eventName, eventParams + ";" + SinkStr, ((int)c.ayo).ToString(), c.ayp.ToString(), balance);
+        PrintEventLogs(eventName, eventName, eventParams + ";" + SinkStr, ((int)c.ayo).ToString(), c.ayp.ToString(), balance);
     }
 
     /// <summary>
@@ -55,20 +57,20 @@ public partial class RGA
     }
 
     /// <summary>
-    /// Story position as "mode|S1_EP2_N3|EASY"; a negative index stands for the current one.
+    /// Story position as "mode|SEO1_EP2_NODE3|EASY" (indices from 0, as in OnLoading_Time); a
+    /// negative index stands for the current one.
     /// </summary>
     static string GetStoryModeStatus(string a_mode = "", int a_node = -1, int a_episode = -1, int a_season = -1, int a_difficulty = -1)
     {
-        return StoryStatus("S", a_mode, a_node, a_episode, a_season, a_difficulty);
+        return StoryStatus("SEO", a_mode, a_node, a_episode, a_season, a_difficulty);
     }
 
     /// <summary>
-    /// Extended story position as "mode|T2_ACT1_EP3_N4|EASY", T being the story index.
+    /// Extended story position as "mode|T2_ACT1_EP3_NODE4|EASY", T being the story index.
     /// </summary>
     static string GetStoryModeStatus_Ext(string a_mode, int a_node, int a_episode, int a_season, int a_difficulty)
     {
-        int story = GameManager.Instance.StoryModeMgr.StoryIndex;
-        return StoryStatus("T" + (story >= 0 ? story.ToString() : "Default") + "_ACT", a_mode, a_node, a_episode, a_season, a_difficulty);
+        return StoryStatus("T" + GameManager.Instance.StoryModeMgr.StoryIndex + "_ACT", a_mode, a_node, a_episode, a_season, a_difficulty);
     }
 
     static string StoryStatus(string a_prefix, string a_mode, int a_node, int a_episode, int a_season, int a_difficulty)
@@ -81,12 +83,12 @@ public partial class RGA
             a_node = a_node < 0 ? data.CurrentNodeIndex : a_node;
             a_difficulty = a_difficulty < 0 ? data.CurrentDifficultyIndex : a_difficulty;
         }
-        string status = a_prefix + (a_season + 1) + "_EP" + (a_episode + 1) + "_N" + (a_node + 1) + "|" + (eDifficulty)a_difficulty;
+        string status = a_prefix + a_season + "_EP" + a_episode + "_NODE" + a_node + "|" + (eDifficulty)a_difficulty;
         return string.IsNullOrEmpty(a_mode) ? status : a_mode + "|" + status;
     }
 
     /// <summary>
-    /// PvE event position as "mode|eventId_N3|EASY"; a negative index stands for the current one.
+    /// PvE event position as "mode|eventId_NODE3|EASY"; a negative index stands for the current one.
     /// </summary>
     static string GetPvEEventModeStatus(string a_mode, int a_node, int a_difficulty = -1)
     {
@@ -101,7 +103,7 @@ public partial class RGA
                 a_difficulty = a_difficulty < 0 ? evt.PvEModeData.CurrentDifficultyIndex : a_difficulty;
             }
         }
-        string status = id + "_N" + (a_node + 1) + "|" + (eDifficulty)a_difficulty;
+        string status = id + "_NODE" + a_node + "|" + (eDifficulty)a_difficulty;
         return string.IsNullOrEmpty(a_mode) ? status : a_mode + "|" + status;
     }
 
@@ -116,6 +118,61 @@ public partial class RGA
     static EpisodeNode GetStoryEpisodeNode()
     {
         return GameManager.Instance.CurrentMode == eGameMode.STORY_MODE ? GameManager.Instance.CurrentEpisodeNode : null;
+    }
+
+    static string GetXPStatus()
+    {
+        return GetXPStatus(0);
+    }
+
+    /// <summary>
+    /// The eleven-field layout with the level in field 7, the screen in field 9 and the
+    /// source or sink marker last.
+    /// </summary>
+    static string GetCompleteParamString(string a_parameter, string a_param_1, string a_param_2, string a_param_3, string a_param_4, string a_param_5, string XPLevel, string screen, string SourceSink)
+    {
+        return GetCompleteParamString(a_parameter, a_param_1, a_param_2, a_param_3, a_param_4, a_param_5, XPLevel, string.Empty, screen, string.Empty, SourceSink);
+    }
+
+    /// <summary>
+    /// The show types the character appears in, as "RAW|SMACKDOWN".
+    /// </summary>
+    static string GetCharacterShowTypeInfo(CharacterDetails a_details)
+    {
+        return a_details.m_ShowList == null ? string.Empty : string.Join("|", a_details.m_ShowList.Select(s => GetShowTypeString(s)));
+    }
+
+    /// <summary>
+    /// How many of the item wait in the stash.
+    /// </summary>
+    static int GetStashItemCount(ItemInfo item)
+    {
+        return StashCount(item.Item, item.Subtype1, item.Subtype2);
+    }
+
+    static int GetStashItemCount(GachaItem item)
+    {
+        return StashCount(item.ItemCat, item.SubType1, item.SubType2);
+    }
+
+    static int StashCount(eItemCategory a_cat, int a_sub1, int a_sub2)
+    {
+        int count = 0;
+        foreach (OwnedItem owned in GameManager.Instance.MyPlayerData.MyPlayerInventory.GetStashList())
+        {
+            ItemInfo info = owned.Info;
+            if (info != null && info.Item == a_cat && info.Subtype1 == a_sub1 && info.Subtype2 == a_sub2)
+                count += owned.m_quantity;
+        }
+        return count;
+    }
+
+    /// <summary>
+    /// A story node as "type|fights".
+    /// </summary>
+    static string GetNodeDetails(EpisodeNode a_node)
+    {
+        return a_node == null ? string.Empty : a_node.m_nodeType + "|" + a_node.m_nodeFightList.Count;
     }
 
     public static void On_Ad_Clicked(string a_placement, RewardItem a_reward)
@@ -165,7 +222,7 @@ public partial class RGA
 
     public static void OnHeal_ReviveBuy(eHealKitType a_kit, int a_owned, int a_amount, NorneRex.dm a_cost, bool a_free)
     {
-        SendEvent("Heal_Revive_Buy", a_free ? null : a_cost, a_kit, a_owned, a_amount, a_free ? "Free" : GetCurrentScreen(true));
+        SendEvent("Heal_Revive_Buy", a_free ? (NorneRex.dm?)null : a_cost, a_kit, a_owned, a_amount, a_free ? "Free" : GetCurrentScreen(true));
     }
 
     public static void OnHeal_ReviveUse(CharacterDetails a_char, eHealKitType a_kit, int a_owned, int a_amount)

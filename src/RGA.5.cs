@@ -299,7 +299,7 @@ public partial class RGA
         PrintEventLogs(MethodBase.GetCurrentMethod().Name, "Events_Exit_Episode", completeString);
     }
 
-    public static void OnEventComplete(List<RewardItem> rewarditemList, bool isTimedOut = false)
+    public static void OnEventComplete(List<RewardItem> rewarditemList = null, bool isTimedOut = false)
     {
         if (BlockAllRGA) return;
 

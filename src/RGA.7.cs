@@ -1080,7 +1080,7 @@ public partial class RGA
 	/// </summary>
 	/// <returns>The XP status.</returns>
 	/// <param name="_xpEarn">Xp earn.</param>
-	private static string GetXPStatus(int _xpEarn)
+	private static string GetXPStatus(int _xpEarn = 0)
 	{
 		// The format is "level|earned|balance". For example, level 5, 120 earned and 3400 current
 		// XP give "5|120|3400".

@@ -128,7 +128,7 @@ public partial class RGA
     }
 
     #region PURCHASE API's
-    public static void OnItemAttemptPurchase(string tabIDName, string packID, bool cancelPurchase, string eventName = "", string devPayload = "")
+    public static void OnItemAttemptPurchase(string tabIDName, string packID, bool cancelPurchase = false, string eventName = "", string devPayload = "")
     {
         if (BlockAllRGA) return;
 

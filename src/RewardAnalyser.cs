@@ -11,7 +11,7 @@ public static class RewardAnalyser
     /// Static, so pending popups persist across screens until DisplayOverdriveRewards drains them.
     /// </summary>
     static List<OverdriveInfo> overdriveRewards;
-    public static void ProcessGenericItem(ItemInfo info, int amount, string source)
+    public static void ProcessGenericItem(ItemInfo info, int amount, string source = "")
     {
         ProcessItem(info, amount, false, source);
     }
@@ -20,7 +20,7 @@ public static class RewardAnalyser
     /// Only entries with Probability of at least 1 are granted. Lower values are treated as not
     /// rolled and are skipped.
     /// </summary>
-    public static void ProcessRewardList(List<RewardItem> rewards, float multiplier, string source)
+    public static void ProcessRewardList(List<RewardItem> rewards, float multiplier = 1f, string source = "")
     {
         foreach(RewardItem reward in rewards)
         {
@@ -45,7 +45,7 @@ public static class RewardAnalyser
 		ProcessItem (new ItemInfo (item), item.Quantity, false, source);
 	}
 
-    public static void ProcessStoreItem(StoreDataItem storeItem, ItemInfo info, int count, string sectionID, string IAPPrice, bool isIAP, string source)
+    public static void ProcessStoreItem(StoreDataItem storeItem, ItemInfo info, int count, string sectionID, string IAPPrice = "", bool isIAP = false, string source = "")
     {
         int bonusQty;
         if (storeItem.m_bQtyBonusActive)
@@ -231,7 +231,7 @@ public static class RewardAnalyser
     /// nothing is queued, so callers can chain calls from the popup delegate until it returns
     /// false.
     /// </summary>
-    public static bool DisplayOverdriveRewards(PopupManager.PopupManagerButtonDelegate popupDelegate)
+    public static bool DisplayOverdriveRewards(PopupManager.PopupManagerButtonDelegate popupDelegate = null)
     {
         if(overdriveRewards == null || overdriveRewards.Count <= 0)
         {

@@ -201,9 +201,3 @@ public class RewardItemOption
         return null;
     }
 }
-
-[System.Serializable]
-public class PvERewardDataWrapper
-{
-    public List<XPLevelRewardData> m_RewardList;
-}

@@ -105,7 +105,7 @@ public class StashInventory
 	/// item is an index into the list, and refresh false lets a caller remove several and raise the
 	/// event once.
 	/// </summary>
-	public void RemoveFromStash(int item, bool refresh)
+	public void RemoveFromStash(int item, bool refresh = true)
 	{
 		m_StashList.RemoveAt(item);
 

@@ -228,7 +228,7 @@ public class StoreDataItem : ItemBase
     /// featured limits the result to m_IsFeatured items, and init must be true for an ad-only item
     /// to show.
     /// </summary>
-    public bool GetItemValid(bool featured, bool init)
+    public bool GetItemValid(bool featured = false, bool init = false)
 	{
 		if (featured)
 		{

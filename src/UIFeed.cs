@@ -19,7 +19,7 @@ public class UIFeed
     public int xp_min = -1, xp_max = -1;
     public long startTime, endTime, elapsetime;
 
-    [NonSerialized] public Texture banner;
+    [NonSerialized] public Texture banner, thumbnail, preview;
     [NonSerialized] public NewsFeed newFeed;
     [NonSerialized] public RG_League league;
 

@@ -32,45 +32,28 @@ namespace UnityEngine
 	public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } } }
 
 	[Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+	public struct RaycastHit { public Vector3 point, normal; public float distance; public Collider collider { get; set; } public Transform transform { get { return collider?.transform; } } }
 	public class Camera : Behaviour
 	{
 		internal static readonly List<Camera> all = new List<Camera>();
 		public Camera() { all.Add(this); }
-		static IEnumerable<Camera> Live() { all.RemoveAll(c => c.dead); foreach (Camera c in all.ToArray()) if (c.go != null && !c.go.asset && c.isActiveAndEnabled) yield return c; }
-		public static Camera main { get { Camera first = null; foreach (Camera c in Live()) { if (c.go.tag == "MainCamera") return c; if (first == null) first = c; } return first; } }
-		public static Camera current { get; internal set; }
+		public static Camera main { get { Camera first = null; all.RemoveAll(c => c.dead); foreach (Camera c in all.ToArray()) if (c.go != null && !c.go.asset && c.isActiveAndEnabled) { if (c.go.tag == "MainCamera") return c; if (first == null) first = c; } return first; } }
 		public float fieldOfView { get; set; } = 60;
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5;
 		public float nearClipPlane { get; set; } = 0.3f;
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public float farClipPlane { get; set; } = 1000;
-		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public RenderTexture targetTexture { get; set; }
-		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-		public Rect pixelRect { get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); } set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); } }
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
-		public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } set { } }
 		public DepthTextureMode depthTextureMode { get; set; }
-		public Matrix4x4 projectionMatrix { get { return orthographic ? Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane) : Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane); } set { } }
-		public Matrix4x4 worldToCameraMatrix { get { Matrix4x4 m = Matrix4x4.Scale(new Vector3(1, 1, -1)) * transform.worldToLocalMatrix; return m; } set { } }
+		public Matrix4x4 projectionMatrix { get { return Matrix4x4.Perspective(fieldOfView, (float)Screen.width / Screen.height, nearClipPlane, farClipPlane); } set { } }
+		public Matrix4x4 worldToCameraMatrix { get { return Matrix4x4.Scale(new Vector3(1, 1, -1)) * transform.worldToLocalMatrix; } set { } }
 		public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
-		public void ResetProjectionMatrix() { } public void ResetWorldToCameraMatrix() { } public void ResetAspect() { }
-		public void Render() { } public void RenderWithShader(Shader s, string t) { } public void SetReplacementShader(Shader s, string t) { } public void ResetReplacementShader() { }
-		public Vector3 WorldToViewportPoint(Vector3 p)
+		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
-			if (orthographic) { Vector3 l = transform.InverseTransformPoint(p); float h = orthographicSize; return new Vector3(l.x / (2 * h * aspect) + 0.5f, l.y / (2 * h) + 0.5f, l.z); }
-			Vector4 c = projectionMatrix * (Vector4)worldToCameraMatrix.MultiplyPoint(p); c.w = c.w == 0 ? 1 : c.w; Vector3 lp = transform.InverseTransformPoint(p);
-			return new Vector3(c.x / c.w * 0.5f + 0.5f, c.y / c.w * 0.5f + 0.5f, lp.z);
+			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * p.z, x = (p.x / Screen.width - 0.5f) * 2f, y = (p.y / Screen.height - 0.5f) * 2f;
+			return transform.TransformPoint(new Vector3(x * h * aspect, y * h, p.z));
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 v)
-		{
-			if (orthographic) { float h = orthographicSize; return transform.TransformPoint(new Vector3((v.x - 0.5f) * 2 * h * aspect, (v.y - 0.5f) * 2 * h, v.z)); }
-			float th = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * v.z; return transform.TransformPoint(new Vector3((v.x - 0.5f) * 2 * th * aspect, (v.y - 0.5f) * 2 * th, v.z));
-		}
-		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
-		public Vector3 ScreenToViewportPoint(Vector3 s) { Rect r = pixelRect; return new Vector3(r.width > 0 ? (s.x - r.x) / r.width : 0, r.height > 0 ? (s.y - r.y) / r.height : 0, s.z); }
+		public void Render() { }
 	}
 	public enum LightShadows { None, Hard, Soft }
 	public class Light : Behaviour
@@ -112,8 +95,6 @@ namespace UnityEngine
 		public T GetBehaviour<T>() where T : StateMachineBehaviour { return null; }
 		public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return new T[0]; }
 		public void Update(float dt) { }
-		public void StartPlayback() { } public void StopPlayback() { } public void StartRecording(int f) { } public void StopRecording() { }
-		public void SetLookAtPosition(Vector3 p) { } public void SetLookAtWeight(float w) { }
 	}
 
 	public class Animation : Behaviour

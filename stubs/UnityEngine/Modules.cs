@@ -1,4 +1,4 @@
-// Stand-in for Unity's smaller modules (Rendering, Audio mixer, Events, EventSystems, UI, Networking/WWW, SocialPlatforms, GUI, Gizmos, Android bridge, UnityEditor): plain types, no device, no network.
+// Stand-in for Unity's smaller modules (Rendering, Audio mixer, UI, WWW and Networking, SocialPlatforms, Android bridge): plain types, no device, no network.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -118,7 +118,3 @@ namespace UnityEngine
 	}
 }
 
-namespace UnityEditor
-{
-	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class MenuItem : Attribute { public MenuItem(string p) { } public MenuItem(string p, bool v) { } public MenuItem(string p, bool v, int prio) { } }
-}

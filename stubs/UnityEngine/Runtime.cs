@@ -97,7 +97,7 @@ namespace UnityEngine
 		public bool allowSceneActivation { get; set; } = true;
 		public event Action<AsyncOperation> completed { add { if (m_done) value(this); else m_completed += value; } remove { m_completed -= value; } }
 		Action<AsyncOperation> m_completed;
-		internal void Finish() { m_done = true; m_progress = 1f; Action<AsyncOperation> c = m_completed; m_completed = null; if (c != null) c(this); }
+		internal void Finish() { m_done = true; m_progress = 1f; Action<AsyncOperation> c = m_completed; m_completed = null; if (c != null) World.Safe(() => c(this)); }
 	}
 	public class ResourceRequest : AsyncOperation { internal Object m_asset; public Object asset { get { return m_asset; } } }
 
@@ -119,8 +119,8 @@ namespace UnityEngine
 		public static event Action<bool> focusChanged;
 		[ThreadStatic] static bool notifying;
 		internal static void Notify(string m, string st, LogType t) { if (notifying) return; notifying = true; try { logMessageReceived?.Invoke(m, st, t); logMessageReceivedThreaded?.Invoke(m, st, t); } catch (Exception) { } finally { notifying = false; } }
-		internal static void FireQuitting() { quitting?.Invoke(); }
-		internal static void FireFocus(bool f) { focusChanged?.Invoke(f); }
+		internal static void FireQuitting() { World.Safe(() => quitting?.Invoke()); }
+		internal static void FireFocus(bool f) { World.Safe(() => focusChanged?.Invoke(f)); }
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;

@@ -57,7 +57,7 @@ namespace UnityEngine.SceneManagement
 		public static int sceneCount { get { return scenes.Values.Count(s => s.loaded) - 1; } }
 		public static int sceneCountInBuildSettings { get { return table.Count; } }
 		public static Scene GetActiveScene() { return new Scene { m_handle = active }; }
-		public static bool SetActiveScene(Scene s) { if (!s.isLoaded) return false; Scene old = GetActiveScene(); active = s.m_handle; if (old != s) activeSceneChanged?.Invoke(old, s); return true; }
+		public static bool SetActiveScene(Scene s) { if (!s.isLoaded) return false; Scene old = GetActiveScene(); active = s.m_handle; if (old != s) World.Safe(() => activeSceneChanged?.Invoke(old, s)); return true; }
 		public static Scene GetSceneAt(int i) { return new Scene { m_handle = scenes.Where(kv => kv.Value.loaded && kv.Key >= 0).Select(kv => kv.Key).ElementAtOrDefault(i) }; }
 		public static Scene GetSceneByName(string n) { foreach (var kv in scenes) if (kv.Key >= 0 && kv.Value.loaded && kv.Value.name == n) return new Scene { m_handle = kv.Key }; return new Scene { m_handle = int.MinValue }; }
 		public static Scene GetSceneByBuildIndex(int i) { foreach (var kv in scenes) if (kv.Key >= 0 && kv.Value.loaded && kv.Value.index == i) return new Scene { m_handle = kv.Key }; return new Scene { m_handle = int.MinValue }; }
@@ -101,7 +101,7 @@ namespace UnityEngine.SceneManagement
 			Info i = Get(s.m_handle); if (i == null || !i.loaded || s.m_handle < 0) return false;
 			foreach (GameObject g in s.GetRootGameObjects()) World.DestroyNow(g);
 			i.loaded = false; scenes.Remove(s.m_handle);
-			sceneUnloaded?.Invoke(s);
+			World.Safe(() => sceneUnloaded?.Invoke(s));
 			if (active == s.m_handle) active = scenes.Keys.Where(k => k >= 0 && scenes[k].loaded).DefaultIfEmpty(0).Last();
 			return true;
 		}
@@ -111,7 +111,7 @@ namespace UnityEngine.SceneManagement
 			if (mode == LoadSceneMode.Single)
 			{
 				foreach (GameObject g in World.roots.ToArray()) if (!g.keep && !g.dead) World.DestroyNow(g);
-				foreach (int h in scenes.Keys.Where(k => k >= 0).ToArray()) { Scene old = new Scene { m_handle = h }; scenes.Remove(h); sceneUnloaded?.Invoke(old); }
+				foreach (int h in scenes.Keys.Where(k => k >= 0).ToArray()) { Scene old = new Scene { m_handle = h }; scenes.Remove(h); World.Safe(() => sceneUnloaded?.Invoke(old)); }
 				Time.m_levelStart = Time.m_time;
 			}
 			int hnd = handles++;
@@ -136,8 +136,8 @@ namespace UnityEngine.SceneManagement
 			Filler.sceneRoots = made;
 			try { foreach (Component c in comps) Filler.Fill(c); } finally { Filler.sceneRoots = null; }
 			foreach (GameObject g in made) if (!g.dead) g.SetActive(true);
-			sceneLoaded?.Invoke(s, mode);
-			if (active == hnd && prev != s) activeSceneChanged?.Invoke(prev, s);
+			World.Safe(() => sceneLoaded?.Invoke(s, mode));
+			if (active == hnd && prev != s) World.Safe(() => activeSceneChanged?.Invoke(prev, s));
 			return s;
 		}
 	}

@@ -21,6 +21,7 @@ namespace UnityEngine
 		internal static bool inFrame;
 		internal static System.Collections.Concurrent.ConcurrentQueue<Action> posted = new System.Collections.Concurrent.ConcurrentQueue<Action>();
 
+		internal static void Safe(Action a) { try { a(); } catch (Exception e) { Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e); } }
 		internal static void Clear()
 		{
 			foreach (GameObject g in roots.ToArray()) Kill(g);

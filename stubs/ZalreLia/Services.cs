@@ -11,6 +11,7 @@ namespace ZalreLia.InboxSystem
     public class Reward
     {
         public string rewardName, description, rewardData, npc_icon_url;
+        public int RewardId;
         public long createdTimeStamp, expiredTimeStamp;
         bool visited, collected;
         public long RemainingTime { get { return expiredTimeStamp > 0 ? Math.Max(0, expiredTimeStamp - Util.GetMilliSeconds(DateTime.UtcNow)) : 0; } }
@@ -27,6 +28,7 @@ namespace ZalreLia.InboxSystem
         public static void PushLocalRewardData(Reward r)
         {
             if (r.createdTimeStamp == 0) r.createdTimeStamp = Util.GetMilliSeconds(DateTime.UtcNow);
+            r.RewardId = Rewards.Count + 1;
             Rewards.Add(r);
             ZalreLiaLogs.Log("Inbox: " + r.rewardName + " | " + r.rewardData);
         }

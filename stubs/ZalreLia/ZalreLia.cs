@@ -88,3 +88,13 @@ namespace ZalreLia
 
     public static class LocalRewardPush { public static void CheckForRewardAvailability() { } }
 }
+
+namespace ZalreLia
+{
+    // The maker's analytics event names.
+    public static class RGAnalyticsEvents
+    {
+        public enum EVENT_TYPE_1 { Quest, PvP_Enter, PvP_Add_Superstar, PvP_Find_Match, PvP_Find_Match_Again, PvP_Fight_Start }
+        public enum PvPModeType { _1V1, Tag }
+    }
+}
