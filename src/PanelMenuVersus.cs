@@ -6,7 +6,6 @@ using System.Linq;
 using BriviTec;
 using Json = MiniJSON.Json;
 using NorneRex;
-using Utilities;
 using ZalreLia;
 
 public class PanelMenuVersus : PanelBase
@@ -1261,7 +1260,7 @@ public class PanelMenuVersus : PanelBase
     public int GetRandomforFakeStatsValue(int val, float minPer, float maxPer)
     {
         float RandNum = UnityEngine.Random.Range(minPer, maxPer);
-        float refVal = Utilities.Utility.ParseStrToFloat(val.ToString(), 0f);
+        float refVal = Utility.ParseStrToFloat(val.ToString(), 0f);
         float resultNum = refVal * RandNum + 0.5f;
         int retNum = Mathf.FloorToInt(resultNum);
 
@@ -1278,7 +1277,7 @@ public class PanelMenuVersus : PanelBase
     public long GetRandomforFakeStatsValue(long val, float minPer, float maxPer)
     {
         float RandNum = UnityEngine.Random.Range(minPer, maxPer);
-        float refVal = Utilities.Utility.ParseStrToFloat(val.ToString(), 0f);
+        float refVal = Utility.ParseStrToFloat(val.ToString(), 0f);
         float resultNum = refVal * RandNum;
         long retNum = Mathf.FloorToInt(resultNum);
 
@@ -1294,7 +1293,7 @@ public class PanelMenuVersus : PanelBase
     /// </summary>
     public long GetRandomforFakeStatsValue(long val, float randPrecentage)
     {
-        float refVal = Utilities.Utility.ParseStrToFloat(val.ToString(), 0f);
+        float refVal = Utility.ParseStrToFloat(val.ToString(), 0f);
         float resultNum = refVal * randPrecentage;
         long retNum = Mathf.FloorToInt(resultNum);
 
@@ -2430,7 +2429,7 @@ public class PanelMenuVersus : PanelBase
                     }
                     else
                         State = eVersusState.MATCH;
-                    RGA.OnPVP_FindMatch(isResearch: isReload1v1, costType: _modeMatchCost.ayo, matchCost: (int)_modeMatchCost.ayp);
+                    RGA.OnPVP_FindMatch(isFindAgain: isReload1v1, currType: _modeMatchCost.ayo, costOfFindMatch: (int)_modeMatchCost.ayp);
 
                     break;
                 case "tag":
@@ -2547,7 +2546,7 @@ public class PanelMenuVersus : PanelBase
                     }
                     else
                         State = eVersusState.MATCH;
-                    RGA.OnPVP_FindMatch(isReloadTag, costType: _modeMatchCost.ayo, matchCost: (int)_modeMatchCost.ayp, isTeam: true, matchId: GameManager.Instance.CurrentEvent.league.id);
+                    RGA.OnPVP_FindMatch(isReloadTag, currType: _modeMatchCost.ayo, costOfFindMatch: (int)_modeMatchCost.ayp, isTag: true, tagID: GameManager.Instance.CurrentEvent.league.id);
                     break;
             }
         }
@@ -2623,7 +2622,7 @@ public class PanelMenuVersus : PanelBase
                     }
                     else
                         State = eVersusState.MATCH;
-                    RGA.OnPVP_FindMatch(isReload1v1, costType: _modeMatchCost.ayo, matchCost: (int)_modeMatchCost.ayp);
+                    RGA.OnPVP_FindMatch(isReload1v1, currType: _modeMatchCost.ayo, costOfFindMatch: (int)_modeMatchCost.ayp);
                     break;
                 case "tag":
                 case "tag_dummybot":
@@ -2701,7 +2700,7 @@ public class PanelMenuVersus : PanelBase
                     }
                     else
                         State = eVersusState.MATCH;
-                    RGA.OnPVP_FindMatch(isReload1v1, costType: _modeMatchCost.ayo, matchCost: (int)_modeMatchCost.ayp, isTeam: true, matchId: GameManager.Instance.CurrentEvent.league.id);
+                    RGA.OnPVP_FindMatch(isReload1v1, currType: _modeMatchCost.ayo, costOfFindMatch: (int)_modeMatchCost.ayp, isTag: true, tagID: GameManager.Instance.CurrentEvent.league.id);
                     chosenMatchedChars = null;
                     break;
             }

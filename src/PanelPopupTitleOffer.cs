@@ -291,7 +291,7 @@ public class PanelPopupTitleOffer : PopUpBase
 		}
 		else
 		{
-			RGA.On_TitleItemPurchased("UnSuccessful", false, default(Currency));
+			RGA.On_TitleItemPurchased("UnSuccessful", false, default(NorneRex.dm));
 			OnButton_Close();
 		}
 	}

@@ -572,7 +572,7 @@ public class UIFeedController : MonoBehaviour
 		yield return new WaitForSeconds (1f);
 
 		List<RewardItem> goldReward = new List<RewardItem> ();
-		goldReward.Add (new RewardItem (eItemCategory.CURRENCY, (int)0, (int)0, (long)reward));
+		goldReward.Add (new RewardItem (eItemCategory.CURRENCY, (int)0, (int)0, reward));
 
 		//close the coin fly
 		if (PanelMenuPlayer.OnToggleTallyEvent != null) {
@@ -607,7 +607,7 @@ public class UIFeedController : MonoBehaviour
 			int reward = Utility.ParseStrToInt (PluginsManager.GetVariableValue ("FACEBOOK_FOLLOWUS_REWARD"), 0);
 			if (reward > 0) {
 				List<RewardItem> goldReward = new List<RewardItem> ();
-				goldReward.Add (new RewardItem (eItemCategory.CURRENCY, (int)0, (int)0, (long)reward));
+				goldReward.Add (new RewardItem (eItemCategory.CURRENCY, (int)0, (int)0, reward));
 
 				//close the coin fly
 				if (PanelMenuPlayer.OnToggleTallyEvent != null) {
@@ -639,7 +639,7 @@ public class UIFeedController : MonoBehaviour
 			GameManager.Instance.MyPlayerData.m_isFBLoginRewarded = true;
 			if (reward > 0) {
 				List<RewardItem> goldReward = new List<RewardItem> ();
-				goldReward.Add (new RewardItem (eItemCategory.CURRENCY, (int)0, (int)0, (long)reward));
+				goldReward.Add (new RewardItem (eItemCategory.CURRENCY, (int)0, (int)0, reward));
 				//close the coin fly
 				if (PanelMenuPlayer.OnToggleTallyEvent != null) {
 					PanelMenuPlayer.OnToggleTallyEvent (false);

@@ -11,9 +11,9 @@ static class Program
 	// Each scene (as SceneIdentifier names it, in build order) with the manager components its roots hold; classes are found by name in Game.dll.
 	static readonly (string, string[])[] SceneTable =
 	{
-		("_Intro", new[] { "AsyncGameManager", "GameManager", "UIManager", "PopupManager", "AudioManager", "IAPManager" }),
+		("_Intro", new[] { "AsyncGameManager", "GameManager+TutorialManager+QualityCheck", "UIManager", "PopupManager", "AudioManager", "IAPManager", "RG_DailyReward" }),
 		("Loading", new string[0]),
-		("MainMenu", new[] { "MenuManager", "TutorialManager" }),
+		("MainMenu", new[] { "MenuManager" }),
 		("Fight", new[] { "LevelManager", "HealthManager", "ModifierManager", "VFXManager" }),
 		("InGameUI", new string[0]),
 		("Arena_1", new[] { "ArenaManager" }), ("Arena_2", new[] { "ArenaManager" }), ("Arena_3", new[] { "ArenaManager" }),

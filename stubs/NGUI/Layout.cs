@@ -191,6 +191,12 @@ public class SpringPanel : MonoBehaviour
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
     public OnFinished onFinished;
+    static readonly List<SpringPanel> moving = new List<SpringPanel>();
+
+    // The host counts the game as busy while a panel springs (Host is the engine stand-in's player side).
+    static SpringPanel() { Host.AddBusyCheck(() => moving.Exists(s => s != null && s.gameObject.activeInHierarchy)); }
+    void OnEnable() { if (!moving.Contains(this)) moving.Add(this); }
+    void OnDisable() { moving.Remove(this); }
 
     protected virtual void Update()
     {

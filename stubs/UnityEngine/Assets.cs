@@ -292,14 +292,7 @@ namespace UnityEngine
 		public static void Blit(Texture s, Material m) { }
 		public static void Blit(Texture s, Material m, int pass) { }
 	}
-	public static class GL
-	{
-		public static Matrix4x4 GetGPUProjectionMatrix(Matrix4x4 p, bool rt) { return p; }
-		public static void PushMatrix() { } public static void PopMatrix() { } public static void LoadOrtho() { } public static void LoadIdentity() { }
-		public static void Begin(int mode) { } public static void End() { } public static void Vertex3(float x, float y, float z) { } public static void Vertex(Vector3 v) { } public static void TexCoord2(float x, float y) { } public static void Color(Color c) { }
-		public static void Clear(bool d, bool c, Color bg) { } public static void Clear(bool d, bool c, Color bg, float depth) { }
-		public static void Flush() { } public static void IssuePluginEvent(IntPtr f, int e) { }
-	}
+	public static class GL { public static Matrix4x4 GetGPUProjectionMatrix(Matrix4x4 p, bool rt) { return p; } }
 	public static class RenderSettings
 	{
 		public static Color ambientSkyColor { get; set; }

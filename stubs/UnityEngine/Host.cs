@@ -33,6 +33,7 @@ namespace UnityEngine
 			SendPause(true);
 			World.BroadcastAll("OnApplicationQuit");
 			Application.FireQuitting();
+			foreach (GameObject g in World.roots.ToArray()) World.DestroyNow(g);
 			try { PlayerPrefs.Save(); } catch (Exception e) { Debug.LogError("PlayerPrefs.Save: " + e.Message); }
 		}
 		public static void PressKey(KeyCode k) { Input.down.Add(k); }
@@ -47,7 +48,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			World.Clear(); Time.Reset(); SceneManager.Reset(); Resources.Reset(); PlayerPrefs.Forget(); Application.ResetPaths(); Screen.Reset();
-			Random.InitState(0); Input.down.Clear(); Input.held.Clear(); quitRequested = false;
+			Random.InitState(0); Input.down.Clear(); quitRequested = false;
 		}
 	}
 }

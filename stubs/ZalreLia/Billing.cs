@@ -6,7 +6,7 @@ using ZalreLia.Utilities;
 
 namespace ZalreLia.Billing
 {
-    public enum RGPurchaseType { Consumable, NonConsumable, Subscription, Unrestricted, SUBSCRIPTION }
+    public enum RGPurchaseType { Consumable, NonConsumable, Subscription, Unrestricted, SUBSCRIPTION = Subscription }
 
     public enum RGIAPErrorCodes
     {

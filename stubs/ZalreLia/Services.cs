@@ -12,6 +12,10 @@ namespace ZalreLia.InboxSystem
     {
         public string rewardName, description, rewardData, npc_icon_url;
         public int RewardId;
+        public string RewardName { get { return rewardName; } }
+        public string Description { get { return description; } }
+        public string RewardImgUrl { get { return npc_icon_url; } }
+        public Texture GetRewardImage() { return RGImageUtil.GetImageFromUrl(npc_icon_url); }
         public long createdTimeStamp, expiredTimeStamp;
         bool visited, collected;
         public long RemainingTime { get { return expiredTimeStamp > 0 ? Math.Max(0, expiredTimeStamp - Util.GetMilliSeconds(DateTime.UtcNow)) : 0; } }
@@ -42,7 +46,7 @@ namespace ZalreLia.PricingTool
 {
     public class Item : IStore
     {
-        public string ItemId, Discount, Extra_1, Extra_2;
+        public string Name, Discount, Extra_1, Extra_2;
         public int Price1, Price2, Price3, Price4, Order;
         public int Quantity { get; set; }
         public bool IsOnSale, IsOnDiscount;
@@ -51,7 +55,7 @@ namespace ZalreLia.PricingTool
     public class ItemCollection
     {
         public List<Item> Items = new List<Item>();
-        public Item GetItem(string id) { return Items.Find(i => i.ItemId == id); }
+        public Item GetItem(string id) { return Items.Find(i => i.Name == id); }
     }
 
     public static class PricingTool
