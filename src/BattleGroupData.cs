@@ -79,7 +79,7 @@ public class BattleGroupNodeData
         PlayerContribution_BG data = userContributionList.Find(x => x.UserName.Equals(userName));
         if (data == null)
         {
-            userContributionList.Add(new PlayerContribution_BG(userName, userDamage, userName, status));
+            userContributionList.Add(new PlayerContribution_BG(userName, userDamage, userName, (CooperativeTarget.eStatus)status));
         }
         else
         {

@@ -555,7 +555,7 @@ public class CharacterDetails : StoreItem
     /// Remaps the multiplier to a rank, level and overdrive only when rank, level and AI overdrive
     /// are all 0. Otherwise the multiplier scales health, damage and rating directly.
     /// </summary>
-    public void InitCharacterDetailsForRankAndLevel(int a_Rank, int a_level, float a_multiplier = 1f, int a_AIODLvl = 0)
+    public void InitCharacterDetailsForRankAndLevel(int a_Rank = 0, int a_level = 0, float a_multiplier = 1f, int a_AIODLvl = 0)
 	{
         // InverseLerp clamps to 0..1 and uses the rating from before this recalculation. With the
         // default range of 15 to 3100, a rating of 1557.5 gives 0.5.

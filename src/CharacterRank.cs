@@ -95,7 +95,7 @@ public class CharacterRank
                 m_CharacterLevelUpDelegate();
             }
 
-			charDetails.CalculateCharStatsForCurrentRankLevel(bIsFreeCharacter: true);
+			charDetails.CalculateCharStatsForCurrentRankLevel(IsOwned: true);
             charDetails.CalculateProjectedCharStats((int)charDetails.CurrentRank , (int)charDetails.ProjectedLevel);
 
 		}

@@ -173,7 +173,7 @@ public class LevelManager : InGameManagerBase
     {
         if (AudioManager.Instance != null)
         {
-            AudioManager.Instance.SetSFX(AudioManager.PoolType.Default);
+            AudioManager.Instance.SetSFX("Default", 0f);
             AudioManager.Instance.PauseAudio(false);
             AudioManager.Instance.StopAudio(eAudioSource.AMBIENT);
             AudioManager.Instance.StopMusic();

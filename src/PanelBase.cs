@@ -19,6 +19,7 @@ public class PanelBase : MonoBehaviour
 
     public bool Active { get { return _active; } }
     public bool InTransition { get { return _inTransition; } }
+    public bool Init { get { return _initialized; } }
 
     public virtual void InitializePanel() { }
     public virtual void DestroyPanel() { }

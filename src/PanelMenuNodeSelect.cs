@@ -693,7 +693,7 @@ public class PanelMenuNodeSelect : PanelBase
 
 			if (!nodeBranching)
 			{
-				pos = node.cachedTransform.localPosition;
+				pos = node.transform.localPosition;
 				width = node.Width;
 			}
 			

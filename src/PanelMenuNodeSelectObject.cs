@@ -1440,12 +1440,12 @@ public class PanelMenuNodeSelectObject : MonoBehaviour
 			// Boss health starts at the target's limit, loses the score only while the target is
 			// in progress, and is clamped at zero. For example, a limit of 5000 with 6000 scored
 			// shows 0 instead of a negative value.
-			float displayHealth = a_target.Limit;
-			if (a_target.IsInProgress) displayHealth -= a_target.Score;
+			float displayHealth = (float)a_target.Limit;
+			if (a_target.IsInProgress) displayHealth -= (float)a_target.Score;
 			if (a_target.Status >= CooperativeTarget.eStatus.completed) displayHealth = 0.0f;
 			displayHealth = displayHealth < 0.0f ? 0.0f : displayHealth;
 
-			if (squadGiantObject != null) squadGiantObject.UpdateHealth(displayHealth, a_target.Limit, false);
+			if (squadGiantObject != null) squadGiantObject.UpdateHealth(displayHealth, (float)a_target.Limit, false);
 		}
 		else
 		{

@@ -88,14 +88,14 @@ public class PanelMenuSquadObject : MonoBehaviour
 	/// <summary>
 	/// Sets identity only, without refreshing the visuals.
 	/// </summary>
-	public void InitSquad( eCharacterNames e, eRarity r, bool owned )
+	public void InitSquad( eCharacterNames e, eRarity r, bool owned = false )
 	{
 		_id = e;
 		_rarity = r;
 		_owned = owned;		
 	}
 	
-	public void InitSquad( CharacterDetails details, bool owned )
+	public void InitSquad( CharacterDetails details, bool owned = false )
 	{
 		_id = details.CharNameEnum;
 		_rarity = details.CharacterRarity;

@@ -792,7 +792,7 @@ public class PanelMenuStore : PanelBase
 			if (count < 1) return;
 			
 			storeItemPurchase = item;
-			itemPurchase = new ItemInfo(item);
+			itemPurchase = new ItemInfo(item, false);
 			// countPurchase is the number of units granted: purchases times units per item, so 3
 			// purchases of a 5-pack give 15.
 			countPurchase = count*itemPurchase.Quantity;

@@ -1323,7 +1323,7 @@ public class PanelMenuVersus : PanelBase
         if (seasons != null && seasons.activeSeasons != null)
         {
             // A negative season score is shown as 0.
-            respectPoints = (long)Mathf.Max(0, seasons.activeSeasons.Score);
+            respectPoints = (long)Mathf.Max(0, (float)seasons.activeSeasons.Score);
         }
 
         switch (state)
@@ -2364,7 +2364,7 @@ public class PanelMenuVersus : PanelBase
 
                         // Data
                         rivals.ProfilePicData = GetProfilePicData(rivals.OpponentData.AllCharactersList);
-                        RGA.OnRivalFindOpponent(IsReload, matchCost: (int)_modeMatchCost.ayp, currencyType: _modeMatchCost.ayo);
+                        RGA.OnRivalFindOpponent(IsReload, costOfFindMatch: (int)_modeMatchCost.ayp, currType: _modeMatchCost.ayo);
                     }
 
                     break;
@@ -2584,7 +2584,7 @@ public class PanelMenuVersus : PanelBase
                     }
                     else
                         State = eVersusState.MATCH;
-                    RGA.OnRivalFindOpponent(isReload, matchCost: (int)_modeMatchCost.ayp, currencyType: _modeMatchCost.ayo);
+                    RGA.OnRivalFindOpponent(isReload, costOfFindMatch: (int)_modeMatchCost.ayp, currType: _modeMatchCost.ayo);
                     break;
                 case "single":
                 case "single_dummybot":

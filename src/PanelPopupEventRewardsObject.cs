@@ -206,7 +206,7 @@ public class PanelPopupEventRewardsObject : MonoBehaviour
         // Rank rewards never show as claimed here.
         LoadRewards(reward, false);
 
-        double score2;
+        double score2 = 0;
         // A tier is locked either by the season rule passed in or by a minimum score. score2 holds
         // the required score for the label.
         if (locked || !reward.IsScoreEligible(score, out score2))

@@ -185,7 +185,7 @@ public class PvPRivalProgressionData
                     if (split.Length > split_index && !string.IsNullOrEmpty(split[split_index]))
                     {
                         m_episodeProgressionData = new EpisodeProgressionData();
-                        m_episodeProgressionData.InitFromSO((ScriptableObject)m_episodeData, eGameMode.PVP_EVENT);
+                        m_episodeProgressionData.InitFromSO(m_episodeData, eGameMode.PVP_EVENT);
                         m_episodeProgressionData.Load(data: split[split_index], currentMode: eGameMode.PVP_EVENT);
                     }
                     split_index++;
@@ -254,7 +254,7 @@ public class PvPRivalProgressionData
                 
                 fight                   = new NodeFight();
                 fight.m_fightType       = eFightType.FIGHT_1v1;
-                fight.SetFightType(type: j, difficulty: 0);
+                fight.SetFightType(j, 0);
                 fight.m_opponentList.Add(fight.GetSelectedFight().OpponentList[0]);
                 
                 node.m_nodeFightList.Clear();
@@ -281,7 +281,7 @@ public class PvPRivalProgressionData
             EpisodeProgressionData = new EpisodeProgressionData();
             EpisodeProgressionData.Index = 0;
             EpisodeProgressionData.Status = eStatus.ACTIVE;
-            EpisodeProgressionData.InitFromSO((ScriptableObject)EpisodeData, eGameMode.PVP_EVENT);
+            EpisodeProgressionData.InitFromSO(EpisodeData, eGameMode.PVP_EVENT);
             EpisodeProgressionData.Load(episodeProgressionPack, currentMode: eGameMode.PVP_EVENT);
             Debug.Log("RivalOpponent Defense Team Count" + OpponentData.DefenseTeamList.Count);
         }
@@ -385,7 +385,7 @@ public class PvPRivalProgressionData
             NodeFight fight = GameManager.Instance.CurrentEpisodeNode.m_nodeFightList[GameManager.Instance.CurrentFightIndex];
             if (fight.m_reward.ItemList != null && fight.m_reward.ItemList.Count > 0)
                 RewardAnalyser.ProcessRewardList(fight.m_reward.ItemList,
-                    rewardChestMultiplierOverride: 1f, sourceOrigin: "REWARD_PVP");
+                    1f, "REWARD_PVP");
         }
 
         public void HandleEpisodeReward()
@@ -393,7 +393,7 @@ public class PvPRivalProgressionData
             Reward episodeReward = EpisodeData.m_difficulty[0].m_difficultyReward;
             List<RewardItem> rewards = Utility.GenerateValidRewardList(episodeReward.ItemList);
             RewardAnalyser.ProcessRewardList(rewards,
-                rewardChestMultiplierOverride: 1f, sourceOrigin: "REWARD_PVP");
+                1f, "REWARD_PVP");
             PanelMenuPlayer.CacheEarnedRewards(rewards);
         }
 

@@ -40,6 +40,9 @@ public partial class RGA
     #region Global Toggles
 
     public static bool BlockGameRGA = true;
+    /// <summary>
+    /// This Property is just to prevent bugs while teting during local development, 
+    /// </summary>
     public static bool BlockAllRGA = false;
 
     #endregion

@@ -81,7 +81,9 @@ public class RalletecRandomAI : AbstractInputController
         if (m_self == null || m_opponent == null || !UFE.IsRoundOn || UFE.IsPaused) return;
         if (!m_decisionsOn || m_decisionsDisabled || m_tutorial || m_isInTag) return;
         Card opCard = m_opponent.GetCurrentCard();
-        if (opCard != null) m_lastOpponentMove = opCard.m_type;
+        // The matrix rows are the basic moves the AI answers.
+        if (opCard != null && (opCard.m_type == eMoveType.TAP || opCard.m_type == eMoveType.SWIPE || opCard.m_type == eMoveType.CHARGE || opCard.m_type == eMoveType.BLOCK))
+            m_lastOpponentMove = opCard.m_type;
         if (opCard != null && opCard.isSpecial() && m_opponent.currentMove != null && m_opponent.currentMove.currentFrame == 1)
         {
             Card card = null;

@@ -50,14 +50,14 @@ public class UIGridWrap : MonoBehaviour
         if (_panel == null) return 0f;
         Vector4 c = _panel.finalClipRegion;
         Vector3 p = _panel.cachedTransform.InverseTransformPoint(transform.position);
-        return (c.y + c.w * 0.5f) - p.y;
+        return p.y - (c.y + c.w * 0.5f);
     }
 
     private void LateUpdate()
     {
         if (_shown == null || _total <= 0) return;
-        int f = Mathf.FloorToInt(Scrolled() / cellHeight);
-        if (f != _first) Wrap(f, false);
+        int f = Mathf.FloorToInt(Scrolled() / cellHeight + 0.5f);
+        if (Mathf.Clamp(f, 0, Mathf.Max(0, MaxRow - Mathf.Max(1, transform.childCount / Mathf.Max(1, maxPerLine)))) != _first) Wrap(f, false);
     }
 
     private void Wrap(int first, bool force)

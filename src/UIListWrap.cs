@@ -43,7 +43,7 @@ public class UIListWrap : MonoBehaviour
     {
         if (_shown == null || _count <= 0) return;
         int f = Mathf.FloorToInt(Scrolled() / cellSize);
-        if (f != _first) Wrap(f, false);
+        if (Mathf.Clamp(f, 0, Mathf.Max(0, _count - transform.childCount)) != _first) Wrap(f, false);
     }
 
     private void Wrap(int first, bool force)

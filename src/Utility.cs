@@ -32,7 +32,7 @@ public static class Utility {
 	/// Failure (null, non-numeric or out of range) returns a_default. Parsing uses the current
 	/// culture.
 	/// </summary>
-	public static int ParseStrToInt(string a_value, int a_default = 0)
+	public static int ParseStrToInt(this string a_value, int a_default = 0)
 	{
 		int y_value = a_default;
 		try
@@ -46,7 +46,7 @@ public static class Utility {
 		return y_value;
 	}
 	
-	public static long ParseStrToInt64(string a_value,long a_default = 0)
+	public static long ParseStrToInt64(this string a_value,long a_default = 0)
 	{
 		long y_value = a_default;
 		try
@@ -1209,7 +1209,7 @@ public static class Utility {
 		}
 	}
 
-	public static bool isImageUploadedOnServer(string imageSource){
+	public static bool isImageUploadedOnServer(this string imageSource){
 		
 		// Any text containing "http" counts as uploaded, wherever it appears in the string.
 		if(!string.IsNullOrEmpty (imageSource) && imageSource.Contains ("http")) {

@@ -6,7 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-static class Program
+public static class Program
 {
 	// Each scene (as SceneIdentifier names it, in build order) with the manager components its roots hold; classes are found by name in Game.dll.
 	static readonly (string, string[])[] SceneTable =
@@ -25,6 +25,17 @@ static class Program
 
 	static int Main()
 	{
+		Boot();
+		string line;
+		while (!Host.quitRequested && (line = Console.ReadLine()) != null)
+			if (!Command(line)) break;
+		Host.Quit();
+		return 0;
+	}
+
+	// Builds the first scene and runs it until the game waits for the user, as the phone's player does.
+	public static void Boot()
+	{
 		try { game = Assembly.Load("Game"); } catch (Exception e) { Console.WriteLine("Game.dll: " + e.Message); }
 		SceneManager.SetSceneTable(SceneTable);
 		Host.LoadScene(0);
@@ -32,34 +43,34 @@ static class Program
 		Host.SendFocus(true);
 		Host.SendPause(false);
 		Host.RunUntilIdle(IdleBound);
-		string line;
-		while (!Host.quitRequested && (line = Console.ReadLine()) != null)
+	}
+
+	// Runs one command line; false at quit.
+	public static bool Command(string line)
+	{
+		line = line.Trim();
+		if (line.Length == 0 || line.StartsWith("#")) return true;
+		Console.WriteLine("> " + line);
+		string[] p = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		string rest = p.Length > 1 ? p[1] : "";
+		if (p[0] == "quit") return false;
+		try
 		{
-			line = line.Trim();
-			if (line.Length == 0 || line.StartsWith("#")) continue;
-			Console.WriteLine("> " + line);
-			string[] p = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-			string rest = p.Length > 1 ? p[1] : "";
-			if (p[0] == "quit") break;
-			try
+			switch (p[0])
 			{
-				switch (p[0])
-				{
-					case "wait":
-						float s;
-						if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Host.RunSeconds(s); else Console.WriteLine("usage: wait SECONDS");
-						continue;
-					case "call": Call(rest); break;
-					case "type": TypeInto(rest); break;
-					case "screen": ShowScreen(); continue;
-					default: Console.WriteLine("unknown command: " + p[0] + " (wait, call, type, screen, quit)"); continue;
-				}
+				case "wait":
+					float s;
+					if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Host.RunSeconds(s); else Console.WriteLine("usage: wait SECONDS");
+					return true;
+				case "call": Call(rest); break;
+				case "type": TypeInto(rest); break;
+				case "screen": ShowScreen(); return true;
+				default: Console.WriteLine("unknown command: " + p[0] + " (wait, call, type, screen, quit)"); return true;
 			}
-			catch (Exception e) { Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e); }
-			Host.RunUntilIdle(IdleBound);
 		}
-		Host.Quit();
-		return 0;
+		catch (Exception e) { Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e); }
+		Host.RunUntilIdle(IdleBound);
+		return true;
 	}
 
 	static void Call(string rest)

@@ -52,10 +52,11 @@ namespace BriviTec
         public bool IsMemberOnline(string userName) { return GetMember(userName) != null; }
         public object GetCustomAttrib(string key) { object v; return CustomAttributes.TryGetValue(key, out v) ? v : null; }
 
-        public void UpdateCustomAttributes(Dictionary<string, string> values)
+        public void UpdateCustomAttributes(Dictionary<string, object> values)
         {
-            foreach (KeyValuePair<string, string> kv in values) CustomAttributes[kv.Key] = kv.Value;
-            com.rg.groups.Clan.UpdateState(id, values, false, "UpdateCustomAttributes");
+            Dictionary<string, string> data = new Dictionary<string, string>();
+            foreach (KeyValuePair<string, object> kv in values) { CustomAttributes[kv.Key] = kv.Value; data[kv.Key] = kv.Value == null ? null : kv.Value.ToString(); }
+            com.rg.groups.Clan.UpdateState(id, data, false, "UpdateCustomAttributes");
         }
     }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class RGGameOfWhalesManager
 {
-    public static bool IsGameOfWhalesEnable;
+    public static bool IsGameOfWhalesEnable = true;
 
     public static void SendUserEventData(string key, object value) { Debug.Log("GameOfWhales: " + key + " = " + value); }
     public static void SendUserEventData(IDictionary data) { Debug.Log("GameOfWhales: user data " + data.Count + " values"); }

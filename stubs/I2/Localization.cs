@@ -38,7 +38,7 @@ namespace I2.Loc
 
     public static class ScriptLocalization
     {
-        public static string Get(string term, bool fixForRTL = true) { return LocalizationManager.GetTranslation(term); }
+        public static string Get(string term, bool fixForRTL = true, int maxLineLengthForRTL = 0) { return LocalizationManager.GetTranslation(term); }
     }
 
     [Serializable]

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class NGUITools
 {
-    public static GameObject AddChild(GameObject parent, GameObject prefab)
+    public static GameObject AddChild(this GameObject parent, GameObject prefab)
     {
         GameObject go = UnityEngine.Object.Instantiate(prefab);
         if (go == null || parent == null) return go;

@@ -154,6 +154,7 @@ public class TweenAlpha : UITweener
 public class TweenScale : UITweener
 {
     public Vector3 from = Vector3.one, to = Vector3.one;
+    public Transform cachedTransform { get { return transform; } }
     public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
     protected override void OnUpdate(float f, bool done) { value = Vector3.Lerp(from, to, f); }
 

@@ -104,6 +104,18 @@ namespace UnityEngine
 		public bool Play() { return true; }
 		public bool Play(string n) { return true; }
 		public AnimationClip GetClip(string n) { AnimationClip c; if (!clips.TryGetValue(n, out c)) clips[n] = c = new AnimationClip { name = n }; return c; }
+		readonly System.Collections.Generic.Dictionary<string, AnimationState> states = new System.Collections.Generic.Dictionary<string, AnimationState>();
+		public AnimationState this[string n] { get { AnimationState a; if (!states.TryGetValue(n, out a)) states[n] = a = new AnimationState { name = n }; return a; } }
+		public void Stop() { foreach (AnimationState a in states.Values) { a.enabled = false; a.time = 0; } }
+		public void Sample() { }
+	}
+
+	public class AnimationState
+	{
+		public string name { get; set; }
+		public float time { get; set; }
+		public bool enabled { get; set; }
+		public float weight { get; set; }
 	}
 
 	public class ParticleSystem : Component
@@ -111,6 +123,8 @@ namespace UnityEngine
 		public class MainModule { public float duration { get; set; } = 5; public bool loop { get; set; } = true; }
 		double t; bool playing;
 		public MainModule main { get; } = new MainModule();
+		public class ShapeModule { public float radius { get; set; } = 1; }
+		public ShapeModule shape { get; } = new ShapeModule();
 		public bool isPlaying { get { return playing && (main.loop || Time.timeAsDouble - t < main.duration); } }
 		public void Play() { playing = true; t = Time.timeAsDouble; foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) { p.playing = true; p.t = t; } }
 		public void Stop() { playing = false; foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = false; }

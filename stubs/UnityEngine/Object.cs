@@ -73,10 +73,10 @@ namespace UnityEngine
 		public bool activeSelf { get { return selfActive; } }
 		public bool activeInHierarchy { get { return selfActive && !dead && (tr.p == null ? !asset : tr.p.go.activeInHierarchy); } }
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public void SetActive(bool v)
+		public void SetActive(bool value)
 		{
-			if (selfActive == v || dead) return;
-			bool was = activeInHierarchy; selfActive = v; bool now = activeInHierarchy;
+			if (selfActive == value || dead) return;
+			bool was = activeInHierarchy; selfActive = value; bool now = activeInHierarchy;
 			if (was != now) World.ActiveChanged(this, now);
 		}
 		public void SetActiveRecursively(bool v) { foreach (Transform t in tr.kids.ToArray()) t.go.SetActiveRecursively(v); SetActive(v); }

@@ -159,7 +159,7 @@ namespace UnityEngine
 		public static int systemMemorySize { get { return 4096; } }
 		public static string graphicsDeviceName { get { return "Null Device"; } }
 		public static string graphicsDeviceVersion { get { return "OpenGL ES 3.0 (headless)"; } }
-		public static bool supportsStencil { get { return true; } }
+		public static int supportsStencil { get { return 1; } }
 	}
 
 	public static class PlayerPrefs

@@ -28,7 +28,7 @@ namespace ZalreLia
 
     public static class PluginsManager
     {
-        public static string gameId = "dortedex";
+        public static string gameId { get { return Application.identifier; } }
         static Dictionary<string, string> vars;
 
         public static string GetVariableValue(string key)
@@ -87,11 +87,7 @@ namespace ZalreLia
     }
 
     public static class LocalRewardPush { public static void CheckForRewardAvailability() { } }
-}
 
-namespace ZalreLia
-{
-    // The maker's analytics event names.
     public static class RGAnalyticsEvents
     {
         public enum EVENT_TYPE_1 { Quest, PvP_Enter, PvP_Add_Superstar, PvP_Find_Match, PvP_Find_Match_Again, PvP_Fight_Start }
