@@ -39,4 +39,5 @@ public class MoveRelation
         a_card = a_moveMap.GetCardByMoveType(eMoveType.BLOCK);
         return a_card != null;
     }
+    public eChargeType GetChargeTypeForLoop(Card a_card, bool a_isMale) { return a_card.m_chargeType; }
 }
