@@ -54,7 +54,7 @@ public class GameManager : MonoBehaviour
     public RateUsManager RateUsManager;
     public GameVariables m_gameVariables;
     public PromotionEvent m_PromotionEvent;
-    public LevelManager CurrentSceneManager;
+    [NonSerialized] public LevelManager CurrentSceneManager;
     public ClanService.ClanRulesData m_clanRulesDataList;
     public NarrationData NarrationDataForFixedSeason;
     public SeasonNarrationData SeasonNarrationData;

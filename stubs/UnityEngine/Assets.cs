@@ -97,7 +97,7 @@ namespace UnityEngine
 		}
 		internal static GameObject Prefab(string n, Type t)
 		{
-			GameObject g = new GameObject(n, false); World.roots.Remove(g); g.asset = true; g.selfActive = true;
+			GameObject g = new GameObject(n, false); World.roots.Remove(g); g.asset = true; g.selfActive = true; g.blank = true;
 			t = t ?? PrefabType(n);
 			if (t != null) { Component c = World.AddComponent(g, t, false); if (c != null) Filler.Fill(c); }
 			return g;

@@ -54,7 +54,7 @@ namespace UnityEngine
 			foreach (PropertyInfo p in t.GetProperties(F)) if (p.PropertyType == t) r = true;
 			return single[t] = r;
 		}
-		static Component Within(GameObject g, Type t) { Component c = g.GetComponent(t); if (c != null) return c; foreach (Transform k in g.tr.kids) { c = Within(k.go, t); if (c != null) return c; } return null; }
+		static Component Within(GameObject g, Type t) { Component c = g.Own(t); if (c != null) return c; foreach (Transform k in g.tr.kids) { c = Within(k.go, t); if (c != null) return c; } return null; }
 		static object Make(Type t, string field, GameObject host, int depth, Component self)
 		{
 			if (t == typeof(string)) return "";
@@ -66,8 +66,8 @@ namespace UnityEngine
 				if (t == typeof(Transform)) return Child(host, field);
 				for (Transform x = host.tr; x != null; x = x.p) foreach (Component a in x.go.comps) if (a != self && !a.dead && t.IsInstanceOfType(a)) return a;
 				if (Singleton(t)) { foreach (GameObject r in ((IEnumerable<GameObject>)sceneRoots ?? new GameObject[0]).Concat(World.roots).Append(host.tr.root.go)) { Component a = Within(r, t); if (a != null) return a; } }
-				foreach (GameObject r in (IEnumerable<GameObject>)sceneRoots ?? new GameObject[0]) { Component a = r.GetComponent(t); if (a != null) return a; }
-				foreach (GameObject r in World.roots) if (r.keep || r.m_scene == SceneManagement.SceneManager.GetActiveScene()) { Component a = r.GetComponent(t); if (a != null && !(a is Transform)) return a; }
+				foreach (GameObject r in (IEnumerable<GameObject>)sceneRoots ?? new GameObject[0]) { Component a = r.Own(t); if (a != null) return a; }
+				foreach (GameObject r in World.roots) if (r.keep || r.m_scene == SceneManagement.SceneManager.GetActiveScene()) { Component a = r.Own(t); if (a != null && !(a is Transform)) return a; }
 				if (t.IsAbstract || t.IsGenericTypeDefinition || chain.Contains(t)) return null;
 				if (++made == 20000) Debug.LogWarning("Serialized-field filling of " + host.name + " stopped at 20000 objects");
 				if (made >= 20000) return null;
@@ -90,7 +90,7 @@ namespace UnityEngine
 		}
 		static Transform Child(GameObject host, string n)
 		{
-			GameObject g = new GameObject(n, true);
+			GameObject g = new GameObject(n, true); g.blank = true;
 			g.tr.SetParent(host.tr, false);
 			return g.tr;
 		}
@@ -128,7 +128,7 @@ namespace UnityEngine
 		static GameObject Build(GameObject src, Dictionary<object, object> map)
 		{
 			GameObject g = new GameObject(src.name, src.selfActive); World.roots.Remove(g);
-			g.layer = src.layer; g.tag = src.tag; g.isStatic = src.isStatic;
+			g.layer = src.layer; g.tag = src.tag; g.isStatic = src.isStatic; g.blank = src.blank;
 			map[src] = g; map[src.tr] = g.tr;
 			g.tr.lp = src.tr.lp; g.tr.lr = src.tr.lr; g.tr.ls = src.tr.ls;
 			foreach (Component c in src.comps)

@@ -54,7 +54,7 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal List<Component> comps = new List<Component>();
 		[NonSerialized] internal Transform tr;
-		[NonSerialized] internal bool selfActive = true, asset, keep;
+		[NonSerialized] internal bool selfActive = true, asset, keep, blank;
 		[NonSerialized] internal Scene m_scene;
 		public int layer;
 		public string tag = "Untagged";
@@ -83,7 +83,15 @@ namespace UnityEngine
 		public bool CompareTag(string t) { return tag == t; }
 		public Component AddComponent(Type t) { return World.AddComponent(this, t, true); }
 		public T AddComponent<T>() where T : Component { return (T)World.AddComponent(this, typeof(T), true); }
-		public Component GetComponent(Type t) { foreach (Component c in comps) if (!c.dead && t.IsInstanceOfType(c)) return c; return null; }
+		public Component GetComponent(Type t) { Component c = Own(t); return c != null || !blank ? c : Placeholder(t); }
+		internal Component Own(Type t) { foreach (Component c in comps) if (!c.dead && t.IsInstanceOfType(c)) return c; return null; }
+		// A blank object stands for an unwritten scene or prefab object: it carries the engine parts (collider, renderer, particles ...) that its code asks for.
+		Component Placeholder(Type t)
+		{
+			if (t == typeof(Collider)) t = typeof(BoxCollider); else if (t == typeof(Renderer)) t = typeof(MeshRenderer);
+			if (t.Assembly != typeof(Object).Assembly || t.IsAbstract || t == typeof(Component) || typeof(Behaviour).IsAssignableFrom(t) || !typeof(Component).IsAssignableFrom(t)) return null;
+			return World.AddComponent(this, t, true);
+		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(string t) { foreach (Component c in comps) if (!c.dead && c.GetType().Name == t) return c; return null; }
 		public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null; }
@@ -94,7 +102,7 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type t, bool inactive)
 		{
 			if (!inactive && !activeInHierarchy) return null;
-			Component c = GetComponent(t); if (c != null) return c;
+			Component c = Own(t); if (c != null) return c;
 			foreach (Transform k in tr.kids) { c = k.go.GetComponentInChildren(t, inactive); if (c != null) return c; }
 			return null;
 		}
@@ -113,7 +121,7 @@ namespace UnityEngine
 		public void GetComponentsInChildren<T>(List<T> res) { res.Clear(); Collect(typeof(T), false, res); }
 		public void GetComponentsInChildren<T>(bool inactive, List<T> res) { res.Clear(); Collect(typeof(T), inactive, res); }
 		public Component GetComponentInParent(Type t) { return GetComponentInParent(t, false); }
-		public Component GetComponentInParent(Type t, bool inactive) { for (Transform x = tr; x != null; x = x.p) { if (!inactive && !x.go.activeInHierarchy) continue; Component c = x.go.GetComponent(t); if (c != null) return c; } return null; }
+		public Component GetComponentInParent(Type t, bool inactive) { for (Transform x = tr; x != null; x = x.p) { if (!inactive && !x.go.activeInHierarchy) continue; Component c = x.go.Own(t); if (c != null) return c; } return null; }
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T), false); }
 		public T GetComponentInParent<T>(bool inactive) { return (T)(object)GetComponentInParent(typeof(T), inactive); }
 		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }

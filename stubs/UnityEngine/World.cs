@@ -110,7 +110,7 @@ namespace UnityEngine
 			if (g == null || t == null) return null;
 			if (t == typeof(Transform)) return g.tr;
 			foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 }) if (r != null && g.GetComponent(r) == null && !r.IsAbstract) AddComponent(g, r, life);
+				foreach (Type r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 }) if (r != null && g.Own(r) == null && !r.IsAbstract) AddComponent(g, r, life);
 			Component c;
 			try { c = (Component)Activator.CreateInstance(t, true); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }

@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs the game as the start does, in a fresh world and data folder, and keeps its log.
+public static class GameWorld
+{
+    public static readonly List<string> Log = new List<string>();
+
+    public static string Fresh(string dataDir = null)
+    {
+        dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Host.Quit();
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+        Host.Reset();
+        Log.Clear();
+        Host.LogOutput = line => { lock (Log) Log.Add(line); };
+        return dataDir;
+    }
+
+    public static string Boot(string dataDir = null)
+    {
+        dataDir = Fresh(dataDir);
+        Program.Boot();
+        return dataDir;
+    }
+
+    public static void Run(params string[] commands)
+    {
+        foreach (string c in commands) Program.Command(c);
+    }
+
+    public static string Screen() { return ScreenRenderer.Render(); }
+
+    // Runs the start as its own process, as a player launches the game: commands in, log out.
+    public static string RunStart(string dataDir, params string[] commands)
+    {
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Start.dll"))
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = AppContext.BaseDirectory
+        };
+        info.Environment["GAME_DATA_DIR"] = dataDir;
+        using (Process p = Process.Start(info))
+        {
+            p.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+            return output;
+        }
+    }
+
+    public static void Quit() { Host.Quit(); }
+}
