@@ -49,7 +49,19 @@ public class AsyncLoginHandler
     void OnLogin(RG_Player p, string tag)
     {
         player = p;
+        // The balances follow the server's wallet; a new profile starts at the balancing's initial
+        // values, which the wallet credits to the server itself.
+        NorneRex.dq wallet = GameManager.Instance.MyPlayerData.MyWallet;
+        if (Client.IsNewProfile) wallet.ResetBalances();
+        else wallet.SetBalances(Balance(p, NorneRex.CurrencyWallet.CashCurrencyKey), Balance(p, NorneRex.CurrencyWallet.GoldCurrencyKey),
+            Balance(p, NorneRex.CurrencyWallet.HustleCurrencyKey), Balance(p, NorneRex.CurrencyWallet.StableCurrencyKey));
         AsyncGameManager.AsyncModuleCallBackEvent(AsyncGameManager.AsyncCallType.LoginHandler, true, new object[] { p });
+    }
+
+    static long Balance(RG_Player p, string key)
+    {
+        float v;
+        return p.wallet != null && p.wallet.currencies.TryGetValue(key, out v) ? (long)v : 0;
     }
 
     void OnCreated(RG_Player p, string tag)

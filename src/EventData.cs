@@ -16,7 +16,7 @@ public class EventData
     public eGameMode mode;
     public Dictionary<string, object> extra = new Dictionary<string, object>();
     public EpisodeData m_episodeData;
-    public ModeData modeData;
+    public ModeData modeData = new ModeData();
     public ePvEEventMode pveModeObjective;
     public eVersusMode objective = eVersusMode.SINGLE;
     public eEventCategory category = eEventCategory.NONE;

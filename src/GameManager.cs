@@ -187,41 +187,56 @@ public class GameManager : MonoBehaviour
 
     void OnApplicationPause(bool paused)
     {
-        if (paused && State >= eGameState.MENU) MySaveData.Save();
+        if (paused && State >= eGameState.MENU) { MySaveData.Save(); MyGameSettingsData.Save(); }
     }
 
     void OnApplicationQuit()
     {
-        if (State >= eGameState.MENU) MySaveData.Save();
+        if (State >= eGameState.MENU) { MySaveData.Save(); MyGameSettingsData.Save(); }
+    }
+
+    // The story's seasons name their episodes; each episode's nodes come from its own file.
+    void LoadStoryEpisodes(SeasonDataList story)
+    {
+        foreach (SeasonData season in story.SeasonList)
+            if (season._EpisodeData.Count == 0)
+                foreach (string episode in season.m_episodes)
+                {
+                    UnityEngine.Object asset = Resources.Load(EpisodeData.AssetPath + episode);
+                    EpisodeData data = asset != null ? Instantiate(asset) as EpisodeData : ScriptableObject.CreateInstance<EpisodeData>();
+                    data.LoadFromFile(episode);
+                    data.Init();
+                    for (int j = 0; j < data.m_difficulty.Count; j++) data.m_difficulty[j].m_targetRating = data.m_difficulty[j].GetTargetRating((eDifficulty)j);
+                    data.m_episodeName = episode;
+                    season._EpisodeData.Add(data);
+                }
     }
 
     IEnumerator DelayedInitialize()
     {
         PrevState = State;
         State = eGameState.INITIALIZATION;
-        // One frame for the UI manager to put up the splash.
+        // One frame for the other managers' Start (the audio, the splash); then the data is all in
+        // at once, before the server's replies, which read it.
         yield return null;
-
         MyGameSettingsData.Load();
         MyWareHouse.Initialiaze();
         PanelSplash.Progress = 0.2f;
-        yield return null;
 
         // The store links the warehouse's items to their prices; items that asked before get
         // theirs now.
         MyStoreDataManager.Initialize();
         FlushPricingCallbacks();
         PanelSplash.Progress = 0.4f;
-        yield return null;
 
         StoryModeMgr.Instantiate_DefaultStory();
+        LoadStoryEpisodes(StoryModeMgr.DefaultStory);
         StoryModeMgr.Instantiate_ExtendedStory();
         UpdatedSeasonList = Instantiate(Resources.Load(SeasonDataList.AssetPath, typeof(SeasonDataList))) as SeasonDataList;
         CurrentStory = StoryModeMgr.GetStory(-1);
         m_progressionData.InitializeStoryMode();
         m_progressionData.InitializeStoryMode_Ext();
         PanelSplash.Progress = 0.6f;
-        yield return null;
 
         QuestCallbackSystem.Initialize();
         QuestManager.Initialize();
@@ -229,7 +244,6 @@ public class GameManager : MonoBehaviour
         LpnManager.LoadConfig();
         RateUsManager.Load();
         PanelSplash.Progress = 0.7f;
-        yield return null;
 
         // The timed loot cases exist before the saved state fills them, with the player and the
         // progression made above.

@@ -133,6 +133,15 @@ public class PanelMenuPlayer : PanelBase
         labelInbox.text = count > 0 ? count.ToString() : string.Empty;
     }
 
+    // The header's settings and inbox buttons.
+    void OnButton_Settings() { UIManager.OnMenuUITransitionEvent(UIManager.MenuState.SETTINGS); }
+
+    void OnButton_Inbox()
+    {
+        PanelMenuSocial.OnSocialAttemptChangeStateEvent(eSocialState.INBOX);
+        UIManager.OnMenuUITransitionEvent(UIManager.MenuState.SOCIAL);
+    }
+
     void OnStoreOffer(bool active)
     {
         objStoreOffer.SetActive(active);

@@ -11,14 +11,16 @@ public class Team
     const int DEFAULT_SLOTS = 3;
     List<CharacterSlot> m_slots = new List<CharacterSlot>();
     string m_key;
+    string m_config;
 
     public bool TeamEditable = true;
     public List<CharacterSlot> CharacterSlots { get { return m_slots; } }
 
-    public Team(string a_key)
+    public Team(string a_key, string a_config)
     {
         m_key = a_key;
-        InitializeCharacterSlots(string.Empty);
+        m_config = a_config;
+        InitializeCharacterSlots(a_config);
     }
 
     // Lays out the slots from the named slot table in Resources (a JSON list of CharacterSlot),
@@ -98,7 +100,7 @@ public class Team
     public void Reset()
     {
         TeamEditable = true;
-        InitializeCharacterSlots(string.Empty);
+        InitializeCharacterSlots(m_config);
         ResetCharacters();
     }
 

@@ -12,7 +12,8 @@ public class TeamSystem
         m_teams.Clear();
         foreach (eGameMode mode in new eGameMode[] { eGameMode.STORY_MODE, eGameMode.PVE_EVENT, eGameMode.PVP_EVENT, eGameMode.PVP_RIVAL, eGameMode.PVP_DEFENSE, eGameMode.ALLIANCE_EVENT })
         {
-            Team team = new Team("Team_" + mode);
+            string slots = mode == eGameMode.PVP_DEFENSE ? "CharacterSlotsDefense" : (mode == eGameMode.PVE_EVENT || mode == eGameMode.ALLIANCE_EVENT ? "CharacterSlotsPvE" : "CharacterSlots");
+            Team team = new Team("Team_" + mode, slots);
             team.Load();
             m_teams[mode] = team;
         }

@@ -271,7 +271,13 @@ public class UIManager : MonoBehaviour
         if (_panelsReady) return;
         _panelsReady = true;
         foreach (PanelBase panel in AllPanels())
-            if (!IsBootPanel(panel)) panel.Initialize(true);
+            if (!IsBootPanel(panel) && !IsGamePanel(panel)) panel.Initialize(true);
+    }
+
+    // The fight's panels read the fight being played: they start when the fight shows them.
+    bool IsGamePanel(PanelBase p)
+    {
+        return p == panelGameInput || p == panelGamePlayer || p == panelGameSpecial || p == panelGameNotification || p == panelGamePause || p == panelGameResults;
     }
 
     PanelBase GetMenuPanel(MenuState s)

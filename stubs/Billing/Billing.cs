@@ -32,10 +32,10 @@ namespace ZalreLia.Billing
         static Action<List<SKUDetails>, RGIAPErrorCodes> initFinish;
         static bool ready;
 
-        // A listener that comes after the products have loaded is told at once.
+        // The client starts when the game first listens (the SDK's own start); a later listener is told at once.
         public static event Action<List<SKUDetails>, RGIAPErrorCodes> onInitializationFinish
         {
-            add { initFinish += value; if (ready) value(new List<SKUDetails>(skus.Values), RGIAPErrorCodes.ERROR_NONE); }
+            add { initFinish += value; if (!ready) RGIAPManager.Initialize(); else value(new List<SKUDetails>(skus.Values), RGIAPErrorCodes.ERROR_NONE); }
             remove { initFinish -= value; }
         }
         public static event Action<PurchaseDetails> onPurchaseComplete;

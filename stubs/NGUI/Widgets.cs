@@ -92,7 +92,7 @@ public class UISprite : UIBasicSprite
 public class UITexture : UIBasicSprite
 {
     public Texture mainTexture;
-    public Material material;
+    public Material material = new Material();
 
     public override void MakePixelPerfect()
     {

@@ -125,7 +125,13 @@ public class ControlsScript : MonoBehaviour
 
     void Update()
     {
-        if (UFE.IsPaused || !UFE.IsRoundOn) return;
+        // Only the two fighters in the ring play.
+        if (UFE.IsPaused || !UFE.IsRoundOn || (this != UFE.GetPlayer1ControlsScript() && this != UFE.GetPlayer2ControlsScript())) return;
+        if (MyHealthManager.CurrentHealth <= 0f)
+        {
+            UFE.FireRoundEnds(this);
+            return;
+        }
         if (stunTime > 0f)
         {
             stunTime -= Time.deltaTime;
@@ -168,7 +174,6 @@ public class ControlsScript : MonoBehaviour
                 else if (m_currentCard.isSpecial()) Trigger(this, eAbilityTriggerType.SPECIAL_SUCCESS);
             }
         }
-        if (op.MyHealthManager.CurrentHealth <= 0f) UFE.FireRoundEnds(op);
     }
 
     static void Trigger(ControlsScript a_winner, eAbilityTriggerType a_type)

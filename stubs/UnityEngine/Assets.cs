@@ -90,7 +90,7 @@ namespace UnityEngine
 			{
 				if (a.IsDynamic) continue;
 				foreach (Type x in World.AllTypes(a))
-					if (typeof(MonoBehaviour).IsAssignableFrom(x) && !x.IsAbstract && !x.IsGenericTypeDefinition && n.StartsWith(x.Name, StringComparison.Ordinal) && (best == null || x.Name.Length > best.Name.Length)) best = x;
+					if (typeof(MonoBehaviour).IsAssignableFrom(x) && !x.IsAbstract && !x.IsGenericTypeDefinition && n.StartsWith(x.Name, StringComparison.Ordinal) && (n.Length == x.Name.Length || !char.IsLetter(n[x.Name.Length])) && (best == null || x.Name.Length > best.Name.Length)) best = x;
 				if (best != null) break;
 			}
 			return prefabTypes[n] = best;
@@ -99,6 +99,7 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(n, false); World.roots.Remove(g); g.asset = true; g.selfActive = true; g.blank = true;
 			t = t ?? PrefabType(n);
+			g.open = t == null;
 			if (t != null) { Component c = World.AddComponent(g, t, false); if (c != null) Filler.Fill(c); }
 			return g;
 		}

@@ -54,7 +54,7 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal List<Component> comps = new List<Component>();
 		[NonSerialized] internal Transform tr;
-		[NonSerialized] internal bool selfActive = true, asset, keep, blank;
+		[NonSerialized] internal bool selfActive = true, asset, keep, blank, open;
 		[NonSerialized] internal Scene m_scene;
 		public int layer;
 		public string tag = "Untagged";
@@ -85,12 +85,18 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)World.AddComponent(this, typeof(T), true); }
 		public Component GetComponent(Type t) { Component c = Own(t); return c != null || !blank ? c : Placeholder(t); }
 		internal Component Own(Type t) { foreach (Component c in comps) if (!c.dead && t.IsInstanceOfType(c)) return c; return null; }
-		// A blank object stands for an unwritten scene or prefab object: it carries the engine parts (collider, renderer, particles ...) that its code asks for.
+		// A blank object stands for an unwritten scene or prefab object: it carries the engine parts (collider, renderer, particles ...) and the UI kit's widget that its code asks for; a prefab named after no class, any component asked for.
 		Component Placeholder(Type t)
 		{
 			if (t == typeof(Collider)) t = typeof(BoxCollider); else if (t == typeof(Renderer)) t = typeof(MeshRenderer);
-			if (t.Assembly != typeof(Object).Assembly || t.IsAbstract || t == typeof(Component) || typeof(Behaviour).IsAssignableFrom(t) || !typeof(Component).IsAssignableFrom(t)) return null;
-			return World.AddComponent(this, t, true);
+			if (t.IsAbstract || !typeof(Component).IsAssignableFrom(t) || t == typeof(Component)) return null;
+			bool kit = false;
+			for (Type x = t; x != null && !kit; x = x.BaseType) kit = x.Name == "UIRect" || x.Name == "UIScrollView";
+			if (!kit && !open && (t.Assembly != typeof(Object).Assembly || typeof(Behaviour).IsAssignableFrom(t))) return null;
+			Component c = World.AddComponent(this, t, false);
+			if (c != null && t.Assembly != typeof(Object).Assembly) Filler.Fill(c);
+			if (c != null && activeInHierarchy) World.Awaken(c);
+			return c;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(string t) { foreach (Component c in comps) if (!c.dead && c.GetType().Name == t) return c; return null; }

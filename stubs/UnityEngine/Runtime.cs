@@ -51,7 +51,7 @@ namespace UnityEngine
 		public static void LogException(Exception e)
 		{
 			string at = "";
-			if (e.StackTrace != null) { string[] fr = e.StackTrace.Split('\n'); at = " (" + string.Join(" | ", fr).Replace("\r","") + ")"; }
+			if (e.StackTrace != null) { string[] fr = e.StackTrace.Split('\n'); if (fr.Length > 0) at = " (" + fr[0].Trim() + ")"; }
 			Write(LogType.Exception, e.GetType().Name + ": " + e.Message + at);
 		}
 		public static void LogException(Exception e, Object ctx) { LogException(e); }

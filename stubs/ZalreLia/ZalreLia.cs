@@ -9,16 +9,7 @@ namespace ZalreLia
 {
     public static class ZalreLiaManager
     {
-        static bool initialized;
-
-        // Device info, then billing with the products of the game's data (once).
-        public static void InitializeUtilClasses()
-        {
-            if (initialized) return;
-            initialized = true;
-            DeviceInfoManager.GetBuildVersion();
-            RGIAPManager.Initialize();
-        }
+        public static void InitializeUtilClasses() { DeviceInfoManager.GetBuildVersion(); }
 
         public static void SendAnalyticsEvent(string name, string param, string currency = null, string amount = null, string balance = null)
         {

@@ -1,0 +1,35 @@
+using Newtonsoft.Json.Linq;
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+public class HomeTests
+{
+    static JObject SavedUser(string dataDir, out JObject server)
+    {
+        server = JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "playblazer.json")));
+        return (JObject)((JProperty)server["users"].First).Value;
+    }
+
+    [Fact]
+    public void TheHomeScreenShowsThePlayersFiguresFromTheSavedState()
+    {
+        string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        string first = GameWorld.RunStart(dataDir, "call panelEula OnButton_Accept", "wait 3", "screen");
+        Assert.Contains("[UIManager/panelHome] PanelMenuHome", first);
+        JObject server;
+        JObject user = SavedUser(dataDir, out server);
+        Assert.Contains("labelSoftCurrency: " + ((int)user["wallet"]["currency_1"]).ToString("N0"), first);
+        Assert.Contains("labelHardCurrency: " + ((int)user["wallet"]["currency_2"]).ToString("N0"), first);
+        Assert.Contains("labelLevel: " + (int)user["profileScores"]["level"], first);
+
+        user["wallet"]["currency_1"] = 4321;
+        user["wallet"]["currency_2"] = 77;
+        File.WriteAllText(Path.Combine(dataDir, "playblazer.json"), server.ToString());
+        string second = GameWorld.RunStart(dataDir, "screen");
+        Assert.Contains("labelSoftCurrency: 4,321", second);
+        Assert.Contains("labelHardCurrency: 77", second);
+        Assert.DoesNotContain("PanelMenuEula", second);
+    }
+}
