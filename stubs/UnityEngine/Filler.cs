@@ -60,11 +60,12 @@ namespace UnityEngine
 			if (t == typeof(string)) return "";
 			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
-			if (t == typeof(GameObject)) return Child(host, field).go;
+			if (t == typeof(GameObject)) { GameObject g = Child(host, field).go; g.open = true; return g; }
 			if (typeof(Component).IsAssignableFrom(t))
 			{
 				if (t == typeof(Transform)) return Child(host, field);
-				for (Transform x = host.tr; x != null; x = x.p) foreach (Component a in x.go.comps) if (a != self && !a.dead && t.IsInstanceOfType(a)) return a;
+				// A field of the owner's own kind (a panel's sub-panel) is a part of it, never an ancestor.
+				if (self == null || !t.IsInstanceOfType(self)) for (Transform x = host.tr; x != null; x = x.p) foreach (Component a in x.go.comps) if (a != self && !a.dead && t.IsInstanceOfType(a)) return a;
 				if (Singleton(t)) { foreach (GameObject r in ((IEnumerable<GameObject>)sceneRoots ?? new GameObject[0]).Concat(World.roots).Append(host.tr.root.go)) { Component a = Within(r, t); if (a != null) return a; } }
 				foreach (GameObject r in (IEnumerable<GameObject>)sceneRoots ?? new GameObject[0]) { Component a = r.Own(t); if (a != null) return a; }
 				foreach (GameObject r in World.roots) if (r.keep || r.m_scene == SceneManagement.SceneManager.GetActiveScene()) { Component a = r.Own(t); if (a != null && !(a is Transform)) return a; }
