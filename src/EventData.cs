@@ -73,6 +73,7 @@ public class EventData
         IsHealReviveEnabled = Extra("healRevive") != "0";
         ScoreMax = Utility.ParseStrToDouble(Extra("scoreMax"), 0);
         MaxDeltaScore = Utility.ParseStrToDouble(Extra("maxDeltaScore"), 0);
+        progressRewards = ReadRewards("progressRewards");
 
         // The first leaderboard ranks the event; a second one, if any, counts the fights.
         if (league.leaderboardConfigs.Count > 0)
@@ -120,6 +121,32 @@ public class EventData
     {
         T result;
         return !string.IsNullOrEmpty(value) && Enum.TryParse(value, true, out result) ? result : def;
+    }
+
+    // Milestones as EventConfigSO exports them: {"cond":"score>=50","rwd":{"rwItem":"CURRENCY","subType1":"2","subType2":"0","qty":500}}.
+    List<RwdData> ReadRewards(string key)
+    {
+        List<RwdData> list = new List<RwdData>();
+        object v;
+        List<object> items = extra.TryGetValue(key, out v) ? v as List<object> : null;
+        if (items == null) return list;
+        string[] ops = { ">=", "<=", "==", ">", "<" };
+        RwdCondition.eOperator[] types = { RwdCondition.eOperator.gte, RwdCondition.eOperator.lte, RwdCondition.eOperator.equ, RwdCondition.eOperator.gt, RwdCondition.eOperator.lt };
+        foreach (object o in items)
+        {
+            Dictionary<string, object> e = (Dictionary<string, object>)o;
+            Dictionary<string, object> r = (Dictionary<string, object>)e["rwd"];
+            string cond = Convert.ToString(e["cond"]);
+            RwdData data = new RwdData();
+            int i = Array.FindIndex(ops, x => cond.Contains(x));
+            int at = cond.IndexOf(ops[i]);
+            data.Field = cond.Substring(0, at);
+            data.Operation = types[i];
+            data.Limit = Utility.ParseStrToDouble(cond.Substring(at + ops[i].Length));
+            data.Rewards.Add(new RewardItem(Utility.ParseEnum(eItemCategory.NONE, Convert.ToString(r["rwItem"])), Utility.ParseStrToInt(Convert.ToString(r["subType1"])), Utility.ParseStrToInt(Convert.ToString(r["subType2"])), Convert.ToInt32(r["qty"])));
+            list.Add(data);
+        }
+        return list;
     }
 
     string Extra(string key)
@@ -191,9 +218,15 @@ public class EventData
     }
 
     /// <summary>
-    /// The standing from the leaderboard: rank (-1 keeps it) and score.
+    /// The player's standing: rank (-1 keeps it) and score, kept on the server with the progress.
     /// </summary>
     public void UpdateProgress(int rank, double score)
+    {
+        SetStanding(rank, score);
+        SaveProgress(league.id);
+    }
+
+    void SetStanding(int rank, double score)
     {
         if (rank >= 0) milestoneRank = rank;
         Score = score;
@@ -208,7 +241,7 @@ public class EventData
         RG_LeaderboardConfig config = GetLeaderboard(scores.id);
         if (config == null) return;
         config.gameScores = scores;
-        if (scores.id == ranked_lb_id && scores.you != null) UpdateProgress(scores.you.rank, scores.you.score);
+        if (scores.id == ranked_lb_id && scores.you != null) SetStanding(scores.you.rank, scores.you.score);
         if (OnScoreUpdatedEvent != null) OnScoreUpdatedEvent(this, config, scores, tag);
     }
 
@@ -234,6 +267,7 @@ public class EventData
         data["played"] = bIsPlayed ? 1 : 0;
         data["paid"] = IsPaidOnce ? 1 : 0;
         data["clan"] = LastPlayedClanID ?? string.Empty;
+        data["score"] = Score;
         if (m_PvEMode != null) data["pve"] = m_PvEMode.Pack();
         if (m_AllianceMode != null) data["alliance"] = m_AllianceMode.Pack();
         if (FightProgressionData != null) data["fight"] = FightProgressionData.Pack();
@@ -255,6 +289,7 @@ public class EventData
         bIsPlayed = data.TryGetValue("played", out v) && Convert.ToInt32(v) == 1;
         IsPaidOnce = data.TryGetValue("paid", out v) && Convert.ToInt32(v) == 1;
         if (data.TryGetValue("clan", out v)) LastPlayedClanID = Convert.ToString(v);
+        if (data.TryGetValue("score", out v)) SetStanding(-1, Convert.ToDouble(v));
         if (m_episodeData != null && (mode == eGameMode.PVE_EVENT || mode == eGameMode.ALLIANCE_EVENT)) PvEModeData.InitFromSO(this, mode);
         if (data.TryGetValue("pve", out v)) PvEModeData.Load(Convert.ToString(v));
         if (data.TryGetValue("alliance", out v)) AllianceModeData.LoadEventSets(Convert.ToString(v));

@@ -25,7 +25,7 @@ public enum eOverDriveLevel { NO_OVERDRIVE }
 public enum eSpecialSubType { GACHAPOOL = -1 }
 public enum eEllaRexRwdID { NONE }
 public enum eItemSponsoredCategory { NONE, MT_DEW }
-public enum eLootState { NONE, GACHA, GACHA_SHARDS, INVENTORY, STASH }
+public enum eLootState { NONE = -1, GACHA, GACHA_SHARDS, INVENTORY, STASH }
 public enum eLootGachaState { NONE, LIST, CLAIM }
 public enum eItemsState { NONE, HEAL_REVIVE, BOOST }
 public enum eFilterRankUpItemType { ITEM = 100 }

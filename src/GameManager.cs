@@ -185,6 +185,12 @@ public class GameManager : MonoBehaviour
         if (Instance == this) Instance = null;
     }
 
+    // The energy pools refill on the server clock while the menu runs.
+    void Update()
+    {
+        if (State >= eGameState.MENU) MyPlayerData.PlayerModeEnergy.UpdateEnergyLevel();
+    }
+
     void OnApplicationPause(bool paused)
     {
         if (paused && State >= eGameState.MENU) { MySaveData.Save(); MyGameSettingsData.Save(); }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -155,5 +156,36 @@ public class MenuManager : MonoBehaviour
     void OnLootOpened(List<GachaType> gachas, bool instant)
     {
         _lootOpen = gachas != null && gachas.Count > 0;
+        if (_lootOpen) StartCoroutine(OpenLoot(gachas, instant));
+    }
+
+    // Opens the cases one after another: each is claimed from the inventory and its items come
+    // out onto the loot panel; then the opening view closes and the claim list reloads.
+    IEnumerator OpenLoot(List<GachaType> gachas, bool instant)
+    {
+        ItemInventory inv = GameManager.Instance.MyPlayerData.MyPlayerInventory.MyItemsInventory;
+        bool all = gachas.Count > 1;
+        List<GachaItem> opened = new List<GachaItem>();
+        PanelMenuLoot.OnLootOpenedToggleEvent(true, instant);
+        foreach (GachaType type in gachas)
+        {
+            TimedGacha timed = inv.GetTimedGacha(type);
+            OwnedGacha owned = inv.GetGacha(type);
+            List<GachaItem> items;
+            if (timed != null && timed.Quantity > 0) { items = inv.ClaimTimedGacha(timed, all); inv.DelayClaimTimedGacha(items, type, all); }
+            else if (owned != null) { items = inv.ClaimGacha(owned, all); inv.DelayedClaimGacha(items, type, all); }
+            else continue;
+            foreach (GachaItem item in items)
+            {
+                opened.Add(item);
+                PanelMenuLoot.OnLootOpenedEvent(item);
+                if (!instant) yield return new WaitForSeconds(1f);
+            }
+        }
+        PanelMenuLoot.OnShowTapToStopEvent(false);
+        PanelMenuLoot.ShowOfferOnLootOpenEvent(opened);
+        yield return new WaitForSeconds(3f);
+        PanelMenuLoot.OnLootOpenedToggleEvent(false, instant);
+        _lootOpen = false;
     }
 }

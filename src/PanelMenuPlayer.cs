@@ -100,7 +100,7 @@ public class PanelMenuPlayer : PanelBase
             foreach (RewardItem item in _cachedRewards)
             {
                 if (item.ItemCat != eItemCategory.CURRENCY) continue;
-                if (item.SubType1 == 1) _softHeld += item.Quantity;
+                if (item.SubType1 == (int)eCurrencyType.GOLD) _softHeld += item.Quantity;
                 else _hardHeld += item.Quantity;
             }
         }

@@ -46,7 +46,11 @@ public class EpisodeNode
 
     public void SetFights(int nodeIndex)
     {
-        for (int i = 0; i < m_nodeFightList.Count; i++) m_nodeFightList[i].SetFightType(nodeIndex, i);
+        for (int i = 0; i < m_nodeFightList.Count; i++)
+        {
+            m_nodeFightList[i].SetFightType(nodeIndex, i);
+            m_nodeFightList[i].GetSelectedFight().InitAllOpponents();
+        }
     }
 
     public OpponentData GetOpponent(int fightIndex, int opponentIndex)
@@ -155,7 +159,7 @@ public class DifficultyProgressionData
             NodeProgressionData node = new NodeProgressionData();
             node.Index = i;
             node.Status = i == 0 ? eStatus.ACTIVE : eStatus.LOCKED;
-            if (mode == eGameMode.STORY_MODE) node.InitFromSO(epData, diffIndex, i, ref recentCharacters, mode, storyIndex);
+            if (mode == eGameMode.STORY_MODE && storyIndex > -1) node.InitFromSO(epData, diffIndex, i, ref recentCharacters, mode, storyIndex);
             else node.InitFromSO(epData, diffIndex, i, ref recentCharacters, mode);
             Nodes.Add(node);
         }
@@ -450,6 +454,8 @@ public class PlayerSaveData
         Dictionary<string, object> data = new Dictionary<string, object>();
         data.Add("player", gm.MyPlayerData.Pack());
         data.Add("progression", gm.ProgressionData.Pack());
+        data.Add("energy", gm.MyPlayerData.PlayerModeEnergy.Pack());
+        data.Add("achievements", gm.AchivementManager.Pack());
         PlayerPrefs.SetString(KEY, MiniJSON.Json.Serialize(data));
         PlayerPrefs.Save();
         if ((updateNow || UpdateProfile) && gm.MyPlayerData.MySummaryData != null && AsyncGameManager.GetInstance != null && AsyncGameManager.GetInstance.asyncSavedata != null)
@@ -467,6 +473,8 @@ public class PlayerSaveData
         object value;
         if (data.TryGetValue("player", out value) && value is string) GameManager.Instance.MyPlayerData.Load((string)value);
         if (data.TryGetValue("progression", out value) && value is Dictionary<string, object>) GameManager.Instance.ProgressionData.Load((Dictionary<string, object>)value);
+        if (data.TryGetValue("energy", out value) && value is string) GameManager.Instance.MyPlayerData.PlayerModeEnergy.LoadData((string)value);
+        if (data.TryGetValue("achievements", out value)) GameManager.Instance.AchivementManager.LoadData(value as Dictionary<string, object>);
     }
 
     public void ClearAll(bool save)

@@ -107,7 +107,7 @@ public class StoreDataItem : ItemBase
 
 		if (m_StoreItemRef.Price3 > 0)
 		{
-			return new NorneRex.dm(NorneRex.eCurrency.Cash, discount ? GetItemDiscountCost(m_StoreItemRef.Price3) : m_StoreItemRef.Price3);
+			return new NorneRex.dm(NorneRex.eCurrency.InApp, discount ? GetItemDiscountCost(m_StoreItemRef.Price3) : m_StoreItemRef.Price3);
 		}
 
 		if (m_StoreItemRef.Price4 > 0)

@@ -74,6 +74,8 @@ public class Team
     {
         for (int i = 0; i < m_slots.Count; i++)
             m_slots[i].SetCharacter(i < a_squad.Count && a_squad[i].Valid ? FindCharacter(a_squad[i].ID, a_squad[i].Rarity) : null);
+        // The chosen team stays until the player quits the run (Reset).
+        TeamEditable = false;
         Save();
     }
 

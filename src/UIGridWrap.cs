@@ -63,7 +63,10 @@ public class UIGridWrap : MonoBehaviour
     private void Wrap(int first, bool force)
     {
         int per = Mathf.Max(1, maxPerLine);
-        int n = transform.childCount;
+        // The cells are the children but the scroll bar's object, which may sit under the grid.
+        System.Collections.Generic.List<Transform> cells = new System.Collections.Generic.List<Transform>();
+        foreach (Transform t in transform) if (scrollBar == null || t != scrollBar.transform) cells.Add(t);
+        int n = cells.Count;
         int pool = Mathf.Max(1, n / per);
         if (_shown == null || _shown.Length != pool) { _shown = new int[pool]; force = true; }
         first = Mathf.Clamp(first, 0, Mathf.Max(0, MaxRow - pool));
@@ -72,7 +75,7 @@ public class UIGridWrap : MonoBehaviour
             int p = r % pool;
             if (!force && _shown[p] == r) continue;
             for (int c = 0; c < per && p * per + c < n; c++)
-                transform.GetChild(p * per + c).localPosition = new Vector3(c * cellWidth, -r * cellHeight, 0f);
+                cells[p * per + c].localPosition = new Vector3(c * cellWidth, -r * cellHeight, 0f);
             _shown[p] = r;
             if (_callback != null) _callback(p * per, r);
         }

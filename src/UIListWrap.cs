@@ -43,14 +43,14 @@ public class UIListWrap : MonoBehaviour
     {
         if (_shown == null || _count <= 0) return;
         int f = Mathf.FloorToInt(Scrolled() / cellSize);
-        if (Mathf.Clamp(f, 0, Mathf.Max(0, _count - transform.childCount)) != _first) Wrap(f, false);
+        if (Mathf.Clamp(f, 0, Mathf.Max(0, _count - _shown.Length)) != _first) Wrap(f, false);
     }
 
     private void Wrap(int first, bool force)
     {
-        int pool = transform.childCount;
+        // The pool is the cells that Init counted; other children (the scroll bar) are not cells.
+        int pool = _shown == null ? 0 : Mathf.Min(_shown.Length, transform.childCount);
         if (pool <= 0) return;
-        if (_shown == null || _shown.Length != pool) { _shown = new int[pool]; force = true; }
         first = Mathf.Clamp(first, 0, Mathf.Max(0, _count - pool));
         for (int r = first; r < first + pool; r++)
         {

@@ -14,7 +14,7 @@ public static class Program
 		("_Intro", new[] { "AsyncGameManager", "GameManager+TutorialManager+QualityCheck", "UIManager", "PopupManager", "AudioManager", "IAPManager", "RG_DailyReward" }),
 		("Loading", new string[0]),
 		("MainMenu", new[] { "MenuManager" }),
-		("Fight", new[] { "LevelManager", "HealthManager", "ModifierManager", "VFXManager" }),
+		("Fight", new[] { "LevelManager", "HealthManager", "ModifierManager", "VFXManager", "Camera+PostProcessingScriptable" }),
 		("InGameUI", new string[0]),
 		("Arena_1", new[] { "ArenaManager" }), ("Arena_2", new[] { "ArenaManager" }), ("Arena_3", new[] { "ArenaManager" }),
 		("Arena_4", new[] { "ArenaManager" }), ("Arena_5", new[] { "ArenaManager" }), ("Arena_6", new[] { "ArenaManager" }),

@@ -19,4 +19,15 @@ public class DataTests
         Assert.Equal((int)json["PlayerWallet"]["CashInitial"], variables.PlayerWallet.CashInitial);
         Assert.True(variables.PlayerWallet.GoldInitial > 0);
     }
+
+    [Fact]
+    public void TheStartLoadsTheGamesDataThroughItsOwnLoaders()
+    {
+        GameWorld.Boot();
+        GameWorld.Run("call panelEula OnButton_Accept", "wait 3");
+        Assert.DoesNotContain(GameWorld.Log, l => l.Contains("Exception"));
+        Warehouse warehouse = GameManager.Instance.MyWareHouse;
+        Assert.True(warehouse.MyCharMasterCollection.GetCharacterDicionary().Count >= 2);
+        Assert.True(GameManager.Instance.MyStoreDataManager.m_StoreData.m_StoreSectionList.Count >= 2);
+    }
 }

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 public class SettingsTests
@@ -8,5 +11,18 @@ public class SettingsTests
         Assert.Equal("AnaLi7", RegexCheck.ValidateUserName("Ana Li#7"));
         Assert.Equal("Ré_(x)|1", RegexCheck.ValidateUserName("Ré_(x)|1!"));
         Assert.Equal(string.Empty, RegexCheck.ValidateUserName(null));
+    }
+
+    [Fact]
+    public void TheSoundTogglesAreKeptForTheNextRun()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        string o = GameWorld.RunStart(dir, "call PanelMenuEula OnButton_Accept", "wait 3", "call PanelMenuPlayer OnButton_Settings", "wait 2", "screen",
+            "call PanelMenuSettings OnButton_ToggleMusic", "call PanelMenuSettings OnButton_ToggleCommentary", "wait 1");
+        Assert.Contains("[UIManager/panelSettings] PanelMenuSettings", o);
+        JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playerprefs.json")));
+        Assert.Equal(1, (int)prefs["muteMusic"]);
+        Assert.Equal(1, (int)prefs["muteCommentary"]);
+        Assert.Equal(0, (int)prefs["muteSFX"]);
     }
 }

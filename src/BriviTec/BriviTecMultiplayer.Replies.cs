@@ -44,7 +44,7 @@ namespace BriviTec
         void OnProfileUpdateFailedEvent(int code, string msg, string tag) { if (Strip(ref tag, "ExistingEvents")) Fire(OnUpdateExistingEventsDataFailureEvent, code, msg, tag); else Fire(OnUpdateProfileFailureEvent, code, msg, tag); }
         void OnProfileAttrsDeleted(JToken data, string tag) { }
         void OnProfileAttrsDeletionFailed(int code, string msg, string tag) { }
-        void OnProfileSearchCompletedEvent(JToken data, string tag) { Fire(OnSearchProfilesSuccessEvent, data.Select(x => new RG_Login { userName = (string)x["userName"], name = (string)x["name"], FB_ID = (string)x["fbId"], IsGuest = (bool)x["bIsGuest"], deviceID = (string)x["deviceID"], rg_device_id = (string)x["deviceID"], rg_version = (string)x.SelectToken("login.rg_version") }).ToList(), tag); }
+        void OnProfileSearchCompletedEvent(JToken data, string tag) { Fire(OnSearchProfilesSuccessEvent, data.Select(x => new RG_Login { userName = (string)x["userName"], name = (string)x["name"], FB_ID = (string)x["fbId"], IsGuest = (bool)x["bIsGuest"], deviceID = (string)x["deviceID"], rg_device_id = (string)x["deviceID"], rg_version = (string)x.SelectToken("login.rg_version"), customData = (string)x["customData"] }).ToList(), tag); }
         void OnProfileSearchFailedEvent(int code, string msg, string tag) { Fire(OnSearchProfilesFailureEvent, code, msg, tag); }
         void OnHistoryRetrievedEvent(JToken data, string tag)
         {

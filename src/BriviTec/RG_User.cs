@@ -105,7 +105,7 @@ namespace BriviTec
     /// </summary>
     public class RG_Login
     {
-        public string userName, name, FB_ID, deviceID, rg_device_id, rg_version, prev_rg_version;
+        public string userName, name, FB_ID, deviceID, rg_device_id, rg_version, prev_rg_version, customData;
         public bool IsGuest;
         public BriviTecMultiplayer.RG_Login_Type type;
 
@@ -116,7 +116,7 @@ namespace BriviTec
 
         public RG_User CreateUser()
         {
-            return new RG_User { userName = userName, name = name, bIsGuest = IsGuest, fbId = FB_ID };
+            return new RG_User { userName = userName, name = name, bIsGuest = IsGuest, fbId = FB_ID, customData = customData };
         }
     }
 }

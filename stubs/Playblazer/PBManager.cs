@@ -272,7 +272,7 @@ namespace Playblazer
         {
             JObject sender = User(from), target = User(to);
             if (sender == null || (to != null && target == null)) { Fail(() => Notifications.OnPostNotificationFailed, 404, "unknown user", tag); return; }
-            JObject msg = new JObject { ["id"] = NewId("m"), ["from"] = sender["userName"], ["fromName"] = sender["name"], ["to"] = to, ["channel"] = channel, ["message"] = text, ["time"] = Now };
+            JObject msg = new JObject { ["id"] = NewId("m"), ["from"] = sender["userName"], ["fromName"] = sender["userName"], ["to"] = to, ["toName"] = to, ["channel"] = channel, ["message"] = text, ["time"] = Now };
             JArray chat = DB["chat"][channel] as JArray ?? new JArray();
             chat.Add(msg);
             DB["chat"][channel] = chat;

@@ -56,6 +56,13 @@ namespace UnityEngine
 		static Object Make(string path, Type t)
 		{
 			string file = FindFile(path);
+			// An untyped load from a folder with an "assetkind" file gives the engine type it names: "Type" for all, "Name Type" for one.
+			if (t == typeof(Object) && file == null && Root != null)
+			{
+				string k = Path.Combine(Root, Path.GetDirectoryName(path) ?? "", "assetkind"), kind = null;
+				if (File.Exists(k)) foreach (string l in File.ReadAllLines(k)) { string[] w = l.Split(' ', StringSplitOptions.RemoveEmptyEntries); if (w.Length == 1 && kind == null) kind = w[0]; else if (w.Length == 2 && w[0] == FileName(path)) { kind = w[1]; break; } }
+				if (kind != null) t = typeof(Object).Assembly.GetType("UnityEngine." + kind) ?? t;
+			}
 			if (t == typeof(Object)) { Type so = ScriptType(file) ?? World.FindType(FileName(path)); if (so != null && typeof(ScriptableObject).IsAssignableFrom(so)) t = so; }
 			if (t == typeof(TextAsset) || (t == typeof(Object) && file != null)) return file == null ? null : new TextAsset(File.ReadAllBytes(file));
 			if (typeof(ScriptableObject).IsAssignableFrom(t))
@@ -99,7 +106,7 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(n, false); World.roots.Remove(g); g.asset = true; g.selfActive = true; g.blank = true;
 			t = t ?? PrefabType(n);
-			g.open = t == null;
+			g.open = true;
 			if (t != null) { Component c = World.AddComponent(g, t, false); if (c != null) Filler.Fill(c); }
 			return g;
 		}

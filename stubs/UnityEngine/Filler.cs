@@ -50,17 +50,27 @@ namespace UnityEngine
 			bool r;
 			if (single.TryGetValue(t, out r)) return r;
 			const BindingFlags F = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			foreach (FieldInfo f in t.GetFields(F)) if (f.FieldType == t) r = true;
-			foreach (PropertyInfo p in t.GetProperties(F)) if (p.PropertyType == t) r = true;
+			// The UI kit's "current" (the widget whose event runs) marks no singleton.
+			foreach (FieldInfo f in t.GetFields(F)) if (f.FieldType == t && f.Name != "current") r = true;
+			foreach (PropertyInfo p in t.GetProperties(F)) if (p.PropertyType == t && p.Name != "current") r = true;
 			return single[t] = r;
 		}
 		static Component Within(GameObject g, Type t) { Component c = g.Own(t); if (c != null) return c; foreach (Transform k in g.tr.kids) { c = Within(k.go, t); if (c != null) return c; } return null; }
 		static object Make(Type t, string field, GameObject host, int depth, Component self)
 		{
 			if (t == typeof(string)) return "";
-			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+			if (t.IsArray)
+			{
+				// An array of the UI kit's widgets (a prefab's overlay sprites ...) holds one.
+				Type e = t.GetElementType();
+				bool kit = false;
+				for (Type x = e; x != null && !kit && host != null; x = x.BaseType) kit = x.Name == "UIRect";
+				Array arr = Array.CreateInstance(e, kit ? 1 : 0);
+				if (kit) { Transform k = Child(host, field); Component c = World.AddComponent(k.go, e, false); if (c != null) { Fill(c, depth + 1); if (k.go.activeInHierarchy) World.Awaken(c); } arr.SetValue(c, 0); }
+				return arr;
+			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
-			if (t == typeof(GameObject)) { GameObject g = Child(host, field).go; g.open = true; return g; }
+			if (t == typeof(GameObject)) return Child(host, field).go;
 			if (typeof(Component).IsAssignableFrom(t))
 			{
 				if (t == typeof(Transform)) return Child(host, field);
@@ -91,7 +101,7 @@ namespace UnityEngine
 		}
 		static Transform Child(GameObject host, string n)
 		{
-			GameObject g = new GameObject(n, true); g.blank = true;
+			GameObject g = new GameObject(n, true); g.blank = g.open = true;
 			g.tr.SetParent(host.tr, false);
 			return g.tr;
 		}

@@ -39,6 +39,9 @@ namespace UnityEngine
 		public static void PressKey(KeyCode k) { Input.down.Add(k); }
 		public static GameObject FindActive(string name)
 		{
+			// NAME#N: the N-th (from 0) of several active objects of that name, such as the tabs of a bar.
+			int k = name.LastIndexOf('#'), n;
+			if (k > 0 && int.TryParse(name.Substring(k + 1), out n)) { foreach (Object o in World.FindAll(typeof(GameObject), false)) if (((GameObject)o).name == name.Substring(0, k) && n-- == 0) return (GameObject)o; return null; }
 			GameObject g = GameObject.Find(name);
 			if (g != null) return g;
 			foreach (Object o in World.FindAll(typeof(MonoBehaviour), false)) if (o.GetType().Name == name) return ((Component)o).go;

@@ -85,7 +85,7 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)World.AddComponent(this, typeof(T), true); }
 		public Component GetComponent(Type t) { Component c = Own(t); return c != null || !blank ? c : Placeholder(t); }
 		internal Component Own(Type t) { foreach (Component c in comps) if (!c.dead && t.IsInstanceOfType(c)) return c; return null; }
-		// A blank object stands for an unwritten scene or prefab object: it carries the engine parts (collider, renderer, particles ...) and the UI kit's widget that its code asks for; a prefab named after no class, any component asked for.
+		// A blank object stands for an unwritten scene or prefab object: it carries the engine parts (collider, renderer, particles ...) and the UI kit's widget that its code asks for; a prefab (and a part made for a field), any component asked for.
 		Component Placeholder(Type t)
 		{
 			if (t == typeof(Collider)) t = typeof(BoxCollider); else if (t == typeof(Renderer)) t = typeof(MeshRenderer);
