@@ -182,6 +182,7 @@ public class MenuManager : MonoBehaviour
                 if (!instant) yield return new WaitForSeconds(1f);
             }
         }
+        if (GameManager.Instance.QuestCallbackSystem.m_OnGachaOpen != null) GameManager.Instance.QuestCallbackSystem.m_OnGachaOpen(gachas);
         PanelMenuLoot.OnShowTapToStopEvent(false);
         PanelMenuLoot.ShowOfferOnLootOpenEvent(opened);
         yield return new WaitForSeconds(3f);

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class StoreTests
+{
+    public static int Figure(string screen, string label)
+    {
+        return int.Parse(Regex.Match(screen, Regex.Escape(label) + @": ([\d,]+)").Groups[1].Value.Replace(",", ""));
+    }
+
+    [Fact]
+    public void ARealMoneyItemStaysUnpaidAndASoftCurrencyItemTakesItsPriceFromTheWallet()
+    {
+        string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        string[] s = Regex.Split(GameWorld.RunStart(dataDir, "call panelEula OnButton_Accept", "wait 3",
+            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/04_Nav OnButton_Select", "wait 3",
+            "call objGroups/00_Group/gridItems/03_Item OnButton_Purchase", "call PanelPopupStoreBundleInfo OnButton_Purchase", "wait 3", "screen",
+            "call PanelPopupOk OnButton_Center", "call gridNav/02_Nav OnButton_Select", "wait 3", "screen",
+            "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen"), "\n> screen\n");
+        Assert.Equal(4, s.Length);
+        Assert.Contains("Billing: purchase bundle_starter unpaid", s[0]);
+        Assert.Contains("labelIAPPrice: $", s[1]);
+        Assert.Contains("k_PURCHASE_FAILURE_LABEL", s[1]);
+        Assert.Equal(Figure(s[2], "labelHardCurrency"), Figure(s[1], "labelHardCurrency"));
+        Assert.Equal(Figure(s[2], "labelSoftCurrency"), Figure(s[1], "labelSoftCurrency"));
+        Assert.Contains("gridItems/01_Item/labelTitle", s[2]);
+        int price = Figure(s[2], "objGroups/00_Group/gridItems/00_Item/labelCost");
+        Assert.True(price > 0);
+        Assert.Equal(Figure(s[2], "labelSoftCurrency") - price, Figure(s[3], "labelSoftCurrency"));
+        Assert.Equal(Figure(s[2], "labelHardCurrency"), Figure(s[3], "labelHardCurrency"));
+        Assert.Contains("k_PURCHASE_SUCCESS_LABEL", s[3]);
+    }
+}
