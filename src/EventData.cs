@@ -157,7 +157,7 @@ public class EventData
 
     public PvEProgressionData PvEModeData
     {
-        get { if (m_PvEMode == null) m_PvEMode = new PvEProgressionData(); return m_PvEMode; }
+        get { return m_PvEMode; }
     }
 
     public AllianceEventProgressionData AllianceModeData
@@ -290,8 +290,8 @@ public class EventData
         IsPaidOnce = data.TryGetValue("paid", out v) && Convert.ToInt32(v) == 1;
         if (data.TryGetValue("clan", out v)) LastPlayedClanID = Convert.ToString(v);
         if (data.TryGetValue("score", out v)) SetStanding(-1, Convert.ToDouble(v));
-        if (m_episodeData != null && (mode == eGameMode.PVE_EVENT || mode == eGameMode.ALLIANCE_EVENT)) PvEModeData.InitFromSO(this, mode);
-        if (data.TryGetValue("pve", out v)) PvEModeData.Load(Convert.ToString(v));
+        if (m_episodeData != null && (mode == eGameMode.PVE_EVENT || mode == eGameMode.ALLIANCE_EVENT)) (m_PvEMode = new PvEProgressionData()).InitFromSO(this, mode);
+        if (m_PvEMode != null && data.TryGetValue("pve", out v)) m_PvEMode.Load(Convert.ToString(v));
         if (data.TryGetValue("alliance", out v)) AllianceModeData.LoadEventSets(Convert.ToString(v));
         if (data.TryGetValue("fight", out v))
         {

@@ -135,12 +135,12 @@ public class EventManager
                 break;
             case eGameMode.PVE_EVENT:
                 PvEEvent = CurrentEvent = e;
-                if (e.m_episodeData != null && e.PvEModeData.EpisodeData == null) e.PvEModeData.InitFromSO(e, e.mode);
+                if (e.m_episodeData != null && (e.m_PvEMode == null || e.m_PvEMode.EpisodeData == null)) (e.m_PvEMode = new PvEProgressionData()).InitFromSO(e, e.mode);
                 break;
             case eGameMode.ALLIANCE_EVENT:
             case eGameMode.ALLIANCE_SEASONS:
                 AllianceEvent = CurrentEvent = e;
-                if (e.m_episodeData != null && e.PvEModeData.EpisodeData == null) e.PvEModeData.InitFromSO(e, e.mode);
+                if (e.m_episodeData != null && (e.m_PvEMode == null || e.m_PvEMode.EpisodeData == null)) (e.m_PvEMode = new PvEProgressionData()).InitFromSO(e, e.mode);
                 break;
             default:
                 CurrentEvent = e;

@@ -439,6 +439,7 @@ public class GameManager : MonoBehaviour
 /// <summary>
 /// A downloaded banner picture: its name in Resources and the texture once loaded.
 /// </summary>
+[Serializable]
 public class BannerImage
 {
     public string imageName;

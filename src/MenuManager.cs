@@ -149,7 +149,7 @@ public class MenuManager : MonoBehaviour
 
     void OnLootLoad(List<PanelMenuLootSelectObject> loot)
     {
-        if (loot != null) SetCamera(CameraState.LOOT);
+        if (loot != null && loot.Count > 0) SetCamera(CameraState.LOOT);
         else if (_camera == CameraState.LOOT) SetCamera(CameraState.HOME);
     }
 

@@ -865,7 +865,7 @@ public class PanelMenuStore : PanelBase
 		else if (countPurchase > 0 && itemPurchase != null)
 		{
 			PanelMenuPlayer.OnToggleTallyEvent(false);
-			RewardAnalyser.ProcessStoreItem(storeItemPurchase, itemPurchase, countPurchase, category);
+			RewardAnalyser.ProcessStoreItem(storeItemPurchase, itemPurchase, amountPurchase, category);
 			if (PanelMenuStore.OnStoreItemPurchaseSuccessEvent != null) PanelMenuStore.OnStoreItemPurchaseSuccessEvent(storeItemPurchase, countPurchase);
 			if (storeItemPurchase.ItemCat == eItemCategory.GACHA && PanelMenuLoot.OnLootGachaUpdateEvent != null)
 				PanelMenuLoot.OnLootGachaUpdateEvent((GachaType)storeItemPurchase.SubType1);

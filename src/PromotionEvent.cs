@@ -23,13 +23,16 @@ public class PromotionEvent
     }
 
     /// <summary>
-    /// Takes the running PvE and versus events not yet announced.
+    /// Takes the running PvE and versus events not yet announced, of the modes the player's level unlocks.
     /// </summary>
     public void ValidatePromo()
     {
         _promotions.Clear();
         EventManager events = GameManager.Instance.EventManager;
+        int level = GameManager.Instance.MyPlayerData.MyXpLevels.CurrentXpLevel;
+        GameVariables vars = GameManager.Instance.m_gameVariables;
         foreach (eGameMode mode in new eGameMode[] { eGameMode.PVE_EVENT, eGameMode.PVP_EVENT })
+            if (level >= (mode == eGameMode.PVE_EVENT ? vars.PvEEventUnlockLevel : vars.VersusUnlockLevel))
             foreach (EventData e in events.GetEvents(mode, BriviTec.BriviTecMultiplayer.RG_LeagueStatus.Started))
                 if (e.league.timeRemaining > 0 && !Shown(e.league.id)) _promotions.Add(e);
     }

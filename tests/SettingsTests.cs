@@ -14,6 +14,20 @@ public class SettingsTests
     }
 
     [Fact]
+    public void AGuestsNewNameIsCleanedCheckedAndSentToTheServer()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        string[] s = GameWorld.RunStart(dir, "call PanelMenuEula OnButton_Accept", "wait 3",
+            "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_DebugLogin", "wait 1",
+            "type inputName A#", "call PanelPopupLogin OnButton_Create", "wait 1", "screen",
+            "type inputName Ana Li#7", "call PanelPopupLogin OnButton_Create", "wait 2", "screen").Split("> screen");
+        Assert.Contains("inputName/label: A\n", s[1]);
+        Assert.Contains("labelName: Guest", s[1]);
+        Assert.Contains("labelName: AnaLi7", s[2]);
+        Assert.Contains("\"AnaLi7\"", File.ReadAllText(Path.Combine(dir, "playblazer.json")));
+    }
+
+    [Fact]
     public void TheSoundTogglesAreKeptForTheNextRun()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));

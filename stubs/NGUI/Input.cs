@@ -4,14 +4,17 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
-    MonoBehaviour mTarget;
-    string mMethodName;
+    [SerializeField] MonoBehaviour mTarget;
+    [SerializeField] string mMethodName;
     Callback mCached;
     public bool oneShot;
+
+    public EventDelegate() { }
 
     public EventDelegate(Callback call)
     {
@@ -34,6 +37,9 @@ public class EventDelegate
                 MethodInfo mi = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 if (mi != null) mCached = (Callback)Delegate.CreateDelegate(typeof(Callback), mTarget, mi);
             }
+            // A method with parameters gets their unset values, as a prefab wiring that gives none.
+            MethodInfo m = mCached == null ? mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+            if (m != null) { ParameterInfo[] ps = m.GetParameters(); object[] a = new object[ps.Length]; for (int i = 0; i < a.Length; i++) if (ps[i].ParameterType.IsValueType) a[i] = Activator.CreateInstance(ps[i].ParameterType); MonoBehaviour t = mTarget; mCached = () => m.Invoke(t, a); }
         }
         if (mCached == null) return false;
         mCached();

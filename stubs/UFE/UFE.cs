@@ -124,7 +124,7 @@ public static class UFE
 
     public static void FireRoundEnds(ControlsScript a_loser)
     {
-        if (roundOver) return;
+        if (roundOver) return; Debug.Log("DBGF RoundEnds p" + a_loser.playerNum + " hp " + a_loser.MyHealthManager.CurrentHealth + "/" + a_loser.MyHealthManager.FullHealth + " op " + a_loser.opControlsScript.MyHealthManager.CurrentHealth + " t " + Time.time);
         roundOver = true;
         ControlsScript winner = a_loser.opControlsScript;
         winner.myInfo.currentLifePoints = winner.MyHealthManager.CurrentHealth;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's assets and Resources: text assets read from src/Resources, ScriptableObjects from JSON there, prefabs made blank, art and audio as blank placeholders.
+// Stand-in for Unity's assets and Resources: text assets read from src/Resources, ScriptableObjects from JSON there, prefabs made blank (their values from JSON there where it exists), art and audio as blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,7 +75,7 @@ namespace UnityEngine
 			}
 			if (t == typeof(GameObject) || t == typeof(Object) || typeof(Component).IsAssignableFrom(t))
 			{
-				GameObject g = Prefab(FileName(path), typeof(Component).IsAssignableFrom(t) && !t.IsAbstract ? t : null);
+				GameObject g = Prefab(path, typeof(Component).IsAssignableFrom(t) && !t.IsAbstract ? t : null);
 				return typeof(Component).IsAssignableFrom(t) ? g.GetComponent(t) : g;
 			}
 			if (t.IsAbstract) t = t == typeof(Texture) ? typeof(Texture2D) : null;
@@ -102,12 +102,13 @@ namespace UnityEngine
 			}
 			return prefabTypes[n] = best;
 		}
-		internal static GameObject Prefab(string n, Type t)
+		internal static GameObject Prefab(string path, Type t)
 		{
+			string n = FileName(path), file = FindFile(path);
 			GameObject g = new GameObject(n, false); World.roots.Remove(g); g.asset = true; g.selfActive = true; g.blank = true;
 			t = t ?? PrefabType(n);
 			g.open = true;
-			if (t != null) { Component c = World.AddComponent(g, t, false); if (c != null) Filler.Fill(c); }
+			if (t != null) { Component c = World.AddComponent(g, t, false); if (c != null) Filler.Fill(c); if (c != null && file != null && file.EndsWith(".json")) Filler.Apply(c, Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file)), g); }
 			return g;
 		}
 		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }

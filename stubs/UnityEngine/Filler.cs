@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
@@ -45,6 +46,7 @@ namespace UnityEngine
 			}
 		}
 		static readonly Dictionary<Type, bool> single = new Dictionary<Type, bool>();
+		static readonly Dictionary<Type, string> sceneValues = new Dictionary<Type, string>();
 		static bool Singleton(Type t)
 		{
 			bool r;
@@ -65,8 +67,10 @@ namespace UnityEngine
 				Type e = t.GetElementType();
 				bool kit = false;
 				for (Type x = e; x != null && !kit && host != null; x = x.BaseType) kit = x.Name == "UIRect";
-				Array arr = Array.CreateInstance(e, kit ? 1 : 0);
-				if (kit) { Transform k = Child(host, field); Component c = World.AddComponent(k.go, e, false); if (c != null) { Fill(c, depth + 1); if (k.go.activeInHierarchy) World.Awaken(c); } arr.SetValue(c, 0); }
+				// An array of the game's own widgets (a panel's stat boxes ...) holds four, named field_0 ...
+				int n = kit ? 1 : host != null && typeof(MonoBehaviour).IsAssignableFrom(e) && e.Assembly != typeof(Object).Assembly ? 4 : 0;
+				Array arr = Array.CreateInstance(e, n);
+				for (int i = 0; i < n; i++) { Transform k = Child(host, kit ? field : field + "_" + i); Component c = World.AddComponent(k.go, e, false); if (c != null) { Fill(c, depth + 1); if (k.go.activeInHierarchy) World.Awaken(c); } arr.SetValue(c, i); }
 				return arr;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
@@ -80,12 +84,17 @@ namespace UnityEngine
 				foreach (GameObject r in (IEnumerable<GameObject>)sceneRoots ?? new GameObject[0]) { Component a = r.Own(t); if (a != null) return a; }
 				foreach (GameObject r in World.roots) if (r.keep || r.m_scene == SceneManagement.SceneManager.GetActiveScene()) { Component a = r.Own(t); if (a != null && !(a is Transform)) return a; }
 				if (t.IsAbstract || t.IsGenericTypeDefinition || chain.Contains(t)) return null;
+				// A game manager that a scene's root holds is never part of another object: a reference to another scene's object stays empty, as in the editor.
+				if (t.Assembly != typeof(Component).Assembly && SceneManagement.SceneManager.IsSceneRoot(t)) return null;
 				if (++made == 20000) Debug.LogWarning("Serialized-field filling of " + host.name + " stopped at 20000 objects");
 				if (made >= 20000) return null;
 				Transform k = Child(host, field);
 				Component c = World.AddComponent(k.go, t, false);
 				if (c == null) return null;
 				if (depth < MaxDepth) Fill(c, depth + 1); else FillPlain(c, MaxDepth, null);
+				// A scene object's values (as its scene left them) from Resources/Scene/<class>.json where it exists.
+				string sv; if (!sceneValues.TryGetValue(t, out sv)) sceneValues[t] = sv = Resources.FindFile("Scene/" + t.Name);
+				if (sv != null && sv.EndsWith(".json")) Apply(c, JObject.Parse(System.IO.File.ReadAllText(sv)), k.go);
 				if (k.go.activeInHierarchy) { World.Awaken(c); }
 				return c;
 			}
@@ -98,6 +107,30 @@ namespace UnityEngine
 				return o;
 			}
 			return null;
+		}
+		// A prefab's values from its JSON: a field's value as JsonUtility reads it; an object gives the values of the object (component, class) the field holds; a string under a component field names the prefab's component of that class.
+		internal static void Apply(object o, JObject j, GameObject root)
+		{
+			foreach (JProperty p in j.Properties())
+			{
+				FieldInfo f = Serial.Fields(o.GetType()).FirstOrDefault(x => x.Name == p.Name);
+				if (f == null) Debug.LogError("No field " + p.Name + " on " + o.GetType().Name);
+				else f.SetValue(o, Value(f.FieldType, f.GetValue(o), p.Value, root));
+			}
+		}
+		static object Value(Type t, object cur, JToken v, GameObject root)
+		{
+			if (v is JObject o) { cur = cur ?? Activator.CreateInstance(t, true); Apply(cur, o, root); return cur; }
+			if (v is JArray a && (t.IsArray || typeof(IList).IsAssignableFrom(t)))
+			{
+				Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+				IList l = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(e));
+				foreach (JToken x in a) l.Add(Value(e, null, x, root));
+				if (!t.IsArray) return l;
+				Array r = Array.CreateInstance(e, l.Count); l.CopyTo(r, 0); return r;
+			}
+			if (v.Type == JTokenType.String && typeof(Component).IsAssignableFrom(t)) return Within(root, World.FindType((string)v));
+			return v.ToObject(t, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings));
 		}
 		static Transform Child(GameObject host, string n)
 		{

@@ -48,6 +48,7 @@ namespace UnityEngine.SceneManagement
 		public static void SetSceneTable(params (string name, string[] roots)[] t) { table.Clear(); foreach (var e in t) table.Add(new KeyValuePair<string, string[]>(e.name, e.roots)); }
 		public static void AddToSceneTable(string name, params string[] roots) { table.Add(new KeyValuePair<string, string[]>(name, roots)); }
 		public static void ClearSceneTable() { table.Clear(); }
+		internal static bool IsSceneRoot(Type t) { return table.Any(e => e.Value.Any(r => r.Split('+').Any(n => n.Trim() == t.Name))); }
 		public static string[] SceneNames { get { return table.Select(e => e.Key).ToArray(); } }
 		internal static int Index(string n) { int i = table.FindIndex(e => e.Key == n); if (i < 0 && n != null) i = table.FindIndex(e => n.EndsWith("/" + e.Key) || n.EndsWith("/" + e.Key + ".unity")); return i; }
 
@@ -134,7 +135,13 @@ namespace UnityEngine.SceneManagement
 				}
 			}
 			Filler.sceneRoots = made;
-			try { foreach (Component c in comps) Filler.Fill(c); } finally { Filler.sceneRoots = null; }
+			try
+			{
+				foreach (Component c in comps) Filler.Fill(c);
+				// A root's values as the scene leaves them, from Resources/Scene/<class>.json where it exists.
+				foreach (Component c in comps) { string sv = Resources.FindFile("Scene/" + c.GetType().Name); if (sv != null && sv.EndsWith(".json")) Filler.Apply(c, Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(sv)), c.go); }
+			}
+			finally { Filler.sceneRoots = null; }
 			foreach (GameObject g in made) if (!g.dead) g.SetActive(true);
 			World.Safe(() => sceneLoaded?.Invoke(s, mode));
 			if (active == hnd && prev != s) World.Safe(() => activeSceneChanged?.Invoke(prev, s));

@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+public class EventTests
+{
+    // A registered player of level 4 opens the events, sees the server's PvE leagues and joins one.
+    [Fact]
+    public void TheEventListComesFromTheServersLeaguesAndAnEventLeadsToTeamSelect()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        GameWorld.RunStart(dir, "call PanelMenuEula OnButton_Accept", "wait 3");
+        string file = Path.Combine(dir, "playblazer.json");
+        JObject server = JObject.Parse(File.ReadAllText(file));
+        JObject user = (JObject)((JProperty)server["users"].First).Value;
+        user["bIsGuest"] = false;
+        File.WriteAllText(file, server.ToString());
+
+        string o = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
+            "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen", "call Event_01 OnButton_Select", "wait 2", "screen");
+        Assert.Contains("labelInfo: Unlocks at level 3", o);
+        Assert.Contains("objEvents/Event_00/labelName: Daily Challenge", o);
+        Assert.Contains("objEvents/Event_01/labelName: Weekly Event", o);
+        Assert.Contains("[UIManager/panelSquadSelectTeam] PanelMenuSquadSelectTeam", o);
+        user = (JObject)((JProperty)JObject.Parse(File.ReadAllText(file))["users"].First).Value;
+        Assert.Contains(((JObject)user["existingEvents"]).Properties(), p => p.Name.StartsWith("pve_event_") && ((string)p.Value).Contains("\"selected\":1"));
+    }
+}
