@@ -35,6 +35,8 @@ public static class UFE
     static bool roundBegun, roundOver, paused;
     static GameObject root;
 
+    // Once the player's input is on, a round waits for the player's taps while it runs.
+    static UFE() { Host.AddWaitCheck(() => IsRoundOn && !paused && MyLevelManager != null && MyLevelManager.InputHandler != null && !MyLevelManager.InputHandler.m_disableTapAttacks); }
     public static LevelManager MyLevelManager { get { return LevelManager.Instance; } }
     public static bool IsRoundOn { get { return roundBegun && !roundOver; } }
     public static bool IsPaused { get { return paused; } }
@@ -124,7 +126,7 @@ public static class UFE
 
     public static void FireRoundEnds(ControlsScript a_loser)
     {
-        if (roundOver) return; Debug.Log("DBGF RoundEnds p" + a_loser.playerNum + " hp " + a_loser.MyHealthManager.CurrentHealth + "/" + a_loser.MyHealthManager.FullHealth + " op " + a_loser.opControlsScript.MyHealthManager.CurrentHealth + " t " + Time.time);
+        if (roundOver) return;
         roundOver = true;
         ControlsScript winner = a_loser.opControlsScript;
         winner.myInfo.currentLifePoints = winner.MyHealthManager.CurrentHealth;

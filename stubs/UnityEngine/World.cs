@@ -18,6 +18,7 @@ namespace UnityEngine
 		internal static List<Object> doomed = new List<Object>();
 		internal static List<KeyValuePair<double, Object>> timedDoom = new List<KeyValuePair<double, Object>>();
 		internal static List<Func<bool>> busy = new List<Func<bool>>();
+		internal static List<Func<bool>> waiting = new List<Func<bool>>();
 		internal static bool inFrame;
 		internal static System.Collections.Concurrent.ConcurrentQueue<Action> posted = new System.Collections.Concurrent.ConcurrentQueue<Action>();
 
@@ -344,6 +345,7 @@ namespace UnityEngine
 		internal static bool Idle(float horizon)
 		{
 			if (SceneManager.pending.Count > 0 || doomed.Count > 0 || !posted.IsEmpty) return false;
+			foreach (Func<bool> w in waiting) { try { if (w()) return true; } catch (Exception) { } }
 			foreach (MonoBehaviour mb in live) if (!mb.dead && !mb.started && mb.enabled && mb.go != null && mb.go.activeInHierarchy) return false;
 			double now = Time.timeAsDouble;
 			foreach (Coroutine c in routines)
