@@ -20,7 +20,7 @@ public class CharacterSlot
     public void SetCharacter(CharacterDetails a_character)
     {
         m_character = a_character;
-        m_health = a_character != null ? a_character.CurrentHealth : 0f; if (a_character != null) UnityEngine.Debug.Log("DBGF slot " + a_character.m_name + " " + m_health + " " + a_character.Health + " " + a_character.CurrentHealthFactor);
+        m_health = a_character != null ? a_character.CurrentHealth : 0f;
     }
 
     public bool IsUnlocked()

@@ -456,6 +456,9 @@ public class PlayerSaveData
         data.Add("progression", gm.ProgressionData.Pack());
         data.Add("energy", gm.MyPlayerData.PlayerModeEnergy.Pack());
         data.Add("achievements", gm.AchivementManager.Pack());
+        List<object> characters = new List<object>();
+        foreach (COwnedCharacter c in gm.MyPlayerData.OwnedCharacters.Values) characters.Add(c.CharacterName + "^" + c.CharacterRarity + "^" + c.Pack());
+        data.Add("characters", characters);
         PlayerPrefs.SetString(KEY, MiniJSON.Json.Serialize(data));
         PlayerPrefs.Save();
         if ((updateNow || UpdateProfile) && gm.MyPlayerData.MySummaryData != null && AsyncGameManager.GetInstance != null && AsyncGameManager.GetInstance.asyncSavedata != null)
@@ -475,6 +478,14 @@ public class PlayerSaveData
         if (data.TryGetValue("progression", out value) && value is Dictionary<string, object>) GameManager.Instance.ProgressionData.Load((Dictionary<string, object>)value);
         if (data.TryGetValue("energy", out value) && value is string) GameManager.Instance.MyPlayerData.PlayerModeEnergy.LoadData((string)value);
         if (data.TryGetValue("achievements", out value)) GameManager.Instance.AchivementManager.LoadData(value as Dictionary<string, object>);
+        if (data.TryGetValue("characters", out value) && value is List<object>)
+            foreach (object o in (List<object>)value)
+            {
+                string[] c = ((string)o).Split('^');
+                COwnedCharacter owned = new COwnedCharacter(Utility.ParseEnum(eCharacterNames.None, c[0]), Utility.ParseEnum(eRarity.NONE, c[1]));
+                owned.LoadData(c[2]);
+                GameManager.Instance.MyPlayerData.OwnedCharacters[c[0] + c[1]] = owned;
+            }
     }
 
     public void ClearAll(bool save)

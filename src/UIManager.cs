@@ -325,8 +325,12 @@ public class UIManager : MonoBehaviour
         if (panelPlayer != null) panelPlayer.Enable(true);
         ToggleNavigation(true, true);
         ToggleBackground(true, true);
+        // Back from a fight, the menu it was started from (its node map) comes again.
+        MenuState back = StateMenuPrev == MenuState.NULL ? MenuState.HOME : StateMenuPrev;
         StateMenu = MenuState.NULL;
-        OnMenuUITransitionEvent(MenuState.HOME);
+        OnMenuUITransitionEvent(back);
+        // and plays the fight's progress on it.
+        if (back == MenuState.STORY && PanelMenuStory.OnStoryProgressEvent != null) PanelMenuStory.OnStoryProgressEvent();
     }
 
     /// <summary>

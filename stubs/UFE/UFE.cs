@@ -68,6 +68,8 @@ public static class UFE
         tags.PlayerTagTeam.LoadMoves(tags.OpponentTagTeam);
         tags.OpponentTagTeam.LoadMoves(tags.PlayerTagTeam);
         SetActiveFighters();
+        // The guests that the two decks' cards bring in.
+        if (MyLevelManager != null) MyLevelManager.m_guestController.Initialiaze();
         if (MyLevelManager != null && MyLevelManager.m_playerEnergySystem != null)
         {
             // Each side's energy system follows its own fighter.
