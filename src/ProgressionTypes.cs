@@ -455,6 +455,7 @@ public class PlayerSaveData
         data.Add("player", gm.MyPlayerData.Pack());
         data.Add("progression", gm.ProgressionData.Pack());
         data.Add("energy", gm.MyPlayerData.PlayerModeEnergy.Pack());
+        data.Add("xp", gm.MyPlayerData.MyXpLevels.Pack());
         data.Add("achievements", gm.AchivementManager.Pack());
         List<object> characters = new List<object>();
         foreach (COwnedCharacter c in gm.MyPlayerData.OwnedCharacters.Values) characters.Add(c.CharacterName + "^" + c.CharacterRarity + "^" + c.Pack());
@@ -477,6 +478,7 @@ public class PlayerSaveData
         if (data.TryGetValue("player", out value) && value is string) GameManager.Instance.MyPlayerData.Load((string)value);
         if (data.TryGetValue("progression", out value) && value is Dictionary<string, object>) GameManager.Instance.ProgressionData.Load((Dictionary<string, object>)value);
         if (data.TryGetValue("energy", out value) && value is string) GameManager.Instance.MyPlayerData.PlayerModeEnergy.LoadData((string)value);
+        if (data.TryGetValue("xp", out value) && value is string) GameManager.Instance.MyPlayerData.MyXpLevels.LoadData((string)value);
         if (data.TryGetValue("achievements", out value)) GameManager.Instance.AchivementManager.LoadData(value as Dictionary<string, object>);
         if (data.TryGetValue("characters", out value) && value is List<object>)
             foreach (object o in (List<object>)value)

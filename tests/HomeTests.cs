@@ -32,4 +32,15 @@ public class HomeTests
         Assert.Contains("labelHardCurrency: 77", second);
         Assert.DoesNotContain("PanelMenuEula", second);
     }
+
+    [Fact]
+    public void TheLevelReachedInOneRunIsShownInTheNext()
+    {
+        string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        string first = GameWorld.RunStart(dataDir, "call PanelMenuEula OnButton_Accept", "wait 3", "call PanelMenuPlayer OnButton_Settings", "wait 2",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "screen");
+        string level = first.Split('\n').Last(l => l.Contains("labelLevel: ")).Trim();
+        Assert.NotEqual("labelLevel: 1", level);
+        Assert.Contains(level, GameWorld.RunStart(dataDir, "screen"));
+    }
 }

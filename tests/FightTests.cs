@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class FightTests
+{
+    static readonly string[] ToNodeMap =
+    {
+        "call Nav_2 OnButton_Select", "wait 3", "call 00_Mode OnButton_Select", "wait 3", "call 00_Episode OnButton_Select", "wait 3"
+    };
+
+    [Fact]
+    public void AStoryFightWonByTapsGivesItsRewardsAndTheNodeMapKeepsTheProgress()
+    {
+        string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        List<string> c = new List<string> { "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
+            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
+            "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
+            "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3", "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3",
+            "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 2" };
+        c.AddRange(ToNodeMap);
+        c.AddRange(new[] { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
+            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3",
+            "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "screen" });
+        for (int i = 0; i < 8; i++) c.AddRange(new[] { "call PanelGameInput OnButton_Tap", "wait 0.5" });
+        c.AddRange(new[] { "wait 5", "screen", "call PanelGameResults OnButton_Continue", "wait 5", "screen" });
+        string[] s = Regex.Split(GameWorld.RunStart(dataDir, c.ToArray()), "\n> screen\n");
+        Assert.Equal(4, s.Length);
+        Assert.Contains("playerTagObjs_0/labelName: Ace Marlow", s[1]);
+        Assert.Contains("opponentObj/labelHealth: 100%", s[1]);
+        Assert.Contains(";Win;", s[1]);
+        Assert.Contains("[UIManager/panelGameResults] PanelGameResults", s[2]);
+        Assert.Contains("gridRewards/Reward_0/labelInfo: k_LOOT_STORY_SHARDS", s[2]);
+        Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
+        Assert.Contains("shardObject/labelCount: 1/10", s[3]);
+        Assert.DoesNotContain("PanelBlocker", s[3]);
+
+        List<string> again = new List<string> { "wait 3" };
+        again.AddRange(ToNodeMap);
+        again.AddRange(new[] { "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen" });
+        string next = GameWorld.RunStart(dataDir, again.ToArray());
+        Assert.Contains("PVE_Begin_Episode: SEO0_EP0_NODE1|", next);
+        Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", next);
+        Assert.Contains("shardObject/labelCount: 1/10", next);
+    }
+}
