@@ -130,10 +130,13 @@ public class Team
             parts.Add(c == null ? "-" : c.m_eNames + "^" + c.CharacterRarity + "^" + slot.Health);
         }
         PlayerPrefs.SetString(m_key, string.Join("|", parts.ToArray()));
+        PlayerPrefs.SetInt(m_key + "_Editable", TeamEditable ? 1 : 0);
     }
 
     public void Load()
     {
+        // A run of nodes under way keeps its team (and its health) until the player quits it.
+        TeamEditable = PlayerPrefs.GetInt(m_key + "_Editable", 1) == 1;
         string data = PlayerPrefs.GetString(m_key, string.Empty);
         if (string.IsNullOrEmpty(data)) return;
         string[] parts = data.Split('|');

@@ -29,4 +29,29 @@ public class EventTests
         user = (JObject)((JProperty)JObject.Parse(File.ReadAllText(file))["users"].First).Value;
         Assert.Contains(((JObject)user["existingEvents"]).Properties(), p => p.Name.StartsWith("pve_event_") && ((string)p.Value).Contains("\"selected\":1"));
     }
+    // With a character in the team, the event's team select leads to its node map: the event's
+    // name and the nodes' opponents.
+    [Fact]
+    public void AnEventsTeamSelectLeadsToItsNodeMap()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
+            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
+            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3",
+            "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 2");
+        string file = Path.Combine(dir, "playblazer.json");
+        JObject server = JObject.Parse(File.ReadAllText(file));
+        ((JObject)((JProperty)server["users"].First).Value)["bIsGuest"] = false;
+        File.WriteAllText(file, server.ToString());
+
+        string o = GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "call Event_01 OnButton_Select", "wait 2",
+            "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
+            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen");
+        Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", o);
+        Assert.Contains("labelEvent: Weekly Event", o);
+        Assert.Contains("objNodes/01_Node/gridFight/PanelMenuSquadObject(Clone)/labelName:", o);
+        Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", o);
+    }
 }

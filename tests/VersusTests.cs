@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -29,5 +30,34 @@ public class VersusTests
         Assert.Contains("barMilestone/PanelMenuVersusSeasonMilestoneObject(Clone)/labelRespect: 300", o);
         Assert.Contains("[UIManager/panelSquadSelectTeam] PanelMenuSquadSelectTeam", o);
         Assert.Contains("labelCost: 50", o); // m_PvP_1v1_Config.FindCostAmount
+    }
+    // With a character owned and another profile on the server, finding a 1v1 match debits the
+    // find cost and shows that profile as the opponent.
+    [Fact]
+    public void FindingAOneVersusOneMatchTakesItsCostAndNamesTheServersOtherProfile()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
+            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
+            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3",
+            "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 2");
+        string file = Path.Combine(dir, "playblazer.json");
+        JObject server = JObject.Parse(File.ReadAllText(file));
+        JObject me = (JObject)((JProperty)server["users"].First).Value;
+        me["bIsGuest"] = false;
+        JObject other = (JObject)me.DeepClone();
+        other["userName"] = "rival_ann"; other["name"] = "Ann Rival"; other["deviceID"] = "other";
+        server["users"]["rival_ann"] = other;
+        File.WriteAllText(file, server.ToString());
+
+        string[] s = Regex.Split(GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_00 OnButton_Select", "wait 3",
+            "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "screen",
+            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen"), "\n> screen\n");
+        int before = int.Parse(Regex.Match(s[1], "labelSoftCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+        Assert.Contains("labelSoftCurrency: " + (before - 50).ToString("N0"), s[2]);
+        Assert.Contains("labelOpponentName: Ann Rival", s[2]);
+        Assert.Contains("labelFindCost: 50", s[2]);
     }
 }

@@ -129,6 +129,7 @@ namespace Playblazer
             string userName = (string)profile["userName"];
             if (User(userName) != null) { Fail(() => UserProfile.OnProfileCreationFailed, 409, "user exists", tag); return; }
             profile["created"] = Now;
+            if (profile["country"] == null) profile["country"] = "";
             foreach (string k in new[] { "attrs", "profileScores", "wallet", "inventory", "savedData" }) Obj(profile, k);
             profile["sessions"] = new JArray();
             Users[userName.ToLowerInvariant()] = profile;
@@ -232,7 +233,7 @@ namespace Playblazer
         {
             JObject u = User(userName);
             if (u == null) Fail(() => Storage.OnStateRetrievalFailed, 404, "unknown user", tag);
-            else Reply(() => Storage.OnStateRetrieved, new JObject { ["userName"] = u["userName"], ["data"] = u["savedData"], ["version"] = u["savedDataVersion"] ?? 0 }, tag);
+            else Reply(() => Storage.OnStateRetrieved, new JObject { ["userName"] = u["userName"], ["data"] = u["savedData"], ["version"] = "latest" }, tag);
         }
 
         public static void UpdateState(string userName, IDictionary<string, string> data, string tag)
