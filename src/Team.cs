@@ -147,6 +147,8 @@ public class Team
             if (p.Length < 3) { m_slots[i].SetCharacter(null); continue; }
             m_slots[i].SetCharacter(FindCharacter(Utility.ParseEnum(eCharacterNames.None, p[0]), Utility.ParseEnum(eRarity.NONE, p[1])));
             m_slots[i].Health = Utility.ParseStrToFloat(p[2]);
+            // The character's health is the one its slot kept.
+            if (m_slots[i].GetCharacter() != null) m_slots[i].GetCharacter().CurrentHealth = m_slots[i].Health;
         }
     }
 }

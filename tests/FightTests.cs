@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class FightTests
+{
+    static readonly string[] ToNodeMap =
+    {
+        "call Nav_2 OnButton_Select", "wait 3", "call 00_Mode OnButton_Select", "wait 3", "call 00_Episode OnButton_Select", "wait 3"
+    };
+
+    // From a fresh start: a loot case gives a character, who is picked for story's first node; the fight starts and runs the given commands.
+    static string[] Fight(string dataDir, params string[] fight)
+    {
+        List<string> c = new List<string> { "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
+            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
+            "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
+            "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3", "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3",
+            "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 2" };
+        c.AddRange(ToNodeMap);
+        c.AddRange(new[] { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
+            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3",
+            "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "screen" });
+        c.AddRange(fight);
+        return Regex.Split(GameWorld.RunStart(dataDir, c.ToArray()), "\n> screen\n");
+    }
+
+    [Fact]
+    public void QuittingAPausedFightIsADefeat()
+    {
+        string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "call PanelGameInput OnButton_Tap",
+            "call PanelGamePlayer OnButton_Pause", "screen", "call PanelGamePauseNew OnButton_Menu", "call PanelPopupYesNo OnButton_Right", "wait 5", "screen");
+        Assert.Contains("[UIManager/panelGamePause] PanelGamePauseNew", s[2]);
+        Assert.Contains("labelDefeat: k_RESULT_DEFEAT_STORY", s[3]);
+    }
+
+    [Fact]
+    public void AStoryFightWonByTapsGivesItsRewardsAndTheNodeMapKeepsTheProgress()
+    {
+        string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        List<string> c = new List<string> { "wait 2" };
+        for (int i = 0; i < 8; i++) c.AddRange(new[] { "call PanelGameInput OnButton_Tap", "wait 0.5" });
+        c.AddRange(new[] { "wait 5", "screen", "call PanelGameResults OnButton_Continue", "wait 5", "screen" });
+        string[] s = Fight(dataDir, c.ToArray());
+        Assert.Equal(4, s.Length);
+        Assert.Contains("playerTagObjs_0/labelName: Ace Marlow", s[1]);
+        Assert.Contains("opponentObj/labelHealth: 100%", s[1]);
+        Assert.Contains(";Win;", s[1]);
+        Assert.Contains("[UIManager/panelGameResults] PanelGameResults", s[2]);
+        Assert.Contains("gridRewards/Reward_0/labelInfo: k_LOOT_STORY_SHARDS", s[2]);
+        Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
+        Assert.Contains("shardObject/labelCount: 1/10", s[3]);
+        Assert.DoesNotContain("PanelBlocker", s[3]);
+
+        // The next run goes on with the same team, from the node map, to the next node.
+        string next = GameWorld.RunStart(dataDir, "wait 3", "call Nav_2 OnButton_Select", "wait 3", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "screen");
+        Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", next);
+        Assert.Contains("shardObject/labelCount: 1/10", next);
+        Assert.Contains("PVE_Node_Selection: SEO0_EP0_NODE1|", next);
+        Assert.Contains("objVS/Versus/labelName1: DUKE", next);
+        // The health the fight left is kept for the next node.
+        Assert.InRange(int.Parse(Regex.Match(next, @"labelHealth: (\d+) / 75").Groups[1].Value), 1, 74);
+    }
+}
