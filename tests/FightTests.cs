@@ -37,6 +37,21 @@ public class FightTests
     }
 
     [Fact]
+    public void ASpecialCastsOnlyWhenItsEnergyIsFullAndLandsItsDamage()
+    {
+        string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "wait 2", "call PanelGameInput OnButton_Tap",
+            "wait 0.5", "call PanelGameInput OnButton_Special2", "screen", "call PanelGameInput OnButton_Special3", "screen");
+        Assert.Contains("gridSpecials/Special_1/labelCost: 60", s[1]);
+        Assert.Contains("gridSpecials/Special_2/labelCost: 10", s[1]);
+        // The signature's energy is not full: nothing is cast and the fight goes on.
+        Assert.DoesNotContain("PVE_Fight_End", s[1]);
+        Assert.Contains("opponentObj/labelHealth: 59%", s[2]);
+        // The shared special (its energy full from the hits) takes the opponent's last 59%.
+        Assert.Contains(";Win;", s[2]);
+        Assert.Contains("[UIManager/panelGameResults] PanelGameResults", s[3]);
+    }
+
+    [Fact]
     public void AStoryFightWonByTapsGivesItsRewardsAndTheNodeMapKeepsTheProgress()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));

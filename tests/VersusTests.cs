@@ -37,15 +37,9 @@ public class VersusTests
     public void FindingAOneVersusOneMatchTakesItsCostAndNamesTheServersOtherProfile()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
-            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
-            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3",
-            "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 2");
         string file = Path.Combine(dir, "playblazer.json");
-        JObject server = JObject.Parse(File.ReadAllText(file));
-        JObject me = (JObject)((JProperty)server["users"].First).Value;
-        me["bIsGuest"] = false;
-        JObject other = (JObject)me.DeepClone();
+        JObject server = SignedInWithACharacter(dir);
+        JObject other = (JObject)((JProperty)server["users"].First).Value.DeepClone();
         other["userName"] = "rival_ann"; other["name"] = "Ann Rival"; other["deviceID"] = "other";
         server["users"]["rival_ann"] = other;
         File.WriteAllText(file, server.ToString());
@@ -59,5 +53,32 @@ public class VersusTests
         Assert.Contains("labelSoftCurrency: " + (before - 50).ToString("N0"), s[2]);
         Assert.Contains("labelOpponentName: Ann Rival", s[2]);
         Assert.Contains("labelFindCost: 50", s[2]);
+    }
+    // With no other profile on the server, a rivals search finds the server's bot, builds its
+    // five-character defense and shows it on the match screen.
+    [Fact]
+    public void ARivalsSearchWithNoOtherPlayerFindsTheBotAndShowsItsDefense()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        File.WriteAllText(Path.Combine(dir, "playblazer.json"), SignedInWithACharacter(dir).ToString());
+        string o = GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_01 OnButton_Select", "wait 3", "call 00_Defense OnButton_Select", "wait 2",
+            "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call PanelMenuVersusRivals OnButton_AttemptFindMatch", "wait 3", "screen");
+        Assert.Contains("labelOpponentName: Sparring Bot", o);
+        Assert.Contains("labelOpponentRivalsCount: 5", o);
+        Assert.Contains("statPlayerDefense/labelPlayerDefense: 120", o);
+    }
+
+    // A player who owns a character (bought and opened from the store) and is signed in.
+    static JObject SignedInWithACharacter(string dir)
+    {
+        GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
+            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
+            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3",
+            "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 2");
+        JObject server = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")));
+        ((JObject)((JProperty)server["users"].First).Value)["bIsGuest"] = false;
+        return server;
     }
 }

@@ -88,7 +88,9 @@ namespace Playblazer
 
         public static JObject User(string userName)
         {
-            return string.IsNullOrEmpty(userName) ? null : Users[userName.ToLowerInvariant()] as JObject;
+            if (string.IsNullOrEmpty(userName)) return null;
+            // The server's own bot profiles (data file) answer by name only: random searches see the stored users.
+            return Users[userName.ToLowerInvariant()] as JObject ?? DataFile("users").FirstOrDefault(u => string.Equals((string)u["userName"], userName, StringComparison.OrdinalIgnoreCase)) as JObject;
         }
 
         public static string NewId(string prefix)

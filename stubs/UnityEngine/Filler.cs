@@ -129,6 +129,15 @@ namespace UnityEngine
 				if (!t.IsArray) return l;
 				Array r = Array.CreateInstance(e, l.Count); l.CopyTo(r, 0); return r;
 			}
+			// A path ("statDefense/labelDefense") places the field's object in the prefab's groups under the root.
+			if (v.Type == JTokenType.String && cur is Component m && ((string)v).Contains("/"))
+			{
+				string[] p = ((string)v).Split('/');
+				Transform x = root.tr;
+				for (int i = 0; i < p.Length - 1; i++) x = x.kids.FirstOrDefault(k => k.go.name == p[i]) ?? Child(x.go, p[i]);
+				m.transform.SetParent(x, false); m.go.name = p[p.Length - 1];
+				return m;
+			}
 			if (v.Type == JTokenType.String && typeof(Component).IsAssignableFrom(t)) return Within(root, World.FindType((string)v));
 			return v.ToObject(t, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings));
 		}
