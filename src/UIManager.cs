@@ -328,9 +328,14 @@ public class UIManager : MonoBehaviour
         // Back from a fight, the menu it was started from (its node map) comes again.
         MenuState back = StateMenuPrev == MenuState.NULL ? MenuState.HOME : StateMenuPrev;
         StateMenu = MenuState.NULL;
-        OnMenuUITransitionEvent(back);
+        // The events panel picks its node map up again while the menu is still hidden.
+        if (back == MenuState.EVENTS) { StateMenu = MenuState.HIDE; panelEvents.Enable(false); StateMenuPrev = MenuState.HIDE; StateMenu = back; }
+        else OnMenuUITransitionEvent(back);
         // and plays the fight's progress on it.
         if (back == MenuState.STORY && PanelMenuStory.OnStoryProgressEvent != null) PanelMenuStory.OnStoryProgressEvent();
+        else if (back == MenuState.EVENTS && PanelMenuEvents.OnEventsProgressEvent != null) PanelMenuEvents.OnEventsProgressEvent();
+        else if (back == MenuState.VERSUS && PanelMenuVersus.OnVersusProgressEvent != null) PanelMenuVersus.OnVersusProgressEvent();
+        else if (back == MenuState.ALLIANCE && GameManager.Instance.CurrentMode == eGameMode.ALLIANCE_EVENT && PanelMenuAllianceEvents.OnAllianceEventsProgressEvent != null) PanelMenuAllianceEvents.OnAllianceEventsProgressEvent();
     }
 
     /// <summary>

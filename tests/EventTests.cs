@@ -29,10 +29,8 @@ public class EventTests
         user = (JObject)((JProperty)JObject.Parse(File.ReadAllText(file))["users"].First).Value;
         Assert.Contains(((JObject)user["existingEvents"]).Properties(), p => p.Name.StartsWith("pve_event_") && ((string)p.Value).Contains("\"selected\":1"));
     }
-    // With a character in the team, the event's team select leads to its node map: the event's
-    // name and the nodes' opponents.
-    [Fact]
-    public void AnEventsTeamSelectLeadsToItsNodeMap()
+    // A player of level 4 with a character from a loot case picks the weekly event's team: its node map, then the given commands.
+    static string NodeMap(params string[] then)
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
@@ -44,14 +42,34 @@ public class EventTests
         ((JObject)((JProperty)server["users"].First).Value)["bIsGuest"] = false;
         File.WriteAllText(file, server.ToString());
 
-        string o = GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        return GameWorld.RunStart(dir, new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "call Event_01 OnButton_Select", "wait 2",
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
-            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen");
+            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen" }.Concat(then).ToArray());
+    }
+    // With a character in the team, the event's team select leads to its node map: the event's
+    // name and the nodes' opponents.
+    [Fact]
+    public void AnEventsTeamSelectLeadsToItsNodeMap()
+    {
+        string o = NodeMap();
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", o);
         Assert.Contains("labelEvent: Weekly Event", o);
         Assert.Contains("objNodes/01_Node/gridFight/PanelMenuSquadObject(Clone)/labelName:", o);
         Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", o);
+    }
+    // An event node's fight won by taps gives the event's shards and comes back to its node map, the shard counted.
+    [Fact]
+    public void AnEventFightWonByTapsComesBackToItsNodeMapWithTheShard()
+    {
+        string[] s = System.Text.RegularExpressions.Regex.Split(NodeMap("call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
+            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 5", "screen",
+            "call PanelGameResults OnButton_Continue", "wait 5", "screen"), "\n> screen\n");
+        Assert.Contains("shardObject/labelCount: 0/20", s[1]);
+        Assert.Contains("gridRewards/Reward_0/labelInfo: k_LOOT_EVENT_SHARDS", s[2]);
+        Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
+        Assert.Contains("shardObject/labelCount: 1/20", s[3]);
+        Assert.DoesNotContain("PanelBlocker", s[3]);
     }
 }
