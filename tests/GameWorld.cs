@@ -35,6 +35,16 @@ public static class GameWorld
         foreach (string c in commands) Program.Command(c);
     }
 
+    // From a fresh start: the EULA, the one-star loot case and the given item of the store's Items section bought, the case opened (it gives a character).
+    public static string[] BuyItemAndOpenACase(string item)
+    {
+        return new[] { "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent ClosePopup", "wait 1",
+            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
+            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup", "call gridNav/03_Nav OnButton_Select", "wait 3",
+            "call " + item + " OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
+            "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3", "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 3" };
+    }
+
     public static string Screen() { return ScreenRenderer.Render(); }
 
     // Runs the start as its own process, as a player launches the game: commands in, log out.

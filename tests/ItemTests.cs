@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.IO;
 using Xunit;
 
@@ -21,16 +22,12 @@ public class ItemTests
     public void ABoostBoughtInTheStoreIsUsedBeforeAStoryFightAndTurnsActive()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string o = GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent ClosePopup", "wait 1",
-            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
-            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup", "call gridNav/03_Nav OnButton_Select", "wait 3",
-            "call objGroups/01_Group/gridItems/01_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
-            "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3", "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 3",
+        string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/01_Group/gridItems/01_Item").Concat(new[] {
             "call Nav_2 OnButton_Select", "wait 3", "call 00_Mode OnButton_Select", "wait 3", "call 00_Episode OnButton_Select", "wait 3",
             "call gridTeam/0_Team OnButton_Select", "wait 3", "call gridList/01_List OnButton_Select", "wait 1", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 3",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 3", "call PanelPopupRatingWarning(Clone) OnButton_Right", "wait 3",
             "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Boosts", "wait 3", "screen",
-            "call gridBoosts/01_Boost OnButton_Add", "call gridBoosts/01_Boost OnButton_Use", "wait 3", "screen");
+            "call gridBoosts/01_Boost OnButton_Add", "call gridBoosts/01_Boost OnButton_Use", "wait 3", "screen" }).ToArray());
         string[] s = o.Split("> screen");
         Assert.Contains("gridBoosts/01_Boost/labelOwned: 1", s[1]);
         Assert.DoesNotContain("gridBoostsActive/01_Boost", s[1]);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -27,14 +28,10 @@ public class SquadTests
     public void AnOwnedCharacterLevelsUpWithBoughtMaterialsForItsCostAndIsRefusedWhenCashIsShort()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string o = GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent ClosePopup", "wait 1",
-            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
-            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup", "call gridNav/03_Nav OnButton_Select", "wait 3",
-            "call objGroups/00_Group/gridItems/03_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
-            "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3", "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 3",
+        string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/03_Item").Concat(new[] {
             "call Nav_1 OnButton_Select", "wait 2", "call gridSquadOwned/00_Select OnButton_Select", "wait 3", "screen",
             "call gridLevelUp/0000_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "screen",
-            "call gridLevelUp/0000_List OnButton_Select", "call gridLevelUp/0001_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 5", "screen");
+            "call gridLevelUp/0000_List OnButton_Select", "call gridLevelUp/0001_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 5", "screen" }).ToArray());
         Assert.DoesNotContain("no active object gridSquadOwned", o);
         string[] s = o.Split("> screen");
         Assert.Contains("labelLevel: 1 / 5", s[1]);
