@@ -324,7 +324,7 @@ public class AllianceEventProgressionData : PvEProgressionData
 
     private void OnSendSessionSuccessEvent(RG_Session session, int index, string tag)
     {
-        bool bFightCompleted = false;
+        bool bFightCompleted = false, bFightEnded = false;
         if (!string.IsNullOrEmpty(tag))
         {
             string[] tagArray = tag.Split(';');
@@ -332,6 +332,7 @@ public class AllianceEventProgressionData : PvEProgressionData
             {
                 tag = tagArray[0];
                 bFightCompleted = Utility.ParseStrToBool(tagArray[1],false);
+                bFightEnded = tagArray.Length > 2 && !Utility.ParseStrToBool(tagArray[2], false);
             }
         }
 
@@ -352,6 +353,10 @@ public class AllianceEventProgressionData : PvEProgressionData
                 GameManager.Instance.CurrentAllianceEvent.SaveProgress();
                 GameManager.Instance.MySaveData.Save(true);
             }
+        }
+        else if (bFightEnded && GameManager.Instance.CurrentAllianceEvent != null)
+        {
+            UpdateAllianceEventSetOnSendSessionSuccess(bFightCompleted);
         }
     }
 

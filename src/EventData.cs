@@ -26,7 +26,6 @@ public class EventData
     public List<RwdData> allianceRewards = new List<RwdData>();
 
     public PvEProgressionData m_PvEMode;
-    public AllianceEventProgressionData m_AllianceMode;
     public PvPTagProgressionData m_PvPTagMode;
     public FightProgression FightProgressionData;
     public CooperativeTargets coopTargets;
@@ -162,8 +161,8 @@ public class EventData
 
     public AllianceEventProgressionData AllianceModeData
     {
-        get { if (m_AllianceMode == null) m_AllianceMode = new AllianceEventProgressionData(this); return m_AllianceMode; }
-        set { m_AllianceMode = value; }
+        get { return m_PvEMode as AllianceEventProgressionData; }
+        set { m_PvEMode = value; }
     }
 
     public PvPTagProgressionData PvPTagModeData
@@ -268,8 +267,8 @@ public class EventData
         data["paid"] = IsPaidOnce ? 1 : 0;
         data["clan"] = LastPlayedClanID ?? string.Empty;
         data["score"] = Score;
-        if (m_PvEMode != null) data["pve"] = m_PvEMode.Pack();
-        if (m_AllianceMode != null) data["alliance"] = m_AllianceMode.Pack();
+        if (AllianceModeData != null) data["alliance"] = AllianceModeData.Pack();
+        else if (m_PvEMode != null) data["pve"] = m_PvEMode.Pack();
         if (FightProgressionData != null) data["fight"] = FightProgressionData.Pack();
         if (ThisQuestProgress != null && m_ThisEventQuest != null) data["quest"] = ThisQuestProgress.Pack();
         return data;
@@ -290,9 +289,9 @@ public class EventData
         IsPaidOnce = data.TryGetValue("paid", out v) && Convert.ToInt32(v) == 1;
         if (data.TryGetValue("clan", out v)) LastPlayedClanID = Convert.ToString(v);
         if (data.TryGetValue("score", out v)) SetStanding(-1, Convert.ToDouble(v));
-        if (m_episodeData != null && (mode == eGameMode.PVE_EVENT || mode == eGameMode.ALLIANCE_EVENT)) (m_PvEMode = new PvEProgressionData()).InitFromSO(this, mode);
+        if (m_episodeData != null && (mode == eGameMode.PVE_EVENT || mode == eGameMode.ALLIANCE_EVENT)) (m_PvEMode = mode == eGameMode.ALLIANCE_EVENT ? new AllianceEventProgressionData(this) : new PvEProgressionData()).InitFromSO(this, mode);
         if (m_PvEMode != null && data.TryGetValue("pve", out v)) m_PvEMode.Load(Convert.ToString(v));
-        if (data.TryGetValue("alliance", out v)) AllianceModeData.LoadEventSets(Convert.ToString(v));
+        if (AllianceModeData != null && data.TryGetValue("alliance", out v)) { if (IsAllianceEventSet) AllianceModeData.LoadEventSetData(Convert.ToString(v)); else AllianceModeData.Load(Convert.ToString(v)); }
         if (data.TryGetValue("fight", out v))
         {
             if (FightProgressionData == null) FightProgressionData = new FightProgression(this, null);

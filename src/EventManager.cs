@@ -29,6 +29,7 @@ public class EventManager
         BriviTecMultiplayer.OnGetLeaguesSuccessEvent += OnLeagues;
         BriviTecMultiplayer.OnGetGlobalGameScoresSuccessEvent += OnGlobalScores;
         BriviTecMultiplayer.OnGetNearByGameScoresSuccessEvent += OnScores;
+        BriviTecMultiplayer.OnGetClanSavedDataSuccessEvent += OnClanSavedData;
     }
 
     public static Dictionary<string, object> GetDictionary(string json)
@@ -75,6 +76,17 @@ public class EventManager
         if (scores == null || tag == null || !tag.StartsWith(LB_TAG)) return;
         scores.id = tag.Substring(LB_TAG.Length);
         if (BriviTecMultiplayer.OnGetNearByGameScoresSuccessEvent != null) BriviTecMultiplayer.OnGetNearByGameScoresSuccessEvent(scores, scores.id);
+        if (BriviTecMultiplayer.OnGetGameScoresSuccessEvent != null) BriviTecMultiplayer.OnGetGameScoresSuccessEvent(scores, scores.id);
+    }
+
+    // The clan's data read under the lock of a planned alliance event set: the set starts, is kept on the clan, and its battle groups open.
+    void OnClanSavedData(RG_Clan clan, Dictionary<string, string> data, string tag)
+    {
+        EventData e = AllianceEvent;
+        if (e == null || e.AllianceModeData == null || tag == null || !tag.StartsWith(FightProgression.SetActivateTag + e.league.id)) return;
+        e.AllianceModeData.FireActivateEventSetAPI();
+        BriviTecMultiplayer.Instance.ReleaseLock(tag);
+        if (PanelMenuBattleGroupSelect.OnMoveToBattleGroupSelectionEvent != null) PanelMenuBattleGroupSelect.OnMoveToBattleGroupSelectionEvent();
     }
 
     void OnScores(RG_GameScores scores, string tag)
@@ -138,9 +150,9 @@ public class EventManager
                 if (e.m_episodeData != null && (e.m_PvEMode == null || e.m_PvEMode.EpisodeData == null)) (e.m_PvEMode = new PvEProgressionData()).InitFromSO(e, e.mode);
                 break;
             case eGameMode.ALLIANCE_EVENT:
-            case eGameMode.ALLIANCE_SEASONS:
                 AllianceEvent = CurrentEvent = e;
-                if (e.m_episodeData != null && (e.m_PvEMode == null || e.m_PvEMode.EpisodeData == null)) (e.m_PvEMode = new PvEProgressionData()).InitFromSO(e, e.mode);
+                if (e.m_episodeData != null && (e.m_PvEMode == null || e.m_PvEMode.EpisodeData == null)) (e.m_PvEMode = new AllianceEventProgressionData(e)).InitFromSO(e, e.mode);
+                if (e.IsAllianceEventSet && e.FightProgressionData == null) e.FightProgressionData = new FightProgression(e, null);
                 break;
             default:
                 CurrentEvent = e;

@@ -63,6 +63,11 @@ public class FightProgression
             BriviTecMultiplayer.OnClanInfoSuccessEvent += OnClanInfoSuccessEvent;
             BriviTecMultiplayer.OnClanListMembersSuccessEvent += OnClanListMembersSuccessEvent;
         }
+        else if (eventData.IsAllianceEventSet)
+        {
+            BriviTecMultiplayer.OnAcquireClanLockSuccessEvent += OnAcquireClanLockSuccessEvent;
+            BriviTecMultiplayer.OnAcquireClanLockFailureEvent += OnAcquireClanLockFailureEvent;
+        }
 
         FetchedLeaderboardOnce = false;
 

@@ -70,6 +70,7 @@ public class PanelMenuAlliance : PanelBase
     public override void PrepareDisablePanel(bool instant)
     {
         if (panelHome.Active) panelHome.Disable(instant);
+        if (panelEvents.Active) panelEvents.Disable(instant);
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ public class DailyRewardTests
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         string[] claim = { "call PanelMenuHome OnButton_DailyRewards", "wait 2", "screen", "call PanelPopupDailyRewards OnButton_Claim", "wait 2", "screen" };
         string[] s = GameWorld.RunStart(dir, new[] { "call PanelMenuEula OnButton_Accept", "wait 3" }.Concat(claim).ToArray()).Split("> screen");
-        Assert.Contains("TimeForNextReward: k_DAILY_REWARDS_AVAILABLE_NOW", s[1]);
+        Assert.Contains("TimeForNextReward: Available now", s[1]);
         Assert.Contains("labelSoftCurrency: 1,000", s[1]);
         Assert.Contains("PanelPopupItemReward", s[2]);
         Assert.Contains("labelSoftCurrency: 1,500", s[2]);
@@ -20,7 +20,7 @@ public class DailyRewardTests
 
         // The same day again: nothing more to claim.
         s = GameWorld.RunStart(dir, claim).Split("> screen");
-        Assert.DoesNotContain("k_DAILY_REWARDS_AVAILABLE_NOW", s[1]);
+        Assert.DoesNotContain("Available now", s[1]);
         Assert.Contains("labelSoftCurrency: 1,500", s[2]);
     }
 }

@@ -59,15 +59,18 @@ public class EventTests
         Assert.Contains("objNodes/01_Node/gridFight/PanelMenuSquadObject(Clone)/labelName:", o);
         Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", o);
     }
-    // An event node's fight won by taps gives the event's shards and comes back to its node map, the shard counted.
+    // An event node's fight won by taps gives the event's shards and comes back to its node map, the shard counted;
+    // the next node shows its fight's rewards from the event's episode.
     [Fact]
     public void AnEventFightWonByTapsComesBackToItsNodeMapWithTheShard()
     {
         string[] s = System.Text.RegularExpressions.Regex.Split(NodeMap("call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
             "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 5", "screen",
-            "call PanelGameResults OnButton_Continue", "wait 5", "screen"), "\n> screen\n");
+            "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Rewards", "wait 1", "screen"), "\n> screen\n");
         Assert.Contains("shardObject/labelCount: 0/20", s[1]);
-        Assert.Contains("gridRewards/Reward_0/labelInfo: k_LOOT_EVENT_SHARDS", s[2]);
+        Assert.Contains("gridRewards/Reward_0/labelInfo: Event shards", s[2]);
+        Assert.Contains("labelTitle: Fight rewards", s[4]);
+        Assert.Contains("gridEpisodeRewards/1_Reward/labelInfo: 150", s[4]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
         Assert.Contains("shardObject/labelCount: 1/20", s[3]);
         Assert.DoesNotContain("PanelBlocker", s[3]);

@@ -33,7 +33,7 @@ public class FightTests
         string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "call PanelGameInput OnButton_Tap",
             "call PanelGamePlayer OnButton_Pause", "screen", "call PanelGamePauseNew OnButton_Menu", "call PanelPopupYesNo OnButton_Right", "wait 5", "screen");
         Assert.Contains("[UIManager/panelGamePause] PanelGamePauseNew", s[2]);
-        Assert.Contains("labelDefeat: k_RESULT_DEFEAT_STORY", s[3]);
+        Assert.Contains("labelDefeat: Defeat! Try the node again.", s[3]);
     }
 
     [Fact]
@@ -64,7 +64,7 @@ public class FightTests
         Assert.Contains("opponentObj/labelHealth: 100%", s[1]);
         Assert.Contains(";Win;", s[1]);
         Assert.Contains("[UIManager/panelGameResults] PanelGameResults", s[2]);
-        Assert.Contains("gridRewards/Reward_0/labelInfo: k_LOOT_STORY_SHARDS", s[2]);
+        Assert.Contains("gridRewards/Reward_0/labelInfo: Story shards", s[2]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
         Assert.Contains("shardObject/labelCount: 1/10", s[3]);
         Assert.DoesNotContain("PanelBlocker", s[3]);

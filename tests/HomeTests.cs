@@ -43,4 +43,14 @@ public class HomeTests
         Assert.NotEqual("labelLevel: 1", level);
         Assert.Contains(level, GameWorld.RunStart(dataDir, "screen"));
     }
+
+    [Fact]
+    public void TheNewsFeedShowsTheDaysOfferInText()
+    {
+        string day = DateTime.UtcNow.AddHours(-6).DayOfWeek.ToString();
+        string o = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "call panelEula OnButton_Accept", "wait 3", "screen");
+        Assert.Contains("featureNews/gridNews/00_Enemy/labelTitle: " + day + " Special", o);
+        Assert.Contains("labelSubtitle: Today's offer in the store", o);
+        Assert.DoesNotContain("k_NEWSFFED", o);
+    }
 }

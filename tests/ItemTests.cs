@@ -13,8 +13,8 @@ public class ItemTests
             "call PanelMenuSubNavigationObject(Clone)#2 OnButton_Select", "wait 2", "screen");
         string s = o.Substring(o.LastIndexOf("> screen", StringComparison.Ordinal));
         Assert.Contains("[UIManager/panelLoot/panelInventory] PanelBase", s);
-        Assert.Contains("PanelMenuFilterObject(Clone)/gridSort/0_Sort/labelSort: k_TYPE", s);
-        Assert.Contains("labelFilterEmpty: k_FILTER_EMPTY_ITEM", s);
+        Assert.Contains("PanelMenuFilterObject(Clone)/gridSort/0_Sort/labelSort: Type", s);
+        Assert.Contains("labelFilterEmpty: No items", s);
         Assert.DoesNotContain("panelGacha", s);
     }
 

@@ -16,7 +16,7 @@ public class LootTests
             "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "screen", "call Chest_006 OnButton_Open", "wait 3", "screen"), "\n> screen\n");
         Assert.Equal(4, s.Length);
         Assert.True(Regex.Matches(s[1], @"wrapGachaList/Gacha_\d+/labelTitle: ").Count > 1);
-        Assert.Contains("Gacha_02/labelTitle: k_LOOT_STAR1", s[1]);
+        Assert.Contains("Gacha_02/labelTitle: One-star loot case", s[1]);
         Assert.Contains("Gacha_02/labelCount: x1", s[1]);
         Assert.Contains("gridGachaClaim/Chest_006/labelCount: x1", s[2]);
         Assert.Contains("Lootcase_Open: STAR1", s[2]);

@@ -16,7 +16,7 @@ public class QuestTests
             "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 3", "call panelHome OnButton_Quests", "wait 2", "screen",
             "call PanelMenuPlayer OnButton_Inbox", "wait 2", "screen");
         Assert.Contains("Task_00/labelProgress: 1/2", s);
-        Assert.Contains("Inbox_00/labelName: k_ach_Starman1", s);
+        Assert.Contains("Inbox_00/labelName: Starman I", s);
         Assert.Contains("\\\"Ach_2\\\":\\\"2$$;1$$;1$$;1$$;", File.ReadAllText(Path.Combine(dir, "playerprefs.json")));
 
         string again = GameWorld.RunStart(dir, "call panelHome OnButton_Quests", "wait 2", "screen");

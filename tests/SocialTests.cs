@@ -31,7 +31,7 @@ public class SocialTests
         GameWorld.Run("call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1");
         long again = GameManager.Instance.MyPlayerData.MyWallet.Gold + GameManager.Instance.MyPlayerData.MyWallet.Cash - gold - cash;
         GameWorld.Quit();
-        Assert.Contains("inboxMessage/labelTitle: k_ach_StoryAccomplish1", read);
+        Assert.Contains("inboxMessage/labelTitle: Story Accomplished I", read);
         Assert.True(gained > 0);
         Assert.Equal(gained, again);
     }

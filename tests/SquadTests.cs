@@ -20,8 +20,8 @@ public class SquadTests
         Assert.DoesNotContain("PanelMenuSquadInfoSelect", s[3]);
         Assert.Contains("labelNameFirst: REX", s[3]);
         Assert.Contains("labelRank: 1 / ", s[3]);
-        Assert.Contains("labelSelected: k_SQUAD_NAV_OUTFITS", s[3]);
-        Assert.Contains("PanelPopupSynergy", s[4]);
+        Assert.Contains("labelSelected: Outfits", s[3]);
+        Assert.Equal(2, Regex.Matches(s[4], "PanelPopupSynergyObject\\(Clone\\)/labelCharacter: ").Count);
     }
 
     [Fact]
@@ -42,5 +42,39 @@ public class SquadTests
         Assert.Contains("labelUpgrade: 40", s[3]);
         Assert.Equal(StoreTests.Figure(s[2], "labelHardCurrency"), StoreTests.Figure(s[3], "labelHardCurrency"));
         Assert.Equal(2, Regex.Matches(s[3], @"gridLevelUp/\d+_List/labelAmount").Count);
+    }
+
+    [Fact]
+    public void ACharacterAtItsRanksLastLevelRanksUpWithRankUpMaterialsBoughtForGold()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/06_Item").Concat(new[] {
+            "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
+            "call gridNav/03_Nav OnButton_Select", "wait 3", "call objGroups/00_Group/gridItems/07_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
+            "call PanelPopupItemReward ClosePopup", "call Nav_1 OnButton_Select", "wait 2", "call gridSquadOwned/00_Select OnButton_Select", "wait 3",
+            "call gridLevelUp/0000_List OnButton_Select", "call gridLevelUp/0001_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "screen",
+            "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 12", "screen" }).ToArray());
+        string[] s = o.Split("> screen");
+        Assert.Contains("labelRank: 1 / 3", s[1]);
+        Assert.Contains("labelLevel: 5 / 5", s[1]);
+        Assert.Contains("gridRankUp/0_RankUp/labelAmount: 2", s[1]);
+        Assert.Contains("gridRankUp/1_RankUp/labelAmount: 1", s[1]);
+        Assert.Contains("labelRank: 2 / 3", s[2]);
+        Assert.Equal(StoreTests.Figure(s[1], "labelHardCurrency") - StoreTests.Figure(s[1], "labelUpgrade"), StoreTests.Figure(s[2], "labelHardCurrency"));
+    }
+
+    [Fact]
+    public void AnOutfitBoughtInTheStoreIsSelectedOnTheCharactersDetails()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/02_Group/gridItems/00_Item").Concat(new[] {
+            "call Nav_1 OnButton_Select", "wait 2", "call gridSquadOwned/00_Select OnButton_Select", "wait 3", "call PanelMenuSubNavigationObject(Clone)#2 OnButton_Select", "wait 2",
+            "call gridOutfits/1_Outfit OnButton_Select", "wait 2", "screen", "call PanelPopupOutfitUse OnButton_Right", "wait 3",
+            "call gridOutfits/1_Outfit OnButton_Select", "wait 2", "screen" }).ToArray());
+        string[] s = o.Split("> screen");
+        Assert.Contains("gridOutfits/1_Outfit/labelName: BLUE FLIGHT SHIRT", s[1]);
+        Assert.Contains("labelStatus: Unlocked", s[1]);
+        Assert.Contains("labelStatus: Selected", s[2]);
     }
 }

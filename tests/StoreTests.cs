@@ -22,7 +22,7 @@ public class StoreTests
         Assert.Equal(4, s.Length);
         Assert.Contains("Billing: purchase bundle_starter unpaid", s[0]);
         Assert.Contains("labelIAPPrice: $", s[1]);
-        Assert.Contains("k_PURCHASE_FAILURE_LABEL", s[1]);
+        Assert.Contains("Purchase failed", s[1]);
         Assert.Equal(Figure(s[2], "labelHardCurrency"), Figure(s[1], "labelHardCurrency"));
         Assert.Equal(Figure(s[2], "labelSoftCurrency"), Figure(s[1], "labelSoftCurrency"));
         Assert.Contains("gridItems/01_Item/labelTitle", s[2]);
@@ -30,6 +30,6 @@ public class StoreTests
         Assert.True(price > 0);
         Assert.Equal(Figure(s[2], "labelSoftCurrency") - price, Figure(s[3], "labelSoftCurrency"));
         Assert.Equal(Figure(s[2], "labelHardCurrency"), Figure(s[3], "labelHardCurrency"));
-        Assert.Contains("k_PURCHASE_SUCCESS_LABEL", s[3]);
+        Assert.Contains("Purchase complete", s[3]);
     }
 }

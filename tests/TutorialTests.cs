@@ -21,14 +21,14 @@ public class TutorialTests
             "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 4", "screen",
             "call Chest_009 OnButton_Open", "wait 8", "screen"), "\n> screen\n");
         Assert.Equal(6, s.Length);
-        Assert.Contains("[UIManager/panelTutorial] PanelTutorial\n  labelTutorial: k_TUT_LOOT_1_1", s[1]);
-        Assert.Contains("PanelPopupItemReward(Clone)] PanelPopupItemReward\n  labelTitle: k_ITEM_CURRENCY_GOLD", s[2]);
+        Assert.Contains("[UIManager/panelTutorial] PanelTutorial\n  labelTutorial: Open loot cases to get superstars.", s[1]);
+        Assert.Contains("PanelPopupItemReward(Clone)] PanelPopupItemReward\n  labelTitle: Gold", s[2]);
         Assert.Equal(Soft(s[1]) + 100, Soft(s[2]));
-        Assert.Contains("PanelPopupStoreItemInfo(Clone)] PanelPopupStoreItemInfo\n  labelTitle: k_LOOT_FTUE1", s[3]);
-        Assert.Contains("labelTutorial: k_TUT_LOOT_1_3", s[4]);
-        Assert.Contains("Chest_009/labelTitle: k_LOOT_FTUE1", s[4]);
+        Assert.Contains("PanelPopupStoreItemInfo(Clone)] PanelPopupStoreItemInfo\n  labelTitle: Starter loot case", s[3]);
+        Assert.Contains("labelTutorial: Tap the case to open it.", s[4]);
+        Assert.Contains("Chest_009/labelTitle: Starter loot case", s[4]);
         Assert.Equal(Soft(s[1]), Soft(s[4]));
         Assert.Contains("Analytics FTUE: Lootcase_Open1;Lootcase_Type1;Lootcase_FTUE1;CHARACTERS;", s[4]);
-        Assert.Contains("labelTutorial: k_TUT_LOOT_1_4", s[5]);
+        Assert.Contains("labelTutorial: You got a new superstar!", s[5]);
     }
 }

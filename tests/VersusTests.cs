@@ -24,8 +24,8 @@ public class VersusTests
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "screen", "call Mode_00 OnButton_Select", "wait 3", "screen");
         Assert.Contains("labelInfo: Unlocks at level 4", o);
-        Assert.Contains("objModes/Mode_00/labelName: k_VS_EVENT_1V1", o);
-        Assert.Contains("objModes/Mode_01/labelName: k_VS_EVENT_RIVALS", o);
+        Assert.Contains("objModes/Mode_00/labelName: 1 vs 1", o);
+        Assert.Contains("objModes/Mode_01/labelName: Rivals", o);
         Assert.Contains("objModes/Event_00/labelName: Tag Team Showdown", o);
         Assert.Contains("barMilestone/PanelMenuVersusSeasonMilestoneObject(Clone)/labelRespect: 300", o);
         Assert.Contains("[UIManager/panelSquadSelectTeam] PanelMenuSquadSelectTeam", o);

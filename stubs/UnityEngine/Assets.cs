@@ -46,6 +46,7 @@ namespace UnityEngine
 		public static Object Load(string path, Type t)
 		{
 			if (path == null) return null;
+			if (Host.Loading != null) Host.Loading(path, t, FindFile(path));
 			string key = t.FullName + "|" + path;
 			Object o;
 			if (cache.TryGetValue(key, out o) && o != null) return o;

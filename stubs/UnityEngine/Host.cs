@@ -25,6 +25,8 @@ namespace UnityEngine
 		public static void AddBusyCheck(Func<bool> busy) { World.busy.Add(busy); }
 		// A part of the game that waits for the user while its frames run on (a fight's round): the host reads the next command then.
 		public static void AddWaitCheck(Func<bool> waits) { World.waiting.Add(waits); }
+		// Each Resources.Load as the game asks it: path, type, the file found (null if none).
+		public static Action<string, Type, string> Loading;
 		public static Action<string> LogOutput { get { return Debug.output; } set { Debug.output = value ?? (s => Console.Out.WriteLine(s)); } }
 		public static Scene LoadScene(string name) { int i = SceneManager.Index(name); if (i < 0) { Debug.LogError("Scene '" + name + "' is not in the scene table."); return default(Scene); } return SceneManager.Build(i, LoadSceneMode.Single); }
 		public static Scene LoadScene(int index) { return SceneManager.Build(index, LoadSceneMode.Single); }
