@@ -93,7 +93,11 @@ public class EventManager
     {
         if (scores == null) return;
         foreach (EventData e in _events)
-            if (e.HasLeaderboard(scores.id)) e.OnScores(scores, tag);
+            if (e.HasLeaderboard(scores.id))
+            {
+                if (e.FightProgressionData != null) e.FightProgressionData.FetchedLeaderboardOnce = true;
+                e.OnScores(scores, tag);
+            }
     }
 
     public List<EventData> GetEvents(eGameMode mode, BriviTecMultiplayer.RG_LeagueStatus status = BriviTecMultiplayer.RG_LeagueStatus.None, bool selectedOnly = false)
@@ -148,6 +152,13 @@ public class EventManager
             case eGameMode.PVE_EVENT:
                 PvEEvent = CurrentEvent = e;
                 if (e.m_episodeData != null && (e.m_PvEMode == null || e.m_PvEMode.EpisodeData == null)) (e.m_PvEMode = new PvEProgressionData()).InitFromSO(e, e.mode);
+                // A co-op event is read as the alliance event, with its clan's targets from the episode's co-op nodes.
+                if (e.IsCoopBased) AllianceEvent = e;
+                if (e.IsCoopBased && e.coopTargets == null)
+                {
+                    e.CreateFightProgressionFromEpisodeData(0);
+                    e.FightProgressionData.CrossCheckCurrentTarget();
+                }
                 break;
             case eGameMode.ALLIANCE_EVENT:
                 AllianceEvent = CurrentEvent = e;

@@ -919,7 +919,7 @@ public class PanelMenuStore : PanelBase
 				AudioManager.Instance.PlayAudioQueued(eAudioSource.UI_STATE, "Purchased", false, 0f, 0f, 0f, 0.1f);
 			
 			PanelPopupItemReward popup = PopupManager.GetInstance.ActivatePopUp<PanelPopupItemReward>("PanelPopupItemReward", String.Empty, this.OnPopupButtonRewards);
-			popup.ShowPopup( ScriptLocalization.Get("k_PURCHASE_SUCCESS_LABEL"), storeItemPurchase, countPurchase);
+			popup.ShowPopup( ScriptLocalization.Get("k_PURCHASE_SUCCESS_LABEL"), storeItemPurchase, amountPurchase);
 			NorneRex.dm cost = storeItemPurchase.GetItemCost( true);
 			// Only currency type 0 is logged as spent credits to Facebook.
 			if (cost.ayo == 0)

@@ -1191,6 +1191,12 @@ public class PvEProgressionData
                 GameManager.Instance.MySaveData.Save(true, false);
                 LevelManager.Instance.SendPvEEventFightEndRGA();
             }
+            else
+            {
+                // A won co-op fight's damage goes to the clan's target; the leaderboards then confirm the node.
+                GameManager.Instance.CurrentEvent.FightProgressionData.UpdateProgress(CurrentScore, true);
+                LevelManager.Instance.CheckForUpdateForCoopNode();
+            }
         }
     }
 

@@ -52,7 +52,7 @@ public class RwdData : RwdCondition
         get
         {
             CooperativeTargets targets = m_event != null ? m_event.coopTargets : null;
-            return targets != null && m_coopIndex >= 0 && m_coopIndex < targets.TargetCount ? targets.Targets[m_coopIndex] : null;
+            return targets != null ? targets.Targets.Find(t => t.Index == m_coopIndex) : null;
         }
     }
 

@@ -35,8 +35,27 @@ public class AllianceTests
         Assert.Contains("objBattleGroups/01_BattleGroup/labelRating: 450", s[2]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
         Assert.Contains("objNodes/02_Node/widgetItem/PanelMenuItemObject(Clone)/labelInfo: 250", s[3]);
+        Assert.Contains("shardObject/labelCount: 0/20", s[3]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[4]);
+        Assert.Contains("shardObject/labelCount: 2/20", s[4]);
         JObject saved = (JObject)((JProperty)JObject.Parse(File.ReadAllText(file))["users"].First).Value;
         Assert.Contains(saved["sessions"], x => ((string)x["league"]).StartsWith("alliance_event_") && (double)x["from_score"] > 0);
+    }
+    // A registered player in no alliance who opens an alliance event sees its maps and waits for a leader to start the set.
+    [Fact]
+    public void AClanlessPlayerSeesTheAllianceEventsMapsAndWaitsForItsSet()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3");
+        string file = Path.Combine(dir, "playblazer.json");
+        JObject server = JObject.Parse(File.ReadAllText(file));
+        ((JObject)((JProperty)server["users"].First).Value)["bIsGuest"] = false;
+        File.WriteAllText(file, server.ToString());
+
+        string o = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3",
+            "call Event_00 OnButton_Select", "wait 3", "screen");
+        Assert.DoesNotContain("Exception", o);
+        Assert.Contains("objMaps/01_Map/labelRating: 450", o);
+        Assert.Contains("labelEventSetNotStarted: An alliance leader has not started this event set yet.", o);
     }
 }

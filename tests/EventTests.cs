@@ -29,10 +29,11 @@ public class EventTests
         user = (JObject)((JProperty)JObject.Parse(File.ReadAllText(file))["users"].First).Value;
         Assert.Contains(((JObject)user["existingEvents"]).Properties(), p => p.Name.StartsWith("pve_event_") && ((string)p.Value).Contains("\"selected\":1"));
     }
-    // A player of level 4 with a character from a loot case picks the weekly event's team: its node map, then the given commands.
-    static string NodeMap(params string[] then)
+    // A player of level 4 with a character from a loot case picks the given event's team: its node map, then the given commands.
+    static string dir;
+    static string NodeMap(string ev, params string[] then)
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
             "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
             "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3",
@@ -44,7 +45,7 @@ public class EventTests
 
         return GameWorld.RunStart(dir, new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "call Event_01 OnButton_Select", "wait 2",
+            "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "call " + ev + " OnButton_Select", "wait 2",
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen" }.Concat(then).ToArray());
     }
@@ -53,7 +54,7 @@ public class EventTests
     [Fact]
     public void AnEventsTeamSelectLeadsToItsNodeMap()
     {
-        string o = NodeMap();
+        string o = NodeMap("Event_01");
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", o);
         Assert.Contains("labelEvent: Weekly Event", o);
         Assert.Contains("objNodes/01_Node/gridFight/PanelMenuSquadObject(Clone)/labelName:", o);
@@ -64,7 +65,7 @@ public class EventTests
     [Fact]
     public void AnEventFightWonByTapsComesBackToItsNodeMapWithTheShard()
     {
-        string[] s = System.Text.RegularExpressions.Regex.Split(NodeMap("call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
+        string[] s = System.Text.RegularExpressions.Regex.Split(NodeMap("Event_01", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
             "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 5", "screen",
             "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Rewards", "wait 1", "screen"), "\n> screen\n");
         Assert.Contains("shardObject/labelCount: 0/20", s[1]);
@@ -74,5 +75,20 @@ public class EventTests
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
         Assert.Contains("shardObject/labelCount: 1/20", s[3]);
         Assert.DoesNotContain("PanelBlocker", s[3]);
+    }
+    // A clanless player on the co-op event's node map is put into a clan by the server's user-grouped league; a co-op node
+    // fight won by taps deals the target's health as the event's score: the league's leaderboard keeps it and the node shows the target beaten.
+    [Fact]
+    public void ACoopEventPutsThePlayerIntoAClanAndAWonNodeFightScores()
+    {
+        string[] s = NodeMap("Event_02", "wait 12", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
+            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 5",
+            "call PanelGameResults OnButton_Continue", "wait 5", "call PanelPopupUpgradeOffer ClosePopup", "call PanelMenuEvents OnEventsBack", "wait 5", "screen").Split("\n> screen\n");
+        Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 60 / 60", s[1]);
+        Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 0\n", s[2]);
+        JObject server = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")));
+        JProperty user = (JProperty)server["users"].First;
+        Assert.NotNull(server["clans"][(string)user.Value["clan"]]["members"][user.Name]);
+        Assert.True((double)((JProperty)user.Value["leagueScores"].First).Value["score"] > 0);
     }
 }

@@ -25,6 +25,6 @@ public class PushTests
         string s = GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 2");
         AssertScheduled(s, 0, TimeSpan.FromHours(1));
         AssertScheduled(s, 1, TimeSpan.FromDays(1));
-        Assert.Contains("\"k_LOCAL_PUSH_LOOT_HOURLY_TITLE\" k_LOCAL_PUSH_LOOT_HOURLY", s);
+        Assert.Contains("\"Hourly loot case ready\" Your hourly loot case is ready to open.", s);
     }
 }

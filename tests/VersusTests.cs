@@ -55,7 +55,7 @@ public class VersusTests
         Assert.Contains("labelFindCost: 50", s[2]);
     }
     // With no other profile on the server, a rivals search finds the server's bot, builds its
-    // five-character defense and shows it on the match screen.
+    // defense (one character a slot of its level, drawn from the player's level and the next) and shows it on the match screen.
     [Fact]
     public void ARivalsSearchWithNoOtherPlayerFindsTheBotAndShowsItsDefense()
     {
@@ -66,7 +66,7 @@ public class VersusTests
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_01 OnButton_Select", "wait 3", "call 00_Defense OnButton_Select", "wait 2",
             "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call PanelMenuVersusRivals OnButton_AttemptFindMatch", "wait 3", "screen");
         Assert.Contains("labelOpponentName: Sparring Bot", o);
-        Assert.Contains("labelOpponentRivalsCount: 5", o);
+        Assert.Matches("labelOpponentRivalsCount: [45]\n", o);
         Assert.Contains("statPlayerDefense/labelPlayerDefense: 120", o);
     }
 

@@ -244,6 +244,11 @@ namespace BriviTec
             l.groupInfo = g;
             Fire(OnGetLeagueGroupSuccessEvent, g, l, tag);
             if (OnClanJoinedLeagueGroup != null) OnClanJoinedLeagueGroup(l);
+            // A player without a clan is put into one by a league grouped by user.
+            if (data["clan"] == null || CurrentPlayer == null) return;
+            CurrentPlayer.clan = RG_Clan.Create(data["clan"]);
+            CurrentPlayer.clanId = CurrentPlayer.clan.id;
+            Fire(OnClanAutoJoinedSuccessEvent, CurrentPlayer.clan, tag);
         }
         void OnLeagueJoinFailed(int code, string msg, string tag) { Fire(OnGetLeagueGroupFailureEvent, code, msg, tag); }
         void OnGroupLockSuccess(JToken data, string tag) { if (OnAcquireClanLockSuccessEvent != null) OnAcquireClanLockSuccessEvent(new RG_ClanLock { tag = tag, user = RG_User.From<RG_User>(Playblazer.PBManager.User((string)data["userName"])), startTimeStamp = TimeInSeconds, expiryTimeStamp = (long)data["expiry"] }); }

@@ -86,10 +86,11 @@ namespace BriviTec
             Playblazer.PBManager.UpdateProfile(userName, new Dictionary<string, object> { { key, value } }, tag);
         }
 
+        // The reply names the event (its league) unless the caller tagged it.
         public void UpdateExistingEventsData(string leagueId, string data, string leagueTag, string tag)
         {
             existingEvents[leagueId] = data;
-            Playblazer.PBManager.UpdateProfile(userName, new Dictionary<string, object> { { "existingEvents", existingEvents } }, "ExistingEvents" + tag);
+            Playblazer.PBManager.UpdateProfile(userName, new Dictionary<string, object> { { "existingEvents", existingEvents } }, "ExistingEvents" + (tag ?? leagueId));
         }
 
         public void UpdateClanExistingEventsData(string leagueId, string data)

@@ -35,6 +35,8 @@ namespace Playblazer
         Dictionary<ENVIRONMENT, string> urls = new Dictionary<ENVIRONMENT, string>();
         static readonly Queue<Action> replies = new Queue<Action>();
         static JObject db;
+        // The user signed in on this connection.
+        public static string SessionUser;
 
         public void SetBaseUrl(ENVIRONMENT e, string url) { urls[e] = url; }
         public string BaseURL { get { string u; urls.TryGetValue(env, out u); return u; } }
@@ -135,6 +137,7 @@ namespace Playblazer
             foreach (string k in new[] { "attrs", "profileScores", "wallet", "inventory", "savedData" }) Obj(profile, k);
             profile["sessions"] = new JArray();
             Users[userName.ToLowerInvariant()] = profile;
+            SessionUser = userName;
             Reply(() => UserProfile.OnProfileCreated, profile, tag);
         }
 
@@ -146,6 +149,7 @@ namespace Playblazer
             l["prev_rg_version"] = l["rg_version"] ?? "";
             Merge(u, "login", login);
             u["lastLogin"] = Now;
+            SessionUser = userName;
             Reply(() => UserProfile.OnLoginSucceeded, u, tag);
         }
 
@@ -254,6 +258,9 @@ namespace Playblazer
             session["id"] = NewId("s");
             session["time"] = Now;
             ((JArray)u["sessions"]).Add(session);
+            // A league's session adds its score to the player's score in that league.
+            JObject ls = string.IsNullOrEmpty((string)session["league"]) ? null : Obj(Obj(u, "leagueScores"), (string)session["league"]);
+            if (ls != null) ls["score"] = (double)(ls["score"] ?? 0d) + (double)(session["from_score"] ?? 0d);
             JObject opp = User((string)session["opponent"]);
             if (opp != null && opp != u) { JObject c = (JObject)session.DeepClone(); c["revenge"] = true; ((JArray)opp["sessions"]).Add(c); }
             Reply(() => Sessions.OnNewCompletedSessionSent, session, tag);

@@ -105,11 +105,12 @@ namespace UnityEngine
 		public T[] GetComponents<T>() { List<T> l = new List<T>(); GetComponents(l); return l.ToArray(); }
 		public void GetComponents<T>(List<T> res) { res.Clear(); foreach (Component c in comps) if (!c.dead && c is T x) res.Add(x); }
 		public Component GetComponentInChildren(Type t) { return GetComponentInChildren(t, false); }
-		public Component GetComponentInChildren(Type t, bool inactive)
+		public Component GetComponentInChildren(Type t, bool inactive) { Component c = InChildren(t, inactive); return c != null || !blank || !(inactive || activeInHierarchy) ? c : Placeholder(t); }
+		Component InChildren(Type t, bool inactive)
 		{
 			if (!inactive && !activeInHierarchy) return null;
 			Component c = Own(t); if (c != null) return c;
-			foreach (Transform k in tr.kids) { c = k.go.GetComponentInChildren(t, inactive); if (c != null) return c; }
+			foreach (Transform k in tr.kids) { c = k.go.InChildren(t, inactive); if (c != null) return c; }
 			return null;
 		}
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
