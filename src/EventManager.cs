@@ -30,6 +30,18 @@ public class EventManager
         BriviTecMultiplayer.OnGetGlobalGameScoresSuccessEvent += OnGlobalScores;
         BriviTecMultiplayer.OnGetNearByGameScoresSuccessEvent += OnScores;
         BriviTecMultiplayer.OnGetClanSavedDataSuccessEvent += OnClanSavedData;
+        BriviTecMultiplayer.OnUpdateProfileScoresSuccessEvent += OnFightProgressSent;
+    }
+
+    // A co-op fight's progress (x10) is on the server: the fight moves on locally (the next target starts),
+    // and its node is completed once the fight board shows it.
+    void OnFightProgressSent(RG_ProfileScores scores, string tag)
+    {
+        EventData e = PvEEvent;
+        if (e == null || !e.IsCoopEventInEvents || e.league.id != tag || e.FightProgressionData == null || !e.FightProgressionData.ShouldMoveToNextFight) return;
+        e.FightProgressionData.UpdateProgress(-1, true);
+        e.PvEModeData.FightProgressTimeStamp = GameManager.TimeInSeconds;
+        GetLeaderboards(e, e.fight_lb_id);
     }
 
     public static Dictionary<string, object> GetDictionary(string json)

@@ -158,7 +158,7 @@ public class DifficultyProgressionData
         {
             NodeProgressionData node = new NodeProgressionData();
             node.Index = i;
-            node.Status = i == 0 ? eStatus.ACTIVE : eStatus.LOCKED;
+            node.Status = i == 0 ? (mode == eGameMode.PVP_EVENT ? eStatus.UNLOCKED : eStatus.ACTIVE) : eStatus.LOCKED;
             if (mode == eGameMode.STORY_MODE && storyIndex > -1) node.InitFromSO(epData, diffIndex, i, ref recentCharacters, mode, storyIndex);
             else node.InitFromSO(epData, diffIndex, i, ref recentCharacters, mode);
             Nodes.Add(node);

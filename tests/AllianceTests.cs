@@ -28,7 +28,7 @@ public class AllianceTests
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen",
             "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2", "call PanelGameInput OnButton_Tap", "wait 0.5",
-            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 5", "call PanelGameResults OnButton_Continue", "wait 5", "screen").Split("\n> screen\n");
+            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5", "call PanelGameResults OnButton_Continue", "wait 5", "screen").Split("\n> screen\n");
         Assert.Contains("objEvents/Event_00/labelName: Alliance Event", s[1]);
         Assert.Contains("labelStateTitle: JOIN BATTLEGROUP", s[2]);
         Assert.Contains("objBattleGroups/00_BattleGroup/labelRating: 300", s[2]);
@@ -45,12 +45,7 @@ public class AllianceTests
     [Fact]
     public void AClanlessPlayerSeesTheAllianceEventsMapsAndWaitsForItsSet()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3");
-        string file = Path.Combine(dir, "playblazer.json");
-        JObject server = JObject.Parse(File.ReadAllText(file));
-        ((JObject)((JProperty)server["users"].First).Value)["bIsGuest"] = false;
-        File.WriteAllText(file, server.ToString());
+        string dir = GameWorld.Registered("call panelEula OnButton_Accept", "wait 3");
 
         string o = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3",
             "call Event_00 OnButton_Select", "wait 3", "screen");

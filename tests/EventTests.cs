@@ -10,13 +10,8 @@ public class EventTests
     [Fact]
     public void TheEventListComesFromTheServersLeaguesAndAnEventLeadsToTeamSelect()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        GameWorld.RunStart(dir, "call PanelMenuEula OnButton_Accept", "wait 3");
+        string dir = GameWorld.Registered("call PanelMenuEula OnButton_Accept", "wait 3");
         string file = Path.Combine(dir, "playblazer.json");
-        JObject server = JObject.Parse(File.ReadAllText(file));
-        JObject user = (JObject)((JProperty)server["users"].First).Value;
-        user["bIsGuest"] = false;
-        File.WriteAllText(file, server.ToString());
 
         string o = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
             "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
@@ -26,23 +21,17 @@ public class EventTests
         Assert.Contains("objEvents/Event_00/labelName: Daily Challenge", o);
         Assert.Contains("objEvents/Event_01/labelName: Weekly Event", o);
         Assert.Contains("[UIManager/panelSquadSelectTeam] PanelMenuSquadSelectTeam", o);
-        user = (JObject)((JProperty)JObject.Parse(File.ReadAllText(file))["users"].First).Value;
+        JObject user = (JObject)((JProperty)JObject.Parse(File.ReadAllText(file))["users"].First).Value;
         Assert.Contains(((JObject)user["existingEvents"]).Properties(), p => p.Name.StartsWith("pve_event_") && ((string)p.Value).Contains("\"selected\":1"));
     }
     // A player of level 4 with a character from a loot case picks the given event's team: its node map, then the given commands.
     static string dir;
     static string NodeMap(string ev, params string[] then)
     {
-        dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
+        dir = GameWorld.Registered("call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
             "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
             "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3",
             "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 2");
-        string file = Path.Combine(dir, "playblazer.json");
-        JObject server = JObject.Parse(File.ReadAllText(file));
-        ((JObject)((JProperty)server["users"].First).Value)["bIsGuest"] = false;
-        File.WriteAllText(file, server.ToString());
-
         return GameWorld.RunStart(dir, new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "call " + ev + " OnButton_Select", "wait 2",
@@ -66,7 +55,7 @@ public class EventTests
     public void AnEventFightWonByTapsComesBackToItsNodeMapWithTheShard()
     {
         string[] s = System.Text.RegularExpressions.Regex.Split(NodeMap("Event_01", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
-            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 5", "screen",
+            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5", "screen",
             "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Rewards", "wait 1", "screen"), "\n> screen\n");
         Assert.Contains("shardObject/labelCount: 0/20", s[1]);
         Assert.Contains("gridRewards/Reward_0/labelInfo: Event shards", s[2]);
@@ -77,18 +66,23 @@ public class EventTests
         Assert.DoesNotContain("PanelBlocker", s[3]);
     }
     // A clanless player on the co-op event's node map is put into a clan by the server's user-grouped league; a co-op node
-    // fight won by taps deals the target's health as the event's score: the league's leaderboard keeps it and the node shows the target beaten.
+    // fight won by taps deals the target's health as the event's score: the league's leaderboard keeps it, the results lead
+    // back to the node map with the target beaten, and the clan's next target starts on the next node.
     [Fact]
     public void ACoopEventPutsThePlayerIntoAClanAndAWonNodeFightScores()
     {
         string[] s = NodeMap("Event_02", "wait 12", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
-            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 5",
-            "call PanelGameResults OnButton_Continue", "wait 5", "call PanelPopupUpgradeOffer ClosePopup", "call PanelMenuEvents OnEventsBack", "wait 5", "screen").Split("\n> screen\n");
+            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5",
+            "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "screen").Split("\n> screen\n");
         Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 60 / 60", s[1]);
         Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 0\n", s[2]);
+        Assert.DoesNotContain("PanelMenuSquadSelect", s[2]);
+        Assert.Contains("objVS/Versus/labelHealth: 120 / 120", s[3]);
         JObject server = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")));
         JProperty user = (JProperty)server["users"].First;
-        Assert.NotNull(server["clans"][(string)user.Value["clan"]]["members"][user.Name]);
+        JToken clan = server["clans"][(string)user.Value["clan"]];
+        Assert.NotNull(clan["members"][user.Name]);
+        Assert.Contains("\"current\":\"2\"", (string)((JProperty)clan["savedData"].First).Value);
         Assert.True((double)((JProperty)user.Value["leagueScores"].First).Value["score"] > 0);
     }
 }

@@ -39,7 +39,7 @@ public class FightTests
     [Fact]
     public void AFightLostByKnockoutLeadsToTheReviveTutorialWhichGivesAReviveKit()
     {
-        string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "wait 10", "screen",
+        string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "wait 15", "screen",
             "call PanelGameResults OnButton_Continue", "wait 5", "screen");
         Assert.Contains(";Loss;", s[1]);
         Assert.Contains("labelDefeat: Defeat! Try the node again.", s[2]);
@@ -52,13 +52,13 @@ public class FightTests
     public void ASpecialCastsOnlyWhenItsEnergyIsFullAndLandsItsDamage()
     {
         string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "wait 2", "call PanelGameInput OnButton_Tap",
-            "wait 0.5", "call PanelGameInput OnButton_Special2", "screen", "call PanelGameInput OnButton_Special3", "screen");
+            "wait 0.5", "call PanelGameInput OnButton_Special2", "screen", "call PanelGameInput OnButton_Special3", "wait 5", "screen");
         Assert.Contains("gridSpecials/Special_1/labelCost: 60", s[1]);
         Assert.Contains("gridSpecials/Special_2/labelCost: 10", s[1]);
         // The signature's energy is not full: nothing is cast and the fight goes on.
         Assert.DoesNotContain("PVE_Fight_End", s[1]);
-        Assert.Contains("opponentObj/labelHealth: 59%", s[2]);
-        // The shared special (its energy full from the hits) takes the opponent's last 59%.
+        Assert.Contains("opponentObj/labelHealth: 88%", s[2]);
+        // The shared special (its energy full from the hits) takes the opponent's last 88%.
         Assert.Contains(";Win;", s[2]);
         Assert.Contains("[UIManager/panelGameResults] PanelGameResults", s[3]);
     }
@@ -68,7 +68,7 @@ public class FightTests
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         List<string> c = new List<string> { "wait 2" };
-        for (int i = 0; i < 8; i++) c.AddRange(new[] { "call PanelGameInput OnButton_Tap", "wait 0.5" });
+        for (int i = 0; i < 11; i++) c.AddRange(new[] { "call PanelGameInput OnButton_Tap", "wait 0.5" });
         c.AddRange(new[] { "wait 5", "screen", "call PanelGameResults OnButton_Continue", "wait 5", "screen" });
         string[] s = Fight(dataDir, c.ToArray());
         Assert.Equal(4, s.Length);

@@ -45,6 +45,18 @@ public static class GameWorld
             "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3", "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 3" };
     }
 
+    // A fresh data folder where the start ran the given commands, its player then registered (no longer a guest) on the server.
+    public static string Registered(params string[] commands)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        RunStart(dir, commands);
+        string file = Path.Combine(dir, "playblazer.json");
+        Newtonsoft.Json.Linq.JObject server = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file));
+        server["users"].First.First["bIsGuest"] = false;
+        File.WriteAllText(file, server.ToString());
+        return dir;
+    }
+
     public static string Screen() { return ScreenRenderer.Render(); }
 
     // Runs the start as its own process, as a player launches the game: commands in, log out.

@@ -109,6 +109,7 @@ namespace UnityEngine
 			GameObject g = new GameObject(n, false); World.roots.Remove(g); g.asset = true; g.selfActive = true; g.blank = true;
 			t = t ?? PrefabType(n);
 			g.open = true;
+			if (t == null && file != null && file.EndsWith(".json")) g.values = file;
 			if (t != null) { Component c = World.AddComponent(g, t, false); if (c != null) Filler.Fill(c); if (c != null && file != null && file.EndsWith(".json")) Filler.Apply(c, Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file)), g); }
 			return g;
 		}

@@ -181,7 +181,7 @@ namespace UnityEngine
 		static GameObject Build(GameObject src, Dictionary<object, object> map)
 		{
 			GameObject g = new GameObject(src.name, src.selfActive); World.roots.Remove(g);
-			g.layer = src.layer; g.tag = src.tag; g.isStatic = src.isStatic; g.blank = src.blank; g.open = src.open;
+			g.layer = src.layer; g.tag = src.tag; g.isStatic = src.isStatic; g.blank = src.blank; g.open = src.open; g.values = src.values;
 			map[src] = g; map[src.tr] = g.tr;
 			g.tr.lp = src.tr.lp; g.tr.lr = src.tr.lr; g.tr.ls = src.tr.ls;
 			foreach (Component c in src.comps)

@@ -37,7 +37,8 @@ namespace UnityEngine
 			SendPause(true);
 			World.BroadcastAll("OnApplicationQuit");
 			Application.FireQuitting();
-			foreach (GameObject g in World.roots.ToArray()) World.DestroyNow(g);
+			// The scenes' objects go first, then those kept across loads, as the player unloads them.
+			foreach (GameObject g in World.roots.OrderBy(r => r.keep).ToArray()) World.DestroyNow(g);
 			try { PlayerPrefs.Save(); } catch (Exception e) { Debug.LogError("PlayerPrefs.Save: " + e.Message); }
 		}
 		public static void PressKey(KeyCode k) { Input.down.Add(k); }

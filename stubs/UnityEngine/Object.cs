@@ -55,6 +55,7 @@ namespace UnityEngine
 		[NonSerialized] internal List<Component> comps = new List<Component>();
 		[NonSerialized] internal Transform tr;
 		[NonSerialized] internal bool selfActive = true, asset, keep, blank, open;
+		[NonSerialized] internal string values;
 		[NonSerialized] internal Scene m_scene;
 		public int layer;
 		public string tag = "Untagged";
@@ -95,6 +96,8 @@ namespace UnityEngine
 			if (!kit && !open && (t.Assembly != typeof(Object).Assembly || typeof(Behaviour).IsAssignableFrom(t))) return null;
 			Component c = World.AddComponent(this, t, false);
 			if (c != null && t.Assembly != typeof(Object).Assembly) Filler.Fill(c);
+			// A prefab whose name only begins with its class name ("PanelPopupTeamInfoGame") gets its values when that class is asked for.
+			if (c != null && values != null && name.StartsWith(t.Name, StringComparison.Ordinal)) Filler.Apply(c, Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(values)), this);
 			if (c != null && activeInHierarchy) World.Awaken(c);
 			return c;
 		}
