@@ -28,10 +28,7 @@ public class EventTests
     static string dir;
     static string NodeMap(string ev, params string[] then)
     {
-        dir = GameWorld.Registered("call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
-            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
-            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3",
-            "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 2");
+        dir = GameWorld.Registered(GameWorld.OpenACase);
         return GameWorld.RunStart(dir, new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "call " + ev + " OnButton_Select", "wait 2",

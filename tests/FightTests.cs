@@ -14,11 +14,7 @@ public class FightTests
     // From a fresh start: a loot case gives a character, who is picked for story's first node; the fight starts and runs the given commands.
     static string[] Fight(string dataDir, params string[] fight)
     {
-        List<string> c = new List<string> { "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
-            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
-            "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
-            "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3", "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3",
-            "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 2" };
+        List<string> c = new List<string>(GameWorld.OpenACase);
         c.AddRange(ToNodeMap);
         c.AddRange(new[] { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3",

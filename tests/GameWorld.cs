@@ -35,6 +35,12 @@ public static class GameWorld
         foreach (string c in commands) Program.Command(c);
     }
 
+    // From a fresh start: the EULA, the store's one-star loot case bought and opened (it gives a character), its reward closed.
+    public static readonly string[] OpenACase = { "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
+        "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
+        "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3",
+        "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 2" };
+
     // From a fresh start: the EULA, the one-star loot case and the given item of the store's Items section bought, the case opened (it gives a character).
     public static string[] BuyItemAndOpenACase(string item)
     {

@@ -107,10 +107,7 @@ public class VersusTests
     // A player who owns a character (bought and opened from the store) and is signed in.
     static JObject SignedInWithACharacter(string dir, params string[] more)
     {
-        GameWorld.RunStart(dir, new[] { "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
-            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
-            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3",
-            "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 2" }.Concat(more).ToArray());
+        GameWorld.RunStart(dir, GameWorld.OpenACase.Concat(more).ToArray());
         JObject server = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")));
         ((JObject)((JProperty)server["users"].First).Value)["bIsGuest"] = false;
         return server;
