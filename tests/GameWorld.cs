@@ -35,6 +35,9 @@ public static class GameWorld
         foreach (string c in commands) Program.Command(c);
     }
 
+    // From a fresh start to the home screen, as a new player gets there.
+    public static readonly string[] Home = { "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close", "wait 1" };
+
     // From a fresh start: the EULA, the store's one-star loot case bought and opened (it gives a character), its reward closed.
     public static readonly string[] OpenACase = { "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
         "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase",
