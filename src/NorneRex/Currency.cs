@@ -67,11 +67,13 @@ namespace NorneRex
         internal ObscuredLong huq, hur, hus, hut;
     }
 
-    /// <summary>The constants a currency item starts from: its category and its starting value.</summary>
+    /// <summary>
+    /// The obfuscator's constant table that CurrencyItem reads. Its values are hidden and are not
+    /// decoded here; nothing creates a CurrencyItem.
+    /// </summary>
     internal static class IntArrayDecoder
     {
-        private static readonly int[] values = { (int)eItemCategory.CURRENCY, 0 };
-        internal static int hpk(int index) { return values[index]; }
+        internal static int hpk(int index) { throw new NotSupportedException(); }
     }
 }
 
