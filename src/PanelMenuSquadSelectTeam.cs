@@ -1250,7 +1250,7 @@ public class PanelMenuSquadSelectTeam : PanelBase
 			switch (gameMode) 
 			{
 			case eGameMode.PVP_EVENT:
-				if (PanelMenuVersus.Mode == eVersusMode.TAG) 
+				if (PanelMenuVersus.Mode == eVersusMode.SINGLE) 
 				{
 					RGA.OnPVP_Add_Superstar (GameManager.Instance.MyPlayerData.GetOwnedCharacterDetails (select [0].ID, select [0].Rarity), false, null, null);
 				} 
