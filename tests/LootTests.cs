@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -9,11 +10,10 @@ public class LootTests
     public void ABoughtLootCaseIsListedAndOpened()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string[] s = Regex.Split(GameWorld.RunStart(dataDir, "call panelEula OnButton_Accept", "wait 3",
-            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
-            "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
-            "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3", "screen",
-            "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "screen", "call Chest_006 OnButton_Open", "wait 3", "screen"), "\n> screen\n");
+        // The shared list, with the screen shown at the loot list, before the chest is opened and at the end.
+        string[] commands = GameWorld.OpenACase.SelectMany(c => c.StartsWith("call wrapGachaList/") || c.StartsWith("call Chest_")
+            ? new[] { "screen", c } : new[] { c }).Append("screen").ToArray();
+        string[] s = Regex.Split(GameWorld.RunStart(dataDir, commands), "\n> screen\n");
         Assert.Equal(4, s.Length);
         Assert.True(Regex.Matches(s[1], @"wrapGachaList/Gacha_\d+/labelTitle: ").Count > 1);
         Assert.Contains("Gacha_02/labelTitle: One-star loot case", s[1]);
