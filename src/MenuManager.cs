@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The menu scene's stage: its camera state and the events the menu panels send to it (blur,
-/// stage, unit previews, loot). It keeps what the panels asked for so that they can read it back.
+/// stage, unit previews, loot). The panels read back whether its loot view is active or open.
 /// </summary>
 public class MenuManager : MonoBehaviour
 {
@@ -33,15 +33,9 @@ public class MenuManager : MonoBehaviour
     public MenuCharacterController UnitOpponent;
 
     private CameraState _camera = CameraState.NONE;
-    private bool _blur;
     private bool _lootActive;
     private bool _lootOpen;
-    private string _stageAnim = string.Empty;
-    private eGameMode _stageMode = eGameMode.NONE;
-    private eArenaType _stageArena;
 
-    public CameraState CurrentCamera { get { return _camera; } }
-    public bool Blur { get { return _blur; } }
     public bool LootActive { get { return _lootActive; } }
     public bool LootOpen { get { return _lootOpen; } }
 
@@ -111,10 +105,10 @@ public class MenuManager : MonoBehaviour
         Destroy(gameObject);
     }
 
-    void OnCameraBlur(bool blur) { _blur = blur; }
-    void OnStageAnim(string anim) { _stageAnim = anim; }
-    void OnStageBackground(eGameMode mode) { _stageMode = mode; }
-    void OnStageArena(eArenaType arena) { _stageArena = arena; }
+    void OnCameraBlur(bool blur) { }
+    void OnStageAnim(string anim) { }
+    void OnStageBackground(eGameMode mode) { }
+    void OnStageArena(eArenaType arena) { }
     void OnLockerRoomVFX(LockerRoomController.eLockerRoomVFX vfx) { }
     void OnLootDrag(bool world) { }
 

@@ -56,10 +56,9 @@ namespace RG_DailyRewards
     {
         private DateTime _unlockTime;
 
-        public DateTime UnlockTime { get { return _unlockTime; } }
-
         /// <summary>
-        /// Starts the count to the next midnight; with a claim just made, the next unlock is then.
+        /// Starts the count to the next midnight, when the next day unlocks, whether a claim was just
+        /// made (claimed, as the popups call it) or not.
         /// </summary>
         public void ToStartUserReturnExecution(bool claimed)
         {

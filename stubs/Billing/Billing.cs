@@ -42,7 +42,6 @@ namespace ZalreLia.Billing
         public static event Action<bool> onRestoreComplete;
         // Only a test sets this; then a purchase answers paid.
         public static bool AnswerPaid;
-        public static List<PurchaseDetails> Purchases = new List<PurchaseDetails>();
 
         static Dictionary<string, RGPurchaseType> types = new Dictionary<string, RGPurchaseType>();
         static Dictionary<string, SKUDetails> skus = new Dictionary<string, SKUDetails>();
@@ -75,7 +74,6 @@ namespace ZalreLia.Billing
             skus.TryGetValue(id ?? "", out sku);
             PurchaseDetails d = new PurchaseDetails { productId = id, isPurchased = AnswerPaid, skuDetails = sku ?? new SKUDetails { productId = id, price = "", priceCurrencyCode = "USD", priceWithLocalCurrencySymbol = "" } };
             if (!AnswerPaid) { d.errCode = RGIAPErrorCodes.BILLING_UNAVAILABLE; d.errorMsg = "Billing unavailable: no store on this device"; }
-            Purchases.Add(d);
             ZalreLiaLogs.Log("Billing: purchase " + id + (AnswerPaid ? " paid" : " unpaid"));
             if (onPurchaseComplete != null) onPurchaseComplete(d);
         }

@@ -1,6 +1,5 @@
-// Stand-in for Google Play Games (GooglePlayGames): no one is ever signed in; achievement progress is kept in memory so that a test can read it.
+// Stand-in for Google Play Games (GooglePlayGames): no one is ever signed in, so achievement progress is not taken.
 using System;
-using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
 
@@ -25,14 +24,12 @@ namespace GooglePlayGames
         public static bool DebugLogEnabled;
         public static readonly PlayGamesPlatform Instance = new PlayGamesPlatform();
         public readonly PlayGamesLocalUser localUser = new PlayGamesLocalUser();
-        public readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
 
         public static void InitializeInstance(PlayGamesClientConfiguration config) { }
         public static PlayGamesPlatform Activate() { return Instance; }
 
         public void ReportProgress(string id, double progress, Action<bool> cb)
         {
-            Achievements[id ?? string.Empty] = progress;
             if (cb != null) cb(localUser.authenticated);
         }
 

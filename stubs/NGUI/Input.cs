@@ -16,12 +16,6 @@ public class EventDelegate
 
     public EventDelegate() { }
 
-    public EventDelegate(Callback call)
-    {
-        mCached = call;
-        if (call != null) { mTarget = call.Target as MonoBehaviour; mMethodName = call.Method.Name; }
-    }
-
     public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
     public MonoBehaviour target { get { return mTarget; } }
@@ -56,20 +50,6 @@ public class EventDelegate
     {
         if (list != null) foreach (EventDelegate d in list) if (d != null && d.isValid) return true;
         return false;
-    }
-
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        list.Clear();
-        return Add(list, callback);
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot = false)
-    {
-        foreach (EventDelegate d in list) if (d != null && d.mCached == callback) return d;
-        EventDelegate ed = new EventDelegate(callback) { oneShot = oneShot };
-        list.Add(ed);
-        return ed;
     }
 
     public static bool Remove(List<EventDelegate> list, Callback callback)

@@ -1,6 +1,5 @@
-// Stand-in for the UniClipboard plug-in: a clipboard held in the process.
+// Stand-in for the UniClipboard plug-in: no other app reads the clipboard here, so the copied text goes nowhere.
 public static class UniClipboard
 {
-    static string text = string.Empty;
-    public static void SetText(string value) { text = value ?? string.Empty; }
+    public static void SetText(string value) { }
 }

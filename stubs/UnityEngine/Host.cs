@@ -14,14 +14,12 @@ namespace UnityEngine
 		public static void Step() { World.Step(); }
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) World.Step(); }
 		public static void RunSeconds(float s) { RunFrames(Math.Max(0, (int)Math.Ceiling(s / Time.frameStep - 1e-4))); }
-		public static bool IsIdle { get { return World.Idle(1f); } }
 		public static int RunUntilIdle(float maxSeconds = 10f)
 		{
 			int n = 0, calm = 0, max = (int)Math.Ceiling(maxSeconds / Time.frameStep);
 			while (n < max && calm < IdleFrames && !quitRequested) { World.Step(); n++; calm = World.Idle(1f) ? calm + 1 : 0; }
 			return n;
 		}
-		public static void Post(Action a) { World.posted.Enqueue(a); }
 		public static void AddBusyCheck(Func<bool> busy) { World.busy.Add(busy); }
 		// A part of the game that waits for the user while its frames run on (a fight's round): the host reads the next command then.
 		public static void AddWaitCheck(Func<bool> waits) { World.waiting.Add(waits); }
@@ -41,7 +39,6 @@ namespace UnityEngine
 			foreach (GameObject g in World.roots.OrderBy(r => r.keep).ToArray()) World.DestroyNow(g);
 			try { PlayerPrefs.Save(); } catch (Exception e) { Debug.LogError("PlayerPrefs.Save: " + e.Message); }
 		}
-		public static void PressKey(KeyCode k) { Input.down.Add(k); }
 		public static GameObject FindActive(string name)
 		{
 			// NAME#N: the N-th (from 0) of several active objects of that name, such as the tabs of a bar.

@@ -15,7 +15,6 @@ namespace UnityEngine
 		static int s_ids;
 		[NonSerialized] public HideFlags hideFlags;
 		public virtual string name { get { return m_name; } set { m_name = value; } }
-		public int GetInstanceID() { return m_id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object o) { return o is Object x ? ReferenceEquals(this, x) : (o == null && dead); }
 		public override int GetHashCode() { return m_id; }
@@ -38,7 +37,6 @@ namespace UnityEngine
 		public static void Destroy(Object o, float t) { World.Destroy(o, t); }
 		public static void DestroyImmediate(Object o) { World.DestroyNow(o); }
 		public static void DestroyImmediate(Object o, bool allowAssets) { World.DestroyNow(o); }
-		public static void DestroyObject(Object o) { World.Destroy(o, 0f); }
 		public static void DontDestroyOnLoad(Object o) { World.KeepOnLoad(o); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static T FindObjectOfType<T>(bool inactive) where T : Object { return (T)FindObjectOfType(typeof(T), inactive); }
@@ -148,9 +146,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string m, SendMessageOptions o) { BroadcastMessage(m, null, o); }
 		public void BroadcastMessage(string m, object v, SendMessageOptions o) { if (!World.Broadcast(this, m, v, v != null) && o == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + m + " has no receiver!"); }
 		public static GameObject Find(string n) { return World.Find(n); }
-		public static GameObject FindWithTag(string t) { return FindGameObjectWithTag(t); }
-		public static GameObject FindGameObjectWithTag(string t) { GameObject[] a = FindGameObjectsWithTag(t); return a.Length > 0 ? a[0] : null; }
-		public static GameObject[] FindGameObjectsWithTag(string t) { List<GameObject> l = new List<GameObject>(); foreach (Object o in World.FindAll(typeof(Transform), false)) if (((Transform)o).go.tag == t) l.Add(((Transform)o).go); return l.ToArray(); }
 	}
 
 	public class Component : Object
@@ -222,7 +217,6 @@ namespace UnityEngine
 			object r = mi.GetParameters().Length == 1 ? World.Invoke(this, mi, new object[] { arg }) : World.Invoke(this, mi, null);
 			return r is IEnumerator e ? World.StartCoroutine(this, e, m) : null;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator e) { return StartCoroutine(e); }
 		public void StopCoroutine(IEnumerator e) { World.StopCoroutines(this, c => c.root == e); }
 		public void StopCoroutine(Coroutine r) { if (r != null) World.StopCoroutines(this, c => c == r); }
 		public void StopCoroutine(string m) { World.StopCoroutines(this, c => c.method == m); }
@@ -336,9 +330,5 @@ namespace UnityEngine
 	public class StateMachineBehaviour : ScriptableObject
 	{
 		public virtual void OnStateEnter(Animator a, AnimatorStateInfo s, int l) { }
-		public virtual void OnStateUpdate(Animator a, AnimatorStateInfo s, int l) { }
-		public virtual void OnStateExit(Animator a, AnimatorStateInfo s, int l) { }
-		public virtual void OnStateMove(Animator a, AnimatorStateInfo s, int l) { }
-		public virtual void OnStateIK(Animator a, AnimatorStateInfo s, int l) { }
 	}
 }

@@ -46,8 +46,6 @@ namespace UnityEngine.SceneManagement
 		internal static Info Get(int h) { Info i; return scenes.TryGetValue(h, out i) ? i : null; }
 
 		public static void SetSceneTable(params (string name, string[] roots)[] t) { table.Clear(); foreach (var e in t) table.Add(new KeyValuePair<string, string[]>(e.name, e.roots)); }
-		public static void AddToSceneTable(string name, params string[] roots) { table.Add(new KeyValuePair<string, string[]>(name, roots)); }
-		public static void ClearSceneTable() { table.Clear(); }
 		internal static bool IsSceneRoot(Type t) { return table.Any(e => e.Value.Any(r => r.Split('+').Any(n => n.Trim() == t.Name))); }
 		public static string[] SceneNames { get { return table.Select(e => e.Key).ToArray(); } }
 		internal static int Index(string n) { int i = table.FindIndex(e => e.Key == n); if (i < 0 && n != null) i = table.FindIndex(e => n.EndsWith("/" + e.Key) || n.EndsWith("/" + e.Key + ".unity")); return i; }
@@ -62,9 +60,6 @@ namespace UnityEngine.SceneManagement
 		public static Scene GetSceneAt(int i) { return new Scene { m_handle = scenes.Where(kv => kv.Value.loaded && kv.Key >= 0).Select(kv => kv.Key).ElementAtOrDefault(i) }; }
 		public static Scene GetSceneByName(string n) { foreach (var kv in scenes) if (kv.Key >= 0 && kv.Value.loaded && kv.Value.name == n) return new Scene { m_handle = kv.Key }; return new Scene { m_handle = int.MinValue }; }
 		public static Scene GetSceneByBuildIndex(int i) { foreach (var kv in scenes) if (kv.Key >= 0 && kv.Value.loaded && kv.Value.index == i) return new Scene { m_handle = kv.Key }; return new Scene { m_handle = int.MinValue }; }
-		public static Scene GetSceneByPath(string p) { int i = Index(p); return i >= 0 ? GetSceneByBuildIndex(i) : new Scene { m_handle = int.MinValue }; }
-		public static Scene CreateScene(string n) { int h = handles++; scenes[h] = new Info { name = n, index = -1, loaded = true }; return new Scene { m_handle = h }; }
-		public static void MoveGameObjectToScene(GameObject g, Scene s) { if (g != null && g.transform.parent == null) World.SetScene(g, s); }
 
 		public static void LoadScene(string n) { LoadScene(n, LoadSceneMode.Single); }
 		public static void LoadScene(string n, LoadSceneMode m) { Queue(Index(n), n, m); }

@@ -20,13 +20,12 @@ namespace UnityEngine
 		internal static List<Func<bool>> busy = new List<Func<bool>>();
 		internal static List<Func<bool>> waiting = new List<Func<bool>>();
 		internal static bool inFrame;
-		internal static System.Collections.Concurrent.ConcurrentQueue<Action> posted = new System.Collections.Concurrent.ConcurrentQueue<Action>();
 
 		internal static void Safe(Action a) { try { a(); } catch (Exception e) { Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e); } }
 		internal static void Clear()
 		{
 			foreach (GameObject g in roots.ToArray()) Kill(g);
-			roots.Clear(); live.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear(); timedDoom.Clear(); posted.Clear();
+			roots.Clear(); live.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear(); timedDoom.Clear();
 		}
 		static void Kill(GameObject g) { g.dead = true; foreach (Component c in g.comps) c.dead = true; foreach (Transform k in g.tr.kids) Kill(k.go); }
 
@@ -309,8 +308,6 @@ namespace UnityEngine
 		{
 			inFrame = true;
 			Time.Advance();
-			Action a;
-			while (posted.TryDequeue(out a)) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
 			SceneManager.ProcessPending();
 			foreach (var kv in timedDoom.ToArray()) if (kv.Key <= Time.timeAsDouble) { timedDoom.Remove(kv); Destroy(kv.Value, 0); }
 			RunStarts();
@@ -344,7 +341,7 @@ namespace UnityEngine
 		}
 		internal static bool Idle(float horizon)
 		{
-			if (SceneManager.pending.Count > 0 || doomed.Count > 0 || !posted.IsEmpty) return false;
+			if (SceneManager.pending.Count > 0 || doomed.Count > 0) return false;
 			foreach (Func<bool> w in waiting) { try { if (w()) return true; } catch (Exception) { } }
 			foreach (MonoBehaviour mb in live) if (!mb.dead && !mb.started && mb.enabled && mb.go != null && mb.go.activeInHierarchy) return false;
 			double now = Time.timeAsDouble;
