@@ -129,7 +129,9 @@ public class STORY_MODE_CARD_CONFIG
 
     public bool IsImageUploadedOnServer(string url) { return Utility.isImageUploadedOnServer(url); }
 
-    /// <summary>Asks for the download of each card image that lives on the server.</summary>
+    /// <summary>
+    /// Asks for the download of each card image that lives on the server.
+    /// </summary>
     public void UpdateImagesFromServer()
     {
         List<string> urls = new List<string> { m_DefaultStoryCardUrl, m_UnavailableCardUrl };

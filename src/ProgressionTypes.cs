@@ -26,7 +26,9 @@ public class EpisodeNode
 
     public bool BranchValid { get { return m_childrenID.Count > 0 || m_parentID.Count > 0; } }
 
-    /// <summary>Node types that hold a fight.</summary>
+    /// <summary>
+    /// Node types that hold a fight.
+    /// </summary>
     public static bool GetNodeFight(eNodeType type)
     {
         return type == eNodeType.FIGHT || type == eNodeType.FIGHT_REWARD || type == eNodeType.FIGHT_EMPTY || type == eNodeType.CHOICE_NODE
@@ -67,7 +69,9 @@ public class EpisodeNode
         return list;
     }
 
-    /// <summary>The children of this node other than the one taken: the branches left behind.</summary>
+    /// <summary>
+    /// The children of this node other than the one taken: the branches left behind.
+    /// </summary>
     public List<int> GetInvalidChildren(int nodeIndex)
     {
         return m_childrenID.FindAll(x => x != nodeIndex);
@@ -84,7 +88,9 @@ public class EpisodeNode
     public bool GetEligible(CharacterDetails character) { return m_entryEligibility.GetEligible(character); }
     public bool GetEligible(List<CharacterDetails> characters, bool gate, out string info) { return m_entryEligibility.GetEligible(characters, gate, out info); }
 
-    /// <summary>With a gender rule, every character of the team must meet it.</summary>
+    /// <summary>
+    /// With a gender rule, every character of the team must meet it.
+    /// </summary>
     public bool GetEligibleGender(List<CharacterDetails> characters)
     {
         List<eMoveGender> genders = m_entryEligibility.moveGender;
@@ -165,7 +171,9 @@ public class DifficultyProgressionData
         }
     }
 
-    /// <summary>Adds a node id to the path walked in this difficulty, e.g. "0|1|3".</summary>
+    /// <summary>
+    /// Adds a node id to the path walked in this difficulty, e.g. "0|1|3".
+    /// </summary>
     public void UpdateCurrentPath(int nodeId)
     {
         m_CurrentTraversingPath += (string.IsNullOrEmpty(m_CurrentTraversingPath) ? string.Empty : "|") + nodeId;
@@ -180,7 +188,9 @@ public class DifficultyProgressionData
         return list;
     }
 
-    /// <summary>The path of the run in progress, else the path of the last run.</summary>
+    /// <summary>
+    /// The path of the run in progress, else the path of the last run.
+    /// </summary>
     public List<int> GetTraversedPathNodeList()
     {
         return GetNodeListFromString(string.IsNullOrEmpty(m_CurrentTraversingPath) ? m_TraversedPath : m_CurrentTraversingPath);
@@ -202,7 +212,9 @@ public class DifficultyProgressionData
 
     public bool IsAllNodesCaptured() { return Nodes.Count > 0 && Nodes.TrueForAll(x => m_NodesCaptured.Contains(x.Index)); }
 
-    /// <summary>Back to the start of a run: first node active, the others locked, no path, no fight data.</summary>
+    /// <summary>
+    /// Back to the start of a run: first node active, the others locked, no path, no fight data.
+    /// </summary>
     public void ResetDifficultyProgression()
     {
         m_CurrentTraversingPath = string.Empty;
@@ -224,7 +236,9 @@ public class DifficultyProgressionData
         return data;
     }
 
-    /// <summary>Restores the nodes that InitFromSO built, by position.</summary>
+    /// <summary>
+    /// Restores the nodes that InitFromSO built, by position.
+    /// </summary>
     public void Load(string data)
     {
         if (string.IsNullOrEmpty(data)) return;
@@ -246,7 +260,9 @@ public class DifficultyProgressionData
     }
 }
 
-/// <summary>Progress through one episode: its status and each difficulty's progress.</summary>
+/// <summary>
+/// Progress through one episode: its status and each difficulty's progress.
+/// </summary>
 public class EpisodeProgressionData
 {
     private const string _sep = "ep;";
@@ -297,7 +313,9 @@ public class EpisodeProgressionData
     }
 }
 
-/// <summary>Progress through one story season: its episodes and the completion rewards given.</summary>
+/// <summary>
+/// Progress through one story season: its episodes and the completion rewards given.
+/// </summary>
 public class SeasonProgressionData
 {
     private const string _sep = "sp;";
@@ -311,7 +329,10 @@ public class SeasonProgressionData
 
     public eStatus Status { get { return m_status; } set { StatusPrev = m_status; m_status = value; } }
 
-    /// <summary>Builds the progress of each episode of the season; the first episode of an active season starts active.</summary>
+    /// <summary>
+    /// Builds the progress of each episode of the season; the first episode of an active season
+    /// starts active.
+    /// </summary>
     public void InitFromSO(int seasonIndex, eGameMode a_gameMode, int activeSeasonIndex = 0, int storyIndex = -1)
     {
         Episodes = new List<EpisodeProgressionData>();
@@ -348,7 +369,10 @@ public class SeasonProgressionData
         return data;
     }
 
-    /// <summary>Restores the season; saved episodes beyond the built ones are rebuilt from the current season list.</summary>
+    /// <summary>
+    /// Restores the season; saved episodes beyond the built ones are rebuilt from the current
+    /// season list.
+    /// </summary>
     public void Load(string data, int storyIndex, int seasonIndex)
     {
         if (string.IsNullOrEmpty(data)) return;
@@ -365,7 +389,9 @@ public class SeasonProgressionData
         }
     }
 }
-/// <summary>Which tutorials the player has finished.</summary>
+/// <summary>
+/// Which tutorials the player has finished.
+/// </summary>
 public class TutorialProgressionData
 {
     private List<eTutorial> m_completed = new List<eTutorial>();
@@ -416,7 +442,10 @@ public class PvPTagProgressionData
         if (fight != null) RewardAnalyser.ProcessRewardList(fight.m_reward.ItemList, 1.0f, "REWARD_PVP");
     }
 
-    /// <summary>Opponent team rating minus the player's team rating, mapped to 0..1 over MinRating..MaxRating.</summary>
+    /// <summary>
+    /// Opponent team rating minus the player's team rating, mapped to 0..1 over
+    /// MinRating..MaxRating.
+    /// </summary>
     private float GetRatingRatio()
     {
         float mine = 0f, theirs = 0f;
@@ -496,7 +525,9 @@ public class PlayerSaveData
         if (save) PlayerPrefs.Save();
     }
 
-    /// <summary>Reads a saved summary; a compressed one is base64 of gzip.</summary>
+    /// <summary>
+    /// Reads a saved summary; a compressed one is base64 of gzip.
+    /// </summary>
     public static Dictionary<string, object> GetDictionary(object summary, bool compressed)
     {
         string text = summary as string;
@@ -512,14 +543,18 @@ public class PlayerSaveData
     }
 }
 
-/// <summary>The rivals offered for a story season: who they are and the reward each one brings.</summary>
+/// <summary>
+/// The rivals offered for a story season: who they are and the reward each one brings.
+/// </summary>
 public class StoryModeRivalCacheData
 {
     private const string _sep = "rv;";
     public List<SquadInfo> Choices = new List<SquadInfo>();
     public List<Reward> Rewards = new List<Reward>();
 
-    /// <summary>Offers the candidates at the given rarity; beating a rival recruits him.</summary>
+    /// <summary>
+    /// Offers the candidates at the given rarity; beating a rival recruits him.
+    /// </summary>
     public void Init(int count, List<eCharacterNames> candidates, eRarity rarity)
     {
         Choices = new List<SquadInfo>();
@@ -563,7 +598,9 @@ public class StoryModeRivalCacheData
         return cache;
     }
 }
-/// <summary>An episode layout from which the dynamic story episodes are generated.</summary>
+/// <summary>
+/// An episode layout from which the dynamic story episodes are generated.
+/// </summary>
 public class TemplateEpisodeData : ScriptableObject
 {
     public int m_traversalCost;

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>How a reward limit is compared with a score or rank.</summary>
+/// <summary>
+/// How a reward limit is compared with a score or rank.
+/// </summary>
 public class RwdCondition
 {
     public enum eOperator { none = -1, gt, gte, lt, lte, equ, range, max, min }
@@ -28,7 +30,9 @@ public class RwdData : RwdCondition
 
     public RwdData() { }
 
-    /// <summary>The reward of one node's fight; a co-op node's reward follows its target.</summary>
+    /// <summary>
+    /// The reward of one node's fight; a co-op node's reward follows its target.
+    /// </summary>
     public RwdData(EventData eventData, eGameMode mode, EpisodeNode node, int coopTargetIndex, int fightId)
     {
         m_event = eventData;
@@ -56,7 +60,9 @@ public class RwdData : RwdCondition
         }
     }
 
-    /// <summary>Whether the score reaches the minimum score of this reward; the minimum is handed back.</summary>
+    /// <summary>
+    /// Whether the score reaches the minimum score of this reward; the minimum is handed back.
+    /// </summary>
     public bool IsScoreEligible(double score, out double minScore)
     {
         minScore = MinScore;
@@ -64,7 +70,9 @@ public class RwdData : RwdCondition
     }
 }
 
-/// <summary>A weighted pool of reward items of one type.</summary>
+/// <summary>
+/// A weighted pool of reward items of one type.
+/// </summary>
 [Serializable]
 public class RewardPool
 {
@@ -73,7 +81,9 @@ public class RewardPool
 
     public void AddRewardItems() { m_RewardItemList.Add(new RewardItem()); }
 
-    /// <summary>Draws one item, weighted by each item's probability.</summary>
+    /// <summary>
+    /// Draws one item, weighted by each item's probability.
+    /// </summary>
     public RewardItem GetRewardItem()
     {
         float total = 0f;
@@ -95,7 +105,9 @@ public class DailyOfferItem
     public bool m_showInNewsFeed;
 }
 
-/// <summary>The offers of the week, one a weekday, read from the CDN data.</summary>
+/// <summary>
+/// The offers of the week, one a weekday, read from the CDN data.
+/// </summary>
 [Serializable]
 public class DailyOfferCollection : ScriptableObject
 {
@@ -111,7 +123,9 @@ public class DailyOfferCollection : ScriptableObject
         if (wrapper != null && wrapper.m_StoreDailyOfferItemList != null) m_StoreDailyOfferItemList = wrapper.m_StoreDailyOfferItemList;
     }
 
-    /// <summary>Today's offer, priced from the pricing tool's items.</summary>
+    /// <summary>
+    /// Today's offer, priced from the pricing tool's items.
+    /// </summary>
     public DailyOfferItem GetTodaysOffer(ZalreLia.PricingTool.ItemCollection items)
     {
         int today = (int)OfferManager.ShiftedTime.DayOfWeek;
@@ -152,7 +166,9 @@ public class SquadIncome
         get { return TimeSpan.FromSeconds(Math.Max(0, expiryTimeStamp - GameManager.TimeInSeconds)).ToString(@"hh\:mm\:ss"); }
     }
 
-    /// <summary>Starts earning: the first coins after firstSec, then every rateSec, until the claim time.</summary>
+    /// <summary>
+    /// Starts earning: the first coins after firstSec, then every rateSec, until the claim time.
+    /// </summary>
     public void Intiate(long claimTimeStamp, long firstSec, long rateSec, double coins)
     {
         expiryTimeStamp = claimTimeStamp;
@@ -161,7 +177,9 @@ public class SquadIncome
         coinGeneration.Intiate(GameManager.TimeInSeconds + firstSec, coins, rateSec, claimTimeStamp);
     }
 
-    /// <summary>Generates what has fallen due and tells the owner once the claim time is reached.</summary>
+    /// <summary>
+    /// Generates what has fallen due and tells the owner once the claim time is reached.
+    /// </summary>
     public void Synchronize()
     {
         if (expiryTimeStamp <= 0) return;
@@ -227,7 +245,9 @@ public class ModeData
         return GetEligibilityRarity() || GetEligibilityColor() || GetEligibilityShowType() || GetEligibilityCharacters() || GetEligibilityOverDrive();
     }
 
-    /// <summary>Whether a character meets every rule the mode sets.</summary>
+    /// <summary>
+    /// Whether a character meets every rule the mode sets.
+    /// </summary>
     public bool GetEligible(eRarity rarity, eCharacterColors color, List<eShowType> showTypes, eRarity overDriveRarity, int level, eCharacterNames name)
     {
         if (GetEligibilityRarity() && !rarityList.Contains(rarity)) return false;
@@ -238,7 +258,9 @@ public class ModeData
         return true;
     }
 
-    /// <summary>A show rule follows the shows of the team the player chose.</summary>
+    /// <summary>
+    /// A show rule follows the shows of the team the player chose.
+    /// </summary>
     public void ConvertEventTo(PlayerTeamSystem team)
     {
         if (GetEligibilityShowType() && team != null && team.GetMySelectedShowType() != eShowType.NONE)
@@ -246,7 +268,9 @@ public class ModeData
     }
 }
 
-/// <summary>An energy refill as the store sells it: its type, the mode it fills and how much.</summary>
+/// <summary>
+/// An energy refill as the store sells it: its type, the mode it fills and how much.
+/// </summary>
 [Serializable]
 public class EnergyRefills : StoreItem
 {
@@ -278,7 +302,9 @@ public class EnergyRefills : StoreItem
     private void OnSetStoreItemReff() { m_StoreItemRef = GameManager.Instance.GetPricingToolItem(m_ItemKey, OnSetStoreItemReff); }
 }
 
-/// <summary>The loot cases and the item pools they draw from.</summary>
+/// <summary>
+/// The loot cases and the item pools they draw from.
+/// </summary>
 public class GachaWarehouse
 {
     public GachaCollection m_GachaCollection;
@@ -299,10 +325,14 @@ public class GachaWarehouse
     public List<Gacha> GetGachaList(eGachaTabType tab) { return m_GachaCollection.m_GachaCollectionList.FindAll(x => x.ValidTab(tab)); }
 }
 
-/// <summary>A character of an alliance rival's roster.</summary>
+/// <summary>
+/// A character of an alliance rival's roster.
+/// </summary>
 public class CharacterData : CharacterDataSummary { }
 
-/// <summary>What one alliance member has put into and taken out of the treasury in the current period.</summary>
+/// <summary>
+/// What one alliance member has put into and taken out of the treasury in the current period.
+/// </summary>
 public class WalletDonation
 {
     public class Amounts { public long m_gold, m_cash, m_hustle, m_stable; }
@@ -313,7 +343,9 @@ public class WalletDonation
 
     public WalletDonation(string user) { userName = string.IsNullOrEmpty(user) ? string.Empty : user.ToLower(); }
 
-    /// <summary>Starts a new period once the current one is over, clearing its amounts.</summary>
+    /// <summary>
+    /// Starts a new period once the current one is over, clearing its amounts.
+    /// </summary>
     public void UpdateStartEndTime()
     {
         long now = GameManager.TimeInSeconds;
@@ -336,7 +368,9 @@ public class WalletDonation
     public void UpdateDebitTransacation(NorneRex.eCurrency c, long amount) { UpdateStartEndTime(); Add(m_Debit, c, amount); }
 }
 
-/// <summary>The donations of the alliance's members; members who left drop out.</summary>
+/// <summary>
+/// The donations of the alliance's members; members who left drop out.
+/// </summary>
 public class MemberDonationStats
 {
     public List<WalletDonation> m_Members = new List<WalletDonation>();

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>One row of a model or matrix: its text cells, the linked objects and their reference indices.</summary>
+/// <summary>
+/// One row of a model or matrix: its text cells, the linked objects and their reference indices.
+/// </summary>
 [Serializable]
 public class Row : ICloneable
 {
@@ -27,7 +29,9 @@ public class Row : ICloneable
     }
 }
 
-/// <summary>How a model's data is fetched and stored: through the CDN JSON store.</summary>
+/// <summary>
+/// How a model's data is fetched and stored: through the CDN JSON store.
+/// </summary>
 [Serializable]
 public class SyncProtocol
 {
@@ -68,13 +72,17 @@ public class Playlist
         _Paused = false;
     }
 
-    /// <summary>Remembers where the playlist stands so that a Continue playlist goes on from there.</summary>
+    /// <summary>
+    /// Remembers where the playlist stands so that a Continue playlist goes on from there.
+    /// </summary>
     public void SavePlaylistState()
     {
         if (m_info != null) UnityEngine.PlayerPrefs.SetInt("Playlist_" + m_info.name, m_index);
     }
 
-    /// <summary>Plays the next clip; AudioManager calls it again once the source has finished.</summary>
+    /// <summary>
+    /// Plays the next clip; AudioManager calls it again once the source has finished.
+    /// </summary>
     public void Play(AudioManagerSource source)
     {
         if (m_info == null || m_info._items == null || source == null) return;
@@ -105,7 +113,10 @@ public class Playlist
     }
 }
 
-/// <summary>A camera's post process: registers itself so that all can be switched at once, and loads its settings.</summary>
+/// <summary>
+/// A camera's post process: registers itself so that all can be switched at once, and loads its
+/// settings.
+/// </summary>
 public class PostProcessingScriptable : UnityEngine.MonoBehaviour
 {
     public string m_PPSettingsPath = "PostProcessSettings/PostProcessSettings";

@@ -5,7 +5,9 @@ namespace NorneRex
 {
     public enum eCurrency { None = -1, Gold, Cash, Hustle, Stable, InApp, GOLD = Gold, CASH = Cash, COINS = Gold, Gems = Cash }
 
-    /// <summary>A cost: currency (ayo) and amount (ayp), read under several names. hup is the empty cost.</summary>
+    /// <summary>
+    /// A cost: currency (ayo) and amount (ayp), read under several names. hup is the empty cost.
+    /// </summary>
     public struct dm
     {
         public static readonly dm hup = new dm(eCurrency.None, 0f);
@@ -54,14 +56,18 @@ namespace NorneRex
         public delegate void OnWalletSuccessDelegate(bool success);
     }
 
-    /// <summary>An opponent's wallet as read back from the summary it published.</summary>
+    /// <summary>
+    /// An opponent's wallet as read back from the summary it published.
+    /// </summary>
     public class OpponentWallet
     {
         public long CU1, CU2, RP1, RP2, PTS1, PTS2, PTS3, PTS4;
         public ObscuredLong DortedexSeasonBonus1_Points, DortedexSeasonBonus1_Shards, DortedexSeasonBonus2_Points, DortedexSeasonBonus2_Shards, DortedexSeasonBonus3_Points, DortedexSeasonBonus3_Shards;
     }
 
-    /// <summary>The four balances behind CurrencyWallet: cash, gold, hustle, stable.</summary>
+    /// <summary>
+    /// The four balances behind CurrencyWallet: cash, gold, hustle, stable.
+    /// </summary>
     internal class dp
     {
         internal ObscuredLong huq, hur, hus, hut;
