@@ -26,7 +26,10 @@ public static class AsyncMessageManager
     public static Action<RG_ProfileScores, string> GetProfileScoresSuccessEvent;
     public static Action<RG_User, Dictionary<string, string>, string, string> GetUserSaveDataSuccessEvent;
 
-    public static void OnAsyncUserName(string userName) { if (AsyncUserNameEvent != null) AsyncUserNameEvent(userName); }
+    public static void OnAsyncUserName(string userName)
+    {
+        if (AsyncUserNameEvent != null) AsyncUserNameEvent(userName);
+    }
     public static void OnAsyncLoginCreated() { if (AsyncLoginCreatedEvent != null) AsyncLoginCreatedEvent(); }
 
     public static void OnAsyncUserInventory(AsyncUserInventory.InventoryAPI api, bool success, RG_UserInventory inventory, RG_Item item)
@@ -34,11 +37,32 @@ public static class AsyncMessageManager
         if (UserInventoryEvent != null) UserInventoryEvent(api, success, inventory, item);
     }
 
-    public static void OnMatchMakingSuccess(RG_User user, string tag) { if (MatchMakingSuccessEvent != null) MatchMakingSuccessEvent(user, tag); }
-    public static void OnMatchMakingFailure(string msg, string tag) { if (MatchMakingFailureEvent != null) MatchMakingFailureEvent(msg, tag); }
-    public static void OnSelectOpponent(RG_Session session) { if (SelectOpponentEvent != null) SelectOpponentEvent(session); }
-    public static void OnGetMatchLogsSuccess(List<RG_Session> sessions, string tag) { if (GetMatchLogsSuccessEvent != null) GetMatchLogsSuccessEvent(sessions, tag); }
-    public static void OnGetMatchLogsFailure(string msg, string tag) { if (GetMatchLogsFailureEvent != null) GetMatchLogsFailureEvent(msg, tag); }
-    public static void OnSendsessionSuccess(bool val, string tag) { if (SendsessionSuccessEvent != null) SendsessionSuccessEvent(val, tag); }
-    public static void OnSendsessionFailure(string msg, string tag) { if (SendsessionFailureEvent != null) SendsessionFailureEvent(msg, tag); }
+    public static void OnMatchMakingSuccess(RG_User user, string tag)
+    {
+        if (MatchMakingSuccessEvent != null) MatchMakingSuccessEvent(user, tag);
+    }
+    public static void OnMatchMakingFailure(string msg, string tag)
+    {
+        if (MatchMakingFailureEvent != null) MatchMakingFailureEvent(msg, tag);
+    }
+    public static void OnSelectOpponent(RG_Session session)
+    {
+        if (SelectOpponentEvent != null) SelectOpponentEvent(session);
+    }
+    public static void OnGetMatchLogsSuccess(List<RG_Session> sessions, string tag)
+    {
+        if (GetMatchLogsSuccessEvent != null) GetMatchLogsSuccessEvent(sessions, tag);
+    }
+    public static void OnGetMatchLogsFailure(string msg, string tag)
+    {
+        if (GetMatchLogsFailureEvent != null) GetMatchLogsFailureEvent(msg, tag);
+    }
+    public static void OnSendsessionSuccess(bool val, string tag)
+    {
+        if (SendsessionSuccessEvent != null) SendsessionSuccessEvent(val, tag);
+    }
+    public static void OnSendsessionFailure(string msg, string tag)
+    {
+        if (SendsessionFailureEvent != null) SendsessionFailureEvent(msg, tag);
+    }
 }

@@ -23,7 +23,10 @@ public class AsyncProfileScores
         BriviTecMultiplayer.Instance.UpdateProfileScores(string.IsNullOrEmpty(userName) ? BriviTecMultiplayer.UserName : userName, scores, null, tag);
     }
 
-    public void GetProfileScores(string userName, string tag) { BriviTecMultiplayer.Instance.GetProfile(userName, SCORES_TAG + tag); }
+    public void GetProfileScores(string userName, string tag)
+    {
+        BriviTecMultiplayer.Instance.GetProfile(userName, SCORES_TAG + tag);
+    }
 
     void OnProfile(RG_User user, string tag)
     {
@@ -31,8 +34,16 @@ public class AsyncProfileScores
         if (AsyncMessageManager.GetProfileScoresSuccessEvent != null) AsyncMessageManager.GetProfileScoresSuccessEvent(user.profileScores, tag.Substring(SCORES_TAG.Length));
     }
 
-    void OnUpdated(RG_ProfileScores scores, string tag) { if (AsyncMessageManager.UpdateProfileScoresSuccessEvent != null) AsyncMessageManager.UpdateProfileScoresSuccessEvent(true, tag); }
-    void OnUpdateFailed(int code, string msg, string tag) { if (AsyncMessageManager.UpdateProfileScoresFailureEvent != null) AsyncMessageManager.UpdateProfileScoresFailureEvent(msg, tag); }
+    void OnUpdated(RG_ProfileScores scores, string tag)
+    {
+        if (AsyncMessageManager.UpdateProfileScoresSuccessEvent != null)
+            AsyncMessageManager.UpdateProfileScoresSuccessEvent(true, tag);
+    }
+    void OnUpdateFailed(int code, string msg, string tag)
+    {
+        if (AsyncMessageManager.UpdateProfileScoresFailureEvent != null)
+            AsyncMessageManager.UpdateProfileScoresFailureEvent(msg, tag);
+    }
 
     public void UnSubscribeListener()
     {

@@ -29,9 +29,21 @@ public class AsyncSaveData
         if (AsyncMessageManager.GetUserSaveDataSuccessEvent != null) AsyncMessageManager.GetUserSaveDataSuccessEvent(user, data, version, tag);
     }
 
-    void OnGetFailure(int code, string msg, string tag) { if (AsyncMessageManager.GetUserSaveDataFailureEvent != null) AsyncMessageManager.GetUserSaveDataFailureEvent(msg, tag); }
-    void OnUpdateSuccess(string userName, string tag) { if (AsyncMessageManager.UpdateUserSaveDataSuccessEvent != null) AsyncMessageManager.UpdateUserSaveDataSuccessEvent(userName, tag); }
-    void OnUpdateFailure(int code, string msg, string tag) { if (AsyncMessageManager.UpdateUserSaveDataFailureEvent != null) AsyncMessageManager.UpdateUserSaveDataFailureEvent(msg, tag); }
+    void OnGetFailure(int code, string msg, string tag)
+    {
+        if (AsyncMessageManager.GetUserSaveDataFailureEvent != null)
+            AsyncMessageManager.GetUserSaveDataFailureEvent(msg, tag);
+    }
+    void OnUpdateSuccess(string userName, string tag)
+    {
+        if (AsyncMessageManager.UpdateUserSaveDataSuccessEvent != null)
+            AsyncMessageManager.UpdateUserSaveDataSuccessEvent(userName, tag);
+    }
+    void OnUpdateFailure(int code, string msg, string tag)
+    {
+        if (AsyncMessageManager.UpdateUserSaveDataFailureEvent != null)
+            AsyncMessageManager.UpdateUserSaveDataFailureEvent(msg, tag);
+    }
 
     public void UnSubscribeListener()
     {

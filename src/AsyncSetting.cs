@@ -14,5 +14,8 @@ public class AsyncSetting
     public bool IsLessthanMinChar(string s) { return (s ?? "").Length < minimumCharacters; }
     public bool IsInCharacterLimit(string s) { return !IsExceededMaxChar(s) && !IsLessthanMinChar(s); }
 
-    public static string PatternValidate(string input, RegexPatternType type) { return RegexCheck.ValidateInput(input, type); }
+    public static string PatternValidate(string input, RegexPatternType type)
+    {
+        return RegexCheck.ValidateInput(input, type);
+    }
 }

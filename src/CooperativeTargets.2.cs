@@ -303,7 +303,10 @@ public class CooperativeTarget
     /// <summary>
     /// A target stays invalid until it has a status, so a target that never started is not saved.
     /// </summary>
-    public bool IsValid { get { return !string.IsNullOrEmpty(id) && !string.IsNullOrEmpty(this.field) && _status != eStatus.none; } }
+    public bool IsValid
+    {
+        get { return !string.IsNullOrEmpty(id) && !string.IsNullOrEmpty(this.field) && _status != eStatus.none; }
+    }
     public void SetFightIndex()
     {
         // Once set to zero or more the index is never recomputed, even if fight rewards change

@@ -7,7 +7,10 @@ using System;
 public class DORTEDEXGameServices
 {
     static DORTEDEXGameServices _instance;
-    public static DORTEDEXGameServices Instance { get { return _instance ?? (_instance = new DORTEDEXGameServices()); } }
+    public static DORTEDEXGameServices Instance
+    {
+        get { return _instance ?? (_instance = new DORTEDEXGameServices()); }
+    }
 
     public static Action OnLoggedIn;
     public static Action OnLoggedOut;

@@ -174,7 +174,10 @@ public class EventData
     public RG_LeagueGroup GroupInfo { get { return league.groupInfo; } }
     public bool IsSelected { get { return bIsSelected; } }
     public bool IsPlayed { get { return bIsPlayed; } }
-    public bool IsAllianceEventSet { get { return mode == eGameMode.ALLIANCE_EVENT && pveModeObjective == ePvEEventMode.EVENT_SET; } }
+    public bool IsAllianceEventSet
+    {
+        get { return mode == eGameMode.ALLIANCE_EVENT && pveModeObjective == ePvEEventMode.EVENT_SET; }
+    }
     public bool IsCoopEventInEvents { get { return IsCoopBased && mode == eGameMode.PVE_EVENT; } }
     public bool IsCoopEventInAlliance { get { return IsCoopBased && mode == eGameMode.ALLIANCE_EVENT; } }
     public float Progress { get { return ScoreMax > 0 ? Mathf.Clamp01((float)(Score / ScoreMax)) : 0f; } }
@@ -194,7 +197,10 @@ public class EventData
         }
     }
 
-    public bool AllProgressRewardsTaken { get { return ProgressRewardsCount > 0 && ProgressRewardIndex >= ProgressRewardsCount - 1; } }
+    public bool AllProgressRewardsTaken
+    {
+        get { return ProgressRewardsCount > 0 && ProgressRewardIndex >= ProgressRewardsCount - 1; }
+    }
 
     public RG_LeaderboardConfig GetLeaderboard(string id)
     {
@@ -291,7 +297,11 @@ public class EventData
         if (data.TryGetValue("score", out v)) SetStanding(-1, Convert.ToDouble(v));
         if (m_episodeData != null && (mode == eGameMode.PVE_EVENT || mode == eGameMode.ALLIANCE_EVENT)) (m_PvEMode = mode == eGameMode.ALLIANCE_EVENT ? new AllianceEventProgressionData(this) : new PvEProgressionData()).InitFromSO(this, mode);
         if (m_PvEMode != null && data.TryGetValue("pve", out v)) m_PvEMode.Load(Convert.ToString(v));
-        if (AllianceModeData != null && data.TryGetValue("alliance", out v)) { if (IsAllianceEventSet) AllianceModeData.LoadEventSetData(Convert.ToString(v)); else AllianceModeData.Load(Convert.ToString(v)); }
+        if (AllianceModeData != null && data.TryGetValue("alliance", out v))
+        {
+            if (IsAllianceEventSet) AllianceModeData.LoadEventSetData(Convert.ToString(v));
+            else AllianceModeData.Load(Convert.ToString(v));
+        }
         if (data.TryGetValue("fight", out v))
         {
             if (FightProgressionData == null) FightProgressionData = new FightProgression(this, null);

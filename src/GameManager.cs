@@ -123,12 +123,19 @@ public class GameManager : MonoBehaviour
         return int.TryParse(ZalreLia.PluginsManager.GetVariableValue(key), out value) ? value : def;
     }
 
-    public PlayerProgressionData ProgressionData { get { return m_progressionData; } set { m_progressionData = value; } }
+    public PlayerProgressionData ProgressionData
+    {
+        get { return m_progressionData; }
+        set { m_progressionData = value; }
+    }
     public EventData CurrentEvent { get { return EventManager.CurrentEvent; } }
     public EventData PvEEventData { get { return EventManager.PvEEvent; } }
     public EventData CurrentAllianceEvent { get { return EventManager.AllianceEvent; } }
     public bool IsNetworkAvailable { get { return m_isNetworkActive && IsNetworkConnected(); } }
-    public bool IsCommentaryOn { get { return AudioManager.Instance != null && !AudioManager.Instance.MuteCommentary; } }
+    public bool IsCommentaryOn
+    {
+        get { return AudioManager.Instance != null && !AudioManager.Instance.MuteCommentary; }
+    }
 
     void Awake()
     {

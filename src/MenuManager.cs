@@ -166,8 +166,16 @@ public class MenuManager : MonoBehaviour
             TimedGacha timed = inv.GetTimedGacha(type);
             OwnedGacha owned = inv.GetGacha(type);
             List<GachaItem> items;
-            if (timed != null && timed.Quantity > 0) { items = inv.ClaimTimedGacha(timed, all); inv.DelayClaimTimedGacha(items, type, all); }
-            else if (owned != null) { items = inv.ClaimGacha(owned, all); inv.DelayedClaimGacha(items, type, all); }
+            if (timed != null && timed.Quantity > 0)
+            {
+                items = inv.ClaimTimedGacha(timed, all);
+                inv.DelayClaimTimedGacha(items, type, all);
+            }
+            else if (owned != null)
+            {
+                items = inv.ClaimGacha(owned, all);
+                inv.DelayedClaimGacha(items, type, all);
+            }
             else continue;
             foreach (GachaItem item in items)
             {

@@ -100,7 +100,11 @@ public class PanelMenuNodeSelectChat : PanelBase
     {
         RG_ChatChannel channel = Channel;
         if (InTransition || channel == null) return;
-        if (!BriviTecMultiplayer.Instance.ChatHandler.IsAvailable((ulong)BriviTecMultiplayer.Instance.TimeInSeconds)) { FloatingText.Show(I2.Loc.ScriptLocalization.Get("k_ALLIANCE_AL_CHAT_WAIT"), 3.0f); return; }
+        if (!BriviTecMultiplayer.Instance.ChatHandler.IsAvailable((ulong)BriviTecMultiplayer.Instance.TimeInSeconds))
+        {
+            FloatingText.Show(I2.Loc.ScriptLocalization.Get("k_ALLIANCE_AL_CHAT_WAIT"), 3.0f);
+            return;
+        }
         string txt = inputChat.value.Trim();
         if (!string.IsNullOrEmpty(txt)) BriviTecMultiplayer.Instance.SendChatMessage(string.Empty, channel.name, txt);
         inputChat.Set(string.Empty, false);

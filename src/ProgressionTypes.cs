@@ -86,7 +86,10 @@ public class EpisodeNode
     public bool GetEligibilityValid() { return m_entryEligibility.GetValid(); }
     public string GetEligibilityInfo(bool gate) { return m_entryEligibility.GetEligibilityInfo(gate); }
     public bool GetEligible(CharacterDetails character) { return m_entryEligibility.GetEligible(character); }
-    public bool GetEligible(List<CharacterDetails> characters, bool gate, out string info) { return m_entryEligibility.GetEligible(characters, gate, out info); }
+    public bool GetEligible(List<CharacterDetails> characters, bool gate, out string info)
+    {
+        return m_entryEligibility.GetEligible(characters, gate, out info);
+    }
 
     /// <summary>
     /// With a gender rule, every character of the team must meet it.
@@ -206,11 +209,17 @@ public class DifficultyProgressionData
 
     public int NodesCaptured { get { return m_NodesCaptured.Count; } }
     public int NodesCount { get { return Nodes.Count; } }
-    public float NodesProgress { get { return Nodes.Count == 0 ? 0f : Math.Min(1f, (float)m_NodesCaptured.Count / Nodes.Count); } }
+    public float NodesProgress
+    {
+        get { return Nodes.Count == 0 ? 0f : Math.Min(1f, (float)m_NodesCaptured.Count / Nodes.Count); }
+    }
 
     public float GetProgressTotal() { return NodesProgress; }
 
-    public bool IsAllNodesCaptured() { return Nodes.Count > 0 && Nodes.TrueForAll(x => m_NodesCaptured.Contains(x.Index)); }
+    public bool IsAllNodesCaptured()
+    {
+        return Nodes.Count > 0 && Nodes.TrueForAll(x => m_NodesCaptured.Contains(x.Index));
+    }
 
     /// <summary>
     /// Back to the start of a run: first node active, the others locked, no path, no fight data.
@@ -347,7 +356,10 @@ public class SeasonProgressionData
         }
     }
 
-    public EpisodeProgressionData GetEpisodeData(int index) { return index >= 0 && index < Episodes.Count ? Episodes[index] : null; }
+    public EpisodeProgressionData GetEpisodeData(int index)
+    {
+        return index >= 0 && index < Episodes.Count ? Episodes[index] : null;
+    }
 
     public float GetProgressTotal()
     {
@@ -397,7 +409,10 @@ public class TutorialProgressionData
     private List<eTutorial> m_completed = new List<eTutorial>();
 
     public bool GetTutorialComplete(eTutorial tutorial) { return m_completed.Contains(tutorial); }
-    public void SetTutorialComplete(eTutorial tutorial) { if (!m_completed.Contains(tutorial)) m_completed.Add(tutorial); }
+    public void SetTutorialComplete(eTutorial tutorial)
+    {
+        if (!m_completed.Contains(tutorial)) m_completed.Add(tutorial);
+    }
     public void ResetAll() { m_completed.Clear(); }
 
     public List<object> Pack() { return m_completed.ConvertAll(x => (object)(int)x); }

@@ -60,8 +60,14 @@ public class RalletecRandomAI : AbstractInputController
     public float getIdleTimeAfterStart() { return Mathf.Lerp(1.5f, 0.5f, m_difficulty / 100f); }
     public void ResetInputs() { ClearAllInputs(); m_nextDecision = Time.time + 0.5f; }
     public void StartTagInTransition() { m_isInTagInTrans = true; }
-    public void SetAbilityMovePref(int a_playerNum, eAbilityCategoryType a_type) { if (a_playerNum == 2) m_prefMove = m_self.CharacterDetailsRef.getMoveTriggerPref(); }
-    public void CancelAbilityMovePref(int a_playerNum, eAbilityCategoryType a_type) { if (a_playerNum == 2) m_prefMove = eMoveType.MAX; }
+    public void SetAbilityMovePref(int a_playerNum, eAbilityCategoryType a_type)
+    {
+        if (a_playerNum == 2) m_prefMove = m_self.CharacterDetailsRef.getMoveTriggerPref();
+    }
+    public void CancelAbilityMovePref(int a_playerNum, eAbilityCategoryType a_type)
+    {
+        if (a_playerNum == 2) m_prefMove = eMoveType.MAX;
+    }
 
     public IEnumerator _EnableAIAfterDelay(float a_delay)
     {

@@ -299,7 +299,10 @@ public class EnergyRefills : StoreItem
         m_StoreItemRef = GameManager.Instance.GetPricingToolItem(m_ItemKey, OnSetStoreItemReff);
     }
 
-    private void OnSetStoreItemReff() { m_StoreItemRef = GameManager.Instance.GetPricingToolItem(m_ItemKey, OnSetStoreItemReff); }
+    private void OnSetStoreItemReff()
+    {
+        m_StoreItemRef = GameManager.Instance.GetPricingToolItem(m_ItemKey, OnSetStoreItemReff);
+    }
 }
 
 /// <summary>
@@ -318,11 +321,20 @@ public class GachaWarehouse
         m_GachaPoolCollection.Init();
     }
 
-    public Gacha GetGachaReference(GachaType type) { return m_GachaCollection.m_GachaCollectionList.Find(x => x.m_eGachaCollectionType == type); }
+    public Gacha GetGachaReference(GachaType type)
+    {
+        return m_GachaCollection.m_GachaCollectionList.Find(x => x.m_eGachaCollectionType == type);
+    }
 
-    public GachaPool GetGachaPoolReference(eGachaItemPoolType type) { return m_GachaPoolCollection.m_GachaPoolCollectionList.Find(x => x.m_eGachaPoolType == type); }
+    public GachaPool GetGachaPoolReference(eGachaItemPoolType type)
+    {
+        return m_GachaPoolCollection.m_GachaPoolCollectionList.Find(x => x.m_eGachaPoolType == type);
+    }
 
-    public List<Gacha> GetGachaList(eGachaTabType tab) { return m_GachaCollection.m_GachaCollectionList.FindAll(x => x.ValidTab(tab)); }
+    public List<Gacha> GetGachaList(eGachaTabType tab)
+    {
+        return m_GachaCollection.m_GachaCollectionList.FindAll(x => x.ValidTab(tab));
+    }
 }
 
 /// <summary>
@@ -364,8 +376,16 @@ public class WalletDonation
         else if (c == NorneRex.eCurrency.Stable) a.m_stable += v;
     }
 
-    public void UpdateCreditTransacation(NorneRex.eCurrency c, long amount) { UpdateStartEndTime(); Add(m_Credit, c, amount); }
-    public void UpdateDebitTransacation(NorneRex.eCurrency c, long amount) { UpdateStartEndTime(); Add(m_Debit, c, amount); }
+    public void UpdateCreditTransacation(NorneRex.eCurrency c, long amount)
+    {
+        UpdateStartEndTime();
+        Add(m_Credit, c, amount);
+    }
+    public void UpdateDebitTransacation(NorneRex.eCurrency c, long amount)
+    {
+        UpdateStartEndTime();
+        Add(m_Debit, c, amount);
+    }
 }
 
 /// <summary>

@@ -82,7 +82,10 @@ public class TagTeam
         {
             TagPlayer p = m_players[i];
             try { Utility.LoadAllReversals(this, a_oppTeam, p.CharacterDetails); }
-            catch (System.Exception e) { Debug.Log("Reversal assets missing for " + p.CharacterDetails.m_name + ": " + e.Message); }
+            catch (System.Exception e)
+            {
+                Debug.Log("Reversal assets missing for " + p.CharacterDetails.m_name + ": " + e.Message);
+            }
             List<MoveInfo> moves = GetActions(p.CharacterDetails).Concat(GetReactionList(p.CharacterDetails)).Where(q => q != null).Distinct().ToList();
             p.CharInfo.moves = moves.ToArray();
             p.m_moveMap.SetMoveLookUp(p.CharInfo.moves);
@@ -149,7 +152,10 @@ public class TagTeam
     public string GetActiveCharacterName() { return m_players[m_activeIndex].CharacterDetails.m_name; }
     public ControlsScript GetPlayerAtIndex(int a_index) { return m_players[a_index].GetControlScript(); }
     public GameObject GetPlayerObjectAtIndex(int a_index) { return m_players[a_index].GetGameObject(); }
-    public CharacterDetails GetPlayerDetails(int a_index) { return a_index >= 0 && a_index < m_players.Count ? m_players[a_index].CharacterDetails : null; }
+    public CharacterDetails GetPlayerDetails(int a_index)
+    {
+        return a_index >= 0 && a_index < m_players.Count ? m_players[a_index].CharacterDetails : null;
+    }
     public int GetSize() { return m_players.Count; }
     public int GetPlayerIndex() { return m_activeIndex; }
     public int GetPlayerIndexToBeTaggedIn() { return m_toBeTaggedIn; }

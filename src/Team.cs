@@ -35,16 +35,28 @@ public class Team
         for (int i = 0; i < m_slots.Count && i < kept.Count; i++) m_slots[i].SetCharacter(kept[i]);
     }
 
-    public CharacterDetails GetCharacterForSlot(int a_slot) { return a_slot >= 0 && a_slot < m_slots.Count ? m_slots[a_slot].GetCharacter() : null; }
+    public CharacterDetails GetCharacterForSlot(int a_slot)
+    {
+        return a_slot >= 0 && a_slot < m_slots.Count ? m_slots[a_slot].GetCharacter() : null;
+    }
     public List<CharacterDetails> GetCharacters() { return m_slots.Select(q => q.GetCharacter()).ToList(); }
-    public List<CharacterDetails> GetCharacterListForTeam() { return m_slots.Where(q => q.GetCharacter() != null && q.IsUnlocked()).Select(q => q.GetCharacter()).ToList(); }
+    public List<CharacterDetails> GetCharacterListForTeam()
+    {
+        return m_slots.Where(q => q.GetCharacter() != null && q.IsUnlocked()).Select(q => q.GetCharacter()).ToList();
+    }
     public int GetNonEmptySlotCount() { return m_slots.Count(q => q.GetCharacter() != null); }
     public int GetUnlockedSlotCount() { return m_slots.Count(q => q.IsUnlocked()); }
     public int GetUnlockedSlotCountForLevel(int a_level) { return m_slots.Count(q => q.m_unlockLevel <= a_level); }
-    public bool GetSlotUnlocked(int a_slot, int a_level) { return a_slot < m_slots.Count && m_slots[a_slot].m_unlockLevel <= a_level; }
+    public bool GetSlotUnlocked(int a_slot, int a_level)
+    {
+        return a_slot < m_slots.Count && m_slots[a_slot].m_unlockLevel <= a_level;
+    }
     public bool IsSlotUnlocked(int a_slot) { return a_slot < m_slots.Count && m_slots[a_slot].IsUnlocked(); }
     public int GetSlotUnlock(int a_slot) { return a_slot < m_slots.Count ? m_slots[a_slot].m_unlockLevel : 0; }
-    public float GetHealthForSlot(int a_slot) { return a_slot >= 0 && a_slot < m_slots.Count ? m_slots[a_slot].Health : 0f; }
+    public float GetHealthForSlot(int a_slot)
+    {
+        return a_slot >= 0 && a_slot < m_slots.Count ? m_slots[a_slot].Health : 0f;
+    }
     public bool IsAllMaleTeam() { return GetCharacterListForTeam().All(q => q.m_IsMale); }
     public bool IsAllFemaleTeam() { return GetCharacterListForTeam().All(q => !q.m_IsMale); }
 

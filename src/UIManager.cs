@@ -329,7 +329,13 @@ public class UIManager : MonoBehaviour
         MenuState back = StateMenuPrev == MenuState.NULL ? MenuState.HOME : StateMenuPrev;
         StateMenu = MenuState.NULL;
         // The events panel picks its node map up again while the menu is still hidden.
-        if (back == MenuState.EVENTS) { StateMenu = MenuState.HIDE; panelEvents.Enable(false); StateMenuPrev = MenuState.HIDE; StateMenu = back; }
+        if (back == MenuState.EVENTS)
+        {
+            StateMenu = MenuState.HIDE;
+            panelEvents.Enable(false);
+            StateMenuPrev = MenuState.HIDE;
+            StateMenu = back;
+        }
         else OnMenuUITransitionEvent(back);
         // and plays the fight's progress on it.
         if (back == MenuState.STORY && PanelMenuStory.OnStoryProgressEvent != null) PanelMenuStory.OnStoryProgressEvent();

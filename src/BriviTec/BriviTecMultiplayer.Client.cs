@@ -28,7 +28,13 @@ namespace BriviTec
         public static BriviTecMultiplayer Instance { get { return instance; } }
         public static bool IsInitialized { get; private set; }
         public static bool IsPollNotificationsActive { get; private set; }
-        public static string UserName { get { return instance != null && instance.CurrentPlayer != null ? instance.CurrentPlayer.userName : string.Empty; } }
+        public static string UserName
+        {
+            get
+            {
+                return instance != null && instance.CurrentPlayer != null ? instance.CurrentPlayer.userName : string.Empty;
+            }
+        }
 
         public RG_Player CurrentPlayer { get; private set; }
         public bool IsNewProfile { get; private set; }
@@ -40,7 +46,10 @@ namespace BriviTec
         public RG_ChatHandler ChatHandler = new RG_ChatHandler();
         public RG_ServerLayer.DisplayName PlayerDisplaySetting { get; private set; }
         public long TimeInSeconds { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds() + timeOffset; } }
-        public DateTime CurrentDateTime { get { return DateTimeOffset.FromUnixTimeSeconds(TimeInSeconds).UtcDateTime; } }
+        public DateTime CurrentDateTime
+        {
+            get { return DateTimeOffset.FromUnixTimeSeconds(TimeInSeconds).UtcDateTime; }
+        }
 
         #region GAME_EVENTS
         public static Action<RG_Player, string> OnLoginSuccessEvent, OnCreateLoginSuccessEvent, OnUpdateProfileSuccessEvent;
@@ -138,7 +147,11 @@ namespace BriviTec
             return t.Days > 0 ? string.Format("{0}d {1}h", t.Days, t.Hours) : string.Format("{0:00}:{1:00}:{2:00}", t.Hours, t.Minutes, t.Seconds);
         }
 
-        static Dictionary<string, string> Dict(JToken t) { return t is JObject o ? o.Properties().ToDictionary(p => p.Name, p => (string)p.Value) : new Dictionary<string, string>(); }
+        static Dictionary<string, string> Dict(JToken t)
+        {
+            return t is JObject o ? o.Properties().ToDictionary(p => p.Name, p => (string)p.Value)
+                : new Dictionary<string, string>();
+        }
         #endregion
 
         #region LOGIN
@@ -187,7 +200,10 @@ namespace BriviTec
         }
 
         // Profiles that were made on this device.
-        public void FindDeviceLogins(string tag) { PBManager.SearchProfiles(RG_ServerLayer.RG_DeviceID, "DEVICE_LOGINS" + tag); }
+        public void FindDeviceLogins(string tag)
+        {
+            PBManager.SearchProfiles(RG_ServerLayer.RG_DeviceID, "DEVICE_LOGINS" + tag);
+        }
 
         public void Logout()
         {
@@ -246,11 +262,20 @@ namespace BriviTec
             PBManager.SearchProfiles(query.Values.Select(v => v.StartsWith("~=") ? v.Substring(2) : v).FirstOrDefault(), tag);
         }
 
-        public void GetUsers(int limit, Dictionary<string, string> queries, string tag) { PBManager.FindOpponents(UserName, limit, tag); }
+        public void GetUsers(int limit, Dictionary<string, string> queries, string tag)
+        {
+            PBManager.FindOpponents(UserName, limit, tag);
+        }
 
-        public void GetUserSavedData(List<string> keys, string version, string tag, string userName = null) { PBManager.GetState(userName ?? UserName, tag); }
+        public void GetUserSavedData(List<string> keys, string version, string tag, string userName = null)
+        {
+            PBManager.GetState(userName ?? UserName, tag);
+        }
 
-        public void UpdateUserSavedData(Dictionary<string, string> data, string tag) { PBManager.UpdateState(UserName, data, tag); }
+        public void UpdateUserSavedData(Dictionary<string, string> data, string tag)
+        {
+            PBManager.UpdateState(UserName, data, tag);
+        }
         #endregion
 
         #region SESSIONS
@@ -279,12 +304,27 @@ namespace BriviTec
         #endregion
 
         #region WALLET_INVENTORY
-        public void CreditWallet(string userName, Dictionary<string, float> amounts, string tag) { PBManager.ChangeWallet(userName, amounts, 1, tag); }
-        public void DebitWallet(string userName, Dictionary<string, float> amounts, string tag) { PBManager.ChangeWallet(userName, amounts, -1, tag); }
+        public void CreditWallet(string userName, Dictionary<string, float> amounts, string tag)
+        {
+            PBManager.ChangeWallet(userName, amounts, 1, tag);
+        }
+        public void DebitWallet(string userName, Dictionary<string, float> amounts, string tag)
+        {
+            PBManager.ChangeWallet(userName, amounts, -1, tag);
+        }
 
-        public void TransferItemGlobalToUserInventory(RG_Item item, string tag) { RG_ServerLayer.PBUserInventory.Acquire(item.name, item.quantity, tag); }
-        public void DebitUserInventory(RG_Item item, string tag) { RG_ServerLayer.PBUserInventory.Debit(item.name, item.quantity, tag); }
-        public void UpdateUserInventoryItem(RG_Item item, Dictionary<string, string> attributes, string tag) { RG_ServerLayer.PBUserInventory.Update(item.name, attributes, tag); }
+        public void TransferItemGlobalToUserInventory(RG_Item item, string tag)
+        {
+            RG_ServerLayer.PBUserInventory.Acquire(item.name, item.quantity, tag);
+        }
+        public void DebitUserInventory(RG_Item item, string tag)
+        {
+            RG_ServerLayer.PBUserInventory.Debit(item.name, item.quantity, tag);
+        }
+        public void UpdateUserInventoryItem(RG_Item item, Dictionary<string, string> attributes, string tag)
+        {
+            RG_ServerLayer.PBUserInventory.Update(item.name, attributes, tag);
+        }
         #endregion
 
         #region CLAN
@@ -292,18 +332,36 @@ namespace BriviTec
 
         public void GetClanInfo(string clanId, string tag) { GroupClan.Details(clanId, tag); }
         public void GetClanMembers(string tag = null) { GroupClan.Members(ClanId, tag); }
-        public void GetClanSavedData(RG_Clan c, RG_User user, List<string> keys, string tag) { GroupClan.GetState(c != null ? c.id : null, keys, tag); }
-        public void UpdateClanSavedData(Dictionary<string, string> data, bool replace, string tag) { GroupClan.UpdateState(ClanId, data, replace, tag); }
+        public void GetClanSavedData(RG_Clan c, RG_User user, List<string> keys, string tag)
+        {
+            GroupClan.GetState(c != null ? c.id : null, keys, tag);
+        }
+        public void UpdateClanSavedData(Dictionary<string, string> data, bool replace, string tag)
+        {
+            GroupClan.UpdateState(ClanId, data, replace, tag);
+        }
         // The clan's data of the league as last read from the server.
         public string GetExistingClanEventsData(string leagueId)
         {
             string v;
             return Clan != null && Clan.savedData.TryGetValue("existingEvents_" + leagueId, out v) ? v : null;
         }
-        public void UpdateClanProfileScores(string userName, Dictionary<string, string> scores, string leagueId, string tag) { GroupClan.UpdateScores(ClanId, userName, scores, tag); }
-        public void PostClanActivity(ActivityType type, string message, string tag = null) { GroupClan.PostActivity(ClanId, UserName, type.ToString(), message, tag); }
-        public void CreditClanWallet(Dictionary<string, float> amounts, string tag) { GroupClan.ChangeWallet(ClanId, amounts, 1, tag); }
-        public void DebitClanWallet(Dictionary<string, float> amounts, string tag) { GroupClan.ChangeWallet(ClanId, amounts, -1, tag); }
+        public void UpdateClanProfileScores(string userName, Dictionary<string, string> scores, string leagueId, string tag)
+        {
+            GroupClan.UpdateScores(ClanId, userName, scores, tag);
+        }
+        public void PostClanActivity(ActivityType type, string message, string tag = null)
+        {
+            GroupClan.PostActivity(ClanId, UserName, type.ToString(), message, tag);
+        }
+        public void CreditClanWallet(Dictionary<string, float> amounts, string tag)
+        {
+            GroupClan.ChangeWallet(ClanId, amounts, 1, tag);
+        }
+        public void DebitClanWallet(Dictionary<string, float> amounts, string tag)
+        {
+            GroupClan.ChangeWallet(ClanId, amounts, -1, tag);
+        }
         public void AcquireLock(int seconds, string tag) { GroupClan.Lock(ClanId, UserName, seconds, tag); }
         public void ReleaseLock(string tag) { GroupClan.Unlock(ClanId, UserName, tag); }
         public void GetLeagueGroup(RG_League league, string tag) { GroupClan.JoinLeague(league.id, ClanId, tag); }
@@ -359,7 +417,16 @@ namespace BriviTec
         public RG_ChatChannel GetChannel(string name)
         {
             RG_ChatChannel c = channels.Find(x => x.name == name);
-            if (c == null) { c = new RG_ChatChannel { name = name, channelType = name == "#Private" ? RG_ChatChannel.ChannelType.UserToUser : RG_ChatChannel.ChannelType.Clan }; channels.Add(c); }
+            if (c == null)
+            {
+                c = new RG_ChatChannel
+                {
+                    name = name,
+                    channelType = name == "#Private"
+                        ? RG_ChatChannel.ChannelType.UserToUser : RG_ChatChannel.ChannelType.Clan
+                };
+                channels.Add(c);
+            }
             return c;
         }
 

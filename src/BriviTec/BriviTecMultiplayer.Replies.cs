@@ -14,10 +14,21 @@ namespace BriviTec
         void OnServerError(int code, string msg, string tag) { Fire(OnServerErrorEvent, code, msg, tag); }
         void OnProfileLockedError(int code, string msg, string tag) { Fire(OnServerErrorEvent, code, msg, tag); }
         void OnServerMaintenanceError(int code, string msg, string tag) { Fire(OnServerErrorEvent, code, msg, tag); }
-        void OnCurrentTimeRequestSuccessEvent(JToken data, string tag) { timeOffset = (long)data["time"] - DateTimeOffset.UtcNow.ToUnixTimeSeconds(); IsInitialized = true; if (initCallback != null) initCallback(true); }
-        void OnCurrentTimeRequestFailedEvent(int code, string msg, string tag) { if (initCallback != null) initCallback(false); }
+        void OnCurrentTimeRequestSuccessEvent(JToken data, string tag)
+        {
+            timeOffset = (long)data["time"] - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            IsInitialized = true;
+            if (initCallback != null) initCallback(true);
+        }
+        void OnCurrentTimeRequestFailedEvent(int code, string msg, string tag)
+        {
+            if (initCallback != null) initCallback(false);
+        }
         void OnProfileCreatedEvent(JToken data, string tag) { SetPlayer(data, true, tag); }
-        void OnProfileCreationFailedEvent(int code, string msg, string tag) { Fire(OnLoginFailureEvent, code, msg, tag); }
+        void OnProfileCreationFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnLoginFailureEvent, code, msg, tag);
+        }
         void OnLoginSucceededEvent(JToken data, string tag) { SetPlayer(data, false, tag); }
         void OnLoginFailedEvent(int code, string msg, string tag) { Fire(OnLoginFailureEvent, code, msg, tag); }
         void OnProfileRetrievedEvent(JToken data, string tag)
@@ -31,7 +42,11 @@ namespace BriviTec
             }
             else Fire(OnGetProfileSuccessEvent, u, tag);
         }
-        void OnProfileRetrievalFailedEvent(int code, string msg, string tag) { if (Strip(ref tag, "SELECT_OPPONENT")) Fire(OnOpponentSelectedFailureEvent, code, msg, tag); else Fire(OnGetProfileFailureEvent, code, msg, tag); }
+        void OnProfileRetrievalFailedEvent(int code, string msg, string tag)
+        {
+            if (Strip(ref tag, "SELECT_OPPONENT")) Fire(OnOpponentSelectedFailureEvent, code, msg, tag);
+            else Fire(OnGetProfileFailureEvent, code, msg, tag);
+        }
         void OnProfileUpdatedEvent(JToken data, string tag)
         {
             if (CurrentPlayer == null || !CurrentPlayer.IsMatched((string)data["userName"])) return;
@@ -41,11 +56,26 @@ namespace BriviTec
             if (Strip(ref tag, "ExistingEvents")) Fire(OnUpdateExistingEventsDataSuccessEvent, CurrentPlayer.existingEvents, tag);
             else Fire(OnUpdateProfileSuccessEvent, CurrentPlayer, tag);
         }
-        void OnProfileUpdateFailedEvent(int code, string msg, string tag) { if (Strip(ref tag, "ExistingEvents")) Fire(OnUpdateExistingEventsDataFailureEvent, code, msg, tag); else Fire(OnUpdateProfileFailureEvent, code, msg, tag); }
+        void OnProfileUpdateFailedEvent(int code, string msg, string tag)
+        {
+            if (Strip(ref tag, "ExistingEvents")) Fire(OnUpdateExistingEventsDataFailureEvent, code, msg, tag);
+            else Fire(OnUpdateProfileFailureEvent, code, msg, tag);
+        }
         void OnProfileAttrsDeleted(JToken data, string tag) { }
         void OnProfileAttrsDeletionFailed(int code, string msg, string tag) { }
-        void OnProfileSearchCompletedEvent(JToken data, string tag) { Fire(OnSearchProfilesSuccessEvent, data.Select(x => new RG_Login { userName = (string)x["userName"], name = (string)x["name"], FB_ID = (string)x["fbId"], IsGuest = (bool)x["bIsGuest"], deviceID = (string)x["deviceID"], rg_device_id = (string)x["deviceID"], rg_version = (string)x.SelectToken("login.rg_version"), customData = (string)x["customData"] }).ToList(), tag); }
-        void OnProfileSearchFailedEvent(int code, string msg, string tag) { Fire(OnSearchProfilesFailureEvent, code, msg, tag); }
+        void OnProfileSearchCompletedEvent(JToken data, string tag)
+        {
+            Fire(OnSearchProfilesSuccessEvent, data.Select(x => new RG_Login
+            {
+                userName = (string)x["userName"], name = (string)x["name"], FB_ID = (string)x["fbId"],
+                IsGuest = (bool)x["bIsGuest"], deviceID = (string)x["deviceID"], rg_device_id = (string)x["deviceID"],
+                rg_version = (string)x.SelectToken("login.rg_version"), customData = (string)x["customData"]
+            }).ToList(), tag);
+        }
+        void OnProfileSearchFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnSearchProfilesFailureEvent, code, msg, tag);
+        }
         void OnHistoryRetrievedEvent(JToken data, string tag)
         {
             List<RG_Session> all = data.Select(RG_Session.Create).ToList();
@@ -53,23 +83,45 @@ namespace BriviTec
             CurrentPlayer.sessions.sessionList = all;
             Fire(OnGetSessionsSuccessEvent, CurrentPlayer.sessions, fresh, tag);
         }
-        void OnHistoryRequestFailedEvent(int code, string msg, string tag) { Fire(OnGetSessionsFailureEvent, code, msg, tag); }
+        void OnHistoryRequestFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnGetSessionsFailureEvent, code, msg, tag);
+        }
         void OnProfileScoresUpdatedEvent(JToken data, string tag)
         {
             RG_ProfileScores s = data["scores"].ToObject<RG_ProfileScores>();
             s.userName = (string)data["userName"];
-            if (CurrentPlayer != null && CurrentPlayer.IsMatched(s.userName)) { s.name = CurrentPlayer.name; CurrentPlayer.profileScores = s; }
+            if (CurrentPlayer != null && CurrentPlayer.IsMatched(s.userName))
+            {
+                s.name = CurrentPlayer.name;
+                CurrentPlayer.profileScores = s;
+            }
             Fire(OnUpdateProfileScoresSuccessEvent, s, tag);
         }
-        void OnProfileScoreUpdateFailedEvent(int code, string msg, string tag) { Fire(OnUpdateProfileScoresFailureEvent, code, msg, tag); }
+        void OnProfileScoreUpdateFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnUpdateProfileScoresFailureEvent, code, msg, tag);
+        }
         void OnProfileScoresRetrievedEvent(JToken data, string tag) { }
         void OnProfileScoresRetrievalFailedEvent(int code, string msg, string tag) { }
         void OnWalletUpdatedEvent(JToken data, string tag) { }
         void OnWalletUpdateFailedEvent(int code, string msg, string tag) { }
-        void OnWalletCreditSuccessEvent(JToken data, string tag) { Fire(OnCreditWalletSuccessEvent, SetWallet(data), tag); }
-        void OnWalletCreditFailedEvent(int code, string msg, string tag) { Fire(OnCreditWalletFailureEvent, code, msg, tag); }
-        void OnWalletDebitSuccessEvent(JToken data, string tag) { Fire(OnDebitWalletSuccessEvent, SetWallet(data), tag); }
-        void OnWalletDebitFailedEvent(int code, string msg, string tag) { Fire(OnDebitWalletFailureEvent, code, msg, tag); }
+        void OnWalletCreditSuccessEvent(JToken data, string tag)
+        {
+            Fire(OnCreditWalletSuccessEvent, SetWallet(data), tag);
+        }
+        void OnWalletCreditFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnCreditWalletFailureEvent, code, msg, tag);
+        }
+        void OnWalletDebitSuccessEvent(JToken data, string tag)
+        {
+            Fire(OnDebitWalletSuccessEvent, SetWallet(data), tag);
+        }
+        void OnWalletDebitFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnDebitWalletFailureEvent, code, msg, tag);
+        }
         void OnDeviceRegistrationSucceededEvent(JToken data, string tag) { }
         void OnDeviceRegistrationFailedEvent(int code, string msg, string tag) { }
         void OnDeviceUnregistrationSucceededEvent(JToken data, string tag) { }
@@ -90,14 +142,26 @@ namespace BriviTec
         void OnPostNotificationFailed(int code, string msg, string tag) { Fire(OnNetworkFailureEvent, code, msg, tag); }
         void OnClearLBSuccessEvent(JToken data, string tag) { }
         void OnClearLBFailedEvent(int code, string msg, string tag) { }
-        void OnGlobalLBRetrievedEvent(JToken data, string tag) { Fire(OnGetGlobalGameScoresSuccessEvent, ToScores(data), tag); }
-        void OnGlobalLBFailedEvent(int code, string msg, string tag) { Fire(OnGetGlobalGameScoresFailureEvent, code, msg, tag); }
+        void OnGlobalLBRetrievedEvent(JToken data, string tag)
+        {
+            Fire(OnGetGlobalGameScoresSuccessEvent, ToScores(data), tag);
+        }
+        void OnGlobalLBFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnGetGlobalGameScoresFailureEvent, code, msg, tag);
+        }
         void OnUserLBRetrievedEvent(JToken data, string tag) { }
         void OnUserLBFailedEvent(int code, string msg, string tag) { }
         void OnUserLBEntryRetrievedEvent(JToken data, string tag) { }
         void OnUserLBEntryFailedEvent(int code, string msg, string tag) { }
-        void OnUserLBNearbyEntriesRetrieved(JToken data, string tag) { Fire(OnGetNearByGameScoresSuccessEvent, ToScores(data), tag); }
-        void OnUserLBNearbyEntriesFailed(int code, string msg, string tag) { Fire(OnGetNearByGameScoresFailureEvent, code, msg, tag); }
+        void OnUserLBNearbyEntriesRetrieved(JToken data, string tag)
+        {
+            Fire(OnGetNearByGameScoresSuccessEvent, ToScores(data), tag);
+        }
+        void OnUserLBNearbyEntriesFailed(int code, string msg, string tag)
+        {
+            Fire(OnGetNearByGameScoresFailureEvent, code, msg, tag);
+        }
         void OnTokenUpdateSuccessEvent(JToken data, string tag) { }
         void OnTokenUpdateFailedEvent(int code, string msg, string tag) { }
         void OnFriendListRetrievedEvent(JToken data, string tag) { }
@@ -120,22 +184,55 @@ namespace BriviTec
             CurrentPlayer.sessions.sessionList.Add(s);
             Fire(OnSendSessionSuccessEvent, s, CurrentPlayer.sessions.sessionList.Count - 1, tag);
         }
-        void OnNewCompletedSessionFailedEvent(int code, string msg, string tag) { Fire(OnSendSessionFailureEvent, code, msg, tag); }
-        void OnRandomOppnsFoundEvent(JToken data, string tag) { Fire(OnGetUsersSuccessEvent, data.Select(RG_User.From<RG_User>).ToList(), tag); }
-        void OnRandomOppnSearchFailedEvent(int code, string msg, string tag) { Fire(OnGetUsersFailureEvent, code, msg, tag); }
+        void OnNewCompletedSessionFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnSendSessionFailureEvent, code, msg, tag);
+        }
+        void OnRandomOppnsFoundEvent(JToken data, string tag)
+        {
+            Fire(OnGetUsersSuccessEvent, data.Select(RG_User.From<RG_User>).ToList(), tag);
+        }
+        void OnRandomOppnSearchFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnGetUsersFailureEvent, code, msg, tag);
+        }
         void OnRunningLeaguesRetrievedEvent(JToken data, string tag) { SetLeagues(data, tag); }
-        void OnRunningLeaguesRequestFailedEvent(int code, string msg, string tag) { Fire(OnGetLeaguesFailureEvent, code, msg, tag); }
+        void OnRunningLeaguesRequestFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnGetLeaguesFailureEvent, code, msg, tag);
+        }
         void OnFutureLeaguesRetrievedEvent(JToken data, string tag) { SetLeagues(data, tag); }
-        void OnFutureLeaguesRequestFailed(int code, string msg, string tag) { Fire(OnGetLeaguesFailureEvent, code, msg, tag); }
-        void OnLeagueInfoRetrievedEvent(JToken data, string tag) { Fire(OnGetLeagueInfoSuccessEvent, League(data), tag); }
+        void OnFutureLeaguesRequestFailed(int code, string msg, string tag)
+        {
+            Fire(OnGetLeaguesFailureEvent, code, msg, tag);
+        }
+        void OnLeagueInfoRetrievedEvent(JToken data, string tag)
+        {
+            Fire(OnGetLeagueInfoSuccessEvent, League(data), tag);
+        }
         void OnLeagueInfoRequestFailedEvent(int code, string msg, string tag) { }
-        void OnStateRetrievedEvent(JToken data, string tag) { if (OnGetUserSavedDataSuccessEvent != null) OnGetUserSavedDataSuccessEvent(RG_User.From<RG_User>(Playblazer.PBManager.User((string)data["userName"])), Dict(data["data"]), (string)data["version"], tag); }
-        void OnStateRetrievalFailedEvent(int code, string msg, string tag) { Fire(OnGetUserSavedDataFailureEvent, code, msg, tag); }
+        void OnStateRetrievedEvent(JToken data, string tag)
+        {
+            if (OnGetUserSavedDataSuccessEvent != null)
+                OnGetUserSavedDataSuccessEvent(RG_User.From<RG_User>(Playblazer.PBManager.User((string)data["userName"])),
+                    Dict(data["data"]), (string)data["version"], tag);
+        }
+        void OnStateRetrievalFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnGetUserSavedDataFailureEvent, code, msg, tag);
+        }
         void OnStateUpdatedEvent(JToken data, string tag) { Fire(OnUpdateUserSavedDataSuccessEvent, UserName, tag); }
-        void OnStateUpdateFailedEvent(int code, string msg, string tag) { Fire(OnUpdateUserSavedDataFailureEvent, code, msg, tag); }
+        void OnStateUpdateFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnUpdateUserSavedDataFailureEvent, code, msg, tag);
+        }
         void OnChatJoinSuccessEvent(JToken data, string tag)
         {
-            foreach (JProperty p in ((JObject)data).Properties()) { ChatHandler.GetChannel(p.Name); foreach (JToken m in p.Value) ChatHandler.Add(m); }
+            foreach (JProperty p in ((JObject)data).Properties())
+            {
+                ChatHandler.GetChannel(p.Name);
+                foreach (JToken m in p.Value) ChatHandler.Add(m);
+            }
             Fire(OnJoinChatServerSuccessEvent, ChatHandler.channels, tag);
         }
         void OnChatJoinFailedEvent(int code, string msg, string tag) { Fire(OnNetworkFailureEvent, code, msg, tag); }
@@ -145,20 +242,44 @@ namespace BriviTec
             GlobalInventory.AddRange(data.ToObject<List<RG_Item>>());
             Fire(OnGlobalInventroySuccessEvent, GlobalInventory, tag);
         }
-        void OnGlobalInventoryListFailed(int code, string msg, string tag) { Fire(OnGlobalInventroyFailureEvent, code, msg, tag); }
+        void OnGlobalInventoryListFailed(int code, string msg, string tag)
+        {
+            Fire(OnGlobalInventroyFailureEvent, code, msg, tag);
+        }
         void OnUserInventoryRetrieved(JToken data, string tag)
         {
             UserInventory = RG_UserInventory.Create(data);
             Fire(OnUserInventroySuccessEvent, UserInventory, tag);
             Fire(OnUserInventoryUpdated, UserInventory, tag);
         }
-        void OnUserInventoryListFailed(int code, string msg, string tag) { Fire(OnUserInventroyFailureEvent, code, msg, tag); }
-        void OnUserInventoryItemAcquired(JToken data, string tag) { InventoryChanged(OnUserInventoryCreditedEvent, data, tag); }
-        void OnUserInventoryItemAcquisitionFailed(int code, string msg, string tag) { Fire(OnUserInventroyCreditFailureEvent, code, msg, tag); }
-        void OnUserInventoryItemDebited(JToken data, string tag) { InventoryChanged(OnUserInventoryDebitedEvent, data, tag); }
-        void OnUserInventoryItemDebitFailed(int code, string msg, string tag) { Fire(OnUserInventroyDebitFailureEvent, code, msg, tag); }
-        void OnUserInventoryItemUpdated(JToken data, string tag) { InventoryChanged(OnUpdateUserItemSuccessEvent, data, tag); }
-        void OnUserInventoryItemUpdateFailed(int code, string msg, string tag) { Fire(OnUpdateUserItemFailureEvent, code, msg, tag); }
+        void OnUserInventoryListFailed(int code, string msg, string tag)
+        {
+            Fire(OnUserInventroyFailureEvent, code, msg, tag);
+        }
+        void OnUserInventoryItemAcquired(JToken data, string tag)
+        {
+            InventoryChanged(OnUserInventoryCreditedEvent, data, tag);
+        }
+        void OnUserInventoryItemAcquisitionFailed(int code, string msg, string tag)
+        {
+            Fire(OnUserInventroyCreditFailureEvent, code, msg, tag);
+        }
+        void OnUserInventoryItemDebited(JToken data, string tag)
+        {
+            InventoryChanged(OnUserInventoryDebitedEvent, data, tag);
+        }
+        void OnUserInventoryItemDebitFailed(int code, string msg, string tag)
+        {
+            Fire(OnUserInventroyDebitFailureEvent, code, msg, tag);
+        }
+        void OnUserInventoryItemUpdated(JToken data, string tag)
+        {
+            InventoryChanged(OnUpdateUserItemSuccessEvent, data, tag);
+        }
+        void OnUserInventoryItemUpdateFailed(int code, string msg, string tag)
+        {
+            Fire(OnUpdateUserItemFailureEvent, code, msg, tag);
+        }
         void OnUserInventoryClearSuccess(JToken data, string tag) { }
         void OnUserInventoryClearFailed(int code, string msg, string tag) { }
         void OnClanCreatedSuccessEvent(JToken data, string tag) { }
@@ -169,7 +290,10 @@ namespace BriviTec
             if (CurrentPlayer != null && CurrentPlayer.clanId == c.id) CurrentPlayer.clan = c;
             Fire(OnClanInfoSuccessEvent, c, tag);
         }
-        void OnClanDetailsFailedEvent(int code, string msg, string tag) { Fire(OnClanInfoFailureEvent, code, msg, tag); }
+        void OnClanDetailsFailedEvent(int code, string msg, string tag)
+        {
+            Fire(OnClanInfoFailureEvent, code, msg, tag);
+        }
         void OnClanLeaveSuccessEvent(JToken data, string tag) { }
         void OnClanLeaveFailedEvent(int code, string msg, string tag) { }
         void OnClanMemberRemovedSuccessEvent(JToken data, string tag) { }
@@ -187,7 +311,10 @@ namespace BriviTec
             s.global.Add(you);
             Fire(OnUpdateClanProfileScoresSuccessEvent, s, tag);
         }
-        void OnGroupScoreUpdateFailed(int code, string msg, string tag) { Fire(OnUpdateClanProfileScoresFailureEvent, code, msg, tag); }
+        void OnGroupScoreUpdateFailed(int code, string msg, string tag)
+        {
+            Fire(OnUpdateClanProfileScoresFailureEvent, code, msg, tag);
+        }
         void OnClanListSuccessEvent(JToken data, string tag) { }
         void OnClanListFailedEvent(int code, string msg, string tag) { }
         void OnJoinClanRequestSuccessEvent(JToken data, string tag) { }
@@ -227,7 +354,11 @@ namespace BriviTec
             if (Strip(ref tag, "ClanExistingEvents")) Fire(OnUpdateClanExistingEventsDataSuccessEvent, Dict(data["data"]), tag);
             else Fire(OnGetClanSavedDataSuccessEvent, RG_Clan.Create(data["clan"]), Dict(data["data"]), tag);
         }
-        void OnClanSavedDataRetrievalFailed(int code, string msg, string tag) { if (Strip(ref tag, "ClanExistingEvents")) Fire(OnUpdateClanExistingEventsDataFailureEvent, code, msg, tag); else Fire(OnGetClanSavedDataFailureEvent, code, msg, tag); }
+        void OnClanSavedDataRetrievalFailed(int code, string msg, string tag)
+        {
+            if (Strip(ref tag, "ClanExistingEvents")) Fire(OnUpdateClanExistingEventsDataFailureEvent, code, msg, tag);
+            else Fire(OnGetClanSavedDataFailureEvent, code, msg, tag);
+        }
         void OnClanSavedDataUpdated(JToken data, string tag)
         {
             RG_Clan c = RG_Clan.Create(data["clan"]);
@@ -235,7 +366,11 @@ namespace BriviTec
             if (Strip(ref tag, "ClanExistingEvents")) Fire(OnUpdateClanExistingEventsDataSuccessEvent, c.savedData, tag);
             else Fire(OnUpdateClanSavedDataSuccessEvent, c, c.savedData, tag);
         }
-        void OnClanSavedDataUpdateFailed(int code, string msg, string tag) { if (Strip(ref tag, "ClanExistingEvents")) Fire(OnUpdateClanExistingEventsDataFailureEvent, code, msg, tag); else Fire(OnUpdateClanSavedDataFailureEvent, code, msg, tag); }
+        void OnClanSavedDataUpdateFailed(int code, string msg, string tag)
+        {
+            if (Strip(ref tag, "ClanExistingEvents")) Fire(OnUpdateClanExistingEventsDataFailureEvent, code, msg, tag);
+            else Fire(OnUpdateClanSavedDataFailureEvent, code, msg, tag);
+        }
         void OnLeagueJoinedEvent(JToken data, string tag)
         {
             RG_LeagueGroup g = RG_LeagueGroup.Create(data["group"]);
@@ -250,16 +385,46 @@ namespace BriviTec
             CurrentPlayer.clanId = CurrentPlayer.clan.id;
             Fire(OnClanAutoJoinedSuccessEvent, CurrentPlayer.clan, tag);
         }
-        void OnLeagueJoinFailed(int code, string msg, string tag) { Fire(OnGetLeagueGroupFailureEvent, code, msg, tag); }
-        void OnGroupLockSuccess(JToken data, string tag) { if (OnAcquireClanLockSuccessEvent != null) OnAcquireClanLockSuccessEvent(new RG_ClanLock { tag = tag, user = RG_User.From<RG_User>(Playblazer.PBManager.User((string)data["userName"])), startTimeStamp = TimeInSeconds, expiryTimeStamp = (long)data["expiry"] }); }
-        void OnGroupLockFailed(int code, string msg, string tag) { if (OnAcquireClanLockFailureEvent != null) OnAcquireClanLockFailureEvent(new RG_ClanLock { tag = tag }, code, msg, tag); }
+        void OnLeagueJoinFailed(int code, string msg, string tag)
+        {
+            Fire(OnGetLeagueGroupFailureEvent, code, msg, tag);
+        }
+        void OnGroupLockSuccess(JToken data, string tag)
+        {
+            if (OnAcquireClanLockSuccessEvent != null)
+                OnAcquireClanLockSuccessEvent(new RG_ClanLock
+                {
+                    tag = tag, user = RG_User.From<RG_User>(Playblazer.PBManager.User((string)data["userName"])),
+                    startTimeStamp = TimeInSeconds, expiryTimeStamp = (long)data["expiry"]
+                });
+        }
+        void OnGroupLockFailed(int code, string msg, string tag)
+        {
+            if (OnAcquireClanLockFailureEvent != null)
+                OnAcquireClanLockFailureEvent(new RG_ClanLock { tag = tag }, code, msg, tag);
+        }
         void OnGroupUnlockSuccess(JToken data, string tag) { }
         void OnGroupUnlockFailed(int code, string msg, string tag) { }
-        void OnGroupWalletCredited(JToken data, string tag) { Fire(OnClanWalletCreditSuccessEvent, ClanWallet(data), tag); }
-        void OnGroupWalletCreditFailed(int code, string msg, string tag) { Fire(OnClanWalletCreditFailureEvent, code, msg, tag); }
-        void OnGroupWalletDebited(JToken data, string tag) { Fire(OnClanWalletDebitSuccessEvent, ClanWallet(data), tag); }
-        void OnGroupWalletDebitFailed(int code, string msg, string tag) { Fire(OnClanWalletDebitFailureEvent, code, msg, tag); }
-        void OnGroupWalletRetrieved(JToken data, string tag) { Fire(OnGetClanWalletSuccessEvent, ClanWallet(data), tag); }
+        void OnGroupWalletCredited(JToken data, string tag)
+        {
+            Fire(OnClanWalletCreditSuccessEvent, ClanWallet(data), tag);
+        }
+        void OnGroupWalletCreditFailed(int code, string msg, string tag)
+        {
+            Fire(OnClanWalletCreditFailureEvent, code, msg, tag);
+        }
+        void OnGroupWalletDebited(JToken data, string tag)
+        {
+            Fire(OnClanWalletDebitSuccessEvent, ClanWallet(data), tag);
+        }
+        void OnGroupWalletDebitFailed(int code, string msg, string tag)
+        {
+            Fire(OnClanWalletDebitFailureEvent, code, msg, tag);
+        }
+        void OnGroupWalletRetrieved(JToken data, string tag)
+        {
+            Fire(OnGetClanWalletSuccessEvent, ClanWallet(data), tag);
+        }
         void OnGroupWalletRetrievalFailed(int code, string msg, string tag) { }
 
         // The scores go to the leaderboard of a known league too.

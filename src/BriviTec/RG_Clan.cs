@@ -26,7 +26,10 @@ namespace BriviTec
         public bool IsValid { get { return !string.IsNullOrEmpty(id); } }
         public int memberCount { get { return members.Count; } }
 
-        public static RG_Clan Create(string id, string name, ClanPrivacy privacy) { return new RG_Clan { id = id, name = name, privacy = privacy }; }
+        public static RG_Clan Create(string id, string name, ClanPrivacy privacy)
+        {
+            return new RG_Clan { id = id, name = name, privacy = privacy };
+        }
 
         public static RG_Clan Create(JToken data)
         {
@@ -50,12 +53,20 @@ namespace BriviTec
 
         public RG_User GetMember(string userName) { return members.Find(x => x.IsMatched(userName)); }
         public bool IsMemberOnline(string userName) { return GetMember(userName) != null; }
-        public object GetCustomAttrib(string key) { object v; return CustomAttributes.TryGetValue(key, out v) ? v : null; }
+        public object GetCustomAttrib(string key)
+        {
+            object v;
+            return CustomAttributes.TryGetValue(key, out v) ? v : null;
+        }
 
         public void UpdateCustomAttributes(Dictionary<string, object> values)
         {
             Dictionary<string, string> data = new Dictionary<string, string>();
-            foreach (KeyValuePair<string, object> kv in values) { CustomAttributes[kv.Key] = kv.Value; data[kv.Key] = kv.Value == null ? null : kv.Value.ToString(); }
+            foreach (KeyValuePair<string, object> kv in values)
+            {
+                CustomAttributes[kv.Key] = kv.Value;
+                data[kv.Key] = kv.Value == null ? null : kv.Value.ToString();
+            }
             com.rg.groups.Clan.UpdateState(id, data, false, "UpdateCustomAttributes");
         }
     }
@@ -84,7 +95,10 @@ namespace BriviTec
         public string tag;
         public RG_User user;
         public long startTimeStamp, expiryTimeStamp;
-        public long timeRemaining { get { return System.Math.Max(0, expiryTimeStamp - BriviTecMultiplayer.Instance.TimeInSeconds); } }
+        public long timeRemaining
+        {
+            get { return System.Math.Max(0, expiryTimeStamp - BriviTecMultiplayer.Instance.TimeInSeconds); }
+        }
         public long TimeElapsedSec { get { return BriviTecMultiplayer.Instance.TimeInSeconds - startTimeStamp; } }
     }
 
@@ -114,10 +128,24 @@ namespace BriviTec
         public int itemsReceived;
         public long expiryTimeStamp;
         public List<RG_ItemSender> senders = new List<RG_ItemSender>();
-        public long timeRemaining { get { return System.Math.Max(0, expiryTimeStamp - BriviTecMultiplayer.Instance.TimeInSeconds); } }
+        public long timeRemaining
+        {
+            get { return System.Math.Max(0, expiryTimeStamp - BriviTecMultiplayer.Instance.TimeInSeconds); }
+        }
         public bool IsExpired { get { return timeRemaining <= 0; } }
-        public int YouDonated() { RG_ItemSender s = senders.Find(x => x.user != null && BriviTecMultiplayer.IsMatched(x.user.userName)); return s == null ? 0 : s.quantity; }
-        public bool CanDonate { get { return item != null && itemsReceived < item.quantity && !IsExpired && !(user != null && BriviTecMultiplayer.IsMatched(user.userName)); } }
+        public int YouDonated()
+        {
+            RG_ItemSender s = senders.Find(x => x.user != null && BriviTecMultiplayer.IsMatched(x.user.userName));
+            return s == null ? 0 : s.quantity;
+        }
+        public bool CanDonate
+        {
+            get
+            {
+                return item != null && itemsReceived < item.quantity && !IsExpired
+                    && !(user != null && BriviTecMultiplayer.IsMatched(user.userName));
+            }
+        }
     }
 
     public class RG_ClanJoinRequest
@@ -129,6 +157,9 @@ namespace BriviTec
     {
         public RG_GameScore you;
         public List<RG_GameScore> global = new List<RG_GameScore>();
-        public Dictionary<string, object> ToDictionary() { return you == null ? null : you.profileScores.ToDictionary(); }
+        public Dictionary<string, object> ToDictionary()
+        {
+            return you == null ? null : you.profileScores.ToDictionary();
+        }
     }
 }

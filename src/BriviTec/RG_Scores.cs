@@ -18,7 +18,10 @@ namespace BriviTec
         public string UserName { get { return userName; } }
         public Texture GetPic() { return null; }
         public string GetExtraSprite() { return string.Empty; }
-        public bool IsMatched(string other) { return BriviTecMultiplayer.IsMatched(other) && BriviTecMultiplayer.IsMatched(userName); }
+        public bool IsMatched(string other)
+        {
+            return BriviTecMultiplayer.IsMatched(other) && BriviTecMultiplayer.IsMatched(userName);
+        }
 
         public static RG_GameScore Create(JToken e)
         {

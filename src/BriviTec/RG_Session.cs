@@ -55,7 +55,10 @@ namespace BriviTec
     /// </summary>
     public class RG_GlobalInventory : List<RG_Item>
     {
-        public static RG_Item CreateItem(string name, int quantity) { return new RG_Item { name = name, quantity = quantity }; }
+        public static RG_Item CreateItem(string name, int quantity)
+        {
+            return new RG_Item { name = name, quantity = quantity };
+        }
     }
 
     public class RG_ChatMessage
@@ -83,6 +86,10 @@ namespace BriviTec
     public class RG_ExternDeclarations
     {
         public enum LogType { Normal, Error }
-        public static void NativeLog(string msg, LogType type) { if (type == LogType.Error) UnityEngine.Debug.LogError(msg); else UnityEngine.Debug.Log(msg); }
+        public static void NativeLog(string msg, LogType type)
+        {
+            if (type == LogType.Error) UnityEngine.Debug.LogError(msg);
+            else UnityEngine.Debug.Log(msg);
+        }
     }
 }

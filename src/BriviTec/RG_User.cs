@@ -17,7 +17,10 @@ namespace BriviTec
         public int level, xp, rank, aWins, played;
         public int x1, x2, x3, x4, x5, x6, x7, x8, x9, x10, x11, x12, x13;
 
-        public Dictionary<string, object> ToDictionary() { return JObject.FromObject(this).ToObject<Dictionary<string, object>>(); }
+        public Dictionary<string, object> ToDictionary()
+        {
+            return JObject.FromObject(this).ToObject<Dictionary<string, object>>();
+        }
     }
 
     public class RG_Wallet

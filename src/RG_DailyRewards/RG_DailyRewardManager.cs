@@ -115,7 +115,10 @@ namespace RG_DailyRewards
 
         public bool HasAllClaimed { get { return CurrentReward >= RewardsList.Count; } }
 
-        public bool CurrentRewardUnlocked { get { return HasStarted && !HasAllClaimed && RewardsList[CurrentReward].status == RewardStatus.UNLOCKED; } }
+        public bool CurrentRewardUnlocked
+        {
+            get { return HasStarted && !HasAllClaimed && RewardsList[CurrentReward].status == RewardStatus.UNLOCKED; }
+        }
 
         public int DaysRemaining
         {

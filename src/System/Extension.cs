@@ -21,16 +21,34 @@ namespace System.Extension
 
     public static class ObjectExtension
     {
-        public static bool isNull(this object obj) { return obj == null || (obj is UnityEngine.Object && (UnityEngine.Object)obj == null); }
+        public static bool isNull(this object obj)
+        {
+            return obj == null || (obj is UnityEngine.Object && (UnityEngine.Object)obj == null);
+        }
         public static bool isNotNull(this object obj) { return !obj.isNull(); }
         public static bool isNotEmpty(this string s) { return !string.IsNullOrEmpty(s); }
         public static Type ToType(this string typeName) { return TypeExtension.GetType(typeName); }
         public static string[] GetComponents(this string s, char separator) { return s.Split(separator); }
 
         public static bool ToBool(this string s) { bool b; return s == "1" || (bool.TryParse(s, out b) && b); }
-        public static int ToInt(this string s) { int v; int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out v); return v; }
-        public static long ToInt64(this string s) { long v; long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out v); return v; }
-        public static float ToFloat(this string s) { float v; float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v); return v; }
+        public static int ToInt(this string s)
+        {
+            int v;
+            int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out v);
+            return v;
+        }
+        public static long ToInt64(this string s)
+        {
+            long v;
+            long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out v);
+            return v;
+        }
+        public static float ToFloat(this string s)
+        {
+            float v;
+            float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v);
+            return v;
+        }
         public static ObscuredInt ToObscuredInt(this string s) { return s.ToInt(); }
 
         // Colours are stored as hex "RRGGBBAA" (alpha optional), vectors as "x,y,z".
@@ -78,6 +96,9 @@ namespace System.Extension
             return format != null ? format(t) : string.Format("{0:D2}:{1:D2}:{2:D2}", (int)t.TotalHours, t.Minutes, t.Seconds);
         }
 
-        public static string ToTime(this float seconds, Func<TimeSpan, string> format = null) { return ((double)seconds).ToTime(format); }
+        public static string ToTime(this float seconds, Func<TimeSpan, string> format = null)
+        {
+            return ((double)seconds).ToTime(format);
+        }
     }
 }
