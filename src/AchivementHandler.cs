@@ -244,6 +244,7 @@ public class AchivementHandlerBase
             description = m_achivementBase.GetAchCompleteText(),
             rewardData = rewardData,
         });
+        m_achivementBase.IsRewarded = true;
         // Listeners are told only after the reward has been pushed, so they see it in the inbox.
         if (OnInboxRewardsAdded != null)
         {

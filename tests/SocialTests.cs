@@ -17,22 +17,20 @@ public class SocialTests
         Assert.Contains("gridTask/Task_00/labelProgress: 0/2", s[2]);
     }
 
+    // An achievement earned in one run (a loot case's character: Starman I) keeps its reward in the inbox for the next,
+    // where it is read and claimed once; the achievement is saved as rewarded.
     [Fact]
     public void AnInboxRewardIsReadAndClaimedOnce()
     {
-        GameWorld.Boot();
-        GameWorld.Run("call panelEula OnButton_Accept", "wait 3");
-        GameManager.Instance.AchivementManager.m_onEpisodeComplete(eGameMode.STORY_MODE);
-        long gold = GameManager.Instance.MyPlayerData.MyWallet.Gold, cash = GameManager.Instance.MyPlayerData.MyWallet.Cash;
-        GameWorld.Run("wait 1", "call PanelMenuPlayer OnButton_Inbox", "wait 1", "call Inbox_00 OnButton_Select", "wait 1");
-        string read = GameWorld.Screen();
-        GameWorld.Run("call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1");
-        long gained = GameManager.Instance.MyPlayerData.MyWallet.Gold + GameManager.Instance.MyPlayerData.MyWallet.Cash - gold - cash;
-        GameWorld.Run("call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1");
-        long again = GameManager.Instance.MyPlayerData.MyWallet.Gold + GameManager.Instance.MyPlayerData.MyWallet.Cash - gold - cash;
-        GameWorld.Quit();
-        Assert.Contains("inboxMessage/labelTitle: Story Accomplished I", read);
-        Assert.True(gained > 0);
-        Assert.Equal(gained, again);
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        GameWorld.RunStart(dir, GameWorld.OpenACase);
+        string[] s = GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Inbox", "wait 1", "call Inbox_00 OnButton_Select", "wait 1",
+            "screen", "call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1", "screen",
+            "call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1", "screen").Split("> screen");
+        Assert.Contains("inboxMessage/labelTitle: Starman I", s[1]);
+        Assert.Equal(StoreTests.Figure(s[1], "labelSoftCurrency") + 100, StoreTests.Figure(s[2], "labelSoftCurrency"));
+        Assert.Equal(StoreTests.Figure(s[2], "labelSoftCurrency"), StoreTests.Figure(s[3], "labelSoftCurrency"));
+        Assert.Contains("\\\"Ach_2\\\":\\\"2$$;1$$;1$$;1$$;1$$;", File.ReadAllText(Path.Combine(dir, "playerprefs.json")));
+        Assert.DoesNotContain("Starman I", GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Inbox", "wait 1", "screen"));
     }
 }

@@ -1,6 +1,7 @@
-// Stand-in for the maker's SDK services: inbox (holds the messages the game gives it), pricing tool (holds the prices of src/Resources/PricingTool.json), local push notifications (kept in a list and logged), news feed (no feed server), location (off).
+// Stand-in for the maker's SDK services: inbox (keeps the messages given to it in GAME_DATA_DIR/inbox.json), pricing tool (holds the prices of src/Resources/PricingTool.json), local push notifications (kept in a list and logged), news feed (no feed server), location (off).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using ZalreLia.Utilities;
 
@@ -8,6 +9,7 @@ public interface IStore { int Quantity { get; } }
 
 namespace ZalreLia.InboxSystem
 {
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public class Reward
     {
         public string rewardName, description, rewardData, npc_icon_url;
@@ -20,20 +22,40 @@ namespace ZalreLia.InboxSystem
         bool visited, collected;
         public long RemainingTime { get { return expiredTimeStamp > 0 ? Math.Max(0, expiredTimeStamp - Util.GetMilliSeconds(DateTime.UtcNow)) : 0; } }
         public bool IsRewardVisited() { return visited; }
-        public void SetIsRewardVisited(bool v) { visited = v; }
-        public void SetIsRewardCollected(bool c) { collected = c; }
+        public void SetIsRewardVisited(bool v) { visited = v; InboxSystem.Save(); }
+        public void SetIsRewardCollected(bool c) { collected = c; InboxSystem.Save(); }
         public bool IsLive { get { return !collected && (expiredTimeStamp <= 0 || RemainingTime > 0); } }
     }
 
     public static class InboxSystem
     {
-        public static List<Reward> Rewards = new List<Reward>();
+        static List<Reward> rewards;
+
+        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "inbox.json"); } }
+
+        public static List<Reward> Rewards
+        {
+            get
+            {
+                if (rewards == null)
+                    rewards = File.Exists(FilePath)
+                        ? JsonHelper.DeserializeObject<List<Reward>>(File.ReadAllText(FilePath)) : new List<Reward>();
+                return rewards;
+            }
+        }
+
+        public static void Save()
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FilePath, JsonHelper.SerializeObject(Rewards));
+        }
 
         public static void PushLocalRewardData(Reward r)
         {
             if (r.createdTimeStamp == 0) r.createdTimeStamp = Util.GetMilliSeconds(DateTime.UtcNow);
             r.RewardId = Rewards.Count + 1;
             Rewards.Add(r);
+            Save();
             ZalreLiaLogs.Log("Inbox: " + r.rewardName + " | " + r.rewardData);
         }
 

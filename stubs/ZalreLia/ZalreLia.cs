@@ -41,7 +41,12 @@ namespace ZalreLia
             return t == null ? string.Empty : t.text;
         }
 
-        public static void DeleteZalreLiaData() { ZalreLia.InboxSystem.InboxSystem.Rewards.Clear(); }
+        public static void DeleteZalreLiaData()
+        {
+            ZalreLia.InboxSystem.InboxSystem.Rewards.Clear();
+            ZalreLia.InboxSystem.InboxSystem.Save();
+        }
+
         public static void RegisterRGPushNotification() { ZalreLiaLogs.Log("Push notifications registered (local only)"); }
         public static void DestroyNewsFeedListImages() { }
     }
