@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class QuestTests
@@ -8,13 +10,9 @@ public class QuestTests
     public void AnOpenedLootCaseCountsForTheQuestsAndTheAchievementsAndIsKept()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string s = GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close", "wait 1",
-            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
-            "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
-            "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3",
-            "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3", "call Chest_006 OnButton_Open", "wait 6",
+        string s = GameWorld.RunStart(dir, GameWorld.OpenACase.Concat(new[] {
             "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 3", "call panelHome OnButton_Quests", "wait 2", "screen",
-            "call PanelMenuPlayer OnButton_Inbox", "wait 2", "screen");
+            "call PanelMenuPlayer OnButton_Inbox", "wait 2", "screen" }).ToArray());
         Assert.Contains("Task_00/labelProgress: 1/2", s);
         Assert.Contains("Inbox_00/labelName: Starman I", s);
         Assert.Contains("\\\"Ach_2\\\":\\\"2$$;1$$;1$$;1$$;", File.ReadAllText(Path.Combine(dir, "playerprefs.json")));
@@ -23,5 +21,29 @@ public class QuestTests
         Assert.Contains("Task_00/labelProgress: 1/2", again);
         Assert.Contains("Milestone_01/labelLimit: 80", again);
         Assert.Contains("labelNext: Next reward at 30", again);
+    }
+
+    // A registered player's quest score goes to the server as sessions: the level-up's 30 points reach the first milestone
+    // (30), the second loot case's 50 the next (80); the server puts each milestone's reward in the inbox once.
+    [Fact]
+    public void TheServerGrantsEachQuestMilestoneOnceToTheInbox()
+    {
+        string dir = GameWorld.Registered(GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/03_Item").Concat(new[] {
+            "call PanelPopupItemReward ClosePopup", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 3",
+            "call panelHome OnButton_Quests", "wait 2" }).ToArray());
+        string[] s = Regex.Split(GameWorld.RunStart(dir, "call Nav_1 OnButton_Select", "wait 2",
+            "call gridSquadOwned/00_Select OnButton_Select", "wait 3", "call gridLevelUp/0000_List OnButton_Select", "wait 1",
+            "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "call PanelMenuPlayer OnButton_Inbox", "wait 2",
+            "call Inbox_01 OnButton_Select", "wait 1", "call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1",
+            "call PanelPopupItemReward ClosePopup", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
+            "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
+            "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3", "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3",
+            "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward ClosePopup", "call PanelMenuPlayer OnButton_Inbox", "wait 2",
+            "screen", "call Inbox_00 OnButton_Select", "wait 1", "call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1", "screen"),
+            "\n> screen\n");
+        Assert.Single(Regex.Matches(s[1], "labelDesc: Milestone reached: 30 points\n"));
+        Assert.Single(Regex.Matches(s[1], "labelDesc: Milestone reached: 80 points\n"));
+        Assert.Contains("Inbox_00/labelName: Daily Quests", s[1]);
+        Assert.Equal(StoreTests.Figure(s[1], "labelHardCurrency") + 10, StoreTests.Figure(s[2], "labelHardCurrency"));
     }
 }

@@ -261,9 +261,40 @@ namespace Playblazer
             // A league's session adds its score to the player's score in that league.
             JObject ls = string.IsNullOrEmpty((string)session["league"]) ? null : Obj(Obj(u, "leagueScores"), (string)session["league"]);
             if (ls != null) ls["score"] = (double)(ls["score"] ?? 0d) + (double)(session["from_score"] ?? 0d);
+            if (ls != null) GrantMilestones((string)session["league"], ls);
             JObject opp = User((string)session["opponent"]);
             if (opp != null && opp != u) { JObject c = (JObject)session.DeepClone(); c["revenge"] = true; ((JArray)opp["sessions"]).Add(c); }
             Reply(() => Sessions.OnNewCompletedSessionSent, session, tag);
+        }
+
+        // The inbox's names of the currency types (eCurrencyType's order).
+        static readonly string[] Currencies = { "Gold", "Cash", "Hustle", "Stable" };
+
+        // A league's milestones are its promo's progressRewards, by rising limit: {"cond":"score>=30","rwd":{"rwItem",
+        // "subType1", "subType2", "qty"}}. Each one whose limit the player's score in the league reaches is granted once, as a
+        // reward message that the server posts to the player's inbox; the league's score keeps the count of those granted.
+        static void GrantMilestones(string leagueId, JObject ls)
+        {
+            JToken league = LeagueInstances(-1, 1).FirstOrDefault(x => (string)x["id"] == leagueId);
+            JArray milestones = league == null ? null
+                : JObject.Parse((string)league["promo"] ?? "{}")["progressRewards"] as JArray;
+            int n = (int)(ls["milestones"] ?? 0);
+            for (; milestones != null && n < milestones.Count; n++)
+            {
+                string cond = (string)milestones[n]["cond"];
+                string limit = cond.Substring(cond.LastIndexOfAny(new[] { '=', '>', '<' }) + 1);
+                if ((double)ls["score"] < double.Parse(limit, System.Globalization.CultureInfo.InvariantCulture)) break;
+                JToken r = milestones[n]["rwd"];
+                string type1 = (string)r["rwItem"] == "CURRENCY"
+                    ? Currencies[(int)r["subType1"]] : (string)r["subType1"];
+                ZalreLia.InboxSystem.InboxSystem.PushLocalRewardData(new ZalreLia.InboxSystem.Reward
+                {
+                    rewardName = (string)league["name"],
+                    description = "Milestone reached: " + limit + " points",
+                    rewardData = "YES,,,," + r["rwItem"] + ";" + type1 + ";" + r["subType2"] + ";" + r["qty"]
+                });
+            }
+            ls["milestones"] = n;
         }
         #endregion
 
