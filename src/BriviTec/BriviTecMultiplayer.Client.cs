@@ -248,7 +248,7 @@ namespace BriviTec
 
         public void GetUsers(int limit, Dictionary<string, string> queries, string tag) { PBManager.FindOpponents(UserName, limit, tag); }
 
-        public void GetUserSavedData(List<string> keys, string version, string tag, string userName = null) { PBManager.GetState(userName ?? UserName, tag); }
+        public void GetUserSavedData(List<string> keys, string version, string tag, string userName = null) { PBManager.GetState(userName ?? UserName, version, tag); }
 
         public void UpdateUserSavedData(Dictionary<string, string> data, string tag) { PBManager.UpdateState(UserName, data, tag); }
         #endregion

@@ -112,17 +112,19 @@ namespace com.rg.groups
             PBManager.Reply(() => G.Lock.OnGroupUnlockSuccess, l, tag);
         }
 
-        // The clan joins the league's group (one group a league; groupSize clans each); the reply is the group.
-        // In a league grouped by user, a player without a clan is first put into one of its clans with room (or a new one), and the reply carries the clan.
+        // The clan joins the league's group with room (groupSize clans each, from the league's groupConfigs); the reply is
+        // the group. In a league grouped by user, a player without a clan is first put into one of its clans with room (or a
+        // new one; groupSize members each), and the reply carries the clan.
         public static void JoinLeague(string leagueId, string clanId, string tag)
         {
             JObject league = (JObject)PBManager.LeagueInstances(-1, 1).FirstOrDefault(x => (string)x["id"] == leagueId);
             JObject u = PBManager.User(PBManager.SessionUser);
             JObject groups = PBManager.Obj((JObject)PBManager.DB["groups"], leagueId);
+            int size = (int)(league?.SelectToken("groupConfigs[0].groupSize") ?? 0);
             bool auto = clanId == null && u != null && league != null && (bool)(league["bIsUserGroupingBased"] ?? false);
             if (auto)
             {
-                clanId = groups.Properties().SelectMany(p => p.Value["clanList"]).Select(t => (string)t).FirstOrDefault(id => ((JObject)PBManager.Clans[id]["members"]).Count < 10);
+                clanId = groups.Properties().SelectMany(p => p.Value["clanList"]).Select(t => (string)t).FirstOrDefault(id => ((JObject)PBManager.Clans[id]["members"]).Count < size);
                 if (clanId == null) { clanId = PBManager.NewId("c"); PBManager.Clans[clanId] = new JObject { ["id"] = clanId, ["name"] = league["name"], ["members"] = new JObject() }; }
                 PBManager.Clans[clanId]["members"][(string)u["userName"]] = "member";
                 u["clan"] = clanId;
@@ -131,7 +133,7 @@ namespace com.rg.groups
             JObject c = Find(clanId, () => Playblazer.Events.Leagues.OnLeagueJoinFailed, tag);
             if (c == null) return;
             JObject g = groups.Properties().Select(p => (JObject)p.Value).FirstOrDefault(x => ((JArray)x["clanList"]).Any(y => (string)y == clanId))
-                ?? groups.Properties().Select(p => (JObject)p.Value).FirstOrDefault(x => ((JArray)x["clanList"]).Count < 10);
+                ?? groups.Properties().Select(p => (JObject)p.Value).FirstOrDefault(x => ((JArray)x["clanList"]).Count < size);
             if (g == null) { string id = leagueId + "_g" + groups.Count; g = new JObject { ["id"] = id, ["clanList"] = new JArray() }; groups[id] = g; }
             if (!((JArray)g["clanList"]).Any(y => (string)y == clanId)) ((JArray)g["clanList"]).Add(clanId);
             JObject res = new JObject { ["leagueId"] = leagueId, ["group"] = g };

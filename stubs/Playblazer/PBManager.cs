@@ -184,12 +184,11 @@ namespace Playblazer
             Reply(() => UserProfile.OnHistoryRetrieved, new JArray(((JArray)u["sessions"]).Reverse().Take(limit)), tag);
         }
 
-        // Random opponents: other profiles, at most limit of them.
+        // Random opponents (drawn with the game's seeded random): other profiles, at most limit of them.
         public static void FindOpponents(string userName, int limit, string tag)
         {
             List<JToken> others = Users.Properties().Where(p => p.Name != (userName ?? "").ToLowerInvariant()).Select(p => p.Value).ToList();
-            System.Random r = new System.Random();
-            JArray found = new JArray(others.OrderBy(x => r.Next()).Take(limit));
+            JArray found = new JArray(others.OrderBy(x => UnityEngine.Random.value).Take(limit));
             if (found.Count == 0) Fail(() => Lobby.OnRandomOppnSearchFailed, 404, "no opponents", tag);
             else Reply(() => Lobby.OnRandomOppnsFound, found, tag);
         }
@@ -206,7 +205,8 @@ namespace Playblazer
             Reply(() => Scores.OnProfileScoresUpdated, new JObject { ["userName"] = u["userName"], ["scores"] = u["profileScores"] }, tag);
         }
 
-        // Leaderboard of a score key, in a league (or overall): {id, entries: [{userName, name, clan, score, rank}]}, best first.
+        // Leaderboard of a score key, in a league (or overall): {id, entries: [{userName, name, clan, score, rank}]}, best first;
+        // the top rows, or (nearby) the rows around the signed-in player's rank.
         public static void GetLeaderboard(string id, string leagueId, string key, string clanId, int limit, bool nearby, string tag)
         {
             var rows = Users.Properties().Select(p => (JObject)p.Value)
@@ -215,7 +215,9 @@ namespace Playblazer
                 .Where(x => x.s != null && x.s[key] != null)
                 .OrderByDescending(x => (double)x.s[key]).ToList();
             JArray list = new JArray();
-            for (int i = 0; i < rows.Count && list.Count < limit; i++)
+            int me = rows.FindIndex(x => (string)x.u["userName"] == SessionUser);
+            int from = nearby ? Math.Max(0, Math.Min(me - limit / 2, rows.Count - limit)) : 0;
+            for (int i = from; i < rows.Count && list.Count < limit; i++)
                 list.Add(new JObject { ["userName"] = rows[i].u["userName"], ["name"] = rows[i].u["name"], ["clan"] = rows[i].u["clan"], ["score"] = rows[i].s[key], ["rank"] = i + 1 });
             JObject res = new JObject { ["id"] = id, ["entries"] = list };
             if (nearby) Reply(() => Leaderboards.OnUserLBNearbyEntriesRetrieved, res, tag);
@@ -235,11 +237,15 @@ namespace Playblazer
             else Reply(() => Wallet.OnWalletDebitSuccess, u["wallet"], tag);
         }
 
-        public static void GetState(string userName, string tag)
+        // The saved data as the version asked for: the latest (no version, or "latest") or the version number that
+        // UpdateState keeps; no earlier version is kept.
+        public static void GetState(string userName, string version, string tag)
         {
             JObject u = User(userName);
-            if (u == null) Fail(() => Storage.OnStateRetrievalFailed, 404, "unknown user", tag);
-            else Reply(() => Storage.OnStateRetrieved, new JObject { ["userName"] = u["userName"], ["data"] = u["savedData"], ["version"] = "latest" }, tag);
+            version = version ?? "latest";
+            if (u == null || (version != "latest" && version != (string)u["savedDataVersion"]))
+                Fail(() => Storage.OnStateRetrievalFailed, 404, u == null ? "unknown user" : "unknown version", tag);
+            else Reply(() => Storage.OnStateRetrieved, new JObject { ["userName"] = u["userName"], ["data"] = u["savedData"], ["version"] = version }, tag);
         }
 
         public static void UpdateState(string userName, IDictionary<string, string> data, string tag)
@@ -359,14 +365,6 @@ namespace Playblazer
         }
 
         public static void GetRunningLeagues(string tag) { Reply(() => Leagues.OnRunningLeaguesRetrieved, LeagueInstances(-1, 1), tag); }
-        public static void GetFutureLeagues(string tag) { Reply(() => Leagues.OnFutureLeaguesRetrieved, LeagueInstances(1, 1), tag); }
-
-        public static void GetLeagueDetails(string id, string tag)
-        {
-            JToken l = LeagueInstances(-1, 1).FirstOrDefault(x => (string)x["id"] == id);
-            if (l == null) Fail(() => Leagues.OnLeagueDetailsRetrievalFailed, 404, "unknown league", tag);
-            else Reply(() => Leagues.OnLeagueDetailsRetrieved, l, tag);
-        }
         #endregion
     }
 }
