@@ -269,7 +269,7 @@ namespace BriviTec
 
         public void GetUserSavedData(List<string> keys, string version, string tag, string userName = null)
         {
-            PBManager.GetState(userName ?? UserName, tag);
+            PBManager.GetState(userName ?? UserName, version, tag);
         }
 
         public void UpdateUserSavedData(Dictionary<string, string> data, string tag)
