@@ -91,12 +91,28 @@ public class EventManager
         if (BriviTecMultiplayer.OnGetGameScoresSuccessEvent != null) BriviTecMultiplayer.OnGetGameScoresSuccessEvent(scores, scores.id);
     }
 
-    // The clan's data read under the lock of a planned alliance event set: the set starts, is kept on the clan, and its battle groups open.
+    // The clan's alliance event sets, read by the battle-group screen's refresh or under the lock of a planned set: a
+    // set that the clan started takes the place of one not started here. Under the lock, a planned set then starts, is
+    // kept on the clan, and its battle groups open.
     void OnClanSavedData(RG_Clan clan, Dictionary<string, string> data, string tag)
     {
         EventData e = AllianceEvent;
-        if (e == null || e.AllianceModeData == null || tag == null || !tag.StartsWith(FightProgression.SetActivateTag + e.league.id)) return;
-        e.AllianceModeData.FireActivateEventSetAPI();
+        if (e == null || e.AllianceModeData == null || tag == null) return;
+        bool activate = tag.StartsWith(FightProgression.SetActivateTag + e.league.id);
+        if (!activate && tag != AllianceEventProgressionData.RefreshEventSetConstant) return;
+        AllianceEventProgressionData alliance = e.AllianceModeData;
+        EventSetData planned = alliance.ActiveEventSet;
+        string saved;
+        if (data.TryGetValue(e.league.id, out saved))
+        {
+            alliance.ActiveEventSet = null;
+            // Kept as "mode~objective~sets" (AllianceEventProgressionData.SaveToClanSaveData).
+            alliance.LoadEventSets(saved.Split('~')[2]);
+            if (alliance.ActiveEventSet == null || alliance.ActiveEventSet.Status != eEventSetStatus.INITIALIZED)
+                alliance.ActiveEventSet = planned;
+        }
+        if (!activate) return;
+        alliance.FireActivateEventSetAPI();
         BriviTecMultiplayer.Instance.ReleaseLock(tag);
         if (PanelMenuBattleGroupSelect.OnMoveToBattleGroupSelectionEvent != null) PanelMenuBattleGroupSelect.OnMoveToBattleGroupSelectionEvent();
     }
@@ -206,11 +222,12 @@ public class EventManager
     }
 
     /// <summary>
-    /// Joining or leaving a battle group starts its counted fights again.
+    /// Joining a battle group starts its counted fights again; a set started without joining one has
+    /// none to count.
     /// </summary>
     public void InitializeProfileScoresForBattleGroups(EventData e, bool joined)
     {
-        if (e == null || !BriviTecMultiplayer.Instance.IsUserLoggedIn) return;
+        if (e == null || !joined || !BriviTecMultiplayer.Instance.IsUserLoggedIn) return;
         ResetX10ForCoOpEvents(e);
     }
 

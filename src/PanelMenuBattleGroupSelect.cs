@@ -79,6 +79,7 @@ public class PanelMenuBattleGroupSelect : PanelBase
         OnMoveToBattleGroupSelectionEvent += OnMoveToBattleGroupSelection;
 
         BriviTecMultiplayer.OnClanAutoJoinedSuccessEvent += OnClanAutoJoinedSuccessEvent;
+        BriviTecMultiplayer.OnGetClanSavedDataSuccessEvent += OnGetClanSavedDataSuccessEvent;
 
         for (int i = 0; i < summaryDataList.Count; i++)
         {
@@ -95,6 +96,7 @@ public class PanelMenuBattleGroupSelect : PanelBase
         OnMoveToBattleGroupSelectionEvent -= OnMoveToBattleGroupSelection;
 
         BriviTecMultiplayer.OnClanAutoJoinedSuccessEvent -= OnClanAutoJoinedSuccessEvent;
+        BriviTecMultiplayer.OnGetClanSavedDataSuccessEvent -= OnGetClanSavedDataSuccessEvent;
     }
 
     public override void PrepareDisablePanel(bool instant)
@@ -740,6 +742,15 @@ public class PanelMenuBattleGroupSelect : PanelBase
     void OnClanAutoJoinedSuccessEvent(RG_Clan clan, string tag)
     {
     }
+
+	// The clan's sets read by DelayedGetClanSaveData (loaded by the event manager): a set that a leader started opens.
+	void OnGetClanSavedDataSuccessEvent(RG_Clan clan, Dictionary<string, string> data, string tag)
+	{
+		if (tag == AllianceEventProgressionData.RefreshEventSetConstant && eventData != null)
+		{
+			RefreshBattleGroupCountSelectUI(false);
+		}
+	}
 
 	void OnEventSetTimerExpired(EventData a_eventData, bool bIsEventOver)
 	{

@@ -53,4 +53,36 @@ public class AllianceTests
         Assert.Contains("objMaps/01_Map/labelRating: 450", o);
         Assert.Contains("labelEventSetNotStarted: An alliance leader has not started this event set yet.", o);
     }
+
+    // The leader of a two-member alliance starts the alliance event's set; the other member, waiting on the event, sees the
+    // started set on the next refresh of the alliance's data, goes on to its battle groups and joins one.
+    [Fact]
+    public void AMemberJoinsTheSetThatTheLeaderStarted()
+    {
+        string leader = GameWorld.Registered(GameWorld.Home), member = GameWorld.Registered(GameWorld.Home);
+        string file = Path.Combine(leader, "playblazer.json");
+        JObject server = JObject.Parse(File.ReadAllText(file));
+        JProperty m = (JProperty)JObject.Parse(File.ReadAllText(Path.Combine(member, "playblazer.json")))["users"].First;
+        JProperty l = (JProperty)server["users"].First;
+        m.Value["clanRole"] = "member";
+        l.Value["clanRole"] = "owner";
+        l.Value["clan"] = m.Value["clan"] = "c1";
+        server["users"][m.Name] = m.Value;
+        server["clans"]["c1"] = new JObject { ["id"] = "c1", ["name"] = "Iron Fists", ["members"] = new JObject { [l.Name] = "owner", [m.Name] = "member" } };
+        File.WriteAllText(file, server.ToString());
+        string[] events = { "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3",
+            "call Event_00 OnButton_Select", "wait 3" };
+
+        GameWorld.RunStart(leader, events.Concat(new[] { "call PanelMenuBattleGroupSelect OnButton_2", "call 00_Map OnButton_Select",
+            "call 01_Map OnButton_Select", "call PanelMenuBattleGroupSelect OnButton_Next", "wait 3" }).ToArray());
+        File.Copy(file, Path.Combine(member, "playblazer.json"), true);
+        string[] s = GameWorld.RunStart(member, events.Concat(new[] { "screen", "wait 15", "call PanelMenuBattleGroupSelect OnButton_ContinueToEvent",
+            "wait 1", "screen", "call 01_BattleGroup OnButton_Select", "wait 3", "screen" }).ToArray()).Split("\n> screen\n");
+        Assert.Contains("labelEventSetNotStarted: An alliance leader has not started this event set yet.", s[1]);
+        Assert.Contains("labelStateTitle: JOIN BATTLEGROUP", s[2]);
+        Assert.Contains("objBattleGroups/01_BattleGroup/labelRating: 450", s[2]);
+        Assert.DoesNotContain("labelEventSetNotStarted", s[2]);
+        Assert.Contains("[UIManager/panelSquadSelectTeam] PanelMenuSquadSelectTeam", s[3]);
+        Assert.Contains("labelRatingTarget: 450", s[3]);
+    }
 }
