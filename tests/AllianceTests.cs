@@ -41,14 +41,16 @@ public class AllianceTests
         JObject saved = (JObject)((JProperty)JObject.Parse(File.ReadAllText(file))["users"].First).Value;
         Assert.Contains(saved["sessions"], x => ((string)x["league"]).StartsWith("alliance_event_") && (double)x["from_score"] > 0);
     }
-    // A registered player in no alliance who opens an alliance event sees its maps and waits for a leader to start the set.
+    // A registered player in no alliance who opens an alliance event sees its maps and waits for a leader to start the set;
+    // a set planned anyway is refused by the alliance's lock.
     [Fact]
     public void AClanlessPlayerSeesTheAllianceEventsMapsAndWaitsForItsSet()
     {
         string dir = GameWorld.Registered("call panelEula OnButton_Accept", "wait 3");
 
         string o = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3",
-            "call Event_00 OnButton_Select", "wait 3", "screen");
+            "call Event_00 OnButton_Select", "wait 3", "screen", "call PanelMenuBattleGroupSelect OnButton_2", "call 00_Map OnButton_Select",
+            "call 01_Map OnButton_Select", "call PanelMenuBattleGroupSelect OnButton_Next", "wait 3");
         Assert.DoesNotContain("Exception", o);
         Assert.Contains("objMaps/01_Map/labelRating: 450", o);
         Assert.Contains("labelEventSetNotStarted: An alliance leader has not started this event set yet.", o);

@@ -252,7 +252,18 @@ namespace BriviTec
         }
         void OnLeagueJoinFailed(int code, string msg, string tag) { Fire(OnGetLeagueGroupFailureEvent, code, msg, tag); }
         void OnGroupLockSuccess(JToken data, string tag) { if (OnAcquireClanLockSuccessEvent != null) OnAcquireClanLockSuccessEvent(new RG_ClanLock { tag = tag, user = RG_User.From<RG_User>(Playblazer.PBManager.User((string)data["userName"])), startTimeStamp = TimeInSeconds, expiryTimeStamp = (long)data["expiry"] }); }
-        void OnGroupLockFailed(int code, string msg, string tag) { if (OnAcquireClanLockFailureEvent != null) OnAcquireClanLockFailureEvent(new RG_ClanLock { tag = tag }, code, msg, tag); }
+        // A refused lock names its holder and expiry as the server keeps them (a blank user where the clan holds no lock).
+        void OnGroupLockFailed(int code, string msg, string tag)
+        {
+            JObject held = ClanId != null ? Playblazer.PBManager.Clans[ClanId]?["lock"] as JObject : null;
+            RG_ClanLock l = new RG_ClanLock { tag = tag, user = new RG_User() };
+            if (held != null)
+            {
+                l.user = RG_User.From<RG_User>(Playblazer.PBManager.User((string)held["userName"]));
+                l.expiryTimeStamp = (long)held["expiry"];
+            }
+            if (OnAcquireClanLockFailureEvent != null) OnAcquireClanLockFailureEvent(l, code, msg, tag);
+        }
         void OnGroupUnlockSuccess(JToken data, string tag) { }
         void OnGroupUnlockFailed(int code, string msg, string tag) { }
         void OnGroupWalletCredited(JToken data, string tag) { Fire(OnClanWalletCreditSuccessEvent, ClanWallet(data), tag); }
