@@ -63,7 +63,9 @@ public class PanelMenuNodeSelectChat : PanelBase
                 RG_ChatMessage m = channel.messages[i];
                 if (m.msgType != RG_ChatMessage.ChatMessageType.CHAT || string.IsNullOrEmpty(m.message)) continue;
                 PanelMenuAllianceChatObject obj = GetChatObject(count++);
-                obj.EnableChat(new UIChatMessage(m.message, eChatType.MESSAGE, m.fromName, m.fromName, me, m.timeStampSec), true);
+                RG_User from = BriviTecMultiplayer.Instance.Clan.GetMember(m.fromName);
+                string name = from != null ? from.name : m.fromName;
+                obj.EnableChat(new UIChatMessage(m.message, eChatType.MESSAGE, m.fromName, name, me, m.timeStampSec), true);
                 obj.ToggleOnline(m.fromName == me || BriviTecMultiplayer.Instance.Clan.IsMemberOnline(m.fromName));
             }
         }

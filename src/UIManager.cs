@@ -65,6 +65,7 @@ public class UIManager : MonoBehaviour
     public PanelMenuTTL panelTTL;
     public PanelMenuEpisodeSelect panelEpisodeSelect;
     public PanelMenuNodeSelect panelNodeSelect;
+    public PanelMenuNodeSelectChat panelNodeSelectChat;
     public PanelMenuSquadSelect panelSquadSelect;
     public PanelMenuSquadSelectTeam panelSquadSelectTeam;
     public PanelMenuBattleGroupSelect panelBattleGroupSelect;
@@ -254,7 +255,8 @@ public class UIManager : MonoBehaviour
         List<PanelBase> list = new List<PanelBase>();
         PanelBase[] all = { panelSplash, panelLoading, panelBlocker, panelConnecting, panelIntro, panelEula, panelPlayer, panelLocked, panelNavigation,
             panelSubNavigation, panelHome, panelStory, panelEvents, panelVersus, panelSquad, panelItems, panelLoot, panelStore, panelAlliance,
-            panelSocial, panelSettings, panelEnergy, panelTTL, panelEpisodeSelect, panelNodeSelect, panelSquadSelect, panelSquadSelectTeam,
+            panelSocial, panelSettings, panelEnergy, panelTTL, panelEpisodeSelect, panelNodeSelect, panelNodeSelectChat,
+            panelSquadSelect, panelSquadSelectTeam,
             panelBattleGroupSelect, panelNarration, panelTutorial, panelTutorialProgress, panelQuestProgress, panelTooltip, panelNotification,
             panelAchDisplay, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause, panelGameResults };
         foreach (PanelBase p in all) if (p != null) list.Add(p);

@@ -64,7 +64,8 @@ public class EventTests
     }
     // A clanless player on the co-op event's node map is put into a clan by the server's user-grouped league; a co-op node
     // fight won by taps deals the target's health as the event's score: the league's leaderboard keeps it, the results lead
-    // back to the node map with the target beaten, and the clan's next target starts on the next node.
+    // back to the node map with the target beaten, and the clan's next target starts on the next node. Back on the node map,
+    // the clan's chat opens with another member's line, and a line typed there goes to that member.
     [Fact]
     public void ACoopEventPutsThePlayerIntoAClanAndAWonNodeFightScores()
     {
@@ -81,5 +82,22 @@ public class EventTests
         Assert.NotNull(clan["members"][user.Name]);
         Assert.Contains("\"current\":\"2\"", (string)((JProperty)clan["savedData"].First).Value);
         Assert.True((double)((JProperty)user.Value["leagueScores"].First).Value["score"] > 0);
+
+        JObject other = (JObject)user.Value.DeepClone();
+        other["userName"] = "rival_1";
+        other["name"] = "Rival One";
+        other["deviceID"] = "other";
+        server["users"]["rival_1"] = other;
+        clan["members"]["rival_1"] = "member";
+        server["chat"][(string)user.Value["clan"]] = new JArray(new JObject { ["id"] = "m900", ["from"] = "rival_1", ["fromName"] = "rival_1",
+            ["channel"] = user.Value["clan"], ["message"] = "Ready when you are", ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60 });
+        File.WriteAllText(Path.Combine(dir, "playblazer.json"), server.ToString());
+        string[] c = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "call Event_02 OnButton_Select", "wait 3",
+            "call PanelMenuNodeSelect OnButton_Chat", "wait 1", "screen", "type inputChat Going in now", "call PanelMenuNodeSelectChat OnButton_Chat", "wait 1",
+            "screen").Split("\n> screen\n");
+        Assert.Contains("tableChat/Chat_000/labelName: Rival One\n  tableChat/Chat_000/labelMessage: Ready when you are", c[1]);
+        Assert.Contains("tableChat/Chat_001/labelMessage: Going in now", c[2]);
+        server = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")));
+        Assert.Equal("Going in now", (string)server["users"]["rival_1"]["inbox"].Last["message"]);
     }
 }

@@ -290,6 +290,15 @@ namespace BriviTec
         #region CLAN
         string ClanId { get { return Clan != null ? Clan.id : null; } }
 
+        // The player's clan as the server last gave it; the clan's chat channel (named by its id) is joined once.
+        void SetClan(RG_Clan c)
+        {
+            c.IsChatConnected = Clan != null && Clan.id == c.id && Clan.IsChatConnected;
+            CurrentPlayer.clan = c;
+            CurrentPlayer.clanId = c.id;
+            if (!c.IsChatConnected && RG_ServerLayer.IsChatEnabled) PBManager.JoinChat(UserName, new[] { c.id }, null);
+        }
+
         public void GetClanInfo(string clanId, string tag) { GroupClan.Details(clanId, tag); }
         public void GetClanMembers(string tag = null) { GroupClan.Members(ClanId, tag); }
         public void GetClanSavedData(RG_Clan c, RG_User user, List<string> keys, string tag) { GroupClan.GetState(c != null ? c.id : null, keys, tag); }

@@ -136,6 +136,7 @@ namespace BriviTec
         void OnChatJoinSuccessEvent(JToken data, string tag)
         {
             foreach (JProperty p in ((JObject)data).Properties()) { ChatHandler.GetChannel(p.Name); foreach (JToken m in p.Value) ChatHandler.Add(m); }
+            if (Clan != null && data[Clan.id] != null) Clan.IsChatConnected = true;
             Fire(OnJoinChatServerSuccessEvent, ChatHandler.channels, tag);
         }
         void OnChatJoinFailedEvent(int code, string msg, string tag) { Fire(OnNetworkFailureEvent, code, msg, tag); }
@@ -166,7 +167,7 @@ namespace BriviTec
         void OnClanDetailsSuccessEvent(JToken data, string tag)
         {
             RG_Clan c = RG_Clan.Create(data);
-            if (CurrentPlayer != null && CurrentPlayer.clanId == c.id) CurrentPlayer.clan = c;
+            if (CurrentPlayer != null && CurrentPlayer.clanId == c.id) SetClan(c);
             Fire(OnClanInfoSuccessEvent, c, tag);
         }
         void OnClanDetailsFailedEvent(int code, string msg, string tag) { Fire(OnClanInfoFailureEvent, code, msg, tag); }
@@ -246,8 +247,7 @@ namespace BriviTec
             if (OnClanJoinedLeagueGroup != null) OnClanJoinedLeagueGroup(l);
             // A player without a clan is put into one by a league grouped by user.
             if (data["clan"] == null || CurrentPlayer == null) return;
-            CurrentPlayer.clan = RG_Clan.Create(data["clan"]);
-            CurrentPlayer.clanId = CurrentPlayer.clan.id;
+            SetClan(RG_Clan.Create(data["clan"]));
             Fire(OnClanAutoJoinedSuccessEvent, CurrentPlayer.clan, tag);
         }
         void OnLeagueJoinFailed(int code, string msg, string tag) { Fire(OnGetLeagueGroupFailureEvent, code, msg, tag); }

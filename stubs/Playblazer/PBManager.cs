@@ -278,22 +278,47 @@ namespace Playblazer
             Reply(() => Notifications.OnNotificationMsgsReceived, inbox, tag);
         }
 
+        // A message to a user, or with no user to a clan's channel (named by the clan's id) of which the sender is a
+        // member. The user (or every other member of the clan) reads it. Messages name their users by user name, as the
+        // game reads them.
         public static void PostMessage(string from, string to, string channel, string text, string tag)
         {
             JObject sender = User(from), target = User(to);
-            if (sender == null || (to != null && target == null)) { Fail(() => Notifications.OnPostNotificationFailed, 404, "unknown user", tag); return; }
-            JObject msg = new JObject { ["id"] = NewId("m"), ["from"] = sender["userName"], ["fromName"] = sender["userName"], ["to"] = to, ["toName"] = to, ["channel"] = channel, ["message"] = text, ["time"] = Now };
+            string name = sender == null ? null : (string)sender["userName"];
+            JObject members = string.IsNullOrEmpty(to) && Clans[channel] is JObject clan ? clan["members"] as JObject : null;
+            if (sender == null || (target == null && members?[name] == null))
+            {
+                Fail(() => Notifications.OnPostNotificationFailed, 404, "unknown user", tag);
+                return;
+            }
+            JToken toName = target?["userName"];
+            JObject msg = new JObject { ["id"] = NewId("m"), ["from"] = name, ["fromName"] = name, ["to"] = toName,
+                ["toName"] = toName, ["channel"] = channel, ["message"] = text, ["time"] = Now };
             JArray chat = DB["chat"][channel] as JArray ?? new JArray();
             chat.Add(msg);
             DB["chat"][channel] = chat;
-            if (target != null) { JArray inbox = target["inbox"] as JArray ?? new JArray(); inbox.Add(msg); target["inbox"] = inbox; }
+            IEnumerable<JObject> readers = target != null ? new[] { target }
+                : members.Properties().Where(p => p.Name != name).Select(p => User(p.Name));
+            foreach (JObject r in readers.Where(r => r != null))
+            {
+                JArray inbox = r["inbox"] as JArray ?? new JArray();
+                inbox.Add(msg);
+                r["inbox"] = inbox;
+            }
             Reply(() => Notifications.OnPostNotificationSuccess, msg, tag);
         }
 
-        public static void JoinChat(IEnumerable<string> channels, string tag)
+        // The earlier messages of each channel that the user reads: a clan's channel of which the user is a member, and
+        // the private messages from or to the user.
+        public static void JoinChat(string userName, IEnumerable<string> channels, string tag)
         {
             JObject res = new JObject();
-            foreach (string c in channels) res[c] = DB["chat"][c] ?? new JArray();
+            foreach (string c in channels)
+            {
+                bool member = Clans[c] is JObject clan && clan["members"]?[userName] != null;
+                JToken chat = DB["chat"][c] ?? new JArray();
+                res[c] = new JArray(chat.Where(m => member || (string)m["from"] == userName || (string)m["to"] == userName));
+            }
             Reply(() => Chat.OnChatJoinSuccess, res, tag);
         }
         #endregion
