@@ -25,7 +25,7 @@ public class PanelMenuPlayerPrivateChat : PanelBase
 
     private RG_User _user;
 
-    private const string PRIVATE_CHANNEL_NAME = "Private";
+    private const string PRIVATE_CHANNEL_NAME = "#Private";
 
     public static int CountUnread { get { return countUnread; } }
 

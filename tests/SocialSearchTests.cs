@@ -32,4 +32,33 @@ public class SocialSearchTests
         Assert.Equal("rival_1", (string)sent["to"]);
         Assert.Equal("Hello rival", (string)sent["message"]);
     }
+
+    // A player opens the conversation with another player from the chat list: the other player's line shows with the
+    // player's own earlier line.
+    [Fact]
+    public void AConversationShowsTheOtherPlayersLine()
+    {
+        string dir = GameWorld.Registered(GameWorld.Home);
+        string file = Path.Combine(dir, "playblazer.json");
+        JObject server = JObject.Parse(File.ReadAllText(file));
+        JObject me = (JObject)((JProperty)server["users"].First).Value;
+        JObject rival = (JObject)me.DeepClone();
+        rival["userName"] = "rival_1";
+        rival["name"] = "Rival One";
+        rival["deviceID"] = "other";
+        server["users"]["rival_1"] = rival;
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        server["chat"]["#Private"] = new JArray(
+            new JObject { ["id"] = "m901", ["from"] = me["userName"], ["fromName"] = me["userName"], ["to"] = "rival_1", ["toName"] = "rival_1",
+                ["channel"] = "#Private", ["message"] = "Hello rival", ["time"] = now - 120 },
+            new JObject { ["id"] = "m902", ["from"] = "rival_1", ["fromName"] = "rival_1", ["to"] = me["userName"], ["toName"] = me["userName"],
+                ["channel"] = "#Private", ["message"] = "Hello back", ["time"] = now - 60 });
+        File.WriteAllText(file, server.ToString());
+
+        string[] s = GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Inbox", "call PanelMenuSocial OnAttemptSubNavigation 2", "wait 1", "screen",
+            "call gridChats/PanelMenuSocialUserObject(Clone) OnButton_Message", "wait 1", "screen").Split("\n> screen\n");
+        Assert.Contains("gridChats/PanelMenuSocialUserObject(Clone)/labelName: rival_1", s[1]);
+        Assert.Contains("tableChat/Chat_000/labelMessage: Hello rival", s[2]);
+        Assert.Contains("tableChat/Chat_001/labelMessage: Hello back", s[2]);
+    }
 }

@@ -20,7 +20,7 @@ namespace BriviTec
 
         const string LOGIN_KEY = "RG_SAVED_LOGIN";
         static BriviTecMultiplayer instance;
-        long timeOffset;
+        long timeOffset, timeAsked;
         RG_Clan clan;
         string[] sessionTags = new string[0];
         Action<bool> initCallback;
@@ -142,11 +142,13 @@ namespace BriviTec
         #endregion
 
         #region LOGIN
-        // Asks the server for its time; the result goes to the callback.
+        // Asks the server for its time; the result goes to the callback. The offset is taken from the moment of
+        // asking, so that the client's clock is not behind the times that the server stamps afterwards.
         public void Initialize(Action<bool> callback)
         {
             RG_ServerLayer.Init();
             initCallback = callback;
+            timeAsked = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             PBManager.GetCurrentTime(null);
         }
 
@@ -211,6 +213,7 @@ namespace BriviTec
             SaveLogin(p.userName, p.fbId, p.bIsGuest ? RG_Login_Type.Guest : RG_Login_Type.UserName);
             Debug.Log("BriviTecMultiplayer: logged in as " + p.userName + (created ? " (new profile)" : string.Empty));
             RG_ServerLayer.InitInventory(new PBUser(p.userName));
+            if (RG_ServerLayer.IsChatEnabled) PBManager.JoinChat(p.userName, new[] { "#Private" }, null);
             if (!string.IsNullOrEmpty(p.clanId)) GroupClan.Details(p.clanId, "LOGIN_CLAN");
             Fire(created ? OnCreateLoginSuccessEvent : OnLoginSuccessEvent, p, tag);
             Fire(OnGetWalletSuccessEvent, p.wallet, tag);

@@ -14,7 +14,7 @@ namespace BriviTec
         void OnServerError(int code, string msg, string tag) { Fire(OnServerErrorEvent, code, msg, tag); }
         void OnProfileLockedError(int code, string msg, string tag) { Fire(OnServerErrorEvent, code, msg, tag); }
         void OnServerMaintenanceError(int code, string msg, string tag) { Fire(OnServerErrorEvent, code, msg, tag); }
-        void OnCurrentTimeRequestSuccessEvent(JToken data, string tag) { timeOffset = (long)data["time"] - DateTimeOffset.UtcNow.ToUnixTimeSeconds(); IsInitialized = true; if (initCallback != null) initCallback(true); }
+        void OnCurrentTimeRequestSuccessEvent(JToken data, string tag) { timeOffset = (long)data["time"] - timeAsked; IsInitialized = true; if (initCallback != null) initCallback(true); }
         void OnCurrentTimeRequestFailedEvent(int code, string msg, string tag) { if (initCallback != null) initCallback(false); }
         void OnProfileCreatedEvent(JToken data, string tag) { SetPlayer(data, true, tag); }
         void OnProfileCreationFailedEvent(int code, string msg, string tag) { Fire(OnLoginFailureEvent, code, msg, tag); }
