@@ -89,8 +89,7 @@ public class PanelMenuAlliance : PanelBase
 
     void OnAllianceSendInvite(RG_User user)
     {
-        // The server layer has no invite request yet; the invite is only logged.
-        if (user != null) Debug.Log("Alliance invite: " + user.userName);
+        if (user != null) BriviTecMultiplayer.Instance.InviteToClan(user.userName);
     }
 }
 

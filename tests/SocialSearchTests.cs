@@ -6,7 +6,8 @@ using Xunit;
 
 public class SocialSearchTests
 {
-    // A signed-in player finds another player by name and sends a private message, which the server keeps.
+    // A signed-in player finds another player by name and sends a private message, which the server keeps; an invite to the
+    // player's alliance is refused while the player has none, and kept with the other player's profile once the player leads one.
     [Fact]
     public void ASearchedPlayerGetsAPrivateMessage()
     {
@@ -22,15 +23,28 @@ public class SocialSearchTests
         rival["deviceID"] = "other";
         server["users"]["rival_1"] = rival;
         File.WriteAllText(file, server.ToString());
+        string[] search = { "call PanelMenuPlayer OnButton_Inbox", "call PanelMenuSocial OnAttemptSubNavigation 2",
+            "call PanelMenuSocialChat OnButton_Search", "type inputUserName Rival", "call PanelMenuSocialSearch OnButton_Search" };
 
-        string output = GameWorld.RunStart(dataDir, "call PanelMenuPlayer OnButton_Inbox", "call PanelMenuSocial OnAttemptSubNavigation 2",
-            "call PanelMenuSocialChat OnButton_Search", "type inputUserName Rival", "call PanelMenuSocialSearch OnButton_Search", "screen",
-            "call User_0 OnButton_Message", "type inputChat Hello rival", "call PanelMenuPlayerPrivateChat OnButton_Chat", "screen");
+        string output = GameWorld.RunStart(dataDir, search.Concat(new[] { "screen", "call User_0 OnButton_Invite",
+            "call User_0 OnButton_Message", "type inputChat Hello rival", "call PanelMenuPlayerPrivateChat OnButton_Chat", "screen" }).ToArray());
         Assert.Contains("gridUsers/User_0/labelName: Rival One", output);
         Assert.Contains("labelMessage: Hello rival", output);
-        JToken sent = JObject.Parse(File.ReadAllText(file))["chat"]["#Private"].Single();
+        server = JObject.Parse(File.ReadAllText(file));
+        JToken sent = server["chat"]["#Private"].Single();
         Assert.Equal("rival_1", (string)sent["to"]);
         Assert.Equal("Hello rival", (string)sent["message"]);
+        Assert.Null(server["users"]["rival_1"]["clanInvites"]);
+
+        JProperty mine = (JProperty)server["users"].First;
+        mine.Value["clan"] = "c1";
+        mine.Value["clanRole"] = "owner";
+        server["clans"]["c1"] = new JObject { ["id"] = "c1", ["name"] = "Iron Fists", ["members"] = new JObject { [mine.Name] = "owner" } };
+        File.WriteAllText(file, server.ToString());
+        GameWorld.RunStart(dataDir, search.Concat(new[] { "call User_0 OnButton_Invite" }).ToArray());
+        JToken invite = JObject.Parse(File.ReadAllText(file))["users"]["rival_1"]["clanInvites"].Single();
+        Assert.Equal("c1", (string)invite["clanId"]);
+        Assert.Equal(mine.Name, (string)invite["from"]);
     }
 
     // A player opens the conversation with another player from the chat list: the other player's line shows with the

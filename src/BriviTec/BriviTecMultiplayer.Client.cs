@@ -304,6 +304,7 @@ namespace BriviTec
 
         public void GetClanInfo(string clanId, string tag) { GroupClan.Details(clanId, tag); }
         public void GetClanMembers(string tag = null) { GroupClan.Members(ClanId, tag); }
+        public void InviteToClan(string userName, string tag = null) { GroupClan.Invite(ClanId, UserName, userName, tag); }
         public void GetClanSavedData(RG_Clan c, RG_User user, List<string> keys, string tag) { GroupClan.GetState(c != null ? c.id : null, keys, tag); }
         public void UpdateClanSavedData(Dictionary<string, string> data, bool replace, string tag) { GroupClan.UpdateState(ClanId, data, replace, tag); }
         // The clan's data of the league as last read from the server.

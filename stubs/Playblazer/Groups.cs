@@ -31,6 +31,24 @@ namespace com.rg.groups
             PBManager.Reply(() => G.Clan.OnClanMemberListRetrieved, new JObject { ["clan"] = c, ["members"] = list }, tag);
         }
 
+        // An invite of a member to the clan, kept with the invited profile (once a clan).
+        public static void Invite(string clanId, string userName, string invitee, string tag)
+        {
+            JObject c = Find(clanId, () => G.Clan.OnClanInvitesFailed, tag), u = PBManager.User(invitee);
+            if (c == null) return;
+            if (c["members"][userName] == null || u == null)
+            {
+                PBManager.Fail(() => G.Clan.OnClanInvitesFailed, 404, "unknown user", tag);
+                return;
+            }
+            JArray invites = u["clanInvites"] as JArray ?? new JArray();
+            JObject invite = new JObject { ["clanId"] = clanId, ["name"] = c["name"], ["from"] = userName,
+                ["time"] = PBManager.Now };
+            if (!invites.Any(i => (string)i["clanId"] == clanId)) invites.Add(invite);
+            u["clanInvites"] = invites;
+            PBManager.Reply(() => G.Clan.OnClanInvitesSent, invite, tag);
+        }
+
         public static void GetState(string clanId, IEnumerable<string> keys, string tag)
         {
             JObject c = Find(clanId, () => G.Storage.OnGroupStateRetrievalFailed, tag);
