@@ -16,7 +16,7 @@ namespace BriviTec
         void OnServerMaintenanceError(int code, string msg, string tag) { Fire(OnServerErrorEvent, code, msg, tag); }
         void OnCurrentTimeRequestSuccessEvent(JToken data, string tag)
         {
-            timeOffset = (long)data["time"] - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            timeOffset = (long)data["time"] - timeAsked;
             IsInitialized = true;
             if (initCallback != null) initCallback(true);
         }
@@ -233,6 +233,7 @@ namespace BriviTec
                 ChatHandler.GetChannel(p.Name);
                 foreach (JToken m in p.Value) ChatHandler.Add(m);
             }
+            if (Clan != null && data[Clan.id] != null) Clan.IsChatConnected = true;
             Fire(OnJoinChatServerSuccessEvent, ChatHandler.channels, tag);
         }
         void OnChatJoinFailedEvent(int code, string msg, string tag) { Fire(OnNetworkFailureEvent, code, msg, tag); }
@@ -287,7 +288,7 @@ namespace BriviTec
         void OnClanDetailsSuccessEvent(JToken data, string tag)
         {
             RG_Clan c = RG_Clan.Create(data);
-            if (CurrentPlayer != null && CurrentPlayer.clanId == c.id) CurrentPlayer.clan = c;
+            if (CurrentPlayer != null && CurrentPlayer.clanId == c.id) SetClan(c);
             Fire(OnClanInfoSuccessEvent, c, tag);
         }
         void OnClanDetailsFailedEvent(int code, string msg, string tag)
@@ -381,8 +382,7 @@ namespace BriviTec
             if (OnClanJoinedLeagueGroup != null) OnClanJoinedLeagueGroup(l);
             // A player without a clan is put into one by a league grouped by user.
             if (data["clan"] == null || CurrentPlayer == null) return;
-            CurrentPlayer.clan = RG_Clan.Create(data["clan"]);
-            CurrentPlayer.clanId = CurrentPlayer.clan.id;
+            SetClan(RG_Clan.Create(data["clan"]));
             Fire(OnClanAutoJoinedSuccessEvent, CurrentPlayer.clan, tag);
         }
         void OnLeagueJoinFailed(int code, string msg, string tag)
@@ -398,10 +398,17 @@ namespace BriviTec
                     startTimeStamp = TimeInSeconds, expiryTimeStamp = (long)data["expiry"]
                 });
         }
+        // A refused lock names its holder and expiry as the server keeps them (a blank user where the clan holds no lock).
         void OnGroupLockFailed(int code, string msg, string tag)
         {
-            if (OnAcquireClanLockFailureEvent != null)
-                OnAcquireClanLockFailureEvent(new RG_ClanLock { tag = tag }, code, msg, tag);
+            JObject held = ClanId != null ? Playblazer.PBManager.Clans[ClanId]?["lock"] as JObject : null;
+            RG_ClanLock l = new RG_ClanLock { tag = tag, user = new RG_User() };
+            if (held != null)
+            {
+                l.user = RG_User.From<RG_User>(Playblazer.PBManager.User((string)held["userName"]));
+                l.expiryTimeStamp = (long)held["expiry"];
+            }
+            if (OnAcquireClanLockFailureEvent != null) OnAcquireClanLockFailureEvent(l, code, msg, tag);
         }
         void OnGroupUnlockSuccess(JToken data, string tag) { }
         void OnGroupUnlockFailed(int code, string msg, string tag) { }
