@@ -13,10 +13,12 @@ namespace NorneRex
     {
         public delegate void ds(bool success);
         public delegate void CurrencyCallback(bool success);
-        public static Action<ObscuredLong, int, string> serverCurrencyUpdatedCallback, serverGoldUpdatedCallback, serverHustleUpdatedCallback, serverStableUpdatedCallback;
+        public static Action<ObscuredLong, int, string> serverCurrencyUpdatedCallback, serverGoldUpdatedCallback,
+            serverHustleUpdatedCallback, serverStableUpdatedCallback;
         public static CurrencyTransactionHandler<eCurrency, int, long, string, ds, Dictionary<string, long>> azh;
         public Dictionary<string, ds> azn = new Dictionary<string, ds>();
-        public long m_goldBalInitial, m_goldEarned, m_cashBalInitial, m_cashEarned, totalHustleEarned, totalStableEarned;
+        public long m_goldBalInitial, m_goldEarned, m_cashBalInitial, m_cashEarned, totalHustleEarned,
+            totalStableEarned;
         public long totalGoldEarned { get { return m_goldEarned; } set { m_goldEarned = value; } }
         public long totalCashEarned { get { return m_cashEarned; } set { m_cashEarned = value; } }
 
@@ -27,10 +29,29 @@ namespace NorneRex
             HustleUpdateRequested = (b, a, g) => UpdateHustle(b, a, g);
         }
 
-        public static Action<ObscuredLong, ObscuredInt, ObscuredString> azi { get { return CashUpdateRequested; } set { CashUpdateRequested = value; } }
-        public static Action<ObscuredLong, ObscuredInt, ObscuredString> azj { get { return GoldUpdateRequested; } set { GoldUpdateRequested = value; } }
-        public static Action<ObscuredLong, ObscuredInt, ObscuredString> azk { get { return HustleUpdateRequested; } set { HustleUpdateRequested = value; } }
-        public static Action<ObscuredLong, ObscuredInt, ObscuredString> azl { get { return StableUpdateRequested; } set { StableUpdateRequested = value; } }
+        public static Action<ObscuredLong, ObscuredInt, ObscuredString> azi
+        {
+            get { return CashUpdateRequested; }
+            set { CashUpdateRequested = value; }
+        }
+
+        public static Action<ObscuredLong, ObscuredInt, ObscuredString> azj
+        {
+            get { return GoldUpdateRequested; }
+            set { GoldUpdateRequested = value; }
+        }
+
+        public static Action<ObscuredLong, ObscuredInt, ObscuredString> azk
+        {
+            get { return HustleUpdateRequested; }
+            set { HustleUpdateRequested = value; }
+        }
+
+        public static Action<ObscuredLong, ObscuredInt, ObscuredString> azl
+        {
+            get { return StableUpdateRequested; }
+            set { StableUpdateRequested = value; }
+        }
 
         public ObscuredLong huu { get { return Gold; } set { Gold = value; } }
         public ObscuredLong huv { get { return Cash; } set { Cash = value; } }
@@ -64,32 +85,43 @@ namespace NorneRex
             }
         }
 
-        /// <summary>Moves a balance by a signed amount, books it as credit or debit and asks the server to follow.</summary>
+        /// <summary>
+        /// Moves a balance by a signed amount, books it as credit or debit and asks the server to follow.
+        /// </summary>
         private void Change(eCurrency c, long amount, string guid)
         {
             long add = amount > 0 ? amount : 0, sub = amount < 0 ? -amount : 0;
             switch (c)
             {
                 case eCurrency.Gold:
-                    Gold = Gold + amount; GoldCredited = GoldCredited + add; GoldDebited = GoldDebited + sub;
+                    Gold = Gold + amount;
+                    GoldCredited = GoldCredited + add;
+                    GoldDebited = GoldDebited + sub;
                     if (azj != null) azj(Gold, (int)amount, guid);
                     break;
                 case eCurrency.Cash:
-                    Cash = Cash + amount; CashCredited = CashCredited + add; CashDebited = CashDebited + sub;
+                    Cash = Cash + amount;
+                    CashCredited = CashCredited + add;
+                    CashDebited = CashDebited + sub;
                     if (azi != null) azi(Cash, (int)amount, guid);
                     break;
                 case eCurrency.Hustle:
-                    Hustle = Hustle + amount; HustleCredited = HustleCredited + add; HustleDebited = HustleDebited + sub;
+                    Hustle = Hustle + amount;
+                    HustleCredited = HustleCredited + add;
+                    HustleDebited = HustleDebited + sub;
                     if (azk != null) azk(Hustle, (int)amount, guid);
                     break;
                 case eCurrency.Stable:
-                    Stable = Stable + amount; StableCredited = StableCredited + add; StableDebited = StableDebited + sub;
+                    Stable = Stable + amount;
+                    StableCredited = StableCredited + add;
+                    StableDebited = StableDebited + sub;
                     if (azl != null) azl(Stable, (int)amount, guid);
                     break;
             }
         }
 
-        private void Spend(eCurrency c, long price, string sink, int count, ds callback, Dictionary<string, long> gow = null)
+        private void Spend(eCurrency c, long price, string sink, int count, ds callback,
+            Dictionary<string, long> gow = null)
         {
             if (price > 0 && price > GetBalance(c))
             {
@@ -111,29 +143,72 @@ namespace NorneRex
             if (callback != null) callback(true);
         }
 
-        public void SpendCurrency(eCurrency c, int amount, string sink, int count, CurrencyCallback callback, bool b, string guid = null, Dictionary<string, long> gow = null) { Spend(c, amount, sink, count, callback == null ? null : new ds(callback), gow); }
-        public void CollectResource(eCurrency c, int amount, string sink, int count, WalletCurrency.OnWalletSuccessDelegate callback, bool b, string guid, Dictionary<string, long> gow) { Spend(c, amount, sink, count, callback == null ? null : new ds(callback), gow); }
-        public void SpendMoney(eCurrency c, int amount, string sink, int count, ds callback, Dictionary<string, long> gow) { Spend(c, amount, sink, count, callback, gow); }
-        public void DebitCurrency(eCurrency c, int amount, string sink, int count, ds callback) { Spend(c, amount, sink, count, callback); }
-        public void DecrementCurrency(eCurrency c, int amount, string sink, int count, ds callback) { Spend(c, amount, sink, count, callback); }
-        public void SpendAmount(eCurrency c, int amount, string sink, int count, ds callback) { Spend(c, amount, sink, count, callback); }
-        public void UseCurrencies(eCurrency c, int amount, string sink, int count, ds callback) { Spend(c, amount, sink, count, callback); }
-        public void AttemptTransaction(eCurrency c, int amount, string sink, int count, ds callback) { Spend(c, amount, sink, count, callback); }
-        public void ApplyCharge(eCurrency c, float amount, string sink, int count, ds callback) { Spend(c, (long)amount, sink, count, callback); }
+        public void SpendCurrency(eCurrency c, int amount, string sink, int count, CurrencyCallback callback, bool b,
+            string guid = null, Dictionary<string, long> gow = null)
+        {
+            Spend(c, amount, sink, count, callback == null ? null : new ds(callback), gow);
+        }
 
-        public void AddCurrency(eCurrency c, long amount, string source = null, bool b = false, string guid = null, string reason = null)
+        public void CollectResource(eCurrency c, int amount, string sink, int count,
+            WalletCurrency.OnWalletSuccessDelegate callback, bool b, string guid, Dictionary<string, long> gow)
+        {
+            Spend(c, amount, sink, count, callback == null ? null : new ds(callback), gow);
+        }
+
+        public void SpendMoney(eCurrency c, int amount, string sink, int count, ds callback,
+            Dictionary<string, long> gow)
+        {
+            Spend(c, amount, sink, count, callback, gow);
+        }
+
+        public void DebitCurrency(eCurrency c, int amount, string sink, int count, ds callback)
+        {
+            Spend(c, amount, sink, count, callback);
+        }
+
+        public void DecrementCurrency(eCurrency c, int amount, string sink, int count, ds callback)
+        {
+            Spend(c, amount, sink, count, callback);
+        }
+
+        public void SpendAmount(eCurrency c, int amount, string sink, int count, ds callback)
+        {
+            Spend(c, amount, sink, count, callback);
+        }
+
+        public void UseCurrencies(eCurrency c, int amount, string sink, int count, ds callback)
+        {
+            Spend(c, amount, sink, count, callback);
+        }
+
+        public void AttemptTransaction(eCurrency c, int amount, string sink, int count, ds callback)
+        {
+            Spend(c, amount, sink, count, callback);
+        }
+
+        public void ApplyCharge(eCurrency c, float amount, string sink, int count, ds callback)
+        {
+            Spend(c, (long)amount, sink, count, callback);
+        }
+
+        public void AddCurrency(eCurrency c, long amount, string source = null, bool b = false, string guid = null,
+            string reason = null)
         {
             if (amount > 0) Change(c, amount, guid);
         }
 
-        public void AddToCurrency(eCurrency c, int amount, string reason, int count) { Change(c, amount, null); }
+        public void AddToCurrency(eCurrency c, int amount, string reason, int count)
+        {
+            Change(c, amount, null);
+        }
     }
 
     public class dq : Wallet { }
 
     public static class m_WcInstance
     {
-        public static void SpendMoney(eCurrency c, int amount, string sink, int count, Wallet.ds callback, Dictionary<string, long> gow)
+        public static void SpendMoney(eCurrency c, int amount, string sink, int count, Wallet.ds callback,
+            Dictionary<string, long> gow)
         {
             GameManager.Instance.MyPlayerData.MyWallet.SpendMoney(c, amount, sink, count, callback, gow);
         }
