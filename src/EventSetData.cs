@@ -136,8 +136,6 @@ public class EventSetData
                                 if (curr.isValid)
                                 {                                  
                                     var listCurr = tempTotalCosting.Find(x => x.currencyType == curr.currencyType);
-                                    // Find on a value-type list returns a default entry when there
-                                    // is no match. isValid separates the two cases.
                                     if (listCurr.isValid)
                                     {
                                         listCurr.amount += curr.amount;

@@ -12,7 +12,8 @@ public class MenuManager : MonoBehaviour
     public enum CameraState { NONE, HOME, SQUAD, SQUAD_UPGRADE, LOOT, FIGHT }
     public static class MENU_UI_STATES { public const UIManager.MenuState MENU_PVP = UIManager.MenuState.VERSUS; }
 
-    public static Action<bool> OnCameraBlurEvent;
+    public delegate void CameraBlurDelegate(bool v);
+    public static CameraBlurDelegate OnCameraBlurEvent;
     public static Action<string> OnStageAnimEvent;
     public static Action<eGameMode> OnStageBackgroundEvent;
     public static Action<eArenaType> OnStageArenaEvent;

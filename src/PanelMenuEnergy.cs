@@ -31,7 +31,7 @@ public class PanelMenuEnergy : PanelBase
 
 	private PanelMenuItemSelectObject selectCurrent = null;
 
-	private NorneRex.dm selectCost;
+	private NorneRex.dm selectCost = null;
 
 	private UIManager.MenuState selectMenu;
 
@@ -59,8 +59,8 @@ public class PanelMenuEnergy : PanelBase
 	{
 		PanelMenuSubNavigation.OnSubNavigationNavEvent(-1, null, null);
 		UIManager.OnMenuSubstateChangeEvent(1);
-		UIManager.Instance.ToggleBackground(true, false);
-		MenuManager.OnCameraBlurEvent(true);
+		UIManager.Instance.ToggleBackground(enable: true, canReturn: false);
+		MenuManager.OnCameraBlurEvent(v: true);
 		LoadItems();
 		// Subscribed only while enabled so energy changes from elsewhere can close the screen;
 		// PrepareDisablePanel removes it again.

@@ -10,7 +10,7 @@ public partial class RGA
     /// Sends one event with its fields joined by ";". With a cost the currency type, amount and the
     /// matching balance go along and the event is marked as a sink.
     /// </summary>
-    static void SendEvent(string eventName, NorneRex.dm? cost, params object[] fields)
+    static void SendEvent(string eventName, NorneRex.dm cost, params object[] fields)
     {
         if (BlockAllRGA)
             return;
@@ -21,10 +21,9 @@ public partial class RGA
             PrintEventLogs(eventName, eventName, eventParams);
             return;
         }
-        NorneRex.dm c = cost.Value;
-        string balance = ((int)c.ayo) == 0 ? GetGoldBalance() : GetCashBalance();
-        ZalreLiaManager.SendAnalyticsEvent(eventName, eventParams + ";" + SinkStr, ((int)c.ayo).ToString(), c.ayp.ToString(), balance);
-        PrintEventLogs(eventName, eventName, eventParams + ";" + SinkStr, ((int)c.ayo).ToString(), c.ayp.ToString(), balance);
+        string balance = ((int)cost.ayo) == 0 ? GetGoldBalance() : GetCashBalance();
+        ZalreLiaManager.SendAnalyticsEvent(eventName, eventParams + ";" + SinkStr, ((int)cost.ayo).ToString(), cost.ayp.ToString(), balance);
+        PrintEventLogs(eventName, eventName, eventParams + ";" + SinkStr, ((int)cost.ayo).ToString(), cost.ayp.ToString(), balance);
     }
 
     /// <summary>
@@ -222,7 +221,7 @@ public partial class RGA
 
     public static void OnHeal_ReviveBuy(eHealKitType a_kit, int a_owned, int a_amount, NorneRex.dm a_cost, bool a_free)
     {
-        SendEvent("Heal_Revive_Buy", a_free ? (NorneRex.dm?)null : a_cost, a_kit, a_owned, a_amount, a_free ? "Free" : GetCurrentScreen(true));
+        SendEvent("Heal_Revive_Buy", a_free ? null : a_cost, a_kit, a_owned, a_amount, a_free ? "Free" : GetCurrentScreen(true));
     }
 
     public static void OnHeal_ReviveUse(CharacterDetails a_char, eHealKitType a_kit, int a_owned, int a_amount)

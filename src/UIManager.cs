@@ -435,10 +435,10 @@ public class UIManager : MonoBehaviour
         ToggleNavigation(on, false);
     }
 
-    public void ToggleBackground(bool on, bool instant = false)
+    public void ToggleBackground(bool enable, bool canReturn = false)
     {
-        _background = on;
-        if (_pnlMainBG != null) _pnlMainBG.cachedGameObject.SetActive(on);
+        _background = enable;
+        if (_pnlMainBG != null) _pnlMainBG.cachedGameObject.SetActive(enable);
     }
 
     public void ToggleCamera(MenuManager.CameraState state)

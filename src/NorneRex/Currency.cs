@@ -6,11 +6,12 @@ namespace NorneRex
     public enum eCurrency { None = -1, Gold, Cash, Hustle, Stable, InApp, GOLD = Gold, CASH = Cash, COINS = Gold, Gems = Cash }
 
     /// <summary>A cost: currency (ayo) and amount (ayp), read under several names. hup is the empty cost.</summary>
-    public struct dm
+    public class dm
     {
         public static readonly dm hup = new dm(eCurrency.None, 0f);
         public eCurrency ayo;
         public float ayp;
+        public dm() { }
         public dm(eCurrency currency, float amount) { ayo = currency; ayp = amount; }
         public eCurrency CurrencyType { get { return ayo; } }
         public eCurrency currencyType { get { return ayo; } }
@@ -23,10 +24,6 @@ namespace NorneRex
         public bool huo { get { return ayo != eCurrency.None && ayp > 0; } }
         public bool isValid { get { return huo; } }
         public static implicit operator dm(CurrencyAmount c) { return new dm(c.Currency, c.Amount); }
-        public static bool operator ==(dm a, dm b) { return a.ayo == b.ayo && a.ayp == b.ayp; }
-        public static bool operator !=(dm a, dm b) { return !(a == b); }
-        public override bool Equals(object o) { return o is dm && (dm)o == this; }
-        public override int GetHashCode() { return ayo.GetHashCode() ^ ayp.GetHashCode(); }
     }
 
     public struct CurrencyType
