@@ -31,7 +31,8 @@ public class SquadTests
         string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/03_Item").Concat(new[] {
             "call Nav_1 OnButton_Select", "wait 2", "call gridSquadOwned/00_Select OnButton_Select", "wait 3", "screen",
             "call gridLevelUp/0000_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "screen",
-            "call gridLevelUp/0000_List OnButton_Select", "call gridLevelUp/0001_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 5", "screen" }).ToArray());
+            "call gridLevelUp/0000_List OnButton_Select", "call gridLevelUp/0001_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 5", "screen",
+            "call PanelPopupCurrency OnButton_Close", "wait 2", "screen" }).ToArray());
         Assert.DoesNotContain("no active object gridSquadOwned", o);
         string[] s = o.Split("> screen");
         Assert.Contains("labelLevel: 1 / 5", s[1]);
@@ -40,8 +41,11 @@ public class SquadTests
         Assert.Equal(2, Regex.Matches(s[2], @"gridLevelUp/\d+_List/labelAmount").Count);
         Assert.Equal(StoreTests.Figure(s[1], "labelHardCurrency") - 20, StoreTests.Figure(s[2], "labelHardCurrency"));
         Assert.Contains("labelUpgrade: 40", s[3]);
-        Assert.Equal(StoreTests.Figure(s[2], "labelHardCurrency"), StoreTests.Figure(s[3], "labelHardCurrency"));
-        Assert.Equal(2, Regex.Matches(s[3], @"gridLevelUp/\d+_List/labelAmount").Count);
+        // The 10 cash short are offered for gold; declined, the level-up is refused.
+        Assert.Contains("labelInfo: You need 10 more cash. Convert?", s[3]);
+        Assert.DoesNotContain("PanelPopupCurrency", s[4]);
+        Assert.Equal(StoreTests.Figure(s[2], "labelHardCurrency"), StoreTests.Figure(s[4], "labelHardCurrency"));
+        Assert.Equal(2, Regex.Matches(s[4], @"gridLevelUp/\d+_List/labelAmount").Count);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -32,6 +33,24 @@ public class StoreTests
         Assert.Equal(Figure(s[2], "labelHardCurrency"), Figure(s[3], "labelHardCurrency"));
         Assert.Contains("Purchase complete", s[3]);
         Assert.Contains("gridItems/00_Reward/labelCount: x3", s[3]);
+    }
+
+    // The two-star case takes the cash; the revive kit's 10 cash short are covered with gold (100 a cash) in the
+    // currency popup.
+    [Fact]
+    public void APurchaseShortOfCashIsPaidWithGoldInTheCurrencyPopup()
+    {
+        string[] s = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), GameWorld.Home.Concat(new[] {
+            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/01_Item OnButton_Purchase",
+            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup", "call gridNav/03_Nav OnButton_Select", "wait 3",
+            "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen",
+            "call PanelPopupCurrency OnButton_Center", "wait 3", "screen" }).ToArray()).Split("\n> screen\n");
+        Assert.Equal(0, Figure(s[1], "labelHardCurrency"));
+        Assert.Contains("labelInfo: You need 10 more cash. Convert?", s[1]);
+        Assert.Contains("PanelPopupCurrency\n  labelCost: 1,000", s[1]);
+        Assert.Equal(Figure(s[1], "labelSoftCurrency") - 1000, Figure(s[2], "labelSoftCurrency"));
+        Assert.Equal(0, Figure(s[2], "labelHardCurrency"));
+        Assert.Contains("PanelPopupItemReward\n  labelTitle: Purchase complete\n  gridItems/00_Reward/labelCount: x1\n  gridItems/00_Reward/labelInfo: +25%", s[2]);
     }
 
     [Fact]

@@ -7,7 +7,8 @@ namespace NorneRex
     /// <summary>
     /// The player's wallet: spends and adds the four currencies on the local balances, keeps the
     /// credited and debited totals, and asks the server layer to follow through the update requests.
-    /// A spend the balance can't cover goes to the shortfall flow (azh) when one listens, else fails.
+    /// A spend the balance can't cover goes to the shortfall flow (azh), which the constructor sets to
+    /// OnShortfall.
     /// </summary>
     public class Wallet : CurrencyWallet
     {
@@ -27,6 +28,25 @@ namespace NorneRex
             GoldUpdateRequested = (b, a, g) => UpdateGold(b, a, g);
             CashUpdateRequested = (b, a, g) => UpdateCash(b, a, g);
             HustleUpdateRequested = (b, a, g) => UpdateHustle(b, a, g);
+            azh = OnShortfall;
+        }
+
+        /// <summary>
+        /// The shortfall flow: a cash shortfall opens the currency popup, which offers to cover it with
+        /// gold (GOLD_PER_CASH gold a cash, a plug-in variable) and reports to the callback. A shortfall
+        /// of any other currency fails.
+        /// </summary>
+        private static void OnShortfall(eCurrency c, int price, long shortfall, string sink, ds callback,
+            Dictionary<string, long> gow)
+        {
+            if (c != eCurrency.Cash)
+            {
+                callback(false);
+                return;
+            }
+            long gold = shortfall * int.Parse(ZalreLia.PluginsManager.GetVariableValue("GOLD_PER_CASH"));
+            PopupManager.GetInstance.ActivatePopUp<PanelPopupCurrency>("PanelPopupCurrency")
+                .ShowPopUp((int)gold, price, shortfall, sink, new CurrencyCallback(callback), gow);
         }
 
         public static Action<ObscuredLong, ObscuredInt, ObscuredString> azi
