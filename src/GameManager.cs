@@ -377,13 +377,21 @@ public class GameManager : MonoBehaviour
         if (quest != null && IsNetworkAvailable) quest.UpdateProgressForQuestOnPBServer();
     }
 
+    /// <summary>
+    /// Grants each item of the server inventory that names a store product, then debits it there
+    /// and in this copy (the caller hands the same copy in twice).
+    /// </summary>
     public void ConsumeInventoryItems(RG_UserInventory inventory)
     {
         if (inventory == null || inventory.items == null) return;
         for (int i = 0; i < inventory.items.Count; i++)
         {
-            if (inventory.items[i].quantity > 0)
-                Debug.Log("Inventory item pending: " + inventory.items[i].name + " x" + inventory.items[i].quantity);
+            RG_Item item = inventory.items[i];
+            StoreDataItem product = item.quantity > 0 ? MyStoreDataManager.SearchStoreDataItem(item.name) : null;
+            if (product == null) continue;
+            RewardAnalyser.ProcessStoreItem(product, new ItemInfo(product, false), item.quantity, "Inventory");
+            AsyncGameManager.GetInstance.asyncUserinventory.DebitUserInventory(item.name, item.quantity);
+            item.quantity = 0;
         }
     }
 

@@ -26,11 +26,14 @@ public class HomeTests
 
         user["wallet"]["currency_1"] = 4321;
         user["wallet"]["currency_2"] = 77;
+        // A store product (1,000 gold) waiting in the server inventory is granted, then debited there.
+        user["inventory"]["gold_pack_small"] = new JObject { ["name"] = "gold_pack_small", ["quantity"] = 1 };
         File.WriteAllText(Path.Combine(dataDir, "playblazer.json"), server.ToString());
         string second = GameWorld.RunStart(dataDir, "screen");
-        Assert.Contains("labelSoftCurrency: 4,321", second);
+        Assert.Contains("labelSoftCurrency: 5,321", second);
         Assert.Contains("labelHardCurrency: 77", second);
         Assert.DoesNotContain("PanelMenuEula", second);
+        Assert.Equal(0, (int)SavedUser(dataDir, out server)["inventory"]["gold_pack_small"]["quantity"]);
     }
 
     [Fact]
