@@ -118,6 +118,7 @@ public class DailyOfferCollection : ScriptableObject
         DailyOfferItem offer = m_StoreDailyOfferItemList.Find(x => x != null && x.m_StoreDataItem != null && x.m_StoreDataItem.m_dayOfWeek == today);
         if (offer != null && offer.m_StoreDataItem.m_StoreItemRef == null && items != null)
             offer.m_StoreDataItem.m_StoreItemRef = items.GetItem(offer.m_StoreDataItem.m_ItemID);
+        if (offer != null) offer.m_StoreDataItem.m_devPayload = "daily";
         return offer;
     }
 }

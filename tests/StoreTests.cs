@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 public class StoreTests
@@ -51,6 +52,36 @@ public class StoreTests
         Assert.Equal(Figure(s[1], "labelSoftCurrency") - 1000, Figure(s[2], "labelSoftCurrency"));
         Assert.Equal(0, Figure(s[2], "labelHardCurrency"));
         Assert.Contains("PanelPopupItemReward\n  labelTitle: Purchase complete\n  gridItems/00_Reward/labelCount: x1\n  gridItems/00_Reward/labelInfo: +25%", s[2]);
+    }
+
+    // Past the tutorials (the in-game offers wait for the last), the store's in-game offer and the day's offer are each
+    // bought once; neither is listed again, in this run or the next.
+    [Fact]
+    public void AnOfferBoughtOnceIsNoLongerListed()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        GameWorld.RunStart(dir, GameWorld.Home);
+        string file = Path.Combine(dir, "playerprefs.json");
+        JObject prefs = JObject.Parse(File.ReadAllText(file));
+        JObject save = JObject.Parse((string)prefs["PlayerSaveData"]);
+        save["progression"]["tutorial"] = new JArray(Enumerable.Range(0, (int)eTutorial.MAX));
+        prefs["PlayerSaveData"] = save.ToString(Newtonsoft.Json.Formatting.None);
+        File.WriteAllText(file, prefs.ToString());
+        string[] toOffers = { "call PanelPopupBrandEvent OnButton_Close", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
+            "call gridNav/04_Nav OnButton_Select", "wait 3", "screen" };
+        string[] s = GameWorld.RunStart(dir, toOffers.Concat(new[] {
+            "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
+            "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
+            "wait 1", "screen" }).ToArray()).Split("\n> screen\n");
+        Assert.Contains("gridItems/00_Item/labelTitle: Offer store loot", s[1]);
+        Assert.Contains("gridItems/05_Item/labelTitle: Daily offer", s[1]);
+        string next = GameWorld.RunStart(dir, toOffers);
+        foreach (string screen in new[] { s[2], next.Substring(next.LastIndexOf("> screen", StringComparison.Ordinal)) })
+        {
+            Assert.Contains("gridItems/04_Item/labelTitle: Bundle champion", screen);
+            Assert.DoesNotContain("Offer store loot", screen);
+            Assert.DoesNotContain("Daily offer", screen);
+        }
     }
 
     [Fact]
