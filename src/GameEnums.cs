@@ -45,9 +45,9 @@ public enum eRivalsGroup { PHOENIX, ROYALCOBRA, NONE }
 public enum eRequestFilter { LEVEL, XP, TOTAL_LOYALTY }
 public enum ePlayerTeamType { NONE, RAW_VS_SMACKDOWN, ICONS_VS_FREE_AGENTS }
 public enum eLoginType { None, Facebook }
-public enum ePurchaseType { Consumable, Subscription }
-public enum BundlePurchaseType { CONSUMABLE, SUBSCRIPTION }
-public enum eIAPPurchaseType { CONSUMABLE, NON_INHOUSE_SUBSCRIPTION }
+public enum ePurchaseType { Consumable, Subscription = 3 }
+public enum BundlePurchaseType { CONSUMABLE, SUBSCRIPTION = 3 }
+public enum eIAPPurchaseType { CONSUMABLE, NON_INHOUSE_SUBSCRIPTION = 3 }
 public enum eCountryTier { TIER_1, TIER_2, TIER_3 }
 public enum ePlaylistEndState { Stop, Loop, PlayNext }
 public enum ePlaylistRestartState { Restart, Continue }

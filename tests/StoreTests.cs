@@ -19,21 +19,27 @@ public class StoreTests
         string[] s = Regex.Split(GameWorld.RunStart(dataDir, "call panelEula OnButton_Accept", "wait 3",
             "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/04_Nav OnButton_Select", "wait 3",
             "call objGroups/00_Group/gridItems/03_Item OnButton_Purchase", "call PanelPopupStoreBundleInfo OnButton_Purchase", "wait 3", "screen",
+            "call PanelPopupOk OnButton_Center", "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreBundleInfo OnButton_Purchase",
+            "wait 1", "screen", "call PanelPopupSubscriptionInfo OnButton_Close", "wait 3",
             "call PanelPopupOk OnButton_Center", "call gridNav/03_Nav OnButton_Select", "wait 3", "screen",
-            "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen"), "\n> screen\n");
-        Assert.Equal(4, s.Length);
+            "call objGroups/00_Group/gridItems/06_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen"), "\n> screen\n");
+        Assert.Equal(5, s.Length);
         Assert.Contains("Billing: purchase bundle_starter unpaid", s[0]);
         Assert.Contains("labelIAPPrice: $", s[1]);
         Assert.Contains("Purchase failed", s[1]);
-        Assert.Equal(Figure(s[2], "labelHardCurrency"), Figure(s[1], "labelHardCurrency"));
-        Assert.Equal(Figure(s[2], "labelSoftCurrency"), Figure(s[1], "labelSoftCurrency"));
-        Assert.Contains("gridItems/01_Item/labelTitle", s[2]);
-        int price = Figure(s[2], "objGroups/00_Group/gridItems/05_Item/labelCost");
+        // The subscription's terms come first; closing them buys it, unpaid too.
+        Assert.Contains("[UI Root/Camera/PanelPopupSubscriptionInfo(Clone)] PanelPopupSubscriptionInfo", s[2]);
+        Assert.Contains("labelIAPPrice: $2.99/month", s[2]);
+        Assert.Contains("Billing: purchase bundle_subscription unpaid", s[2]);
+        Assert.Equal(Figure(s[3], "labelHardCurrency"), Figure(s[1], "labelHardCurrency"));
+        Assert.Equal(Figure(s[3], "labelSoftCurrency"), Figure(s[1], "labelSoftCurrency"));
+        Assert.Contains("gridItems/01_Item/labelTitle", s[3]);
+        int price = Figure(s[3], "objGroups/00_Group/gridItems/06_Item/labelCost");
         Assert.True(price > 0);
-        Assert.Equal(Figure(s[2], "labelSoftCurrency") - price, Figure(s[3], "labelSoftCurrency"));
-        Assert.Equal(Figure(s[2], "labelHardCurrency"), Figure(s[3], "labelHardCurrency"));
-        Assert.Contains("Purchase complete", s[3]);
-        Assert.Contains("gridItems/00_Reward/labelCount: x3", s[3]);
+        Assert.Equal(Figure(s[3], "labelSoftCurrency") - price, Figure(s[4], "labelSoftCurrency"));
+        Assert.Equal(Figure(s[3], "labelHardCurrency"), Figure(s[4], "labelHardCurrency"));
+        Assert.Contains("Purchase complete", s[4]);
+        Assert.Contains("gridItems/00_Reward/labelCount: x3", s[4]);
     }
 
     // The two-star case takes the cash; the revive kit's 10 cash short are covered with gold (100 a cash) in the
@@ -71,14 +77,14 @@ public class StoreTests
             "call gridNav/04_Nav OnButton_Select", "wait 3", "screen" };
         string[] s = GameWorld.RunStart(dir, toOffers.Concat(new[] {
             "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
-            "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
+            "call objGroups/00_Group/gridItems/06_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
             "wait 1", "screen" }).ToArray()).Split("\n> screen\n");
         Assert.Contains("gridItems/00_Item/labelTitle: Offer store loot", s[1]);
-        Assert.Contains("gridItems/05_Item/labelTitle: Daily offer", s[1]);
+        Assert.Contains("gridItems/06_Item/labelTitle: Daily offer", s[1]);
         string next = GameWorld.RunStart(dir, toOffers);
         foreach (string screen in new[] { s[2], next.Substring(next.LastIndexOf("> screen", StringComparison.Ordinal)) })
         {
-            Assert.Contains("gridItems/04_Item/labelTitle: Bundle champion", screen);
+            Assert.Contains("gridItems/05_Item/labelTitle: Bundle subscription", screen);
             Assert.DoesNotContain("Offer store loot", screen);
             Assert.DoesNotContain("Daily offer", screen);
         }
