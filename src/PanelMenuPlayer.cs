@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The player's header over the menu: name, level, currencies and the inbox and store badges.
+/// The player's header over the menu: name, level, currencies, the energy of the mode being played
+/// and the inbox and store badges.
 /// Rewards earned but not yet shown are cached and held back from the figures until the tally
 /// is toggled off, so the header counts up when they are shown.
 /// </summary>
@@ -33,6 +34,9 @@ public class PanelMenuPlayer : PanelBase
     public UISprite spriteCharacter;
     public UISprite spriteFrame;
     public GameObject objStoreOffer;
+    public GameObject objEnergy;
+    public UILabel labelEnergy;
+    public UILabel labelEnergyTimer;
 
     private long _softHeld;
     private long _hardHeld;
@@ -54,6 +58,9 @@ public class PanelMenuPlayer : PanelBase
         OnInboxRefreshEvent += OnInboxRefresh;
         OnStoreOfferEvent += OnStoreOffer;
         OnCharacterBestEvent += OnCharacterBest;
+        OnEnergyConsumeEvent += OnEnergyConsume;
+        OnEnergyEffectEvent += OnEnergyEffect;
+        ModeSpecificEnergy.OnPlayerEnergyTimerChangeEvent += OnEnergyTimerChange;
         labelInbox.text = string.Empty;
         objStoreOffer.SetActive(false);
     }
@@ -67,11 +74,15 @@ public class PanelMenuPlayer : PanelBase
         OnInboxRefreshEvent -= OnInboxRefresh;
         OnStoreOfferEvent -= OnStoreOffer;
         OnCharacterBestEvent -= OnCharacterBest;
+        OnEnergyConsumeEvent -= OnEnergyConsume;
+        OnEnergyEffectEvent -= OnEnergyEffect;
+        ModeSpecificEnergy.OnPlayerEnergyTimerChangeEvent -= OnEnergyTimerChange;
     }
 
     public override void PrepareEnablePanel(bool instant)
     {
         Refresh();
+        RefreshEnergy();
     }
 
     void Update()
@@ -126,6 +137,42 @@ public class PanelMenuPlayer : PanelBase
     void OnExperienceToggle(bool show, bool animate)
     {
         Refresh();
+    }
+
+    /// <summary>
+    /// The energy of the mode being played where it has energy (story and events), as amount / max;
+    /// none in the other modes.
+    /// </summary>
+    ModeSpecificEnergy RefreshEnergy()
+    {
+        eGameMode mode = GameManager.Instance.CurrentMode;
+        ModeSpecificEnergy energy = null;
+        if (mode == eGameMode.STORY_MODE || mode == eGameMode.PVE_EVENT || mode == eGameMode.ALLIANCE_EVENT)
+            energy = GameManager.Instance.MyPlayerData.PlayerModeEnergy.GetModeSpecificEnergy(mode);
+        objEnergy.SetActive(energy != null);
+        if (energy != null)
+            labelEnergy.text = string.Format("{0} / {1}", (int)energy.EnergyLevel, (int)energy.MaxEnergyLevel);
+        return energy;
+    }
+
+    void OnEnergyConsume(int cost, eEnergyMode mode)
+    {
+        RefreshEnergy();
+    }
+
+    void OnEnergyEffect()
+    {
+        RefreshEnergy();
+    }
+
+    /// <summary>
+    /// Each mode's pool tells its refill timer every frame (empty when full); the header shows the
+    /// shown mode's.
+    /// </summary>
+    void OnEnergyTimerChange(eEnergyMode mode, string time)
+    {
+        ModeSpecificEnergy energy = RefreshEnergy();
+        if (energy != null && energy.m_eModeType == mode) labelEnergyTimer.text = time;
     }
 
     void OnInboxRefresh(int count)

@@ -82,6 +82,9 @@ public class FightTests
         Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", next);
         Assert.Contains("shardObject/labelCount: 1/10", next);
         Assert.Contains("PVE_Node_Selection: SEO0_EP0_NODE1|", next);
+        // The header shows story's energy, the node's cost taken, and its refill timer.
+        Assert.Contains("labelEnergy: 18 / 20", next);
+        Assert.Matches("labelEnergyTimer: 0[23]:[0-5][0-9]", next);
         Assert.Contains("objVS/Versus/labelName1: DUKE", next);
         // The health the fight left is kept for the next node.
         Assert.InRange(int.Parse(Regex.Match(next, @"labelHealth: (\d+) / 75").Groups[1].Value), 1, 74);
