@@ -85,8 +85,8 @@ public class StoreDataItem : ItemBase
 	public int SubType2 { get => m_subType2; set { m_subType2 = value; } }
 	/// <summary>
 	/// The first Price field above zero picks the currency, checked in the order Price1 gems,
-	/// Price2 gold, Price3 cash. Price4 gives a fixed 999 gold, and a missing reference or no
-	/// positive price gives 5000 gold.
+	/// Price2 gold, Price3 real money (InApp). Price4 gives a fixed 999 gold, and a missing
+	/// reference or no positive price gives 5000 gold.
 	/// </summary>
 	public NorneRex.dm GetItemCost(bool discount)
 	{
