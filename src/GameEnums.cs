@@ -5,7 +5,7 @@ public enum eMatchType { NONE, STANDARD, HIAC, RUMBLE, LADDER, MITB, NoDQ, SUBMI
 public enum eMyButton { NONE, Leap_Of_Faith, Taunt, Running_Knee, Final_Drop, MAX }
 public enum eNodeType { NORMAL_NODE, FIGHT, FIGHT_REWARD, FIGHT_EMPTY, EMPTY_NODE, REWARD_BOX, REWARD_ONLY, CHOICE_NODE, INTERFERENCE, TREASURE_CHEST, ALLIANCE_COOP_NODE }
 public enum eIngameOfferPlacement { NONE, HOME_SCREEN, PAID_USER_HOME_SCREEN, STORE, VAULT, STORY_START, STORY_END, EVENT_START, SURPRISE_FIGHT, FTUE_END, CHARACTER_SKILL, CHARACTER_RANKUP, CHARACTER_OVERDRIVE, PVP_CHARACTER_UPSALE, EVENT_CHARACTER_UPSALE }
-public enum eIngameOfferId { NONE }
+public enum eIngameOfferId { NONE, INGAME_OFFER_1, INGAME_OFFER_2 }
 public enum ePvEEventMode { SINGLE_DIFFICULTY, EVENT_SET, COOP, TTL, UNSTOPPABLE_GIANT, SUPERSTAR, SPECIAL, PPV, CLASS }
 public enum ePvEEventRandomOpponentType { NONE, SHOW, RARITY, RARITY_SHOW, CLASS_SHOW, CLASS_RARITY, MAX }
 public enum eOpponentType { SPECIFIC, RANDOM, CLASS_TYPE, RIVAL }
@@ -45,9 +45,9 @@ public enum eRivalsGroup { PHOENIX, ROYALCOBRA, NONE }
 public enum eRequestFilter { LEVEL, XP, TOTAL_LOYALTY }
 public enum ePlayerTeamType { NONE, RAW_VS_SMACKDOWN, ICONS_VS_FREE_AGENTS }
 public enum eLoginType { None, Facebook }
-public enum ePurchaseType { Consumable, Subscription }
-public enum BundlePurchaseType { CONSUMABLE, SUBSCRIPTION }
-public enum eIAPPurchaseType { CONSUMABLE, NON_INHOUSE_SUBSCRIPTION }
+public enum ePurchaseType { Consumable, Subscription = 3 }
+public enum BundlePurchaseType { CONSUMABLE, SUBSCRIPTION = 3 }
+public enum eIAPPurchaseType { CONSUMABLE, NON_INHOUSE_SUBSCRIPTION = 3 }
 public enum eCountryTier { TIER_1, TIER_2, TIER_3 }
 public enum ePlaylistEndState { Stop, Loop, PlayNext }
 public enum ePlaylistRestartState { Restart, Continue }
