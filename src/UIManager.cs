@@ -89,6 +89,7 @@ public class UIManager : MonoBehaviour
     private int _menuSubstate;
     private bool _panelsReady;
     private PopUpBase _quitPopup;
+    private PanelBase[] _gamePanels;
 
     public bool BlockActive { get { return panelBlocker != null && panelBlocker.Active; } }
     public bool NavigationActive { get { return _navigation; } }
@@ -313,6 +314,30 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
+    /// Each fight's panels are made anew from the ones the manager holds, as the fight's scene makes
+    /// its own, and go when the fight is over.
+    /// </summary>
+    void MakeGamePanels(bool a_make)
+    {
+        PanelBase[] p = { panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause,
+            panelGameResults };
+        if (_gamePanels == null) _gamePanels = (PanelBase[])p.Clone();
+        for (int i = 0; i < p.Length; i++)
+        {
+            PanelBase held = _gamePanels[i];
+            if (p[i] != null && p[i] != held) Destroy(p[i].gameObject);
+            p[i] = a_make && held != null ? Instantiate(held, held.transform.parent) : held;
+            if (p[i] != null) p[i].name = held.name;
+        }
+        panelGameInput = (PanelGameInput)p[0];
+        panelGamePlayer = (PanelGamePlayer)p[1];
+        panelGameSpecial = (PanelGameSpecial)p[2];
+        panelGameNotification = (PanelGameNotification)p[3];
+        panelGamePause = (PanelGamePauseNew)p[4];
+        panelGameResults = (PanelGameResults)p[5];
+    }
+
+    /// <summary>
     /// The menu's splash and loading are done: the menu takes the screen at the home panel.
     /// </summary>
     public void ShowMenu()
@@ -322,6 +347,7 @@ public class UIManager : MonoBehaviour
         StateGame = StateGamePrev = GameState.NULL;
         foreach (PanelBase p in new PanelBase[] { panelSplash, panelLoading, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause, panelGameResults })
             if (p != null && p.Active) p.Disable(true);
+        MakeGamePanels(false);
         if (panelPlayer != null) panelPlayer.Enable(true);
         ToggleNavigation(true, true);
         ToggleBackground(true, true);
@@ -345,6 +371,7 @@ public class UIManager : MonoBehaviour
     public void ShowGame()
     {
         InitializePanels();
+        MakeGamePanels(true);
         PanelBase menu = GetMenuPanel(StateMenu);
         if (menu != null && menu.Active) menu.Disable(true);
         HidePlayer();
