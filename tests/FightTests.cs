@@ -38,7 +38,8 @@ public class FightTests
         string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "wait 15", "screen",
             "call PanelGameResults OnButton_Continue", "wait 5", "screen");
         Assert.Contains(";Loss;", s[1]);
-        Assert.Contains("labelDefeat: Defeat! Try the node again.", s[2]);
+        Assert.Contains("objDefeat/labelDefeat: Defeat! Try the node again.", s[2]);
+        Assert.DoesNotContain("gridRewards", s[2]);
         Assert.Contains("Heal_Revive_Buy: REVIVE_KIT_XXL;0;1;Free", s[2]);
         Assert.DoesNotContain("Exception", s[2]);
         Assert.Contains("objVS/Versus/labelHealth: 0 / 75", s[3]);
