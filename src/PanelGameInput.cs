@@ -111,7 +111,10 @@ public class PanelGameInput : PanelBase
 
     public void OnButton_Tag()
     {
-        if (m_IsInTag || m_timeEnded || GameManager.Instance.MyTagManager.GetPlayerTeamSize() < 2 || ControlScript == null) return;
+        TagTeam team = GameManager.Instance.MyTagManager.PlayerTagTeam;
+        int partner = team == null ? -1 : team.GetPartnerToTagIn();
+        if (m_IsInTag || m_timeEnded || partner < 0 || ControlScript == null) return;
+        team.SetPlayerToBeTaggedIn(partner);
         m_IsTagInputGiven = true;
         Cast(eButton.TAG, false);
     }

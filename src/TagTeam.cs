@@ -177,6 +177,14 @@ public class TagTeam
         return -1;
     }
 
+    // The first team mate out of the ring with health left, -1 where there is none.
+    public int GetPartnerToTagIn()
+    {
+        for (int i = 0; i < m_players.Count; i++)
+            if (i != m_activeIndex && m_players[i].HealthMgr.CurrentHealth > 0f) return i;
+        return -1;
+    }
+
     public void SetRotationForNonPlaying(float a_angle)
     {
         for (int i = 0; i < m_players.Count; i++)

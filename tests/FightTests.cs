@@ -11,13 +11,37 @@ public class FightTests
         "call Nav_2 OnButton_Select", "wait 3", "call 00_Mode OnButton_Select", "wait 3", "call 00_Episode OnButton_Select", "wait 3"
     };
 
+    // Titan Crowe bought for gold in the store's loot section.
+    static readonly string[] BuyTitanCrowe =
+    {
+        "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/02_Nav OnButton_Select", "wait 3",
+        "call objGroups/01_Group/gridItems/01_Item OnButton_Purchase", "wait 1", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
+        "call PanelPopupItemReward ClosePopup"
+    };
+
+    // Taps and the shared special until the opponent is down, then the results' continue back to the node map.
+    static readonly string[] WinAndContinue =
+    {
+        "wait 2", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3",
+        "wait 3", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3",
+        "wait 3", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3",
+        "wait 6", "call PanelGameResults OnButton_Continue", "wait 5"
+    };
+
     // From a fresh start: a loot case gives a character, who is picked for story's first node; the fight starts and runs the given commands.
     static string[] Fight(string dataDir, params string[] fight)
     {
-        List<string> c = new List<string>(GameWorld.OpenACase);
+        return Fight(dataDir, GameWorld.OpenACase, new[] { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select",
+            "call PanelMenuSquadSelectTeam OnButton_SelectList" }, fight);
+    }
+
+    // From the given start, the given team picked for story's first episode; its first node's fight starts and runs the given commands.
+    static string[] Fight(string dataDir, IEnumerable<string> start, string[] team, string[] fight)
+    {
+        List<string> c = new List<string>(start);
         c.AddRange(ToNodeMap);
-        c.AddRange(new[] { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
-            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3",
+        c.AddRange(team);
+        c.AddRange(new[] { "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3",
             "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "screen" });
         c.AddRange(fight);
         return Regex.Split(GameWorld.RunStart(dataDir, c.ToArray()), "\n> screen\n");
@@ -58,6 +82,49 @@ public class FightTests
         // The shared special (its energy full from the hits) takes the opponent's last 88%.
         Assert.Contains(";Win;", s[2]);
         Assert.Contains("[UIManager/panelGameResults] PanelGameResults", s[3]);
+    }
+
+    [Fact]
+    public void AButtonCastsOnlyItsOwnCardAndASwipeLandsMoreThanATap()
+    {
+        string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "wait 2", "call PanelGameInput OnButton_Tap",
+            "wait 0.5", "call PanelGameInput OnButton_SwipeFar", "wait 0.5", "screen", "call PanelGameInput OnButton_Swipe", "wait 0.5", "screen");
+        // The tap took 12%; the far swipe, which has no card in the deck, cast nothing (not the tap again).
+        Assert.Contains("opponentObj/labelHealth: 89%", s[2]);
+        // The swipe's card takes more than the tap's.
+        Assert.Contains("opponentObj/labelHealth: 70%", s[3]);
+    }
+
+    [Fact]
+    public void TheTagNodesFightStartsWithBothTheTagSwitchesThemAndAKnockedOutOneIsReplaced()
+    {
+        List<string> start = new List<string>(GameWorld.OpenACase);
+        start.AddRange(BuyTitanCrowe);
+        List<string> c = new List<string>(WinAndContinue);
+        c.AddRange(new[] { "call objNodes/01_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight" });
+        c.AddRange(WinAndContinue);
+        c.AddRange(new[] { "call objNodes/02_Node OnButton_Select", "wait 3", "call PanelPopupItemReward ClosePopup", "wait 2",
+            "call objNodes/03_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "screen",
+            "wait 2", "call PanelGameInput OnButton_Tag", "wait 2", "screen", "wait 6", "screen", "wait 20", "screen" });
+        string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), start, new[] {
+            "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
+            "call gridTeam/1_Team OnButton_Select", "call 02_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList" }, c.ToArray());
+        Assert.Equal(6, s.Length);
+        Assert.Contains(";Win;", s[1]);
+        Assert.Contains("SEO0_EP0_NODE3|EASY;AjStyles|STAR_1,TripleH|STAR_1;", s[1]);
+        // Ace Marlow fights first, Titan Crowe waits with the health the earlier nodes left him.
+        Assert.Contains("playerTagObjs_0/labelName: Ace Marlow\n  playerTagObjs_0/labelHealth: 100%", s[2]);
+        Assert.Contains("playerTagObjs_1/labelName: Titan Crowe\n  playerTagObjs_1/labelHealth: 71%", s[2]);
+        // Tagged in, Titan Crowe fights on his own health (71%, hit once since); Ace Marlow keeps his.
+        Assert.Contains("playerObj/labelHealth: 58%", s[3]);
+        Assert.Contains("playerTagObjs_0/labelHealth: 80%", s[3]);
+        // Knocked out, he is replaced by Ace Marlow, and the fight goes on.
+        Assert.Contains("playerTagObjs_1/labelHealth: 0%", s[4]);
+        Assert.Contains("playerObj/labelHealth: 67%", s[4]);
+        // Both down: the defeat, with no rewards of the wins before it.
+        Assert.Contains(";Loss;", s[4]);
+        Assert.Contains("objDefeat/labelDefeat: Defeat! Try the node again.", s[5]);
+        Assert.DoesNotContain("gridRewards", s[5]);
     }
 
     [Fact]

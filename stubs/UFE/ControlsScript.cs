@@ -1,4 +1,4 @@
-// Stand-in for the fighting engine's ControlsScript: one fighter; plays a move frame by frame, lands its hits on the other side through the game's HealthManager and ends the round at zero life.
+// Stand-in for the fighting engine's ControlsScript: one fighter; plays a move frame by frame, lands its hits on the other side through the game's HealthManager, tags through the game's tag flow, and at zero life brings in a partner or ends the round.
 using System.Collections;
 using UnityEngine;
 
@@ -52,6 +52,8 @@ public class ControlsScript : MonoBehaviour
     {
         MoveMapBase map = GetMyMoveMap();
         if (map == null || !UFE.IsRoundOn || UFE.IsPaused || stunTime > 0f) return false;
+        // Only the card that this press requests is cast, none where its button has no card.
+        map.RequestingCard = null;
         ButtonPress press = map.GetButtonPress(a_button, true, null, playerNum);
         Card card = map.RequestingCard;
         if (card == null) return false;
@@ -82,9 +84,25 @@ public class ControlsScript : MonoBehaviour
         isBlocking = a_card.m_type == eMoveType.BLOCK;
         isInSpecialMoveFlow = a_card.isSpecial();
         m_isInIdle = false;
-        if (a_pay && a_card.isSpecial() && GetMyMoveMap() != null) GetMyMoveMap().RemoveUsedButton(a_card);
+        bool tag = a_card.m_type == eMoveType.TAG_TRANSITION;
+        if (a_pay && a_card.isSpecial() && !tag && GetMyMoveMap() != null) GetMyMoveMap().RemoveUsedButton(a_card);
         if (m_callBackMgr != null) m_callBackMgr.OnSetMove(a_move);
         if (a_move.m_reversalType == eReversalResult.INIT_1) OpenReversalWindow(true);
+        // A dash moves the fighter toward the other side or away from it.
+        if (a_card.m_type == eMoveType.DASH_FOWARD || a_card.m_type == eMoveType.DASH_BACKWARD)
+        {
+            float step = a_card.m_type == eMoveType.DASH_FOWARD ? -0.25f : 0.25f;
+            normalizedDistance = Mathf.Clamp01(normalizedDistance + step);
+            if (opControlsScript != null) opControlsScript.normalizedDistance = normalizedDistance;
+        }
+        // The tag runs the game's tag flow: its init, then the tag out.
+        LevelManager level = UFE.MyLevelManager;
+        if (tag && level != null && a_move.m_reversalType == eReversalResult.INIT_1) level.NewTagOutInit1Start(this);
+        else if (tag && level != null)
+        {
+            level.NewTagOutInit2Start(this);
+            level.NewTagTagOutStart(this);
+        }
         return true;
     }
 
@@ -112,6 +130,8 @@ public class ControlsScript : MonoBehaviour
         if (energy != null && energy.m_energy < a_card.m_cost) return false;
         if (energy != null) energy.ConsumeEnergy(a_card.m_cost);
         if (opControlsScript.currentMove.m_reversalType == eReversalResult.INIT_1) opControlsScript.OpenReversalWindow(false);
+        if (opControlsScript.m_currentCard.m_type == eMoveType.TAG_TRANSITION && UFE.MyLevelManager != null)
+            UFE.MyLevelManager.NewTagReversed(opControlsScript);
         opControlsScript.KillCurrentMove();
         KillCurrentMove();
         m_iContReversalCount++;
@@ -129,7 +149,8 @@ public class ControlsScript : MonoBehaviour
         if (UFE.IsPaused || !UFE.IsRoundOn || (this != UFE.GetPlayer1ControlsScript() && this != UFE.GetPlayer2ControlsScript())) return;
         if (MyHealthManager.CurrentHealth <= 0f)
         {
-            UFE.FireRoundEnds(this);
+            // A knocked-out fighter's partner with health left takes its place; else the round ends.
+            if (!TagInPartner()) UFE.FireRoundEnds(this);
             return;
         }
         if (stunTime > 0f)
@@ -142,6 +163,20 @@ public class ControlsScript : MonoBehaviour
         for (int i = 0; i < currentMove.hits.Length; i++)
             if (currentMove.hits[i].activeFrame == currentMove.currentFrame) LandHit(currentMove.hits[i]);
         if (currentMove != null && currentMove.currentFrame >= currentMove.totalFrames) EndMove();
+    }
+
+    bool TagInPartner()
+    {
+        TagManager tags = GameManager.Instance.MyTagManager;
+        TagTeam team = playerNum == 1 ? tags.PlayerTagTeam : tags.OpponentTagTeam;
+        int partner = team.GetPartnerToTagIn();
+        if (partner < 0 || UFE.MyLevelManager == null) return false;
+        // The other side gets up from its move, as after a tag out.
+        KillCurrentMove();
+        opControlsScript.MoveSet.ConnectGetUp(eStandUpType.IsAfterTagReaction, true);
+        team.SetPlayerToBeTaggedIn(partner);
+        UFE.MyLevelManager.NewTagOutKill3v3(this);
+        return true;
     }
 
     void LandHit(Hit a_hit)
@@ -186,6 +221,7 @@ public class ControlsScript : MonoBehaviour
     {
         MoveInfo next = storedMove;
         Card nextCard = m_storedCard;
+        bool tagOut = currentMove.m_basicType == eBasicMoveType.TAG_TRANSITION_OUT;
         if (currentMove.m_reversalType == eReversalResult.INIT_1) OpenReversalWindow(false);
         MoveInfo follow = currentMove.followUp;
         if (follow == null && currentMove.m_reversalType == eReversalResult.INIT_1 && GetMyMoveMap() != null && m_currentCard != null)
@@ -196,6 +232,12 @@ public class ControlsScript : MonoBehaviour
             nextCard = m_currentCard;
         }
         KillCurrentMove();
+        // At the tag out's end the partner comes in.
+        if (tagOut && UFE.MyLevelManager != null)
+        {
+            UFE.MyLevelManager.NewTagOutKill3v3(this);
+            return;
+        }
         if (next != null && nextCard != null && UFE.IsRoundOn)
         {
             CastMove(next, nextCard, next.m_reversalType != eReversalResult.SUCCESS);

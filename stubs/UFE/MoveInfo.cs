@@ -50,6 +50,17 @@ public class MoveInfo : ScriptableObject
         else if (a_card.m_type == eMoveType.SWIPE || a_card.m_type == eMoveType.SWIPE_FAR) move.m_basicType = eBasicMoveType.T2T_ATTACK_SWIPE;
         else if (a_card.m_type == eMoveType.CHARGE) move.m_basicType = eBasicMoveType.CHARGE;
         else if (a_card.m_type == eMoveType.TAUNT) move.m_basicType = eBasicMoveType.TAUNT;
+        if (a_card.m_type == eMoveType.TAG_TRANSITION)
+        {
+            // A tag starts with its init (the other side may reverse it), then the fighter tags out.
+            move.m_reversalType = eReversalResult.INIT_1;
+            MoveInfo tagOut = ScriptableObject.CreateInstance<MoveInfo>();
+            tagOut.name = tagOut.moveName = a_card.m_name + " Out";
+            tagOut.m_basicType = eBasicMoveType.TAG_TRANSITION_OUT;
+            tagOut.m_reversalType = eReversalResult.SUCCESS;
+            move.followUp = tagOut;
+            return move;
+        }
         if (attack) move.hits = new Hit[] { NewHit(a_card, move.totalFrames / 2) };
         if (a_card.isSpecial())
         {
