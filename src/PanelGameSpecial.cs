@@ -290,8 +290,8 @@ public class PanelGameSpecial : PanelBase
 	private void OnSpecialReversal(eButton button, float time)
 	{
 		int i;
-		// For reversal buttons 08 to 10, every special highlight is hidden and only the matching
-		// player slot starts its reversal timer; any other button clears all timers.
+		// For the special buttons MOVE_1 to MOVE_3, every special highlight is hidden and only the
+		// matching player slot starts its reversal timer; any other button clears all timers.
 		if (button >= eButton.MOVE_1 && button <= eButton.MOVE_3) 
 		{
 			for (i=0; i<specialObjects.Count; i++) {

@@ -47,8 +47,8 @@ public class PanelPopupMoves : PopUpBase {
 				continue;
 			}
 
-			// Keeps only tiers strictly between NORMAL and WAR_RESULT; this relies on the enum's
-			// numeric order.
+			// Keeps only tiers strictly between BASIC and TAG_TRANSITION (the specials); this relies
+			// on the enum's numeric order.
 			if(item.Value.m_specialTier > eCardTier.BASIC && item.Value.m_specialTier < eCardTier.TAG_TRANSITION) {
 				cards.Add(item.Value);
 			}
