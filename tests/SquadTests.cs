@@ -7,21 +7,27 @@ using Xunit;
 public class SquadTests
 {
     [Fact]
-    public void TheRosterSortsAndOpensACharactersDetailsAndSynergies()
+    public void TheRosterFiltersSortsAndOpensACharactersDetailsAndSynergies()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         string o = GameWorld.RunStart(dir, "call PanelMenuEula OnButton_Accept", "wait 3", "call Nav_1 OnButton_Select", "wait 2", "screen",
-            "call PanelMenuFilterObject(Clone)/gridSort/1_Sort OnButton_Select", "wait 2", "screen",
+            "call PanelMenuFilterObject(Clone) OnButton_FilterToggle", "wait 1", "call objClassGrid/TECHNICAL OnButton_Select",
+            "call objFilterRarity/STAR_2 OnButton_Select", "wait 1", "screen", "call objFilterGender/FEMALE_ONLY OnButton_Select", "wait 1", "screen",
+            "call PanelMenuFilterObject(Clone) OnButton_FilterReset", "call PanelMenuFilterObject(Clone)/gridSort/1_Sort OnButton_Select", "wait 2", "screen",
             "call gridSquadUnowned/00_Select OnButton_Select", "wait 3", "screen", "call PanelMenuSquadInfoDetails OnButton_Synergy", "wait 2", "screen");
         string[] s = o.Split("> screen");
         Assert.Contains("[UIManager/panelSquad/panelSelect] PanelMenuSquadInfoSelect", s[1]);
         Assert.Contains("00_Select/objSquad/PanelMenuSquadListObject(Clone)/labelName: TITAN CROWE", s[1]);
-        Assert.Contains("00_Select/objSquad/PanelMenuSquadListObject(Clone)/labelName: REX CANNON", s[2]);
-        Assert.DoesNotContain("PanelMenuSquadInfoSelect", s[3]);
-        Assert.Contains("labelNameFirst: REX", s[3]);
-        Assert.Contains("labelRank: 1 / ", s[3]);
-        Assert.Contains("labelSelected: Outfits", s[3]);
-        Assert.Equal(2, Regex.Matches(s[4], "PanelPopupSynergyObject\\(Clone\\)/labelCharacter: ").Count);
+        // Technical two-star superstars, then of those the women: none.
+        Assert.Equal("TITAN CROWE VANCE RIDLEY", string.Join(" ", Regex.Matches(s[2], "ListObject\\(Clone\\)/labelName: (.*)").Select(m => m.Groups[1].Value)));
+        Assert.DoesNotContain("ListObject(Clone)/labelName: ", s[3]);
+        Assert.Contains("labelFilterEmpty: No superstars", s[3]);
+        Assert.Contains("00_Select/objSquad/PanelMenuSquadListObject(Clone)/labelName: REX CANNON", s[4]);
+        Assert.DoesNotContain("PanelMenuSquadInfoSelect", s[5]);
+        Assert.Contains("labelNameFirst: REX", s[5]);
+        Assert.Contains("labelRank: 1 / ", s[5]);
+        Assert.Contains("labelSelected: Outfits", s[5]);
+        Assert.Equal(2, Regex.Matches(s[6], "PanelPopupSynergyObject\\(Clone\\)/labelCharacter: ").Count);
     }
 
     [Fact]

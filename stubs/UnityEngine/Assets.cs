@@ -65,6 +65,9 @@ namespace UnityEngine
 				if (kind != null) t = typeof(Object).Assembly.GetType("UnityEngine." + kind) ?? t;
 			}
 			if (t == typeof(Object)) { Type so = ScriptType(file) ?? World.FindType(FileName(path)); if (so != null && typeof(ScriptableObject).IsAssignableFrom(so)) t = so; }
+			// A prefab's values (JSON named after its component's class) stand for the prefab, which an untyped load gives.
+			if (t == typeof(Object) && file != null && file.EndsWith(".json") && PrefabType(FileName(path)) != null)
+				t = typeof(GameObject);
 			if (t == typeof(TextAsset) || (t == typeof(Object) && file != null)) return file == null ? null : new TextAsset(File.ReadAllBytes(file));
 			if (typeof(ScriptableObject).IsAssignableFrom(t))
 			{

@@ -114,12 +114,32 @@ namespace UnityEngine
 			foreach (JProperty p in j.Properties())
 			{
 				FieldInfo f = Serial.Fields(o.GetType()).FirstOrDefault(x => x.Name == p.Name);
-				if (f == null) Debug.LogError("No field " + p.Name + " on " + o.GetType().Name);
+				// A path ("objClassGrid/BRAWLER") names an object in the prefab's groups, with the components it carries
+				// and their values.
+				if (f == null && p.Name.Contains("/") && p.Value is JObject parts)
+				{
+					GameObject g = Place(root, p.Name, null).go;
+					// It and its groups carry only what they are given: a search up from it (FindInParents) reaches the root.
+					for (Transform x = g.tr; x != root.tr; x = x.p) x.go.open = false;
+					Carry(g, parts, root);
+				}
+				else if (f == null) Debug.LogError("No field " + p.Name + " on " + o.GetType().Name);
 				else f.SetValue(o, Value(f.FieldType, f.GetValue(o), p.Value, root));
+			}
+		}
+		// An object's components, each by its class name with its values.
+		static void Carry(GameObject g, JObject parts, GameObject root)
+		{
+			foreach (JProperty q in parts.Properties())
+			{
+				Component c = World.AddComponent(g, World.FindType(q.Name), false);
+				Fill(c, 0);
+				Apply(c, (JObject)q.Value, root);
 			}
 		}
 		static object Value(Type t, object cur, JToken v, GameObject root)
 		{
+			if (v is JObject parts && cur is GameObject g) { Carry(g, parts, root); return g; }
 			if (v is JObject o) { cur = cur ?? Activator.CreateInstance(t, true); Apply(cur, o, root); return cur; }
 			if (v is JArray a && (t.IsArray || typeof(IList).IsAssignableFrom(t)))
 			{
@@ -130,16 +150,24 @@ namespace UnityEngine
 				Array r = Array.CreateInstance(e, l.Count); l.CopyTo(r, 0); return r;
 			}
 			// A path ("statDefense/labelDefense") places the field's object in the prefab's groups under the root.
-			if (v.Type == JTokenType.String && cur is Component m && ((string)v).Contains("/"))
+			if (v.Type == JTokenType.String && (cur is Component || cur is GameObject) && ((string)v).Contains("/"))
 			{
-				string[] p = ((string)v).Split('/');
-				Transform x = root.tr;
-				for (int i = 0; i < p.Length - 1; i++) x = x.kids.FirstOrDefault(k => k.go.name == p[i]) ?? Child(x.go, p[i]);
-				m.transform.SetParent(x, false); m.go.name = p[p.Length - 1];
-				return m;
+				Place(root, (string)v, (cur as GameObject)?.tr ?? ((Component)cur).transform);
+				return cur;
 			}
 			if (v.Type == JTokenType.String && typeof(Component).IsAssignableFrom(t)) return Within(root, World.FindType((string)v));
 			return v.ToObject(t, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings));
+		}
+		// The object at a path under the root: the given one moved there, else a new blank one; the groups on the way
+		// are found or made.
+		static Transform Place(GameObject root, string path, Transform m)
+		{
+			string[] p = path.Split('/');
+			Transform x = root.tr;
+			for (int i = 0; i < p.Length - 1; i++) x = x.kids.FirstOrDefault(k => k.go.name == p[i]) ?? Child(x.go, p[i]);
+			if (m == null) return Child(x.go, p[p.Length - 1]);
+			m.SetParent(x, false); m.go.name = p[p.Length - 1];
+			return m;
 		}
 		static Transform Child(GameObject host, string n)
 		{
