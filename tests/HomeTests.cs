@@ -44,13 +44,20 @@ public class HomeTests
         Assert.Contains(level, GameWorld.RunStart(dataDir, "screen"));
     }
 
+    // The feeds give the day's offer and the featured superstar, whose tap leads to the squad; the scan's screen opens and closes.
     [Fact]
-    public void TheNewsFeedShowsTheDaysOfferInText()
+    public void TheNewsFeedShowsTheDaysOfferInTextAndTheFeaturedSuperstar()
     {
         string day = DateTime.UtcNow.AddHours(-6).DayOfWeek.ToString();
-        string o = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "call panelEula OnButton_Accept", "wait 3", "screen");
-        Assert.Contains("featureNews/gridNews/00_Enemy/labelTitle: " + day + " Special", o);
-        Assert.Contains("labelSubtitle: Today's offer in the store", o);
-        Assert.DoesNotContain("k_NEWSFFED", o);
+        string[] s = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "call panelEula OnButton_Accept", "wait 3", "screen",
+            "call PanelMenuHome OnButton_ScanModel", "wait 2", "screen", "call PanelMenuTTL OnButton_Close", "wait 2",
+            "call PanelMenuHome OnButton_Character", "wait 2", "screen").Split("> screen");
+        Assert.Contains("featureNews/gridNews/00_Enemy/labelTitle: " + day + " Special", s[1]);
+        Assert.Contains("labelSubtitle: Today's offer in the store", s[1]);
+        Assert.DoesNotContain("k_NEWSFFED", s[1]);
+        Assert.Contains("featureCharacter/labelNameFirst: ", s[1]);
+        Assert.Contains("[UIManager/panelTTL] PanelMenuTTL", s[2]);
+        Assert.Contains("[UIManager/panelSquad] PanelMenuSquadInfo", s[3]);
+        Assert.DoesNotContain("Exception", string.Join("", s));
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the maker's SDK services: inbox (holds the messages the game gives it), pricing tool (holds the prices of src/Resources/PricingTool.json), local push notifications (kept in a list and logged), news feed (no feed server), location (off).
+// Stand-in for the maker's SDK services: inbox (holds the messages the game gives it), pricing tool (holds the prices of src/Resources/PricingTool.json), local push notifications (kept in a list and logged), news feed (the entries of src/Resources/NewsFeed.json), location (off).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -120,7 +120,11 @@ namespace ZalreLia.NewsFeedPlugin
 
     public static class NewsFeedManager
     {
-        public static void GetUpdatedNewsFeedList(Action<List<NewsFeed>> cb) { cb(new List<NewsFeed>()); }
+        public static void GetUpdatedNewsFeedList(Action<List<NewsFeed>> cb)
+        {
+            TextAsset t = Resources.Load<TextAsset>("NewsFeed");
+            cb(t == null ? new List<NewsFeed>() : JsonHelper.DeserializeObject<List<NewsFeed>>(t.text));
+        }
     }
 }
 
