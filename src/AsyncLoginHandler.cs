@@ -96,6 +96,8 @@ public class AsyncLoginHandler
         if (tag != NAME_TAG || nameCallback == null) return;
         Action a = nameCallback;
         nameCallback = null;
+        // The server has the name: the popup that asked for it is done.
+        PopupManager.GetInstance.GetPopup<PanelPopupLogin>()?.ClosePopup(true);
         a();
     }
 

@@ -128,7 +128,7 @@ public class GameManager : MonoBehaviour
     public EventData PvEEventData { get { return EventManager.PvEEvent; } }
     public EventData CurrentAllianceEvent { get { return EventManager.AllianceEvent; } }
     public bool IsNetworkAvailable { get { return m_isNetworkActive && IsNetworkConnected(); } }
-    public bool IsCommentaryOn { get { return AudioManager.Instance != null && !AudioManager.Instance.MuteCommentary; } }
+    public bool IsCommentaryOn { get { return Plugin("ENABLE_COMMENTARY", 1) == 1; } }
 
     void Awake()
     {

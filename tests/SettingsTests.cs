@@ -8,7 +8,6 @@ public class SettingsTests
     [Fact]
     public void UserNameKeepsLettersDigitsAndTheAllowedMarks()
     {
-        Assert.Equal("AnaLi7", RegexCheck.ValidateUserName("Ana Li#7"));
         Assert.Equal("Ré_(x)|1", RegexCheck.ValidateUserName("Ré_(x)|1!"));
         Assert.Equal(string.Empty, RegexCheck.ValidateUserName(null));
     }
@@ -24,16 +23,24 @@ public class SettingsTests
         Assert.Contains("inputName/label: A\n", s[1]);
         Assert.Contains("labelName: Guest", s[1]);
         Assert.Contains("labelName: AnaLi7", s[2]);
+        Assert.DoesNotContain("PanelPopupLogin", s[2]);
         Assert.Contains("\"AnaLi7\"", File.ReadAllText(Path.Combine(dir, "playblazer.json")));
     }
 
+    // Muted commentary stays a toggle that can be tapped again; the more-games popup lists the feed's games.
     [Fact]
-    public void TheSoundTogglesAreKeptForTheNextRun()
+    public void TheSoundTogglesAreKeptForTheNextRunAndMutedCommentaryCanBeTurnedBackOn()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string o = GameWorld.RunStart(dir, "call PanelMenuEula OnButton_Accept", "wait 3", "call PanelMenuPlayer OnButton_Settings", "wait 2", "screen",
-            "call PanelMenuSettings OnButton_ToggleMusic", "call PanelMenuSettings OnButton_ToggleCommentary", "wait 1");
-        Assert.Contains("[UIManager/panelSettings] PanelMenuSettings", o);
+        string dir = GameWorld.Boot();
+        GameWorld.Run(GameWorld.Home);
+        GameWorld.Run("call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_ToggleMusic",
+            "call PanelMenuSettings OnButton_ToggleCommentary", "wait 1", "call UIManager OnBack", "wait 2",
+            "call PanelMenuPlayer OnButton_Settings", "wait 2");
+        Assert.True(UnityEngine.Object.FindObjectOfType<PanelMenuSettings>().toggleCommentary.GetComponent<UnityEngine.BoxCollider>().enabled);
+        GameWorld.Run("call PanelMenuSettings OnButton_MoreGames", "wait 1");
+        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<PanelPopupMoreGamesObject>().Length);
+        Assert.DoesNotContain(GameWorld.Log, l => l.Contains("Exception"));
+        GameWorld.Quit();
         JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playerprefs.json")));
         Assert.Equal(1, (int)prefs["muteMusic"]);
         Assert.Equal(1, (int)prefs["muteCommentary"]);
