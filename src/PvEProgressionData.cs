@@ -773,15 +773,16 @@ public class PvEProgressionData
     }
     public void HandleNodeReward(bool bFromNodeSelect)
     {
-        // EMPTY_NODE and REWARD_BOX grant nothing here. FIGHT_EMPTY nodes, and coop nodes played
-        // from node select, grant the node reward. All other nodes grant fight shards and the
-        // reward of the current fight.
+        // EMPTY_NODE and REWARD_BOX grant nothing here. FIGHT_EMPTY and REWARD_ONLY nodes, and coop
+        // nodes played from node select, grant the node reward. All other nodes grant fight shards
+        // and the reward of the current fight.
         var currentNodeType = GameManager.Instance.CurrentEpisodeNode.m_nodeType;
         if (currentNodeType == eNodeType.EMPTY_NODE)
         {
             return;
         }
-        if ((currentNodeType == eNodeType.FIGHT_EMPTY) || (bFromNodeSelect && currentNodeType == eNodeType.ALLIANCE_COOP_NODE))
+        if ((currentNodeType == eNodeType.FIGHT_EMPTY || currentNodeType == eNodeType.REWARD_ONLY)
+            || (bFromNodeSelect && currentNodeType == eNodeType.ALLIANCE_COOP_NODE))
         {
             if (GameManager.Instance.CurrentEpisodeNode.m_nodeReward.ItemList != null && GameManager.Instance.CurrentEpisodeNode.m_nodeReward.ItemList.Count > 0)
             {
