@@ -79,6 +79,13 @@ public static class Program
 		if (a.Length < 2) { Console.WriteLine("usage: call OBJECT METHOD [ARG]"); return; }
 		GameObject g = Host.FindActive(a[0]);
 		if (g == null) { Console.WriteLine("no active object " + a[0]); return; }
+		// A tap reaches a button through its collider: one that the game turned off takes none.
+		Collider[] colliders = g.GetComponents<Collider>();
+		if (colliders.Length > 0 && !Array.Exists(colliders, c => c.enabled))
+		{
+			Console.WriteLine("no tap on " + a[0] + ": its collider is off");
+			return;
+		}
 		if (a.Length > 2) g.SendMessage(a[1], a[2]); else g.SendMessage(a[1]);
 	}
 
