@@ -6,61 +6,69 @@ using Xunit;
 
 public class EventTests
 {
-    // A registered player of level 4 opens the events, sees the server's PvE leagues and joins one.
-    [Fact]
-    public void TheEventListComesFromTheServersLeaguesAndAnEventLeadsToTeamSelect()
-    {
-        string dir = GameWorld.Registered("call PanelMenuEula OnButton_Accept", "wait 3");
-        string file = Path.Combine(dir, "playblazer.json");
+    // A node's fight, won by taps and a special: fight, results, back to the node map.
+    static readonly string[] FightWonByTaps = { "call PanelMenuSquadSelect OnButton_Fight", "wait 2", "call PanelGameInput OnButton_Tap", "wait 0.5",
+        "call PanelGameInput OnButton_Special3", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 5", "screen",
+        "call PanelGameResults OnButton_Continue", "wait 5", "screen" };
 
-        string o = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
-            "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen", "call Event_01 OnButton_Select", "wait 2", "screen");
-        Assert.Contains("labelInfo: Unlocks at level 3", o);
-        Assert.Contains("objEvents/Event_00/labelName: Daily Challenge", o);
-        Assert.Contains("objEvents/Event_01/labelName: Weekly Event", o);
-        Assert.Contains("[UIManager/panelSquadSelectTeam] PanelMenuSquadSelectTeam", o);
-        JObject user = (JObject)((JProperty)JObject.Parse(File.ReadAllText(file))["users"].First).Value;
-        Assert.Contains(((JObject)user["existingEvents"]).Properties(), p => p.Name.StartsWith("pve_event_") && ((string)p.Value).Contains("\"selected\":1"));
-    }
-    // A player of level 4 with a character from a loot case picks the given event's team: its node map, then the given commands.
-    static string dir;
-    static string NodeMap(string ev, params string[] then)
+    // A registered player with a character from a loot case opens the events (locked below level 3), goes up to level 4,
+    // sees the server's PvE leagues and picks the given event's team: its node map, then the given commands.
+    static string NodeMap(out string dir, string ev, params string[] then)
     {
         dir = GameWorld.Registered(GameWorld.OpenACase);
-        return GameWorld.RunStart(dir, new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        return GameWorld.RunStart(dir, new[] { "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen",
+            "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelMenuPlayer OnButton_Settings", "wait 2",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "call " + ev + " OnButton_Select", "wait 2",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen",
+            "call " + ev + " OnButton_Select", "wait 2",
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen" }.Concat(then).ToArray());
     }
-    // With a character in the team, the event's team select leads to its node map: the event's
-    // name and the nodes' opponents.
+    // The events open at their unlock level with the server's PvE leagues; with a character in the team, the event's
+    // team select leads to its node map (the event's name and the nodes' opponents) and the server keeps the event joined.
     [Fact]
-    public void AnEventsTeamSelectLeadsToItsNodeMap()
+    public void TheEventListComesFromTheServersLeaguesAndAnEventsTeamSelectLeadsToItsNodeMap()
     {
-        string o = NodeMap("Event_01");
-        Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", o);
-        Assert.Contains("labelEvent: Weekly Event", o);
-        Assert.Contains("objNodes/01_Node/gridFight/PanelMenuSquadObject(Clone)/labelName:", o);
-        Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", o);
-    }
-    // An event node's fight won by taps gives the event's shards and comes back to its node map, the shard counted;
-    // the next node shows its fight's rewards from the event's episode.
-    [Fact]
-    public void AnEventFightWonByTapsComesBackToItsNodeMapWithTheShard()
-    {
-        string[] s = System.Text.RegularExpressions.Regex.Split(NodeMap("Event_01", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
-            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5", "screen",
-            "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Rewards", "wait 1", "screen"), "\n> screen\n");
-        Assert.Contains("shardObject/labelCount: 0/20", s[1]);
-        Assert.Contains("gridRewards/Reward_0/labelInfo: Event shards", s[2]);
-        Assert.Contains("labelTitle: Fight rewards", s[4]);
-        Assert.Contains("gridEpisodeRewards/1_Reward/labelInfo: 150", s[4]);
+        string dir;
+        string[] s = NodeMap(out dir, "Event_01").Split("\n> screen\n");
+        Assert.Contains("labelInfo: Unlocks at level 3", s[1]);
+        Assert.Contains("objEvents/Event_00/labelName: Daily Challenge", s[2]);
+        Assert.Contains("objEvents/Event_01/labelName: Weekly Event", s[2]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
-        Assert.Contains("shardObject/labelCount: 1/20", s[3]);
-        Assert.DoesNotContain("PanelBlocker", s[3]);
+        Assert.Contains("labelEvent: Weekly Event", s[3]);
+        Assert.Contains("objNodes/01_Node/gridFight/PanelMenuSquadObject(Clone)/labelName:", s[3]);
+        Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", s[3]);
+        JObject user = (JObject)((JProperty)JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")))["users"].First).Value;
+        Assert.Contains(((JObject)user["existingEvents"]).Properties(), p => p.Name.StartsWith("pve_event_") && ((string)p.Value).Contains("\"selected\":1"));
+    }
+    // An event node's fight won by taps gives the event's shards and comes back to its node map, the shard counted; the next
+    // node shows its fight's rewards from the event's episode. With that node won too, the reward node credits its reward
+    // (the path reward popup) and opens node 3, whose tag fight comes next.
+    [Fact]
+    public void EventFightsWonByTapsComeBackToTheNodeMapAndItsRewardNodeCreditsItsRewardAndOpensTheNext()
+    {
+        string dir;
+        string[] s = NodeMap(out dir, "Event_01", new[] { "call objNodes/00_Node OnButton_Select", "wait 3" }.Concat(FightWonByTaps)
+            .Concat(new[] { "call objNodes/01_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Rewards", "wait 1", "screen",
+                "call PanelPopupRewards OnButton_Close", "wait 1" }).Concat(FightWonByTaps)
+            .Concat(new[] { "call objNodes/02_Node OnButton_Select", "wait 3", "screen", "call PanelPopupItemReward OnButton_Close", "wait 3",
+                "call objNodes/03_Node OnButton_Select", "wait 3", "screen" }).ToArray()).Split("\n> screen\n");
+        Assert.Contains("gridRewards/Reward_0/labelInfo: Event shards", s[4]);
+        Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[5]);
+        Assert.Contains("shardObject/labelCount: 1/20", s[5]);
+        Assert.DoesNotContain("PanelBlocker", s[5]);
+        Assert.Contains("labelTitle: Fight rewards", s[6]);
+        Assert.Contains("gridEpisodeRewards/1_Reward/labelInfo: 150", s[6]);
+        Assert.Contains("shardObject/labelCount: 2/20", s[8]);
+        int gold = int.Parse(System.Text.RegularExpressions.Regex.Match(s[8], "labelSoftCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+        int cash = int.Parse(System.Text.RegularExpressions.Regex.Match(s[8], "labelHardCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+        Assert.Contains("PanelPopupItemReward\n  labelTitle: PATH REWARD\n", s[9]);
+        Assert.Contains("[UIManager/panelSquadSelect] PanelMenuSquadSelect", s[10]);
+        Assert.Contains("[UIManager/panelSquadSelect/panelTag] PanelBase", s[10]);
+        Assert.Contains("gridVSTag/1_Versus/objSquad/PanelMenuSquadObject(Clone)/labelName:", s[10]);
+        JObject user = (JObject)((JProperty)JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")))["users"].First).Value;
+        Assert.Equal(gold + 250, (int)user["wallet"]["currency_1"]);
+        Assert.Equal(cash + 2, (int)user["wallet"]["currency_2"]);
     }
     // A clanless player on the co-op event's node map is put into a clan by the server's user-grouped league; a co-op node
     // fight won by taps deals the target's health as the event's score: the league's leaderboard keeps it, the results lead
@@ -68,13 +76,14 @@ public class EventTests
     [Fact]
     public void ACoopEventPutsThePlayerIntoAClanAndAWonNodeFightScores()
     {
-        string[] s = NodeMap("Event_02", "wait 12", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
+        string dir;
+        string[] s = NodeMap(out dir, "Event_02", "wait 12", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
             "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5",
             "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "screen").Split("\n> screen\n");
-        Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 60 / 60", s[1]);
-        Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 0\n", s[2]);
-        Assert.DoesNotContain("PanelMenuSquadSelect", s[2]);
-        Assert.Contains("objVS/Versus/labelHealth: 120 / 120", s[3]);
+        Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 60 / 60", s[3]);
+        Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 0\n", s[4]);
+        Assert.DoesNotContain("PanelMenuSquadSelect", s[4]);
+        Assert.Contains("objVS/Versus/labelHealth: 120 / 120", s[5]);
         JObject server = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")));
         JProperty user = (JProperty)server["users"].First;
         JToken clan = server["clans"][(string)user.Value["clan"]];

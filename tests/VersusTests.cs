@@ -7,48 +7,63 @@ using Xunit;
 
 public class VersusTests
 {
-    // Versus opens at its unlock level with the modes, the server's tag event and the season's
-    // milestones; 1v1 leads to team select at the balancing's find cost.
+    // Versus opens at its unlock level with the modes, the server's tag event and the season's milestones; with a character
+    // owned and another profile on the server, 1v1 leads to team select at the balancing's find cost, a tap on a character
+    // already in the team shows its info, and finding a match debits the find cost and shows that profile as the opponent.
     [Fact]
-    public void VersusListsItsModesAndSeasonAndOneVersusOneLeadsToTeamSelectAtItsCost()
+    public void VersusListsItsModesAndFindingAOneVersusOneMatchTakesItsCostAndNamesTheServersOtherProfile()
     {
-        string dir = GameWorld.Registered("call PanelMenuEula OnButton_Accept", "wait 3");
-
-        string o = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 2", "screen",
+        string dir = WithAnotherProfile();
+        string[] s = Regex.Split(GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 2", "screen",
             "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelMenuPlayer OnButton_Settings", "wait 2",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
-            "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "screen", "call Mode_00 OnButton_Select", "wait 3", "screen");
-        Assert.Contains("labelInfo: Unlocks at level 4", o);
-        Assert.Contains("objModes/Mode_00/labelName: 1 vs 1", o);
-        Assert.Contains("objModes/Mode_01/labelName: Rivals", o);
-        Assert.Contains("objModes/Event_00/labelName: Tag Team Showdown", o);
-        Assert.Contains("barMilestone/PanelMenuVersusSeasonMilestoneObject(Clone)/labelRespect: 300", o);
-        Assert.Contains("[UIManager/panelSquadSelectTeam] PanelMenuSquadSelectTeam", o);
-        Assert.Contains("labelCost: 50", o); // m_PvP_1v1_Config.FindCostAmount
-    }
-    // With a character owned and another profile on the server, finding a 1v1 match debits the
-    // find cost and shows that profile as the opponent.
-    [Fact]
-    public void FindingAOneVersusOneMatchTakesItsCostAndNamesTheServersOtherProfile()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string file = Path.Combine(dir, "playblazer.json");
-        JObject server = SignedInWithACharacter(dir);
-        JObject other = (JObject)((JProperty)server["users"].First).Value.DeepClone();
-        other["userName"] = "rival_ann"; other["name"] = "Ann Rival"; other["deviceID"] = "other";
-        server["users"]["rival_ann"] = other;
-        File.WriteAllText(file, server.ToString());
-
-        string[] s = Regex.Split(GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_00 OnButton_Select", "wait 3",
-            "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "screen",
+            "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "screen", "call Mode_00 OnButton_Select", "wait 3",
+            "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1",
+            "call gridTeam/0_Team OnButton_Select", "wait 1", "screen", "call PanelPopupTeamInfo OnButton_Close", "wait 1",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen"), "\n> screen\n");
-        int before = int.Parse(Regex.Match(s[1], "labelSoftCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
-        Assert.Contains("labelSoftCurrency: " + (before - 50).ToString("N0"), s[2]);
-        Assert.Contains("labelOpponentName: Ann Rival", s[2]);
-        Assert.Contains("labelFindCost: 50", s[2]);
+        Assert.Contains("labelInfo: Unlocks at level 4", s[1]);
+        Assert.Contains("objModes/Mode_00/labelName: 1 vs 1", s[2]);
+        Assert.Contains("objModes/Mode_01/labelName: Rivals", s[2]);
+        Assert.Contains("objModes/Event_00/labelName: Tag Team Showdown", s[2]);
+        Assert.Contains("barMilestone/PanelMenuVersusSeasonMilestoneObject(Clone)/labelRespect: 300", s[2]);
+        Assert.Contains("[UIManager/panelSquadSelectTeam] PanelMenuSquadSelectTeam", s[3]);
+        Assert.Contains("labelCost: 50", s[3]); // m_PvP_1v1_Config.FindCostAmount
+        Assert.Contains("PanelPopupTeamInfo\n  labelTitle: ACE MARLOW\n", s[3]);
+        int before = int.Parse(Regex.Match(s[3], "labelSoftCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+        Assert.Contains("labelSoftCurrency: " + (before - 50).ToString("N0"), s[4]);
+        Assert.Contains("labelOpponentName: Ann Rival", s[4]);
+        Assert.Contains("labelFindCost: 50", s[4]);
+    }
+    // With a second character bought for gold and another profile on the server, the upcoming tag event's card takes no
+    // tap; the running one's team of two finds that profile as a two-character opponent at the tag find cost, the match is
+    // fought as a tag fight (both sides' pairs on the fight screen) to its result, and the next match screen counts it.
+    [Fact]
+    public void ATagMatchIsFoundWithATwoCharacterOpponentAndFoughtToItsCountedResult()
+    {
+        string dir = WithAnotherProfile(BuyASecondCharacter);
+        string[] team = { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
+            "call gridTeam/1_Team OnButton_Select", "call 02_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "screen",
+            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen" };
+        string o = GameWorld.RunStart(dir, new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Event_01 OnButton_Select", "wait 2", "screen",
+            "call Event_00 OnButton_Select", "wait 3" }.Concat(team).Concat(new[] { "call PanelMenuVersusMatch OnButton_Accept", "wait 3",
+            "call PanelMenuSquadSelect OnButton_Fight", "wait 2", "screen", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3",
+            "wait 12", "screen", "call PanelGameResults OnButton_Continue", "wait 5", "call PanelPopupUpgradeOffer OnButton_Close", "wait 1",
+            "call PanelMenuVersusProgress OnButton_Next", "wait 3" }).Concat(team).ToArray());
+        string[] s = Regex.Split(o, "\n> screen\n");
+        Assert.DoesNotContain("] PanelMenuSquadSelectTeam", s[1]);
+        Assert.Contains("labelCost: 50", s[2]); // m_PvP_Tag_Config.FindCostAmount
+        int before = int.Parse(Regex.Match(s[2], "labelSoftCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+        Assert.Contains("labelSoftCurrency: " + (before - 50).ToString("N0"), s[3]);
+        Assert.Contains("labelOpponentName: Ann Rival", s[3]);
+        Assert.Contains("gridSquadOpponent/Squad_01/labelName:", s[3]);
+        Assert.Contains("playerTagObjs_1/labelName:", s[4]);
+        Assert.Contains("opponentTagObjs_1/labelName:", s[4]);
+        Assert.Matches("PvP_Fight_End: [^\n]*\\|Tag\\|pvp_event_[^\n]*;(Win|Loss);", o);
+        Assert.Contains("] PanelGameResults\n", s[5]);
+        Assert.Matches("labelPlayerWinRate: (1 - 0|0 - 1)\n", s[7]);
     }
     // With no other profile on the server, a rivals search finds the server's bot, builds its
     // defense (one character a slot of its level, drawn from the player's level and the next) and shows it on the match screen.
@@ -71,9 +86,7 @@ public class VersusTests
     public void ARivalsFightWonByTapsOpensTheNextNode()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        File.WriteAllText(Path.Combine(dir, "playblazer.json"), SignedInWithACharacter(dir, "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
-            "call gridNav/02_Nav OnButton_Select", "wait 3", "call objGroups/01_Group/gridItems/01_Item OnButton_Purchase", "wait 1",
-            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup").ToString());
+        File.WriteAllText(Path.Combine(dir, "playblazer.json"), SignedInWithACharacter(dir, BuyASecondCharacter).ToString());
         string[] s = Regex.Split(GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_01 OnButton_Select", "wait 3", "call 00_Defense OnButton_Select", "wait 2",
@@ -91,17 +104,22 @@ public class VersusTests
         Assert.Contains("gridRewards/Reward_0/labelInfo: Versus shards", s[3]);
         Assert.Contains("[UIManager/panelSquadSelect] PanelMenuSquadSelect\n", s[4]);
     }
-    // A tap on a character already in the versus team opens its info popup (its star row shown, its hero badge hidden).
-    [Fact]
-    public void ATapOnAVersusTeamMemberShowsItsInfo()
+    // The store's character for gold bought, its reward closed.
+    static readonly string[] BuyASecondCharacter = { "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
+        "call gridNav/02_Nav OnButton_Select", "wait 3", "call objGroups/01_Group/gridItems/01_Item OnButton_Purchase", "wait 1",
+        "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup" };
+
+    // A fresh data folder with a signed-in player who owns a character (and what the given commands add), and another
+    // profile, Ann Rival, a copy of that player, on the server.
+    static string WithAnotherProfile(params string[] more)
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        File.WriteAllText(Path.Combine(dir, "playblazer.json"), SignedInWithACharacter(dir).ToString());
-        string o = GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_00 OnButton_Select", "wait 3", "call gridTeam/0_Team OnButton_Select",
-            "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call gridTeam/0_Team OnButton_Select", "wait 1", "screen");
-        Assert.Contains("PanelPopupTeamInfo\n  labelTitle: ACE MARLOW\n", o);
+        JObject server = SignedInWithACharacter(dir, more);
+        JObject other = (JObject)((JProperty)server["users"].First).Value.DeepClone();
+        other["userName"] = "rival_ann"; other["name"] = "Ann Rival"; other["deviceID"] = "other";
+        server["users"]["rival_ann"] = other;
+        File.WriteAllText(Path.Combine(dir, "playblazer.json"), server.ToString());
+        return dir;
     }
 
     // A player who owns a character (bought and opened from the store) and is signed in.
