@@ -487,7 +487,7 @@ public class AllianceEventProgressionData : PvEProgressionData
                             LevelManager.Instance.SavePlayerHealth(true);
                             LevelManager.Instance.SaveOpponentHealth(true);
                         }
-                        HandleNodeReward(bFromNodeSelectScreen);
+                        HandleAllianceNodeReward(bFromNodeSelectScreen);
                         GameManager.Instance.MySaveData.Save(true);
                     }
                 }
