@@ -75,16 +75,21 @@ public class StoreTests
         File.WriteAllText(file, prefs.ToString());
         string[] toOffers = { "call PanelPopupBrandEvent OnButton_Close", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
             "call gridNav/04_Nav OnButton_Select", "wait 3", "screen" };
+        // The tiles are the store's own, by the item's kind: the day's offer differs by weekday, so each is found by its title.
+        string listed = GameWorld.RunStart(dir, toOffers);
+        string offer = Regex.Match(listed, @"gridItems/(\d\d_Item)/labelTitle: Offer store loot").Groups[1].Value;
+        string daily = Regex.Match(listed, @"gridItems/(\d\d_Item)/labelTitle: Daily offer").Groups[1].Value;
+        Assert.NotEqual("", offer);
+        Assert.NotEqual("", daily);
         string[] s = GameWorld.RunStart(dir, toOffers.Concat(new[] {
-            "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
-            "call objGroups/00_Group/gridItems/06_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
-            "wait 1", "screen" }).ToArray()).Split("\n> screen\n");
-        Assert.Contains("gridItems/00_Item/labelTitle: Offer store loot", s[1]);
-        Assert.Contains("gridItems/06_Item/labelTitle: Daily offer", s[1]);
+            "call objGroups/00_Group/gridItems/" + offer + " OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
+            "call PanelPopupItemReward ClosePopup", "call objGroups/00_Group/gridItems/" + daily + " OnButton_Purchase",
+            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup", "wait 1", "screen" }).ToArray())
+            .Split("\n> screen\n");
         string next = GameWorld.RunStart(dir, toOffers);
         foreach (string screen in new[] { s[2], next.Substring(next.LastIndexOf("> screen", StringComparison.Ordinal)) })
         {
-            Assert.Contains("gridItems/05_Item/labelTitle: Bundle subscription", screen);
+            Assert.Contains("labelTitle: Bundle subscription", screen);
             Assert.DoesNotContain("Offer store loot", screen);
             Assert.DoesNotContain("Daily offer", screen);
         }

@@ -55,6 +55,9 @@ public static class UFE
         config.currentRound = 1;
         config.selectedStage = config.stages[0];
         roundBegun = roundOver = paused = false;
+        // Each fight draws its chances from the same seed, so that its course follows only its fighters and
+        // inputs, whatever the menus drew before it.
+        Random.InitState(0);
         if (root != null) Object.Destroy(root);
         root = new GameObject("UFE");
         p1Controller = root.AddComponent<UFEController>();
