@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -19,14 +20,9 @@ public class FightTests
         "call PanelPopupItemReward ClosePopup"
     };
 
-    // Taps and the shared special until the opponent is down, then the results' continue back to the node map.
-    static readonly string[] WinAndContinue =
-    {
-        "wait 2", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3",
-        "wait 3", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3",
-        "wait 3", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3",
-        "wait 6", "call PanelGameResults OnButton_Continue", "wait 5"
-    };
+    // The fight won, then the results' continue back to the node map.
+    static readonly string[] WinAndContinue = new[] { "wait 2" }.Concat(GameWorld.Win)
+        .Concat(new[] { "call PanelGameResults OnButton_Continue", "wait 5" }).ToArray();
 
     // From a fresh start: a loot case gives a character, who is picked for story's first node; the fight starts and runs the given commands.
     static string[] Fight(string dataDir, params string[] fight)
@@ -105,22 +101,22 @@ public class FightTests
         c.AddRange(WinAndContinue);
         c.AddRange(new[] { "call objNodes/02_Node OnButton_Select", "wait 3", "call PanelPopupItemReward ClosePopup", "wait 2",
             "call objNodes/03_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "screen",
-            "wait 2", "call PanelGameInput OnButton_Tag", "wait 2", "screen", "wait 6", "screen", "wait 20", "screen" });
+            "wait 2", "call PanelGameInput OnButton_Tag", "wait 2", "screen", "wait 3", "screen", "wait 20", "screen" });
         string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), start, new[] {
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
             "call gridTeam/1_Team OnButton_Select", "call 02_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList" }, c.ToArray());
         Assert.Equal(6, s.Length);
         Assert.Contains(";Win;", s[1]);
-        Assert.Contains("SEO0_EP0_NODE3|EASY;AjStyles|STAR_1,TripleH|STAR_1;", s[1]);
-        // Ace Marlow fights first, Titan Crowe waits with the health the earlier nodes left him.
-        Assert.Contains("playerTagObjs_0/labelName: Ace Marlow\n  playerTagObjs_0/labelHealth: 100%", s[2]);
-        Assert.Contains("playerTagObjs_1/labelName: Titan Crowe\n  playerTagObjs_1/labelHealth: 71%", s[2]);
-        // Tagged in, Titan Crowe fights on his own health (71%, hit once since); Ace Marlow keeps his.
-        Assert.Contains("playerObj/labelHealth: 58%", s[3]);
-        Assert.Contains("playerTagObjs_0/labelHealth: 80%", s[3]);
-        // Knocked out, he is replaced by Ace Marlow, and the fight goes on.
+        Assert.Contains("SEO0_EP0_NODE3|EASY;TripleH|STAR_1,AjStyles|STAR_1;", s[1]);
+        // Titan Crowe fights first, Ace Marlow waits with the health node 1 left him.
+        Assert.Contains("playerTagObjs_0/labelName: Titan Crowe\n  playerTagObjs_0/labelHealth: 74%", s[2]);
+        Assert.Contains("playerTagObjs_1/labelName: Ace Marlow\n  playerTagObjs_1/labelHealth: 54%", s[2]);
+        // Tagged in, Ace Marlow fights on his own health (54%, hit once since); Titan Crowe keeps his.
+        Assert.Contains("playerObj/labelHealth: 41%", s[3]);
+        Assert.Contains("playerTagObjs_0/labelHealth: 65%", s[3]);
+        // Knocked out, he is replaced by Titan Crowe, and the fight goes on.
         Assert.Contains("playerTagObjs_1/labelHealth: 0%", s[4]);
-        Assert.Contains("playerObj/labelHealth: 67%", s[4]);
+        Assert.Contains("playerObj/labelHealth: 65%", s[4]);
         // Both down: the defeat, with no rewards of the wins before it.
         Assert.Contains(";Loss;", s[4]);
         Assert.Contains("objDefeat/labelDefeat: Defeat! Try the node again.", s[5]);
@@ -128,12 +124,12 @@ public class FightTests
     }
 
     [Fact]
-    public void AStoryFightWonByTapsGivesItsRewardsAndTheNodeMapKeepsTheProgress()
+    public void AStoryFightWonGivesItsRewardsAndTheNodeMapKeepsTheProgress()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         List<string> c = new List<string> { "wait 2" };
-        for (int i = 0; i < 11; i++) c.AddRange(new[] { "call PanelGameInput OnButton_Tap", "wait 0.5" });
-        c.AddRange(new[] { "wait 5", "screen", "call PanelGameResults OnButton_Continue", "wait 5", "screen" });
+        c.AddRange(GameWorld.Win);
+        c.AddRange(new[] { "screen", "call PanelGameResults OnButton_Continue", "wait 5", "screen" });
         string[] s = Fight(dataDir, c.ToArray());
         Assert.Equal(4, s.Length);
         Assert.Contains("playerTagObjs_0/labelName: Ace Marlow", s[1]);

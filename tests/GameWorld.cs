@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +38,10 @@ public static class GameWorld
 
     // From a fresh start to the home screen, as a new player gets there.
     public static readonly string[] Home = { "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close", "wait 1" };
+
+    // A fight's inputs that win it: taps and the shared special, six times over, then the fight's end.
+    public static readonly string[] Win = Enumerable.Repeat(new[] { "call PanelGameInput OnButton_Tap", "wait 0.3", "call PanelGameInput OnButton_Tap", "wait 0.3",
+        "call PanelGameInput OnButton_Special3", "wait 1" }, 6).SelectMany(x => x).Append("wait 5").ToArray();
 
     // From a fresh start: the EULA, the store's one-star loot case bought and opened (it gives a character), its reward closed.
     public static readonly string[] OpenACase = { "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close",
