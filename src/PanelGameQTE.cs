@@ -1,16 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// The quick-time panel of pins and submissions; tells the level which submission is running.
+/// The quick-time panel of pins and submissions; tells the level which submission is running. Its
+/// pin swing shows only while a pin runs.
 /// </summary>
 public class PanelGameQTE : PanelBase
 {
     public static System.Action<PanelGameQTEMatch> OnQTESubmissionActiveEvent;
     public GameObject panelSwing;
-    public PanelGameQTEMatch panelMatch;
 
-    public void ShowSubmission(bool a_show)
+    public override void PrepareEnablePanel(bool instant)
     {
-        if (OnQTESubmissionActiveEvent != null) OnQTESubmissionActiveEvent(a_show ? panelMatch : null);
+        panelSwing.SetActive(false);
     }
 }

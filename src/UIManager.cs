@@ -82,11 +82,10 @@ public class UIManager : MonoBehaviour
     public PanelGameNotification panelGameNotification;
     public PanelGamePauseNew panelGamePause;
     public PanelGameResults panelGameResults;
+    public PanelGameQTE panelGameQTE;
 
     private bool _navigation;
-    private bool _background;
     private bool _nodeSelectChat;
-    private MenuManager.CameraState _camera = MenuManager.CameraState.NONE;
     private int _menuSubstate;
     private bool _panelsReady;
     private PopUpBase _quitPopup;
@@ -133,6 +132,8 @@ public class UIManager : MonoBehaviour
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape)) OnBack();
+        // The intro goes once the player has touched it.
+        if (IntroComplete && panelIntro != null && panelIntro.Active) panelIntro.Disable(false);
     }
 
     /// <summary>
@@ -259,7 +260,7 @@ public class UIManager : MonoBehaviour
             panelSocial, panelSettings, panelEnergy, panelTTL, panelEpisodeSelect, panelNodeSelect, panelNodeSelectChat,
             panelSquadSelect, panelSquadSelectTeam,
             panelBattleGroupSelect, panelNarration, panelTutorial, panelTutorialProgress, panelQuestProgress, panelTooltip, panelNotification,
-            panelAchDisplay, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause, panelGameResults };
+            panelAchDisplay, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause, panelGameResults, panelGameQTE };
         foreach (PanelBase p in all) if (p != null) list.Add(p);
         return list;
     }
@@ -280,7 +281,8 @@ public class UIManager : MonoBehaviour
     // The fight's panels read the fight being played: they start when the fight shows them.
     bool IsGamePanel(PanelBase p)
     {
-        return p == panelGameInput || p == panelGamePlayer || p == panelGameSpecial || p == panelGameNotification || p == panelGamePause || p == panelGameResults;
+        return p == panelGameInput || p == panelGamePlayer || p == panelGameSpecial || p == panelGameNotification || p == panelGamePause || p == panelGameResults
+            || p == panelGameQTE;
     }
 
     PanelBase GetMenuPanel(MenuState s)
@@ -347,14 +349,19 @@ public class UIManager : MonoBehaviour
         InitializePanels();
         State = UIState.MENU;
         StateGame = StateGamePrev = GameState.NULL;
-        foreach (PanelBase p in new PanelBase[] { panelSplash, panelLoading, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause, panelGameResults })
+        foreach (PanelBase p in new PanelBase[] { panelSplash, panelLoading, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause,
+            panelGameResults, panelGameQTE })
             if (p != null && p.Active) p.Disable(true);
         MakeGamePanels(false);
         if (panelPlayer != null) panelPlayer.Enable(true);
         ToggleNavigation(true, true);
         ToggleBackground(true, true);
-        // Back from a fight, the menu it was started from (its node map) comes again.
-        MenuState back = StateMenuPrev == MenuState.NULL ? MenuState.HOME : StateMenuPrev;
+        // A launch after the first shows the intro over the menu until the player touches it.
+        if (!IntroComplete && panelIntro != null) panelIntro.Enable(false);
+        // Back from a fight, the menu it was started from (its node map) comes again; the first
+        // fight, which no menu started, is story's first node.
+        MenuState back = StateMenuPrev != MenuState.NULL ? StateMenuPrev
+            : GameManager.Instance.CurrentMode == eGameMode.STORY_MODE ? MenuState.STORY : MenuState.HOME;
         StateMenu = MenuState.NULL;
         // The events panel picks its node map up again while the menu is still hidden.
         if (back == MenuState.EVENTS)
@@ -391,6 +398,7 @@ public class UIManager : MonoBehaviour
         if (panelGameInput != null) panelGameInput.Enable(true);
         if (panelGameSpecial != null) panelGameSpecial.Enable(true);
         if (panelGameNotification != null) panelGameNotification.Enable(true);
+        if (panelGameQTE != null) panelGameQTE.Enable(true);
     }
 
     /// <summary>
@@ -465,20 +473,13 @@ public class UIManager : MonoBehaviour
         else if (panelNavigation.Active) panelNavigation.Disable(instant);
     }
 
-    public void ToggleNavigation(bool on)
-    {
-        ToggleNavigation(on, false);
-    }
-
     public void ToggleBackground(bool enable, bool canReturn = false)
     {
-        _background = enable;
         if (_pnlMainBG != null) _pnlMainBG.cachedGameObject.SetActive(enable);
     }
 
     public void ToggleCamera(MenuManager.CameraState state)
     {
-        _camera = state;
         if (MenuManager.Instance != null) MenuManager.Instance.SetCamera(state);
     }
 

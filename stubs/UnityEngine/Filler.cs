@@ -149,11 +149,13 @@ namespace UnityEngine
 				if (!t.IsArray) return l;
 				Array r = Array.CreateInstance(e, l.Count); l.CopyTo(r, 0); return r;
 			}
-			// A path ("statDefense/labelDefense") places the field's object in the prefab's groups under the root.
-			if (v.Type == JTokenType.String && (cur is Component || cur is GameObject) && ((string)v).Contains("/"))
+			// A path ("statDefense/labelDefense") places the field's object in the prefab's groups under the root; in a
+			// list, each path is one more object.
+			bool part = cur == null && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t));
+			if (v.Type == JTokenType.String && (cur is Component || cur is GameObject || part) && ((string)v).Contains("/"))
 			{
-				Place(root, (string)v, (cur as GameObject)?.tr ?? ((Component)cur).transform);
-				return cur;
+				Transform x = Place(root, (string)v, part ? null : (cur as GameObject)?.tr ?? ((Component)cur).transform);
+				return part ? Part(t, x) : cur;
 			}
 			if (v.Type == JTokenType.String && typeof(Component).IsAssignableFrom(t)) return Within(root, World.FindType((string)v));
 			return v.ToObject(t, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings));
@@ -168,6 +170,14 @@ namespace UnityEngine
 			if (m == null) return Child(x.go, p[p.Length - 1]);
 			m.SetParent(x, false); m.go.name = p[p.Length - 1];
 			return m;
+		}
+		// A list's part at its path: the object itself, or the component added to it, filled and awake.
+		static object Part(Type t, Transform k)
+		{
+			if (t == typeof(GameObject)) return k.go;
+			Component c = World.AddComponent(k.go, t, false);
+			if (c != null) { Fill(c); if (k.go.activeInHierarchy) World.Awaken(c); }
+			return c;
 		}
 		static Transform Child(GameObject host, string n)
 		{
