@@ -369,6 +369,12 @@ public class IAPManager : MonoBehaviour
             if (productList.Count > 0)
             {
                 waitingForCallback = true;
+                // The store answers each subscription's state.
+                IAPController.CheckSubscriptions(new List<string>(productList.Keys), delegate (Dictionary<string, RGIAPErrorCodes> states)
+                {
+                    foreach (KeyValuePair<string, RGIAPErrorCodes> state in states) subscriptionStatusList[state.Key] = state.Value;
+                    waitingForCallback = false;
+                });
             }
             
             while (waitingForCallback)

@@ -68,6 +68,14 @@ namespace ZalreLia.Billing
             return id != null && types.TryGetValue(id, out t) ? t : RGPurchaseType.Unrestricted;
         }
 
+        // The store's answer on each subscription: with no store, none is subscribed.
+        public static void CheckSubscriptions(List<string> ids, Action<Dictionary<string, RGIAPErrorCodes>> done)
+        {
+            Dictionary<string, RGIAPErrorCodes> states = new Dictionary<string, RGIAPErrorCodes>();
+            foreach (string id in ids) states[id] = RGIAPErrorCodes.BILLING_UNAVAILABLE;
+            done(states);
+        }
+
         public static void PurchaseItem(string id, RGPurchaseType type, string payload)
         {
             SKUDetails sku;
