@@ -274,7 +274,13 @@ public class GameManager : MonoBehaviour
             UIManager.IntroComplete = true;
         }
         MyPlayerData.IsEulaAccepted = true;
-        AttemptChangeState(eGameState.MENU);
+        // A new player's first fight comes before the menu, as the tutorial sets it up.
+        if (!m_progressionData.TutorialData.GetTutorialComplete(eTutorial.GAMEPLAY_1))
+        {
+            GetComponent<TutorialManager>().InitGameplayTutorial(eTutorial.GAMEPLAY_1);
+            AttemptChangeState(eGameState.GAME);
+        }
+        else AttemptChangeState(eGameState.MENU);
     }
 
     /// <summary>

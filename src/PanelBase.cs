@@ -16,9 +16,11 @@ public class PanelBase : MonoBehaviour
     private bool _inTransition;
     private bool _initialized;
     private Coroutine _transition;
+    private float _transitionEnd;
 
     public bool Active { get { return _active; } }
-    public bool InTransition { get { return _inTransition; } }
+    // A panel's own StopAllCoroutines stops the transition's coroutine too; its time still ends it.
+    public bool InTransition { get { return _inTransition && Time.realtimeSinceStartup < _transitionEnd; } }
     public bool Init { get { return _initialized; } }
 
     public virtual void InitializePanel() { }
@@ -62,6 +64,7 @@ public class PanelBase : MonoBehaviour
         else
         {
             _inTransition = true;
+            _transitionEnd = Time.realtimeSinceStartup + delayOn;
             _transition = StartCoroutine(TransitionOn());
         }
     }
@@ -80,6 +83,7 @@ public class PanelBase : MonoBehaviour
         else
         {
             _inTransition = true;
+            _transitionEnd = Time.realtimeSinceStartup + delayOff;
             _transition = StartCoroutine(TransitionOff());
         }
     }

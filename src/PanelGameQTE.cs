@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The quick-time panel of pins and submissions; tells the level which submission is running.
+/// The quick-time panel of pins and submissions; tells the level which submission is running. Its
+/// pin swing shows only while a pin runs.
 /// </summary>
 public class PanelGameQTE : PanelBase
 {
@@ -12,5 +13,10 @@ public class PanelGameQTE : PanelBase
     public void ShowSubmission(bool a_show)
     {
         if (OnQTESubmissionActiveEvent != null) OnQTESubmissionActiveEvent(a_show ? panelMatch : null);
+    }
+
+    public override void PrepareEnablePanel(bool instant)
+    {
+        panelSwing.SetActive(false);
     }
 }

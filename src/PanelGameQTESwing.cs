@@ -10,15 +10,21 @@ public class PanelGameQTESwing : MonoBehaviour
     public bool tutorialFail;
     public float middleZone = 0.15f;
     bool m_tutorialPin, m_set;
-    float m_value;
+    float m_value, m_time;
 
     public void SetTutorialPin(bool a_on) { m_tutorialPin = a_on; m_set = false; }
     public bool GetMeterSet() { return m_set; }
     public bool GetMeterMiddle() { return Mathf.Abs(m_value - 0.5f) <= middleZone; }
 
+    // The next count of the pin: the marker swings again from its start.
+    public void ResetMeter() { m_set = false; m_time = m_value = 0f; }
+
     void Update()
     {
-        if (!m_set) m_value = Mathf.PingPong(Time.time, 1f);
+        // In the tutorial's pin the marker waits in the middle zone for the tap.
+        if (m_set || (m_tutorialPin && GetMeterMiddle())) return;
+        m_time += Time.deltaTime;
+        m_value = Mathf.PingPong(m_time, 1f);
     }
 
     public void OnButton_Set()

@@ -73,7 +73,7 @@ public class RalletecRandomAI : AbstractInputController
     public void TakeDecisionForOpponentStun() { m_nextDecision = 0f; }
 
     public void TutorialAttack() { Cast(eMoveType.TAP); }
-    public void TutorialChargeAttack() { Cast(eMoveType.CHARGE); }
+    public void TutorialChargeAttack() { StartCoroutine(ChargedSpecial()); }
     public void TutorialMoveForward() { Cast(eMoveType.DASH_FOWARD); }
 
     void Update()
@@ -105,6 +105,16 @@ public class RalletecRandomAI : AbstractInputController
             next = basic[m_probability.GetAttackIndex(basic.Length)];
         }
         Cast(next);
+    }
+
+    // The tutorial's scripted charged attack: the AI winds up, then plays its shared special, which the
+    // player learns to reverse with the special of the same tier.
+    IEnumerator ChargedSpecial()
+    {
+        Cast(eMoveType.CHARGE);
+        yield return new WaitForSeconds(0.5f);
+        Card card = m_moveMap.GetSpecialCardByTier(eCardTier.SP_SHARED);
+        if (card != null) m_self.CastMove(MoveInfo.FromCard(card), card, false);
     }
 
     void Cast(eMoveType a_type)

@@ -58,7 +58,7 @@ public class TagTeam
         }
     }
 
-    public void LoadMoves(TagTeam a_oppTeam)
+    public void LoadMoves()
     {
         for (int i = 0; i < m_players.Count; i++)
         {
@@ -78,6 +78,11 @@ public class TagTeam
                 Debug.Log("Move assets missing for " + p.CharacterDetails.m_name + ": " + e.Message);
             }
         }
+    }
+
+    // The reversals answer the other team's loop types: both teams' moves are loaded first.
+    public void LoadReversals(TagTeam a_oppTeam)
+    {
         for (int i = 0; i < m_players.Count; i++)
         {
             TagPlayer p = m_players[i];

@@ -81,6 +81,7 @@ public class UIManager : MonoBehaviour
     public PanelGameNotification panelGameNotification;
     public PanelGamePauseNew panelGamePause;
     public PanelGameResults panelGameResults;
+    public PanelGameQTE panelGameQTE;
 
     private bool _navigation;
     private bool _background;
@@ -256,7 +257,7 @@ public class UIManager : MonoBehaviour
             panelSubNavigation, panelHome, panelStory, panelEvents, panelVersus, panelSquad, panelItems, panelLoot, panelStore, panelAlliance,
             panelSocial, panelSettings, panelEnergy, panelTTL, panelEpisodeSelect, panelNodeSelect, panelSquadSelect, panelSquadSelectTeam,
             panelBattleGroupSelect, panelNarration, panelTutorial, panelTutorialProgress, panelQuestProgress, panelTooltip, panelNotification,
-            panelAchDisplay, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause, panelGameResults };
+            panelAchDisplay, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause, panelGameResults, panelGameQTE };
         foreach (PanelBase p in all) if (p != null) list.Add(p);
         return list;
     }
@@ -277,7 +278,8 @@ public class UIManager : MonoBehaviour
     // The fight's panels read the fight being played: they start when the fight shows them.
     bool IsGamePanel(PanelBase p)
     {
-        return p == panelGameInput || p == panelGamePlayer || p == panelGameSpecial || p == panelGameNotification || p == panelGamePause || p == panelGameResults;
+        return p == panelGameInput || p == panelGamePlayer || p == panelGameSpecial || p == panelGameNotification || p == panelGamePause || p == panelGameResults
+            || p == panelGameQTE;
     }
 
     PanelBase GetMenuPanel(MenuState s)
@@ -320,13 +322,16 @@ public class UIManager : MonoBehaviour
         InitializePanels();
         State = UIState.MENU;
         StateGame = StateGamePrev = GameState.NULL;
-        foreach (PanelBase p in new PanelBase[] { panelSplash, panelLoading, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause, panelGameResults })
+        foreach (PanelBase p in new PanelBase[] { panelSplash, panelLoading, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause,
+            panelGameResults, panelGameQTE })
             if (p != null && p.Active) p.Disable(true);
         if (panelPlayer != null) panelPlayer.Enable(true);
         ToggleNavigation(true, true);
         ToggleBackground(true, true);
-        // Back from a fight, the menu it was started from (its node map) comes again.
-        MenuState back = StateMenuPrev == MenuState.NULL ? MenuState.HOME : StateMenuPrev;
+        // Back from a fight, the menu it was started from (its node map) comes again; the first
+        // fight, which no menu started, is story's first node.
+        MenuState back = StateMenuPrev != MenuState.NULL ? StateMenuPrev
+            : GameManager.Instance.CurrentMode == eGameMode.STORY_MODE ? MenuState.STORY : MenuState.HOME;
         StateMenu = MenuState.NULL;
         // The events panel picks its node map up again while the menu is still hidden.
         if (back == MenuState.EVENTS) { StateMenu = MenuState.HIDE; panelEvents.Enable(false); StateMenuPrev = MenuState.HIDE; StateMenu = back; }
@@ -356,6 +361,7 @@ public class UIManager : MonoBehaviour
         if (panelGameInput != null) panelGameInput.Enable(true);
         if (panelGameSpecial != null) panelGameSpecial.Enable(true);
         if (panelGameNotification != null) panelGameNotification.Enable(true);
+        if (panelGameQTE != null) panelGameQTE.Enable(true);
     }
 
     /// <summary>

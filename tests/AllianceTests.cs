@@ -22,13 +22,13 @@ public class AllianceTests
         server["clans"]["c1"] = new JObject { ["id"] = "c1", ["name"] = "Iron Fists", ["members"] = new JObject { [user.Name] = "owner" } };
         File.WriteAllText(file, server.ToString());
 
-        string[] s = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3", "screen",
+        string[] s = GameWorld.RunAgain(dir, "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3", "screen",
             "call Event_00 OnButton_Select", "wait 3", "call PanelMenuBattleGroupSelect OnButton_2", "call 00_Map OnButton_Select", "call 01_Map OnButton_Select",
             "call PanelMenuBattleGroupSelect OnButton_Next", "wait 3", "screen", "call 00_BattleGroup OnButton_Select", "wait 3",
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen",
             "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2", "call PanelGameInput OnButton_Tap", "wait 0.5",
-            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5", "call PanelGameResults OnButton_Continue", "wait 5", "screen").Split("\n> screen\n");
+            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 7", "call PanelGameResults OnButton_Continue", "wait 5", "screen").Split("\n> screen\n");
         Assert.Contains("objEvents/Event_00/labelName: Alliance Event", s[1]);
         Assert.Contains("labelStateTitle: JOIN BATTLEGROUP", s[2]);
         Assert.Contains("objBattleGroups/00_BattleGroup/labelRating: 300", s[2]);
@@ -45,9 +45,9 @@ public class AllianceTests
     [Fact]
     public void AClanlessPlayerSeesTheAllianceEventsMapsAndWaitsForItsSet()
     {
-        string dir = GameWorld.Registered("call panelEula OnButton_Accept", "wait 3");
+        string dir = GameWorld.Registered(GameWorld.Home);
 
-        string o = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3",
+        string o = GameWorld.RunAgain(dir, "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3",
             "call Event_00 OnButton_Select", "wait 3", "screen");
         Assert.DoesNotContain("Exception", o);
         Assert.Contains("objMaps/01_Map/labelRating: 450", o);

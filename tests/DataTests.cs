@@ -38,9 +38,7 @@ public class DataTests
         {
             GameWorld.Boot();
             GameWorld.Run(GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/03_Item"));
-            GameWorld.Run("call PanelPopupItemReward ClosePopup", "call Nav_2 OnButton_Select", "wait 3", "call 00_Mode OnButton_Select", "wait 3", "call 00_Episode OnButton_Select",
-                "wait 3", "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
-                "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "call objNodes/00_Node OnButton_Select", "wait 3",
+            GameWorld.Run("call PanelPopupItemReward ClosePopup", "call Nav_2 OnButton_Select", "wait 3", "call objNodes/02_Node OnButton_Select", "wait 3",
                 "call PanelMenuSquadSelect OnButton_Fight", "wait 2", "call PanelGameInput OnButton_Tap", "wait 1");
         }
         finally { unity.MissingMemberHandling = MissingMemberHandling.Ignore; unity.Error -= strict; JsonConvert.DefaultSettings = null; Host.Loading = null; }

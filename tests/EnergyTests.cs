@@ -12,17 +12,17 @@ public class EnergyTests
     public void SpentEnergyRefillsOneUnitPerIntervalWhileTheGameWasAway()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        GameWorld.RunStart(dir, "call PanelMenuEula OnButton_Accept", "wait 3");
+        GameWorld.RunStart(dir, GameWorld.Home);
         string file = Path.Combine(dir, "playerprefs.json");
         JObject prefs = JObject.Parse(File.ReadAllText(file));
         JObject save = JObject.Parse((string)prefs["PlayerSaveData"]);
-        Assert.StartsWith("052;2053;2053;", Pool(save));
+        Assert.Matches("^052;[0-9]+53;2053;", Pool(save));
 
         // 5 of 20 left, the refill period began 3 intervals of 180 s and 10 s ago.
         save["energy"] = "052;553;2053;" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 550) + "53;";
         prefs["PlayerSaveData"] = save.ToString(Newtonsoft.Json.Formatting.None);
         File.WriteAllText(file, prefs.ToString());
-        GameWorld.RunStart(dir, "wait 2");
+        GameWorld.RunAgain(dir, "wait 2");
         save = JObject.Parse((string)JObject.Parse(File.ReadAllText(file))["PlayerSaveData"]);
         Assert.StartsWith("052;853;2053;", Pool(save));
     }

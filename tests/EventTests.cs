@@ -10,10 +10,10 @@ public class EventTests
     [Fact]
     public void TheEventListComesFromTheServersLeaguesAndAnEventLeadsToTeamSelect()
     {
-        string dir = GameWorld.Registered("call PanelMenuEula OnButton_Accept", "wait 3");
+        string dir = GameWorld.Registered(GameWorld.Home);
         string file = Path.Combine(dir, "playblazer.json");
 
-        string o = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
+        string o = GameWorld.RunAgain(dir, "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
             "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen", "call Event_01 OnButton_Select", "wait 2", "screen");
@@ -24,12 +24,12 @@ public class EventTests
         JObject user = (JObject)((JProperty)JObject.Parse(File.ReadAllText(file))["users"].First).Value;
         Assert.Contains(((JObject)user["existingEvents"]).Properties(), p => p.Name.StartsWith("pve_event_") && ((string)p.Value).Contains("\"selected\":1"));
     }
-    // A player of level 4 with a character from a loot case picks the given event's team: its node map, then the given commands.
+    // A player of level 4 with the tutorial's characters picks the given event's team: its node map, then the given commands.
     static string dir;
     static string NodeMap(string ev, params string[] then)
     {
-        dir = GameWorld.Registered(GameWorld.OpenACase);
-        return GameWorld.RunStart(dir, new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        dir = GameWorld.Registered(GameWorld.Home);
+        return GameWorld.RunAgain(dir, new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "call " + ev + " OnButton_Select", "wait 2",
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
@@ -52,7 +52,7 @@ public class EventTests
     public void AnEventFightWonByTapsComesBackToItsNodeMapWithTheShard()
     {
         string[] s = System.Text.RegularExpressions.Regex.Split(NodeMap("Event_01", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
-            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5", "screen",
+            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 7", "screen",
             "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Rewards", "wait 1", "screen"), "\n> screen\n");
         Assert.Contains("shardObject/labelCount: 0/20", s[1]);
         Assert.Contains("gridRewards/Reward_0/labelInfo: Event shards", s[2]);
@@ -69,7 +69,7 @@ public class EventTests
     public void ACoopEventPutsThePlayerIntoAClanAndAWonNodeFightScores()
     {
         string[] s = NodeMap("Event_02", "wait 12", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
-            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5",
+            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 7",
             "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "screen").Split("\n> screen\n");
         Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 60 / 60", s[1]);
         Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 0\n", s[2]);

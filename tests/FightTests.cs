@@ -1,24 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class FightTests
 {
-    static readonly string[] ToNodeMap =
-    {
-        "call Nav_2 OnButton_Select", "wait 3", "call 00_Mode OnButton_Select", "wait 3", "call 00_Episode OnButton_Select", "wait 3"
-    };
-
-    // From a fresh start: a loot case gives a character, who is picked for story's first node; the fight starts and runs the given commands.
+    // From a fresh start: home (the tutorials gave the story team two characters), then story's next node; the fight starts and
+    // runs the given commands.
     static string[] Fight(string dataDir, params string[] fight)
     {
-        List<string> c = new List<string>(GameWorld.OpenACase);
-        c.AddRange(ToNodeMap);
-        c.AddRange(new[] { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
-            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3",
-            "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "screen" });
+        List<string> c = new List<string>(GameWorld.Home);
+        c.AddRange(new[] { "call Nav_2 OnButton_Select", "wait 3", "call objNodes/02_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight",
+            "screen" });
         c.AddRange(fight);
         return Regex.Split(GameWorld.RunStart(dataDir, c.ToArray()), "\n> screen\n");
     }
@@ -41,7 +36,7 @@ public class FightTests
         Assert.Contains("labelDefeat: Defeat! Try the node again.", s[2]);
         Assert.Contains("Heal_Revive_Buy: REVIVE_KIT_XXL;0;1;Free", s[2]);
         Assert.DoesNotContain("Exception", s[2]);
-        Assert.Contains("objVS/Versus/labelHealth: 0 / 75", s[3]);
+        Assert.Contains("objVS/Versus/labelHealth: 0 / 77", s[3]);
     }
 
     [Fact]
@@ -53,8 +48,8 @@ public class FightTests
         Assert.Contains("gridSpecials/Special_2/labelCost: 10", s[1]);
         // The signature's energy is not full: nothing is cast and the fight goes on.
         Assert.DoesNotContain("PVE_Fight_End", s[1]);
-        Assert.Contains("opponentObj/labelHealth: 88%", s[2]);
-        // The shared special (its energy full from the hits) takes the opponent's last 88%.
+        Assert.Contains("opponentObj/labelHealth: 75%", s[2]);
+        // The shared special (its energy full from the hits) takes the opponent's last 75%.
         Assert.Contains(";Win;", s[2]);
         Assert.Contains("[UIManager/panelGameResults] PanelGameResults", s[3]);
     }
@@ -68,22 +63,22 @@ public class FightTests
         c.AddRange(new[] { "wait 5", "screen", "call PanelGameResults OnButton_Continue", "wait 5", "screen" });
         string[] s = Fight(dataDir, c.ToArray());
         Assert.Equal(4, s.Length);
-        Assert.Contains("playerTagObjs_0/labelName: Ace Marlow", s[1]);
+        Assert.Contains("playerObj/labelName: Ace Marlow", s[1]);
         Assert.Contains("opponentObj/labelHealth: 100%", s[1]);
         Assert.Contains(";Win;", s[1]);
         Assert.Contains("[UIManager/panelGameResults] PanelGameResults", s[2]);
         Assert.Contains("gridRewards/Reward_0/labelInfo: Story shards", s[2]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
-        Assert.Contains("shardObject/labelCount: 1/10", s[3]);
+        Assert.Contains("shardObject/labelCount: 4/10", s[3]);
         Assert.DoesNotContain("PanelBlocker", s[3]);
 
         // The next run goes on with the same team, from the node map, to the next node.
-        string next = GameWorld.RunStart(dataDir, "wait 3", "call Nav_2 OnButton_Select", "wait 3", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "screen");
+        string next = GameWorld.RunAgain(dataDir, "call Nav_2 OnButton_Select", "wait 3", "screen", "call objNodes/03_Node OnButton_Select", "wait 3", "screen");
         Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", next);
-        Assert.Contains("shardObject/labelCount: 1/10", next);
-        Assert.Contains("PVE_Node_Selection: SEO0_EP0_NODE1|", next);
-        Assert.Contains("objVS/Versus/labelName1: DUKE", next);
+        Assert.Contains("shardObject/labelCount: 4/10", next);
+        Assert.Contains("PVE_Node_Selection: SEO0_EP1_NODE3|", next);
+        Assert.Contains("gridVSTag/0_Versus/labelName1: TITAN", next);
         // The health the fight left is kept for the next node.
-        Assert.InRange(int.Parse(Regex.Match(next, @"labelHealth: (\d+) / 75").Groups[1].Value), 1, 74);
+        Assert.InRange(int.Parse(Regex.Match(next, @"labelHealth: (\d+) / 77").Groups[1].Value), 1, 76);
     }
 }

@@ -16,7 +16,7 @@ public class HomeTests
     public void TheHomeScreenShowsThePlayersFiguresFromTheSavedState()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string first = GameWorld.RunStart(dataDir, "call panelEula OnButton_Accept", "wait 3", "screen");
+        string first = GameWorld.RunStart(dataDir, GameWorld.Home.Append("screen").ToArray());
         Assert.Contains("[UIManager/panelHome] PanelMenuHome", first);
         JObject server;
         JObject user = SavedUser(dataDir, out server);
@@ -27,7 +27,7 @@ public class HomeTests
         user["wallet"]["currency_1"] = 4321;
         user["wallet"]["currency_2"] = 77;
         File.WriteAllText(Path.Combine(dataDir, "playblazer.json"), server.ToString());
-        string second = GameWorld.RunStart(dataDir, "screen");
+        string second = GameWorld.RunAgain(dataDir, "screen");
         Assert.Contains("labelSoftCurrency: 4,321", second);
         Assert.Contains("labelHardCurrency: 77", second);
         Assert.DoesNotContain("PanelMenuEula", second);
@@ -37,18 +37,19 @@ public class HomeTests
     public void TheLevelReachedInOneRunIsShownInTheNext()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string first = GameWorld.RunStart(dataDir, "call PanelMenuEula OnButton_Accept", "wait 3", "call PanelMenuPlayer OnButton_Settings", "wait 2",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "screen");
+        string first = GameWorld.RunStart(dataDir, GameWorld.Home.Concat(new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
+            "screen" }).ToArray());
         string level = first.Split('\n').Last(l => l.Contains("labelLevel: ")).Trim();
         Assert.NotEqual("labelLevel: 1", level);
-        Assert.Contains(level, GameWorld.RunStart(dataDir, "screen"));
+        Assert.Contains(level, GameWorld.RunAgain(dataDir, "screen"));
     }
 
     [Fact]
     public void TheNewsFeedShowsTheDaysOfferInText()
     {
         string day = DateTime.UtcNow.AddHours(-6).DayOfWeek.ToString();
-        string o = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "call panelEula OnButton_Accept", "wait 3", "screen");
+        string o = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), GameWorld.Home.Append("screen").ToArray());
         Assert.Contains("featureNews/gridNews/00_Enemy/labelTitle: " + day + " Special", o);
         Assert.Contains("labelSubtitle: Today's offer in the store", o);
         Assert.DoesNotContain("k_NEWSFFED", o);

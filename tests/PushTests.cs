@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -17,7 +18,7 @@ public class PushTests
     [Fact]
     public void TheTimedLootCaseRemindersAreScheduledOnceTheTutorialIsDone()
     {
-        Assert.DoesNotContain("Push scheduled", GameWorld.RunStart(NewDir(), "call panelEula OnButton_Accept", "wait 2"));
+        Assert.DoesNotContain("Push scheduled", GameWorld.RunStart(NewDir(), GameWorld.Home.Take(1).Append("wait 2").ToArray()));
 
         string dir = NewDir();
         Directory.CreateDirectory(dir);

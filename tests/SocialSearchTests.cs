@@ -11,7 +11,7 @@ public class SocialSearchTests
     public void ASearchedPlayerGetsAPrivateMessage()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        GameWorld.RunStart(dataDir, "call panelEula OnButton_Accept", "wait 3");
+        GameWorld.RunStart(dataDir, GameWorld.Home);
         string file = Path.Combine(dataDir, "playblazer.json");
         JObject server = JObject.Parse(File.ReadAllText(file));
         JObject me = (JObject)((JProperty)server["users"].First).Value;
@@ -23,7 +23,7 @@ public class SocialSearchTests
         server["users"]["rival_1"] = rival;
         File.WriteAllText(file, server.ToString());
 
-        string output = GameWorld.RunStart(dataDir, "call PanelMenuPlayer OnButton_Inbox", "call PanelMenuSocial OnAttemptSubNavigation 2",
+        string output = GameWorld.RunAgain(dataDir, "call PanelMenuPlayer OnButton_Inbox", "call PanelMenuSocial OnAttemptSubNavigation 2",
             "call PanelMenuSocialChat OnButton_Search", "type inputUserName Rival", "call PanelMenuSocialSearch OnButton_Search", "screen",
             "call User_0 OnButton_Message", "type inputChat Hello rival", "call PanelMenuPlayerPrivateChat OnButton_Chat", "screen");
         Assert.Contains("gridUsers/User_0/labelName: Rival One", output);

@@ -10,9 +10,9 @@ public class SquadTests
     public void TheRosterSortsAndOpensACharactersDetailsAndSynergies()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string o = GameWorld.RunStart(dir, "call PanelMenuEula OnButton_Accept", "wait 3", "call Nav_1 OnButton_Select", "wait 2", "screen",
+        string o = GameWorld.RunStart(dir, GameWorld.Home.Concat(new[] { "call Nav_1 OnButton_Select", "wait 2", "screen",
             "call PanelMenuFilterObject(Clone)/gridSort/1_Sort OnButton_Select", "wait 2", "screen",
-            "call gridSquadUnowned/00_Select OnButton_Select", "wait 3", "screen", "call PanelMenuSquadInfoDetails OnButton_Synergy", "wait 2", "screen");
+            "call gridSquadUnowned/00_Select OnButton_Select", "wait 3", "screen", "call PanelMenuSquadInfoDetails OnButton_Synergy", "wait 2", "screen" }).ToArray());
         string[] s = o.Split("> screen");
         Assert.Contains("[UIManager/panelSquad/panelSelect] PanelMenuSquadInfoSelect", s[1]);
         Assert.Contains("00_Select/objSquad/PanelMenuSquadListObject(Clone)/labelName: TITAN CROWE", s[1]);
@@ -31,15 +31,15 @@ public class SquadTests
         string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/03_Item").Concat(new[] {
             "call Nav_1 OnButton_Select", "wait 2", "call gridSquadOwned/00_Select OnButton_Select", "wait 3", "screen",
             "call gridLevelUp/0000_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "screen",
-            "call gridLevelUp/0000_List OnButton_Select", "call gridLevelUp/0001_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 5", "screen" }).ToArray());
+            "call gridLevelUp/0000_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 5", "screen" }).ToArray());
         Assert.DoesNotContain("no active object gridSquadOwned", o);
         string[] s = o.Split("> screen");
-        Assert.Contains("labelLevel: 1 / 5", s[1]);
+        Assert.Contains("labelLevel: 2 / 5", s[1]);
         Assert.Equal(3, Regex.Matches(s[1], @"gridLevelUp/\d+_List/labelAmount: 100").Count);
-        Assert.Contains("labelLevel: 2 / 5", s[2]);
+        Assert.Contains("labelLevel: 3 / 5", s[2]);
         Assert.Equal(2, Regex.Matches(s[2], @"gridLevelUp/\d+_List/labelAmount").Count);
         Assert.Equal(StoreTests.Figure(s[1], "labelHardCurrency") - 20, StoreTests.Figure(s[2], "labelHardCurrency"));
-        Assert.Contains("labelUpgrade: 40", s[3]);
+        Assert.Contains("labelUpgrade: 20", s[3]);
         Assert.Equal(StoreTests.Figure(s[2], "labelHardCurrency"), StoreTests.Figure(s[3], "labelHardCurrency"));
         Assert.Equal(2, Regex.Matches(s[3], @"gridLevelUp/\d+_List/labelAmount").Count);
     }
@@ -50,9 +50,10 @@ public class SquadTests
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/06_Item").Concat(new[] {
             "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
             "call gridNav/03_Nav OnButton_Select", "wait 3", "call objGroups/00_Group/gridItems/07_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
-            "call PanelPopupItemReward ClosePopup", "call Nav_1 OnButton_Select", "wait 2", "call gridSquadOwned/00_Select OnButton_Select", "wait 3",
+            "call PanelPopupItemReward ClosePopup", "call Nav_1 OnButton_Select", "wait 2", "call gridSquadOwned/01_Select OnButton_Select", "wait 3",
             "call gridLevelUp/0000_List OnButton_Select", "call gridLevelUp/0001_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "screen",
             "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 12", "screen" }).ToArray());
         string[] s = o.Split("> screen");

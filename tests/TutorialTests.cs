@@ -1,34 +1,45 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 public class TutorialTests
 {
-    static int Soft(string screen) { return int.Parse(Regex.Match(screen, @"labelSoftCurrency: ([\d,]+)").Groups[1].Value.Replace(",", "")); }
-
-    [Fact]
-    public void TheLootTutorialAdvancesWithTheTapsItAsksFor()
+    // The shared list with a screen after the first command that is the given one.
+    static List<string> ScreenAfter(List<string> commands, string command)
     {
-        // A player past the first fight; the next tutorial in the order is the loot one.
+        commands.Insert(commands.IndexOf(command) + 1, "screen");
+        return commands;
+    }
+
+    // From a fresh start the first fight teaches its moves; the tutorials then run in order from the screens (two loot cases,
+    // a story fight won by a pin, one whose special is reversed, an upgrade), are kept as complete, and home follows.
+    [Fact]
+    public void TheFirstFightAndTheTutorialsLeadToTheHomeScreen()
+    {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"PlayerSaveData\":\"{\\\"progression\\\":{\\\"tutorial\\\":[0]}}\"}");
-        string[] s = Regex.Split(GameWorld.RunStart(dir, "call panelEula OnButton_Accept", "wait 3", "call PanelPopupNewsEvent OnButton_Close", "wait 1",
-            "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 4", "screen",
-            "call PanelTutorial OnButton_Skip", "wait 1", "call PanelTutorial OnButton_Skip", "wait 3", "screen",
-            "call PanelPopupItemReward OnButton_Close", "wait 2", "screen",
-            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward OnButton_Close", "wait 4", "screen",
-            "call Chest_009 OnButton_Open", "wait 8", "screen"), "\n> screen\n");
+        List<string> c = new List<string>(GameWorld.Home);
+        ScreenAfter(c, "wait 1");
+        ScreenAfter(c, "call PanelPopupEpisodeUnlocked OnButton_Close");
+        c.Insert(c.IndexOf("call panelSwing OnButton_Set"), "screen");
+        c.Insert(c.IndexOf("call PanelGameInput OnButton_Reversal"), "screen");
+        c.Add("screen");
+        string o = GameWorld.RunStart(dir, c.ToArray());
+        string[] s = Regex.Split(o, "\n> screen\n");
         Assert.Equal(6, s.Length);
-        Assert.Contains("[UIManager/panelTutorial] PanelTutorial\n  labelTutorial: Open loot cases to get superstars.", s[1]);
-        Assert.Contains("PanelPopupItemReward(Clone)] PanelPopupItemReward\n  labelTitle: Gold", s[2]);
-        Assert.Equal(Soft(s[1]) + 100, Soft(s[2]));
-        Assert.Contains("PanelPopupStoreItemInfo(Clone)] PanelPopupStoreItemInfo\n  labelTitle: Starter loot case", s[3]);
-        Assert.Contains("labelTutorial: Tap the case to open it.", s[4]);
-        Assert.Contains("Chest_009/labelTitle: Starter loot case", s[4]);
-        Assert.Equal(Soft(s[1]), Soft(s[4]));
-        Assert.Contains("Analytics FTUE: Lootcase_Open1;Lootcase_Type1;Lootcase_FTUE1;CHARACTERS;", s[4]);
-        Assert.Contains("labelTutorial: You got a new superstar!", s[5]);
+        Assert.Contains("[UIManager/panelGamePlayer] PanelGamePlayer", s[1]);
+        Assert.Contains("[UIManager/panelTutorial] PanelTutorial\n  labelTutorial: Tap the screen to attack.", s[1]);
+        Assert.Contains("labelTutorial: Open loot cases to get superstars.", s[2]);
+        Assert.Contains("labelTutorial: Tap when the marker is in the middle to pin your opponent!", s[3]);
+        Assert.Contains("labelTutorial: Tap your special now to reverse the move!", s[4]);
+        Assert.Contains("[UIManager/panelHome] PanelMenuHome", s[5]);
+        Assert.Contains("Analytics FTUE: Lootcase_Open2;", o);
+        Assert.Contains("Analytics Choose_Faction: ", o);
+        Assert.Contains("Analytics Daily_Reward: ", o);
+        Assert.DoesNotContain("Exception", o);
+        JObject save = JObject.Parse((string)JObject.Parse(File.ReadAllText(Path.Combine(dir, "playerprefs.json")))["PlayerSaveData"]);
+        Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, save["progression"]["tutorial"].ToObject<int[]>());
     }
 }

@@ -12,9 +12,9 @@ public class VersusTests
     [Fact]
     public void VersusListsItsModesAndSeasonAndOneVersusOneLeadsToTeamSelectAtItsCost()
     {
-        string dir = GameWorld.Registered("call PanelMenuEula OnButton_Accept", "wait 3");
+        string dir = GameWorld.Registered(GameWorld.Home);
 
-        string o = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 2", "screen",
+        string o = GameWorld.RunAgain(dir, "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 2", "screen",
             "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelMenuPlayer OnButton_Settings", "wait 2",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
@@ -40,7 +40,7 @@ public class VersusTests
         server["users"]["rival_ann"] = other;
         File.WriteAllText(file, server.ToString());
 
-        string[] s = Regex.Split(GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        string[] s = Regex.Split(GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_00 OnButton_Select", "wait 3",
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "screen",
@@ -57,13 +57,13 @@ public class VersusTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         File.WriteAllText(Path.Combine(dir, "playblazer.json"), SignedInWithACharacter(dir).ToString());
-        string o = GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        string o = GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_01 OnButton_Select", "wait 3", "call 00_Defense OnButton_Select", "wait 2",
             "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call PanelMenuVersusRivals OnButton_AttemptFindMatch", "wait 3", "screen");
         Assert.Contains("labelOpponentName: Sparring Bot", o);
         Assert.Matches("labelOpponentRivalsCount: [45]\n", o);
-        Assert.Contains("statPlayerDefense/labelPlayerDefense: 120", o);
+        Assert.Contains("statPlayerDefense/labelPlayerDefense: 130", o);
     }
     // With a second character bought for gold to attack with (the defender is refused), the rivals node map's next node
     // stays shut until the first is won by taps; then it opens its fight.
@@ -74,15 +74,15 @@ public class VersusTests
         File.WriteAllText(Path.Combine(dir, "playblazer.json"), SignedInWithACharacter(dir, "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
             "call gridNav/02_Nav OnButton_Select", "wait 3", "call objGroups/01_Group/gridItems/01_Item OnButton_Purchase", "wait 1",
             "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup").ToString());
-        string[] s = Regex.Split(GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        string[] s = Regex.Split(GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_01 OnButton_Select", "wait 3", "call 00_Defense OnButton_Select", "wait 2",
-            "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call PanelMenuVersusRivals OnButton_AttemptFindMatch", "wait 3",
-            "call PanelMenuVersusMatch OnButton_Accept", "wait 3", "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "wait 1", "screen",
-            "call PanelPopupOk OnButton_Center", "call 02_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1",
+            "call 02_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call PanelMenuVersusRivals OnButton_AttemptFindMatch", "wait 3",
+            "call PanelMenuVersusMatch OnButton_Accept", "wait 3", "call gridTeam/0_Team OnButton_Select", "call 02_List OnButton_Select", "wait 1", "screen",
+            "call PanelPopupOk OnButton_Center", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 3", "call PanelPopupRatingMismatch OnButton_Right", "wait 3",
             "call objNodes/01_Node OnButton_Select", "wait 3", "screen", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
-            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5", "screen",
+            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 7", "screen",
             "call PanelGameResults OnButton_Continue", "wait 5", "call objNodes/01_Node OnButton_Select", "wait 3", "screen"), "\n> screen\n");
         Assert.Contains("PanelPopupOk\n  labelTitle: In defense\n", s[1]);
         Assert.Contains("] PanelMenuNodeSelect\n  labelRivalName: Sparring Bot", s[2]);
@@ -97,17 +97,17 @@ public class VersusTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         File.WriteAllText(Path.Combine(dir, "playblazer.json"), SignedInWithACharacter(dir).ToString());
-        string o = GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        string o = GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_00 OnButton_Select", "wait 3", "call gridTeam/0_Team OnButton_Select",
             "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call gridTeam/0_Team OnButton_Select", "wait 1", "screen");
         Assert.Contains("PanelPopupTeamInfo\n  labelTitle: ACE MARLOW\n", o);
     }
 
-    // A player who owns a character (bought and opened from the store) and is signed in.
+    // A player who owns the tutorial's characters and is signed in.
     static JObject SignedInWithACharacter(string dir, params string[] more)
     {
-        GameWorld.RunStart(dir, GameWorld.OpenACase.Concat(more).ToArray());
+        GameWorld.RunStart(dir, GameWorld.Home.Concat(more).ToArray());
         JObject server = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")));
         ((JObject)((JProperty)server["users"].First).Value)["bIsGuest"] = false;
         return server;

@@ -28,6 +28,9 @@ public abstract class UITweener : MonoBehaviour
 
     public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
+    // A tween rests until it is begun or played, as a prefab's tween that nothing started.
+    protected UITweener() { enabled = false; }
+
     protected virtual void OnEnable() { if (!running.Contains(this)) running.Add(this); }
     protected virtual void OnDisable() { running.Remove(this); }
     protected virtual void Start() { Update(); }

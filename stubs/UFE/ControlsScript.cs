@@ -28,6 +28,7 @@ public class ControlsScript : MonoBehaviour
     public float stunTime;
     Card m_currentCard;
     Card m_storedCard;
+    bool m_pin;
 
     public Card GetCurrentCard() { return m_currentCard; }
     public MoveMapBase GetMyMoveMap() { return m_myTagPlayer != null ? m_myTagPlayer.m_moveMap : null; }
@@ -51,7 +52,7 @@ public class ControlsScript : MonoBehaviour
     public bool CastButton(eButton a_button)
     {
         MoveMapBase map = GetMyMoveMap();
-        if (map == null || !UFE.IsRoundOn || UFE.IsPaused || stunTime > 0f) return false;
+        if (map == null || !UFE.IsRoundOn || UFE.IsPaused || UFE.IsPinning || stunTime > 0f) return false;
         ButtonPress press = map.GetButtonPress(a_button, true, null, playerNum);
         Card card = map.RequestingCard;
         if (card == null) return false;
@@ -82,20 +83,24 @@ public class ControlsScript : MonoBehaviour
         isBlocking = a_card.m_type == eMoveType.BLOCK;
         isInSpecialMoveFlow = a_card.isSpecial();
         m_isInIdle = false;
+        // The player's special cast at the other side at or below the pin's health plays its init
+        // into a pin instead of its hits.
+        m_pin = a_pay && playerNum == 1 && a_card.isSpecial()
+            && opControlsScript.MyHealthManager.FactorHealth <= GameVariables.Instance.GameplayVariables.PIN_HEALTH_QTE;
         if (a_pay && a_card.isSpecial() && GetMyMoveMap() != null) GetMyMoveMap().RemoveUsedButton(a_card);
         if (m_callBackMgr != null) m_callBackMgr.OnSetMove(a_move);
         if (a_move.m_reversalType == eReversalResult.INIT_1) OpenReversalWindow(true);
         return true;
     }
 
-    // While a special's init plays the other side may reverse it.
+    // While a special's init plays the other side may reverse it; the caster's callbacks tell of its window.
     void OpenReversalWindow(bool a_open)
     {
         ControlsScript op = opControlsScript;
         if (op == null) return;
         float time = currentMove != null ? currentMove.totalFrames / 30f : 0f;
-        if (a_open) op.m_callBackMgr.OnReversalWindowOpen(time);
-        else op.m_callBackMgr.OnReversalWindowClose();
+        if (a_open) m_callBackMgr.OnReversalWindowOpen(time);
+        else m_callBackMgr.OnReversalWindowClose();
         if (op.playerNum != 1 || PanelGameSpecial.OnSpecialReversalEvent == null) return;
         Card reversal = null;
         if (a_open && GameManager.Instance.MyWareHouse.MyMoveRelation.CanSelfReverse(op, op.GetMyMoveMap(), ref reversal) >= 0f)
@@ -126,7 +131,9 @@ public class ControlsScript : MonoBehaviour
     void Update()
     {
         // Only the two fighters in the ring play.
-        if (UFE.IsPaused || !UFE.IsRoundOn || (this != UFE.GetPlayer1ControlsScript() && this != UFE.GetPlayer2ControlsScript())) return;
+        if (UFE.IsPaused || UFE.IsPinning || !UFE.IsRoundOn || (this != UFE.GetPlayer1ControlsScript() && this != UFE.GetPlayer2ControlsScript())) return;
+        // A move's frames run on the game clock: at time scale 0 the fighters hold.
+        if (Time.deltaTime <= 0f) return;
         if (MyHealthManager.CurrentHealth <= 0f)
         {
             UFE.FireRoundEnds(this);
@@ -140,7 +147,7 @@ public class ControlsScript : MonoBehaviour
         if (currentMove == null) return;
         currentMove.currentFrame++;
         for (int i = 0; i < currentMove.hits.Length; i++)
-            if (currentMove.hits[i].activeFrame == currentMove.currentFrame) LandHit(currentMove.hits[i]);
+            if (currentMove.hits[i].activeFrame == currentMove.currentFrame && !m_pin) LandHit(currentMove.hits[i]);
         if (currentMove != null && currentMove.currentFrame >= currentMove.totalFrames) EndMove();
     }
 
@@ -187,6 +194,12 @@ public class ControlsScript : MonoBehaviour
         MoveInfo next = storedMove;
         Card nextCard = m_storedCard;
         if (currentMove.m_reversalType == eReversalResult.INIT_1) OpenReversalWindow(false);
+        if (m_pin)
+        {
+            KillCurrentMove();
+            StartCoroutine(Pin());
+            return;
+        }
         MoveInfo follow = currentMove.followUp;
         if (follow == null && currentMove.m_reversalType == eReversalResult.INIT_1 && GetMyMoveMap() != null && m_currentCard != null)
             follow = GetMyMoveMap().MyMoveLookUp.GetSuccessMoveForCard(m_currentCard);
@@ -206,12 +219,39 @@ public class ControlsScript : MonoBehaviour
         if (LevelManager.OnWrestlerWentIdle != null) LevelManager.OnWrestlerWentIdle();
     }
 
+    // The pin: the fighters hold while the player sets the swing meter of the game's QTE panel; three
+    // counts set in its middle zone win the round, a set outside it is a kick-out and the fight goes on.
+    IEnumerator Pin()
+    {
+        UFE.SetPinning(true);
+        UIManager.OnGameUITransitionEvent(UIManager.GameState.EVENT);
+        GameObject panel = FindObjectOfType<PanelGameQTE>().panelSwing;
+        panel.SetActive(true);
+        PanelGameQTESwing swing = panel.GetComponent<PanelGameQTESwing>();
+        swing.ResetMeter();
+        int count = 0;
+        while (count < 3 && UFE.IsRoundOn)
+        {
+            yield return new WaitUntil(swing.GetMeterSet);
+            if (!swing.GetMeterMiddle()) break;
+            count++;
+            // The referee's count.
+            yield return new WaitForSeconds(1f);
+            swing.ResetMeter();
+        }
+        panel.SetActive(false);
+        UFE.SetPinning(false);
+        if (count == 3) UFE.FireRoundEnds(opControlsScript);
+        else UIManager.OnGameUITransitionEvent(UIManager.GameState.FIGHT);
+        m_isInIdle = true;
+    }
+
     public void KillCurrentMove()
     {
         currentMove = null;
         storedMove = null;
         m_currentCard = m_storedCard = null;
-        isBlocking = false;
+        isBlocking = m_pin = false;
         isInSpecialMoveFlow = false;
     }
 

@@ -48,15 +48,16 @@ public class MoveInfo : ScriptableObject
         bool attack = a_card.m_type == eMoveType.TAP || a_card.m_type == eMoveType.SWIPE || a_card.m_type == eMoveType.SWIPE_FAR || a_card.m_type == eMoveType.CHARGE || a_card.isSpecial();
         if (a_card.m_type == eMoveType.TAP) move.m_basicType = eBasicMoveType.T2T_ATTACK_TAP;
         else if (a_card.m_type == eMoveType.SWIPE || a_card.m_type == eMoveType.SWIPE_FAR) move.m_basicType = eBasicMoveType.T2T_ATTACK_SWIPE;
-        else if (a_card.m_type == eMoveType.CHARGE) move.m_basicType = eBasicMoveType.CHARGE;
+        // A charged attack winds up before it strikes: it lasts twice a basic move.
+        else if (a_card.m_type == eMoveType.CHARGE) { move.m_basicType = eBasicMoveType.CHARGE; move.totalFrames *= 2; }
         else if (a_card.m_type == eMoveType.TAUNT) move.m_basicType = eBasicMoveType.TAUNT;
         if (attack) move.hits = new Hit[] { NewHit(a_card, move.totalFrames / 2) };
         if (a_card.isSpecial())
         {
-            // A special starts with its init (the opponent's reversal window), then plays out.
+            // A special starts with its init (the opponent's reversal window, its hit at the end), then plays out.
             move.m_reversalType = eReversalResult.INIT_1;
-            move.totalFrames = 30;
-            move.hits = new Hit[] { NewHit(a_card, 15) };
+            move.totalFrames = 45;
+            move.hits = new Hit[] { NewHit(a_card, 45) };
             MoveInfo success = ScriptableObject.CreateInstance<MoveInfo>();
             success.name = success.moveName = a_card.m_name + " Success";
             success.myButton = move.myButton;

@@ -32,7 +32,7 @@ public static class UFE
     public static GlobalInfo config = new GlobalInfo();
     static UFEController p1Controller, p2Controller;
     static ControlsScript p1, p2;
-    static bool roundBegun, roundOver, paused;
+    static bool roundBegun, roundOver, paused, pinning;
     static GameObject root;
 
     // Once the player's input is on, a round waits for the player's taps while it runs.
@@ -40,6 +40,7 @@ public static class UFE
     public static LevelManager MyLevelManager { get { return LevelManager.Instance; } }
     public static bool IsRoundOn { get { return roundBegun && !roundOver; } }
     public static bool IsPaused { get { return paused; } }
+    public static bool IsPinning { get { return pinning; } }
 
     public static UFECharacterInfo LoadCharacters(CharacterDetails a_details, bool a_isPlayer, float a_health)
     {
@@ -54,7 +55,7 @@ public static class UFE
     {
         config.currentRound = 1;
         config.selectedStage = config.stages[0];
-        roundBegun = roundOver = paused = false;
+        roundBegun = roundOver = paused = pinning = false;
         if (root != null) Object.Destroy(root);
         root = new GameObject("UFE");
         p1Controller = root.AddComponent<UFEController>();
@@ -65,8 +66,10 @@ public static class UFE
         TagManager tags = GameManager.Instance.MyTagManager;
         tags.PlayerTagTeam.Spawn(true, root.transform);
         tags.OpponentTagTeam.Spawn(false, root.transform);
-        tags.PlayerTagTeam.LoadMoves(tags.OpponentTagTeam);
-        tags.OpponentTagTeam.LoadMoves(tags.PlayerTagTeam);
+        tags.PlayerTagTeam.LoadMoves();
+        tags.OpponentTagTeam.LoadMoves();
+        tags.PlayerTagTeam.LoadReversals(tags.OpponentTagTeam);
+        tags.OpponentTagTeam.LoadReversals(tags.PlayerTagTeam);
         SetActiveFighters();
         // The guests that the two decks' cards bring in.
         if (MyLevelManager != null) MyLevelManager.m_guestController.Initialiaze();
@@ -148,6 +151,8 @@ public static class UFE
         paused = a_pause;
         Time.timeScale = a_pause ? 0f : config.gameSpeed;
     }
+
+    public static void SetPinning(bool a_pin) { pinning = a_pin; }
 
     public static bool IsInSpecial()
     {

@@ -129,17 +129,28 @@ namespace UnityEngine
 				if (!t.IsArray) return l;
 				Array r = Array.CreateInstance(e, l.Count); l.CopyTo(r, 0); return r;
 			}
-			// A path ("statDefense/labelDefense") places the field's object in the prefab's groups under the root.
-			if (v.Type == JTokenType.String && cur is Component m && ((string)v).Contains("/"))
+			// A path ("statDefense/labelDefense") places the field's object in the prefab's groups under the root; in a
+			// list, each path is one more object.
+			bool part = cur == null && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t));
+			if (v.Type == JTokenType.String && (cur is Component || part) && ((string)v).Contains("/"))
 			{
 				string[] p = ((string)v).Split('/');
 				Transform x = root.tr;
 				for (int i = 0; i < p.Length - 1; i++) x = x.kids.FirstOrDefault(k => k.go.name == p[i]) ?? Child(x.go, p[i]);
+				if (part) return Part(t, Child(x.go, p[p.Length - 1]));
+				Component m = (Component)cur;
 				m.transform.SetParent(x, false); m.go.name = p[p.Length - 1];
 				return m;
 			}
 			if (v.Type == JTokenType.String && typeof(Component).IsAssignableFrom(t)) return Within(root, World.FindType((string)v));
 			return v.ToObject(t, Newtonsoft.Json.JsonSerializer.Create(JsonUtility.Settings));
+		}
+		static object Part(Type t, Transform k)
+		{
+			if (t == typeof(GameObject)) return k.go;
+			Component c = World.AddComponent(k.go, t, false);
+			if (c != null) { Fill(c); if (k.go.activeInHierarchy) World.Awaken(c); }
+			return c;
 		}
 		static Transform Child(GameObject host, string n)
 		{

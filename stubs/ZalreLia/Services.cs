@@ -46,7 +46,7 @@ namespace ZalreLia.PricingTool
 {
     public class Item : IStore
     {
-        public string Name, Discount, Extra_1, Extra_2;
+        public string Name, Discount, Extra_1 = string.Empty, Extra_2 = string.Empty;
         public int Price1, Price2, Price3, Price4, Order;
         public int Quantity { get; set; }
         public bool IsOnSale, IsOnDiscount;
