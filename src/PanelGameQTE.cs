@@ -8,12 +8,6 @@ public class PanelGameQTE : PanelBase
 {
     public static System.Action<PanelGameQTEMatch> OnQTESubmissionActiveEvent;
     public GameObject panelSwing;
-    public PanelGameQTEMatch panelMatch;
-
-    public void ShowSubmission(bool a_show)
-    {
-        if (OnQTESubmissionActiveEvent != null) OnQTESubmissionActiveEvent(a_show ? panelMatch : null);
-    }
 
     public override void PrepareEnablePanel(bool instant)
     {

@@ -84,9 +84,7 @@ public class UIManager : MonoBehaviour
     public PanelGameQTE panelGameQTE;
 
     private bool _navigation;
-    private bool _background;
     private bool _nodeSelectChat;
-    private MenuManager.CameraState _camera = MenuManager.CameraState.NONE;
     private int _menuSubstate;
     private bool _panelsReady;
     private PopUpBase _quitPopup;
@@ -436,20 +434,13 @@ public class UIManager : MonoBehaviour
         else if (panelNavigation.Active) panelNavigation.Disable(instant);
     }
 
-    public void ToggleNavigation(bool on)
-    {
-        ToggleNavigation(on, false);
-    }
-
     public void ToggleBackground(bool on, bool instant = false)
     {
-        _background = on;
         if (_pnlMainBG != null) _pnlMainBG.cachedGameObject.SetActive(on);
     }
 
     public void ToggleCamera(MenuManager.CameraState state)
     {
-        _camera = state;
         if (MenuManager.Instance != null) MenuManager.Instance.SetCamera(state);
     }
 
