@@ -77,6 +77,8 @@ public class FightTests
         Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", next);
         Assert.Contains("shardObject/labelCount: 4/10", next);
         Assert.Contains("PVE_Node_Selection: SEO0_EP1_NODE3|", next);
+        // The node shows the energy it costs.
+        Assert.Contains("objNodes/03_Node/labelNode: 2", next);
         Assert.Contains("gridVSTag/0_Versus/labelName1: TITAN", next);
         // The health the fight left is kept for the next node.
         Assert.InRange(int.Parse(Regex.Match(next, @"labelHealth: (\d+) / 77").Groups[1].Value), 1, 76);
