@@ -264,14 +264,11 @@ public class GameManager : MonoBehaviour
 
         PrevState = State;
         State = eGameState.INTRO;
+        // The first launch's EULA completes the intro; later launches show the intro over the menu.
         if (PlayerPrefs.GetInt(StringIdentifier.EULA_PREF_KEY, 0) == 0)
         {
             UIManager.Instance.ShowEula();
             while (!UIManager.IntroComplete) yield return null;
-        }
-        else
-        {
-            UIManager.IntroComplete = true;
         }
         MyPlayerData.IsEulaAccepted = true;
         // A new player's first fight comes before the menu, as the tutorial sets it up.

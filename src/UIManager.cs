@@ -130,6 +130,8 @@ public class UIManager : MonoBehaviour
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape)) OnBack();
+        // The intro goes once the player has touched it.
+        if (IntroComplete && panelIntro != null && panelIntro.Active) panelIntro.Disable(false);
     }
 
     /// <summary>
@@ -326,6 +328,8 @@ public class UIManager : MonoBehaviour
         if (panelPlayer != null) panelPlayer.Enable(true);
         ToggleNavigation(true, true);
         ToggleBackground(true, true);
+        // A launch after the first shows the intro over the menu until the player touches it.
+        if (!IntroComplete && panelIntro != null) panelIntro.Enable(false);
         // Back from a fight, the menu it was started from (its node map) comes again; the first
         // fight, which no menu started, is story's first node.
         MenuState back = StateMenuPrev != MenuState.NULL ? StateMenuPrev

@@ -76,8 +76,8 @@ public static class GameWorld
         "call PanelPopupStoreBundleInfo OnButton_Close"
     };
 
-    // A later run's start: the home screen's offer closed.
-    public static readonly string[] Again = { "call PanelPopupStoreBundleInfo OnButton_Close" };
+    // A later run's start: the intro touched, the home screen's offer closed.
+    public static readonly string[] Again = { "call panelIntro OnButton_Skip", "call PanelPopupStoreBundleInfo OnButton_Close" };
 
     // From a fresh start: home, the store's one-star loot case bought and opened, its reward closed.
     public static readonly string[] OpenACase = Home.Concat(new[] { "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",

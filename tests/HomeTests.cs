@@ -27,10 +27,13 @@ public class HomeTests
         user["wallet"]["currency_1"] = 4321;
         user["wallet"]["currency_2"] = 77;
         File.WriteAllText(Path.Combine(dataDir, "playblazer.json"), server.ToString());
-        string second = GameWorld.RunAgain(dataDir, "screen");
-        Assert.Contains("labelSoftCurrency: 4,321", second);
-        Assert.Contains("labelHardCurrency: 77", second);
-        Assert.DoesNotContain("PanelMenuEula", second);
+        // The next run shows the intro over the home screen until it is touched.
+        string[] second = GameWorld.RunStart(dataDir, new[] { "screen" }.Concat(GameWorld.Again).Append("screen").ToArray()).Split("> screen");
+        Assert.Contains("[UIManager/panelIntro] PanelMenuIntro", second[1]);
+        Assert.DoesNotContain("PanelMenuIntro", second[2]);
+        Assert.Contains("labelSoftCurrency: 4,321", second[2]);
+        Assert.Contains("labelHardCurrency: 77", second[2]);
+        Assert.DoesNotContain("PanelMenuEula", second[2]);
     }
 
     [Fact]
