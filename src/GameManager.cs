@@ -274,6 +274,8 @@ public class GameManager : MonoBehaviour
         // A new player's first fight comes before the menu, as the tutorial sets it up.
         if (!m_progressionData.TutorialData.GetTutorialComplete(eTutorial.GAMEPLAY_1))
         {
+            // The fight's XP shows as a level-up on the return to the menu.
+            MyPlayerData.MyXpLevels.CacheXpLevelUp();
             GetComponent<TutorialManager>().InitGameplayTutorial(eTutorial.GAMEPLAY_1);
             AttemptChangeState(eGameState.GAME);
         }

@@ -479,6 +479,10 @@ public class UIManager : MonoBehaviour
     {
         TutorialProgressionData data = GameManager.Instance.ProgressionData.TutorialData;
         if (TutorialManager.Instance == null || TutorialManager.Active) return;
+        // After a fight that raised the level: the level-up popup, then each unlocked mode, then
+        // the next tutorial; each popup's close comes back here.
+        if (PanelPopupLevelUp.ShowLevelUp(OnLevelUpPopupClosed) || PanelPopupModeUnlocked.ShowModeUnlocked(OnLevelUpPopupClosed))
+            return;
         for (eTutorial t = eTutorial.GAMEPLAY_1; t <= eTutorial.UPGRADE_1; t++)
         {
             if (data.GetTutorialComplete(t)) continue;
@@ -486,6 +490,12 @@ public class UIManager : MonoBehaviour
                 TutorialManager.Instance.StartMenuTutorial(t);
             return;
         }
+    }
+
+    void OnLevelUpPopupClosed(string tag, PopupButtonClick button, object obj)
+    {
+        ((PopUpBase)obj).ClosePopup(true);
+        GetMenuTutorialActive();
     }
 
     public PanelGameInput GetGameInput() { return panelGameInput; }

@@ -13,10 +13,9 @@ public class EventTests
         string dir = GameWorld.Registered(GameWorld.Home);
         string file = Path.Combine(dir, "playblazer.json");
 
-        string o = GameWorld.RunAgain(dir, "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
-            "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen", "call Event_01 OnButton_Select", "wait 2", "screen");
+        string o = GameWorld.RunAgain(dir, new[] { "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen", "call PanelMenuNavigation OnAttemptNavigation HOME",
+            "wait 2" }.Concat(GameWorld.LevelUps(2)).Concat(new[] { "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelMenuNavigation OnAttemptNavigation EVENTS",
+            "wait 2", "screen", "call Event_01 OnButton_Select", "wait 2", "screen" }).ToArray());
         Assert.Contains("labelInfo: Unlocks at level 3", o);
         Assert.Contains("objEvents/Event_00/labelName: Daily Challenge", o);
         Assert.Contains("objEvents/Event_01/labelName: Weekly Event", o);
@@ -29,11 +28,10 @@ public class EventTests
     static string NodeMap(string ev, params string[] then)
     {
         dir = GameWorld.Registered(GameWorld.Home);
-        return GameWorld.RunAgain(dir, new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        return GameWorld.RunAgain(dir, GameWorld.LevelUps(2).Concat(new[] {
             "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "call " + ev + " OnButton_Select", "wait 2",
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
-            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen" }.Concat(then).ToArray());
+            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen" }).Concat(then).ToArray());
     }
     // With a character in the team, the event's team select leads to its node map: the event's
     // name and the nodes' opponents.

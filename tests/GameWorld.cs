@@ -49,6 +49,8 @@ public static class GameWorld
         "call PanelGameInput OnButton_Tap", "wait 1", "call PanelGameInput OnButton_Special1", "wait 5",
         "call PanelGameResults OnButton_Continue", "call PanelPopupItemReward OnButton_Close",
         "call PanelPopupEpisodeUnlocked OnButton_Close",
+        // The fight's XP raises the player to level 2: the level-up popup's tally, then its close.
+        "wait 4", "call PanelPopupLevelUp OnButton_Close",
         // The loot tutorial: two cases, each given, bought and opened.
         "call PanelTutorial OnButton_Skip", "call PanelTutorial OnButton_Skip", "call PanelPopupItemReward OnButton_Close",
         "call PanelPopupStoreItemInfo OnButton_Purchase", "call PanelPopupItemReward OnButton_Close", "call Chest_009 OnButton_Open",
@@ -78,6 +80,13 @@ public static class GameWorld
 
     // A later run's start: the intro touched, the home screen's offer closed.
     public static readonly string[] Again = { "call panelIntro OnButton_Skip", "call PanelPopupStoreBundleInfo OnButton_Close" };
+
+    // From the menu: the settings' debug button pressed the given number of times, each level-up's popup and unlocked mode closed.
+    public static string[] LevelUps(int count)
+    {
+        return new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2" }.Concat(Enumerable.Repeat(new[] { "call PanelMenuSettings OnButton_LevelUp", "wait 4",
+            "call PanelPopupLevelUp OnButton_Close", "call PanelPopupModeUnlocked OnButton_Close" }, count).SelectMany(c => c)).ToArray();
+    }
 
     // From a fresh start: home, the store's one-star loot case bought and opened, its reward closed.
     public static readonly string[] OpenACase = Home.Concat(new[] { "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",

@@ -34,9 +34,10 @@ public class SquadTests
             "call gridLevelUp/0000_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 5", "screen" }).ToArray());
         Assert.DoesNotContain("no active object gridSquadOwned", o);
         string[] s = o.Split("> screen");
-        Assert.Contains("labelLevel: 2 / 5", s[1]);
+        // The upgrade tutorial took the character to level 3 with the level-up reward's material.
+        Assert.Contains("labelLevel: 3 / 5", s[1]);
         Assert.Equal(3, Regex.Matches(s[1], @"gridLevelUp/\d+_List/labelAmount: 100").Count);
-        Assert.Contains("labelLevel: 3 / 5", s[2]);
+        Assert.Contains("labelLevel: 4 / 5", s[2]);
         Assert.Equal(2, Regex.Matches(s[2], @"gridLevelUp/\d+_List/labelAmount").Count);
         Assert.Equal(StoreTests.Figure(s[1], "labelHardCurrency") - 20, StoreTests.Figure(s[2], "labelHardCurrency"));
         Assert.Contains("labelUpgrade: 20", s[3]);
@@ -48,10 +49,8 @@ public class SquadTests
     public void ACharacterAtItsRanksLastLevelRanksUpWithRankUpMaterialsBoughtForGold()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/06_Item").Concat(new[] {
-            "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
+        string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/06_Item").Concat(GameWorld.LevelUps(5)).Concat(new[] {
+            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
             "call gridNav/03_Nav OnButton_Select", "wait 3", "call objGroups/00_Group/gridItems/07_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
             "call PanelPopupItemReward ClosePopup", "call Nav_1 OnButton_Select", "wait 2", "call gridSquadOwned/01_Select OnButton_Select", "wait 3",
             "call gridLevelUp/0000_List OnButton_Select", "call gridLevelUp/0001_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "screen",

@@ -23,23 +23,51 @@ public class TutorialTests
         List<string> c = new List<string>(GameWorld.Home);
         ScreenAfter(c, "wait 1");
         ScreenAfter(c, "call PanelPopupEpisodeUnlocked OnButton_Close");
+        ScreenAfter(c, "call PanelPopupLevelUp OnButton_Close");
         c.Insert(c.IndexOf("call panelSwing OnButton_Set"), "screen");
         c.Insert(c.IndexOf("call PanelGameInput OnButton_Reversal"), "screen");
         c.Add("screen");
         string o = GameWorld.RunStart(dir, c.ToArray());
         string[] s = Regex.Split(o, "\n> screen\n");
-        Assert.Equal(6, s.Length);
+        Assert.Equal(7, s.Length);
         Assert.Contains("[UIManager/panelGamePlayer] PanelGamePlayer", s[1]);
         Assert.Contains("[UIManager/panelTutorial] PanelTutorial\n  labelTutorial: Tap the screen to attack.", s[1]);
-        Assert.Contains("labelTutorial: Open loot cases to get superstars.", s[2]);
-        Assert.Contains("labelTutorial: Tap when the marker is in the middle to pin your opponent!", s[3]);
-        Assert.Contains("labelTutorial: Tap your special now to reverse the move!", s[4]);
-        Assert.Contains("[UIManager/panelHome] PanelMenuHome", s[5]);
+        // The first fight's XP makes level 2: its popup comes before the next tutorial.
+        Assert.Contains("] PanelPopupLevelUp\n", s[2]);
+        Assert.DoesNotContain("[UIManager/panelTutorial]", s[2]);
+        Assert.Contains("labelTutorial: Open loot cases to get superstars.", s[3]);
+        Assert.Contains("labelLevel: 2\n", s[3]);
+        Assert.Contains("labelTutorial: Tap when the marker is in the middle to pin your opponent!", s[4]);
+        Assert.Contains("labelTutorial: Tap your special now to reverse the move!", s[5]);
+        Assert.Contains("[UIManager/panelHome] PanelMenuHome", s[6]);
         Assert.Contains("Analytics FTUE: Lootcase_Open2;", o);
         Assert.Contains("Analytics Choose_Faction: ", o);
         Assert.Contains("Analytics Daily_Reward: ", o);
         Assert.DoesNotContain("Exception", o);
         JObject save = JObject.Parse((string)JObject.Parse(File.ReadAllText(Path.Combine(dir, "playerprefs.json")))["PlayerSaveData"]);
         Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, save["progression"]["tutorial"].ToObject<int[]>());
+    }
+
+    // A story fight whose XP raises the level (node 02's 200 XP takes the player to level 3): back on the node map the
+    // level-up popup shows the new level, its close shows the mode that level unlocks (events), and that one's close the map.
+    [Fact]
+    public void AFightThatRaisesTheLevelShowsTheLevelUpThenTheUnlockedMode()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        List<string> c = new List<string>(GameWorld.Home);
+        c.AddRange(new[] { "call Nav_2 OnButton_Select", "wait 3", "call objNodes/02_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight",
+            "wait 2" });
+        for (int i = 0; i < 11; i++) c.AddRange(new[] { "call PanelGameInput OnButton_Tap", "wait 0.5" });
+        c.AddRange(new[] { "wait 5", "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call PanelPopupLevelUp OnButton_Close", "screen",
+            "call PanelPopupModeUnlocked OnButton_Close", "screen" });
+        string[] s = Regex.Split(GameWorld.RunStart(dir, c.ToArray()), "\n> screen\n");
+        Assert.Equal(4, s.Length);
+        Assert.Contains(";Win;", s[0]);
+        Assert.Contains("] PanelPopupLevelUp\n  labelLevel: 3\n  labelExperience: 0 / 900\n", s[1]);
+        Assert.Contains("labelInfoTitle: Events unlocked!", s[2]);
+        Assert.DoesNotContain("PanelPopupLevelUp", s[2]);
+        Assert.DoesNotContain("PanelPopup", s[3]);
+        Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
+        Assert.Contains("labelLevel: 3\n", s[3]);
     }
 }
