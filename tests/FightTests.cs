@@ -36,7 +36,7 @@ public class FightTests
         Assert.Contains("labelDefeat: Defeat! Try the node again.", s[2]);
         Assert.Contains("Heal_Revive_Buy: REVIVE_KIT_XXL;0;1;Free", s[2]);
         Assert.DoesNotContain("Exception", s[2]);
-        Assert.Contains("objVS/Versus/labelHealth: 0 / 77", s[3]);
+        Assert.Contains("objVS/Versus/labelHealth: 0 / 79", s[3]);
     }
 
     [Fact]
@@ -81,6 +81,6 @@ public class FightTests
         Assert.Contains("objNodes/03_Node/labelNode: 2", next);
         Assert.Contains("gridVSTag/0_Versus/labelName1: TITAN", next);
         // The health the fight left is kept for the next node.
-        Assert.InRange(int.Parse(Regex.Match(next, @"labelHealth: (\d+) / 77").Groups[1].Value), 1, 76);
+        Assert.InRange(int.Parse(Regex.Match(next, @"labelHealth: (\d+) / 79").Groups[1].Value), 1, 78);
     }
 }
