@@ -13,7 +13,7 @@ public class AsyncLoginHandler
     public RG_Player player;
     public Action loginupdateCallback;
     AsyncLoginSettings settings;
-    Action nameCallback;
+    Action nameCallback, newProfileCallback;
     bool retried;
 
     BriviTecMultiplayer Client { get { return BriviTecMultiplayer.Instance; } }
@@ -21,7 +21,12 @@ public class AsyncLoginHandler
     public AsyncLoginHandler(AsyncLoginSettings settings)
     {
         this.settings = settings;
-        loginupdateCallback = () => AsyncMessageManager.OnAsyncUserName(AsyncGameManager.GetInstance.GetUserName());
+        // A name taken: the login popup's connecting overlay goes, the screens get the name.
+        loginupdateCallback = () =>
+        {
+            PanelConnecting.OnHideConnectEvent();
+            AsyncMessageManager.OnAsyncUserName(AsyncGameManager.GetInstance.GetUserName());
+        };
         BriviTecMultiplayer.OnUpdateProfileSuccessEvent += OnNameUpdated;
         BriviTecMultiplayer.OnLoginSuccessEvent += OnLogin;
         BriviTecMultiplayer.OnCreateLoginSuccessEvent += OnCreated;
@@ -68,6 +73,10 @@ public class AsyncLoginHandler
     {
         OnLogin(p, tag);
         AsyncMessageManager.OnAsyncLoginCreated();
+        if (newProfileCallback == null) return;
+        Action a = newProfileCallback;
+        newProfileCallback = null;
+        ShowLoginPopUp(a);
     }
 
     // A kept login that the server does not know (any more) gives way to a new guest profile, once.
@@ -83,6 +92,13 @@ public class AsyncLoginHandler
     public void ShowLoginPopUp(Action callback)
     {
         if (AsyncMessageManager.ShowLoginPopUpEvent == null) return;
+        // The profile choice's restart: a new profile is made on this device first, then named.
+        if (Client.CurrentPlayer == null)
+        {
+            newProfileCallback = callback;
+            Client.CreateGuestProfile();
+            return;
+        }
         AsyncMessageManager.ShowLoginPopUpEvent(name =>
         {
             if (string.IsNullOrEmpty(name)) return;

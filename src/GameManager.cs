@@ -271,6 +271,10 @@ public class GameManager : MonoBehaviour
             while (!UIManager.IntroComplete) yield return null;
         }
         MyPlayerData.IsEulaAccepted = true;
+        // The first fight and the menu wait for the login and the profile choice's popups (a profile
+        // kept on the server is chosen, or a new one made and named).
+        while (BriviTecMultiplayer.Instance == null || BriviTecMultiplayer.Instance.CurrentPlayer == null
+            || PopupManager.GetInstance.PopupActive) yield return null;
         // A new player's first fight comes before the menu, as the tutorial sets it up.
         if (!m_progressionData.TutorialData.GetTutorialComplete(eTutorial.GAMEPLAY_1))
         {

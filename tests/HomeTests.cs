@@ -47,6 +47,36 @@ public class HomeTests
         Assert.Contains(level, GameWorld.RunAgain(dataDir, "screen"));
     }
 
+    // A profile kept on the server whose saved settings are gone: after the EULA the first fight waits for the player's
+    // choice of the profile; Continue logs in to it, Restart (confirmed) makes a new one that the player names.
+    [Fact]
+    public void WithTheSavedSettingsGoneTheKeptProfileIsContinuedOrANewOneMade()
+    {
+        string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        GameWorld.RunStart(dataDir, GameWorld.Home.Take(1).Append("wait 3").ToArray());
+        JObject server;
+        string kept = (string)SavedUser(dataDir, out server)["userName"];
+        File.Delete(Path.Combine(dataDir, "playerprefs.json"));
+        string o = GameWorld.RunStart(dataDir, GameWorld.Home.Take(1).Concat(new[] { "wait 3", "screen", "call PanelPopupYesNo OnButton_Right", "wait 3",
+            "screen" }).ToArray());
+        string[] s = o.Split("> screen");
+        Assert.Contains("labelButtonLeft: Restart\n  labelButtonRight: Continue\n", s[1]);
+        Assert.DoesNotContain("PanelGamePlayer", s[1]);
+        Assert.Contains("logged in as " + kept + "\n", o);
+        Assert.Contains("[UIManager/panelGamePlayer] PanelGamePlayer", s[2]);
+
+        File.Delete(Path.Combine(dataDir, "playerprefs.json"));
+        o = GameWorld.RunStart(dataDir, GameWorld.Home.Take(1).Concat(new[] { "wait 3", "call PanelPopupYesNo OnButton_Left",
+            "call PanelPopupYesNo OnButton_Right", "wait 3", "type inputName Ana Li", "call PanelPopupLogin OnButton_Create", "wait 2",
+            "call PanelPopupLogin OnButton_Close", "wait 3", "screen" }).ToArray());
+        Assert.Contains("(new profile)", o);
+        Assert.Contains("[UIManager/panelGamePlayer] PanelGamePlayer", o);
+        Assert.DoesNotContain("] PanelConnecting", o);
+        SavedUser(dataDir, out server);
+        Assert.Equal(2, ((JObject)server["users"]).Count);
+        Assert.Contains("\"name\": \"AnaLi\"", server.ToString());
+    }
+
     [Fact]
     public void TheNewsFeedShowsTheDaysOfferInText()
     {
