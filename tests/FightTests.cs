@@ -7,38 +7,18 @@ using Xunit;
 
 public class FightTests
 {
-    static readonly string[] ToNodeMap =
-    {
-        "call Nav_2 OnButton_Select", "wait 3", "call 00_Mode OnButton_Select", "wait 3", "call 00_Episode OnButton_Select", "wait 3"
-    };
-
-    // Titan Crowe bought for gold in the store's loot section.
-    static readonly string[] BuyTitanCrowe =
-    {
-        "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/02_Nav OnButton_Select", "wait 3",
-        "call objGroups/01_Group/gridItems/01_Item OnButton_Purchase", "wait 1", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
-        "call PanelPopupItemReward ClosePopup"
-    };
-
     // The fight won, then the results' continue back to the node map.
     static readonly string[] WinAndContinue = new[] { "wait 2" }.Concat(GameWorld.Win)
         .Concat(new[] { "call PanelGameResults OnButton_Continue", "wait 5" }).ToArray();
 
-    // From a fresh start: a loot case gives a character, who is picked for story's first node; the fight starts and runs the given commands.
+    // From a fresh start: home (the tutorials gave the story team two characters), then story's next node, where the heal tutorial
+    // heals the hurt fighter with the kit it gives; the fight starts and runs the given commands.
     static string[] Fight(string dataDir, params string[] fight)
     {
-        return Fight(dataDir, GameWorld.OpenACase, new[] { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select",
-            "call PanelMenuSquadSelectTeam OnButton_SelectList" }, fight);
-    }
-
-    // From the given start, the given team picked for story's first episode; its first node's fight starts and runs the given commands.
-    static string[] Fight(string dataDir, IEnumerable<string> start, string[] team, string[] fight)
-    {
-        List<string> c = new List<string>(start);
-        c.AddRange(ToNodeMap);
-        c.AddRange(team);
-        c.AddRange(new[] { "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3",
-            "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "screen" });
+        List<string> c = new List<string>(GameWorld.Home);
+        c.AddRange(new[] { "call Nav_2 OnButton_Select", "wait 3", "call objNodes/02_Node OnButton_Select", "wait 3", "call PanelTutorial OnButton_Skip",
+            "wait 1", "call PanelMenuSquadSelect OnButton_Heal", "wait 3", "call gridHealRevives/02_HealRevive OnButton_Use", "wait 3",
+            "call PanelTutorial OnButton_Skip", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "screen" });
         c.AddRange(fight);
         return Regex.Split(GameWorld.RunStart(dataDir, c.ToArray()), "\n> screen\n");
     }
@@ -55,7 +35,7 @@ public class FightTests
     [Fact]
     public void AFightLostByKnockoutLeadsToTheReviveTutorialWhichGivesAReviveKit()
     {
-        string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "wait 15", "screen",
+        string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "wait 25", "screen",
             "call PanelGameResults OnButton_Continue", "wait 5", "screen");
         Assert.Contains(";Loss;", s[1]);
         Assert.Contains("objDefeat/labelDefeat: Defeat! Try the node again.", s[2]);
@@ -74,8 +54,8 @@ public class FightTests
         Assert.Contains("gridSpecials/Special_2/labelCost: 10", s[1]);
         // The signature's energy is not full: nothing is cast and the fight goes on.
         Assert.DoesNotContain("PVE_Fight_End", s[1]);
-        Assert.Contains("opponentObj/labelHealth: 88%", s[2]);
-        // The shared special (its energy full from the hits) takes the opponent's last 88%.
+        Assert.Contains("opponentObj/labelHealth: 77%", s[2]);
+        // The shared special (its energy full from the hits) takes the opponent's last 77%.
         Assert.Contains(";Win;", s[2]);
         Assert.Contains("[UIManager/panelGameResults] PanelGameResults", s[3]);
     }
@@ -85,29 +65,22 @@ public class FightTests
     {
         string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "wait 2", "call PanelGameInput OnButton_Tap",
             "wait 0.5", "call PanelGameInput OnButton_SwipeFar", "wait 0.5", "screen", "call PanelGameInput OnButton_Swipe", "wait 0.5", "screen");
-        // The tap took 12%; the far swipe, which has no card in the deck, cast nothing (not the tap again).
-        Assert.Contains("opponentObj/labelHealth: 89%", s[2]);
+        // The tap took 22%; the far swipe, which has no card in the deck, cast nothing (not the tap again).
+        Assert.Contains("opponentObj/labelHealth: 78%", s[2]);
         // The swipe's card takes more than the tap's.
-        Assert.Contains("opponentObj/labelHealth: 70%", s[3]);
+        Assert.Contains("opponentObj/labelHealth: 42%", s[3]);
     }
 
     [Fact]
     public void TheTagNodesFightStartsWithBothTheTagSwitchesThemAndAKnockedOutOneIsReplaced()
     {
-        List<string> start = new List<string>(GameWorld.OpenACase);
-        start.AddRange(BuyTitanCrowe);
         List<string> c = new List<string>(WinAndContinue);
-        c.AddRange(new[] { "call objNodes/01_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight" });
-        c.AddRange(WinAndContinue);
-        c.AddRange(new[] { "call objNodes/02_Node OnButton_Select", "wait 3", "call PanelPopupItemReward ClosePopup", "wait 2",
-            "call objNodes/03_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "screen",
+        c.AddRange(new[] { "call objNodes/03_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "screen",
             "wait 2", "call PanelGameInput OnButton_Tag", "wait 2", "screen", "wait 3", "screen", "wait 20", "screen" });
-        string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), start, new[] {
-            "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
-            "call gridTeam/1_Team OnButton_Select", "call 02_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList" }, c.ToArray());
+        string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), c.ToArray());
         Assert.Equal(6, s.Length);
         Assert.Contains(";Win;", s[1]);
-        Assert.Contains("SEO0_EP0_NODE3|EASY;TripleH|STAR_1,AjStyles|STAR_1;", s[1]);
+        Assert.Contains("SEO0_EP1_NODE3|EASY;BrockLesnar|STAR_1,AjStyles|STAR_1;", s[1]);
         // Titan Crowe fights first, Ace Marlow waits with the health node 1 left him.
         Assert.Contains("playerTagObjs_0/labelName: Titan Crowe\n  playerTagObjs_0/labelHealth: 74%", s[2]);
         Assert.Contains("playerTagObjs_1/labelName: Ace Marlow\n  playerTagObjs_1/labelHealth: 54%", s[2]);
@@ -132,22 +105,22 @@ public class FightTests
         c.AddRange(new[] { "screen", "call PanelGameResults OnButton_Continue", "wait 5", "screen" });
         string[] s = Fight(dataDir, c.ToArray());
         Assert.Equal(4, s.Length);
-        Assert.Contains("playerTagObjs_0/labelName: Ace Marlow", s[1]);
+        Assert.Contains("playerTagObjs_0/labelName: Duke Halberd", s[1]);
         Assert.Contains("opponentObj/labelHealth: 100%", s[1]);
         Assert.Contains(";Win;", s[1]);
         Assert.Contains("[UIManager/panelGameResults] PanelGameResults", s[2]);
         Assert.Contains("gridRewards/Reward_0/labelInfo: Story shards", s[2]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
-        Assert.Contains("shardObject/labelCount: 1/10", s[3]);
+        Assert.Contains("shardObject/labelCount: 4/10", s[3]);
         Assert.DoesNotContain("PanelBlocker", s[3]);
 
         // The next run goes on with the same team, from the node map, to the next node.
-        string next = GameWorld.RunStart(dataDir, "wait 3", "call Nav_2 OnButton_Select", "wait 3", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "screen");
+        string next = GameWorld.RunAgain(dataDir, "call Nav_2 OnButton_Select", "wait 3", "screen", "call objNodes/03_Node OnButton_Select", "wait 3", "screen");
         Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", next);
-        Assert.Contains("shardObject/labelCount: 1/10", next);
-        Assert.Contains("PVE_Node_Selection: SEO0_EP0_NODE1|", next);
+        Assert.Contains("shardObject/labelCount: 4/10", next);
+        Assert.Contains("PVE_Node_Selection: SEO0_EP1_NODE3|", next);
         // The header shows story's energy, the node's cost taken, and its refill timer.
-        Assert.Contains("labelEnergy: 18 / 20", next);
+        Assert.Contains("labelEnergy: 14 / 20", next);
         Assert.Matches("labelEnergyTimer: 0[23]:[0-5][0-9]", next);
         Assert.Contains("objVS/Versus/labelName1: DUKE", next);
         // The health the fight left is kept for the next node.

@@ -34,10 +34,7 @@ public class ItemTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/01_Group/gridItems/01_Item").Concat(new[] {
-            "call Nav_2 OnButton_Select", "wait 3", "call 00_Mode OnButton_Select", "wait 3", "call 00_Episode OnButton_Select", "wait 3",
-            "call gridTeam/0_Team OnButton_Select", "wait 3", "call gridList/01_List OnButton_Select", "wait 1", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 3",
-            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 3", "call PanelPopupRatingWarning(Clone) OnButton_Right", "wait 3",
-            "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Boosts", "wait 3", "screen",
+            "call Nav_2 OnButton_Select", "wait 3", "call objNodes/02_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Boosts", "wait 3", "screen",
             "call gridBoosts/01_Boost OnButton_Add", "call gridBoosts/01_Boost OnButton_Use", "wait 3", "screen" }).ToArray());
         string[] s = o.Split("> screen");
         Assert.Contains("gridBoosts/01_Boost/labelOwned: 1", s[1]);

@@ -11,8 +11,8 @@ public class LootTests
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         // The shared list, with the screen shown at the loot list, before the chest is opened and at the end.
-        string[] commands = GameWorld.OpenACase.SelectMany(c => c.StartsWith("call wrapGachaList/") || c.StartsWith("call Chest_")
-            ? new[] { "screen", c } : new[] { c }).Append("screen").ToArray();
+        string[] commands = GameWorld.Home.Concat(GameWorld.OpenACase.Skip(GameWorld.Home.Length).SelectMany(c => c.StartsWith("call wrapGachaList/")
+            || c.StartsWith("call Chest_") ? new[] { "screen", c } : new[] { c })).Append("screen").ToArray();
         string[] s = Regex.Split(GameWorld.RunStart(dataDir, commands), "\n> screen\n");
         Assert.Equal(4, s.Length);
         Assert.True(Regex.Matches(s[1], @"wrapGachaList/Gacha_\d+/labelTitle: ").Count > 1);
