@@ -16,7 +16,7 @@ public class HomeTests
     public void TheHomeScreenShowsThePlayersFiguresFromTheSavedState()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string first = GameWorld.RunStart(dataDir, "call panelEula OnButton_Accept", "wait 3", "screen");
+        string first = GameWorld.RunStart(dataDir, GameWorld.Home.Append("screen").ToArray());
         Assert.Contains("[UIManager/panelHome] PanelMenuHome", first);
         JObject server;
         JObject user = SavedUser(dataDir, out server);
@@ -29,10 +29,13 @@ public class HomeTests
         // A store product (1,000 gold) waiting in the server inventory is granted, then debited there.
         user["inventory"]["gold_pack_small"] = new JObject { ["name"] = "gold_pack_small", ["quantity"] = 1 };
         File.WriteAllText(Path.Combine(dataDir, "playblazer.json"), server.ToString());
-        string second = GameWorld.RunStart(dataDir, "screen");
-        Assert.Contains("labelSoftCurrency: 5,321", second);
-        Assert.Contains("labelHardCurrency: 77", second);
-        Assert.DoesNotContain("PanelMenuEula", second);
+        // The next run shows the intro over the home screen until it is touched.
+        string[] second = GameWorld.RunStart(dataDir, new[] { "screen" }.Concat(GameWorld.Again).Append("screen").ToArray()).Split("> screen");
+        Assert.Contains("[UIManager/panelIntro] PanelMenuIntro", second[1]);
+        Assert.DoesNotContain("PanelMenuIntro", second[2]);
+        Assert.Contains("labelSoftCurrency: 5,321", second[2]);
+        Assert.Contains("labelHardCurrency: 77", second[2]);
+        Assert.DoesNotContain("PanelMenuEula", second[2]);
         Assert.Equal(0, (int)SavedUser(dataDir, out server)["inventory"]["gold_pack_small"]["quantity"]);
     }
 
@@ -40,11 +43,12 @@ public class HomeTests
     public void TheLevelReachedInOneRunIsShownInTheNext()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string first = GameWorld.RunStart(dataDir, "call PanelMenuEula OnButton_Accept", "wait 3", "call PanelMenuPlayer OnButton_Settings", "wait 2",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "screen");
+        string first = GameWorld.RunStart(dataDir, GameWorld.Home.Concat(new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
+            "screen" }).ToArray());
         string level = first.Split('\n').Last(l => l.Contains("labelLevel: ")).Trim();
         Assert.NotEqual("labelLevel: 1", level);
-        Assert.Contains(level, GameWorld.RunStart(dataDir, "screen"));
+        Assert.Contains(level, GameWorld.RunAgain(dataDir, "screen"));
     }
 
     // The feeds give the day's offer and the featured superstar, whose tap leads to the squad; the scan's screen opens and closes.
@@ -52,9 +56,9 @@ public class HomeTests
     public void TheNewsFeedShowsTheDaysOfferInTextAndTheFeaturedSuperstar()
     {
         string day = DateTime.UtcNow.AddHours(-6).DayOfWeek.ToString();
-        string[] s = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "call panelEula OnButton_Accept", "wait 3", "screen",
+        string[] s = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), GameWorld.Home.Concat(new[] { "screen",
             "call PanelMenuHome OnButton_ScanModel", "wait 2", "screen", "call PanelMenuTTL OnButton_Close", "wait 2",
-            "call PanelMenuHome OnButton_Character", "wait 2", "screen").Split("> screen");
+            "call PanelMenuHome OnButton_Character", "wait 2", "screen" }).ToArray()).Split("> screen");
         Assert.Contains("featureNews/gridNews/00_Enemy/labelTitle: " + day + " Special", s[1]);
         Assert.Contains("labelSubtitle: Today's offer in the store", s[1]);
         Assert.DoesNotContain("k_NEWSFFED", s[1]);

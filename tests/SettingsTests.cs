@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -16,10 +17,10 @@ public class SettingsTests
     public void AGuestsNewNameIsCleanedCheckedAndSentToTheServer()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string[] s = GameWorld.RunStart(dir, "call PanelMenuEula OnButton_Accept", "wait 3",
+        string[] s = GameWorld.RunStart(dir, GameWorld.Home.Concat(new[] {
             "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_DebugLogin", "wait 1",
             "type inputName A#", "call PanelPopupLogin OnButton_Create", "wait 1", "screen",
-            "type inputName Ana Li#7", "call PanelPopupLogin OnButton_Create", "wait 2", "screen").Split("> screen");
+            "type inputName Ana Li#7", "call PanelPopupLogin OnButton_Create", "wait 2", "screen" }).ToArray()).Split("> screen");
         Assert.Contains("inputName/label: A\n", s[1]);
         Assert.Contains("labelName: Guest", s[1]);
         Assert.Contains("labelName: AnaLi7", s[2]);
@@ -35,7 +36,7 @@ public class SettingsTests
         GameWorld.Run(GameWorld.Home);
         GameWorld.Run("call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_ToggleMusic",
             "call PanelMenuSettings OnButton_ToggleCommentary", "wait 1", "call UIManager OnBack", "wait 2",
-            "call PanelMenuPlayer OnButton_Settings", "wait 2");
+            "call PanelPopupStoreBundleInfo OnButton_Close", "call PanelMenuPlayer OnButton_Settings", "wait 2");
         Assert.True(UnityEngine.Object.FindObjectOfType<PanelMenuSettings>().toggleCommentary.GetComponent<UnityEngine.BoxCollider>().enabled);
         GameWorld.Run("call PanelMenuSettings OnButton_MoreGames", "wait 1");
         Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<PanelPopupMoreGamesObject>().Length);

@@ -10,11 +10,11 @@ public class SquadTests
     public void TheRosterFiltersSortsAndOpensACharactersDetailsAndSynergies()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string o = GameWorld.RunStart(dir, "call PanelMenuEula OnButton_Accept", "wait 3", "call Nav_1 OnButton_Select", "wait 2", "screen",
+        string o = GameWorld.RunStart(dir, GameWorld.Home.Concat(new[] { "call Nav_1 OnButton_Select", "wait 2", "screen",
             "call PanelMenuFilterObject(Clone) OnButton_FilterToggle", "wait 1", "call objClassGrid/TECHNICAL OnButton_Select",
             "call objFilterRarity/STAR_2 OnButton_Select", "wait 1", "screen", "call objFilterGender/FEMALE_ONLY OnButton_Select", "wait 1", "screen",
             "call PanelMenuFilterObject(Clone) OnButton_FilterReset", "call PanelMenuFilterObject(Clone)/gridSort/1_Sort OnButton_Select", "wait 2", "screen",
-            "call gridSquadUnowned/00_Select OnButton_Select", "wait 3", "screen", "call PanelMenuSquadInfoDetails OnButton_Synergy", "wait 2", "screen");
+            "call gridSquadUnowned/00_Select OnButton_Select", "wait 3", "screen", "call PanelMenuSquadInfoDetails OnButton_Synergy", "wait 2", "screen" }).ToArray());
         string[] s = o.Split("> screen");
         Assert.Contains("[UIManager/panelSquad/panelSelect] PanelMenuSquadInfoSelect", s[1]);
         Assert.Contains("00_Select/objSquad/PanelMenuSquadListObject(Clone)/labelName: TITAN CROWE", s[1]);
@@ -37,16 +37,16 @@ public class SquadTests
         string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/03_Item").Concat(new[] {
             "call Nav_1 OnButton_Select", "wait 2", "call gridSquadOwned/00_Select OnButton_Select", "wait 3", "screen",
             "call gridLevelUp/0000_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "screen",
-            "call gridLevelUp/0000_List OnButton_Select", "call gridLevelUp/0001_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 5", "screen",
+            "call gridLevelUp/0000_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 5", "screen",
             "call PanelPopupCurrency OnButton_Close", "wait 2", "screen" }).ToArray());
         Assert.DoesNotContain("no active object gridSquadOwned", o);
         string[] s = o.Split("> screen");
-        Assert.Contains("labelLevel: 1 / 5", s[1]);
+        Assert.Contains("labelLevel: 2 / 5", s[1]);
         Assert.Equal(3, Regex.Matches(s[1], @"gridLevelUp/\d+_List/labelAmount: 100").Count);
-        Assert.Contains("labelLevel: 2 / 5", s[2]);
+        Assert.Contains("labelLevel: 3 / 5", s[2]);
         Assert.Equal(2, Regex.Matches(s[2], @"gridLevelUp/\d+_List/labelAmount").Count);
         Assert.Equal(StoreTests.Figure(s[1], "labelHardCurrency") - 20, StoreTests.Figure(s[2], "labelHardCurrency"));
-        Assert.Contains("labelUpgrade: 40", s[3]);
+        Assert.Contains("labelUpgrade: 20", s[3]);
         // The 10 cash short are offered for gold; declined, the level-up is refused.
         Assert.Contains("labelInfo: You need 10 more cash. Convert?", s[3]);
         Assert.DoesNotContain("PanelPopupCurrency", s[4]);
@@ -60,9 +60,10 @@ public class SquadTests
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/06_Item").Concat(new[] {
             "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
             "call gridNav/03_Nav OnButton_Select", "wait 3", "call objGroups/00_Group/gridItems/07_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
-            "call PanelPopupItemReward ClosePopup", "call Nav_1 OnButton_Select", "wait 2", "call gridSquadOwned/00_Select OnButton_Select", "wait 3",
+            "call PanelPopupItemReward ClosePopup", "call Nav_1 OnButton_Select", "wait 2", "call gridSquadOwned/01_Select OnButton_Select", "wait 3",
             "call gridLevelUp/0000_List OnButton_Select", "call gridLevelUp/0001_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "screen",
             "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 12", "screen" }).ToArray());
         string[] s = o.Split("> screen");

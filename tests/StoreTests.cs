@@ -16,13 +16,14 @@ public class StoreTests
     public void ARealMoneyItemStaysUnpaidAndASoftCurrencyItemTakesItsPriceFromTheWallet()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string[] s = Regex.Split(GameWorld.RunStart(dataDir, "call panelEula OnButton_Accept", "wait 3",
+        string[] s = Regex.Split(GameWorld.RunStart(dataDir, GameWorld.Home.Concat(new[] {
             "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/04_Nav OnButton_Select", "wait 3",
             "call objGroups/00_Group/gridItems/03_Item OnButton_Purchase", "call PanelPopupStoreBundleInfo OnButton_Purchase", "wait 3", "screen",
             "call PanelPopupOk OnButton_Center", "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreBundleInfo OnButton_Purchase",
             "wait 1", "screen", "call PanelPopupSubscriptionInfo OnButton_Close", "wait 3",
             "call PanelPopupOk OnButton_Center", "call gridNav/03_Nav OnButton_Select", "wait 3", "screen",
-            "call objGroups/00_Group/gridItems/06_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen"), "\n> screen\n");
+            "call objGroups/00_Group/gridItems/07_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen" }).ToArray()),
+            "\n> screen\n");
         Assert.Equal(5, s.Length);
         Assert.Contains("Billing: purchase bundle_starter unpaid", s[0]);
         Assert.Contains("labelIAPPrice: $", s[1]);
@@ -34,7 +35,7 @@ public class StoreTests
         Assert.Equal(Figure(s[3], "labelHardCurrency"), Figure(s[1], "labelHardCurrency"));
         Assert.Equal(Figure(s[3], "labelSoftCurrency"), Figure(s[1], "labelSoftCurrency"));
         Assert.Contains("gridItems/01_Item/labelTitle", s[3]);
-        int price = Figure(s[3], "objGroups/00_Group/gridItems/06_Item/labelCost");
+        int price = Figure(s[3], "objGroups/00_Group/gridItems/07_Item/labelCost");
         Assert.True(price > 0);
         Assert.Equal(Figure(s[3], "labelSoftCurrency") - price, Figure(s[4], "labelSoftCurrency"));
         Assert.Equal(Figure(s[3], "labelHardCurrency"), Figure(s[4], "labelHardCurrency"));
@@ -42,14 +43,15 @@ public class StoreTests
         Assert.Contains("gridItems/00_Reward/labelCount: x3", s[4]);
     }
 
-    // The two-star case takes the cash; the revive kit's 10 cash short are covered with gold (100 a cash) in the
-    // currency popup.
+    // Three revive kits take the cash; a fourth's 10 cash short are covered with gold (100 a cash) in the currency
+    // popup.
     [Fact]
     public void APurchaseShortOfCashIsPaidWithGoldInTheCurrencyPopup()
     {
         string[] s = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), GameWorld.Home.Concat(new[] {
-            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call objGroups/00_Group/gridItems/01_Item OnButton_Purchase",
-            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup", "call gridNav/03_Nav OnButton_Select", "wait 3",
+            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/03_Nav OnButton_Select", "wait 3",
+            "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Add", "call PanelPopupStoreItemInfo OnButton_Add",
+            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
             "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen",
             "call PanelPopupCurrency OnButton_Center", "wait 3", "screen" }).ToArray()).Split("\n> screen\n");
         Assert.Equal(0, Figure(s[1], "labelHardCurrency"));
@@ -73,20 +75,19 @@ public class StoreTests
         save["progression"]["tutorial"] = new JArray(Enumerable.Range(0, (int)eTutorial.MAX));
         prefs["PlayerSaveData"] = save.ToString(Newtonsoft.Json.Formatting.None);
         File.WriteAllText(file, prefs.ToString());
-        string[] toOffers = { "call PanelPopupBrandEvent OnButton_Close", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
-            "call gridNav/04_Nav OnButton_Select", "wait 3", "screen" };
+        string[] toOffers = { "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/04_Nav OnButton_Select", "wait 3", "screen" };
         // The tiles are the store's own, by the item's kind: the day's offer differs by weekday, so each is found by its title.
-        string listed = GameWorld.RunStart(dir, toOffers);
+        string listed = GameWorld.RunAgain(dir, toOffers);
         string offer = Regex.Match(listed, @"gridItems/(\d\d_Item)/labelTitle: Offer store loot").Groups[1].Value;
         string daily = Regex.Match(listed, @"gridItems/(\d\d_Item)/labelTitle: Daily offer").Groups[1].Value;
         Assert.NotEqual("", offer);
         Assert.NotEqual("", daily);
-        string[] s = GameWorld.RunStart(dir, toOffers.Concat(new[] {
+        string[] s = GameWorld.RunAgain(dir, toOffers.Concat(new[] {
             "call objGroups/00_Group/gridItems/" + offer + " OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
             "call PanelPopupItemReward ClosePopup", "call objGroups/00_Group/gridItems/" + daily + " OnButton_Purchase",
             "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup", "wait 1", "screen" }).ToArray())
             .Split("\n> screen\n");
-        string next = GameWorld.RunStart(dir, toOffers);
+        string next = GameWorld.RunAgain(dir, toOffers);
         foreach (string screen in new[] { s[2], next.Substring(next.LastIndexOf("> screen", StringComparison.Ordinal)) })
         {
             Assert.Contains("labelTitle: Bundle subscription", screen);
@@ -98,12 +99,12 @@ public class StoreTests
     [Fact]
     public void ACharacterBoughtForGoldShowsItsPopupAndJoinsTheSquad()
     {
-        string[] s = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "call panelEula OnButton_Accept", "wait 3",
-            "call PanelPopupNewsEvent ClosePopup", "wait 1", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/02_Nav OnButton_Select", "wait 3",
-            "call objGroups/01_Group/gridItems/00_Item OnButton_Purchase", "wait 1", "screen", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
-            "call PanelPopupItemReward ClosePopup", "call Nav_1 OnButton_Select", "wait 2", "screen").Split("> screen");
-        Assert.Contains("PanelPopupStoreItemInfo\n  labelTitle: Ace Marlow", s[1]);
+        string[] s = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), GameWorld.Home.Concat(new[] {
+            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/02_Nav OnButton_Select", "wait 3",
+            "call objGroups/01_Group/gridItems/01_Item OnButton_Purchase", "wait 1", "screen", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
+            "call PanelPopupItemReward ClosePopup", "call Nav_1 OnButton_Select", "wait 2", "screen" }).ToArray()).Split("> screen");
+        Assert.Contains("PanelPopupStoreItemInfo\n  labelTitle: Titan Crowe", s[1]);
         Assert.Equal(Figure(s[1], "labelSoftCurrency") - Figure(s[1], "\n  labelCost"), Figure(s[2], "labelSoftCurrency"));
-        Assert.Contains("gridSquadOwned/00_Select/objSquad/PanelMenuSquadListObject(Clone)/labelName: ACE MARLOW", s[2]);
+        Assert.Matches("gridSquadOwned/0._Select/objSquad/PanelMenuSquadListObject\\(Clone\\)/labelName: TITAN CROWE", s[2]);
     }
 }
