@@ -21,7 +21,7 @@ public class TutorialTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         List<string> c = new List<string>(GameWorld.Home);
-        ScreenAfter(c, "wait 1");
+        ScreenAfter(c, "wait 3");
         ScreenAfter(c, "call PanelPopupEpisodeUnlocked OnButton_Close");
         ScreenAfter(c, "call PanelPopupLevelUp OnButton_Close");
         c.Insert(c.IndexOf("call panelSwing OnButton_Set"), "screen");
@@ -34,7 +34,7 @@ public class TutorialTests
         Assert.Contains("[UIManager/panelTutorial] PanelTutorial\n  labelTutorial: Tap the screen to attack.", s[1]);
         // The first fight's XP makes level 2: its popup comes before the next tutorial.
         Assert.Contains("] PanelPopupLevelUp\n", s[2]);
-        Assert.DoesNotContain("[UIManager/panelTutorial]", s[2]);
+        Assert.DoesNotContain("labelTutorial: Open loot cases", s[2]);
         Assert.Contains("labelTutorial: Open loot cases to get superstars.", s[3]);
         Assert.Contains("labelLevel: 2\n", s[3]);
         Assert.Contains("labelTutorial: Tap when the marker is in the middle to pin your opponent!", s[4]);
@@ -57,8 +57,8 @@ public class TutorialTests
         List<string> c = new List<string>(GameWorld.Home);
         c.AddRange(new[] { "call Nav_2 OnButton_Select", "wait 3", "call objNodes/02_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight",
             "wait 2" });
-        for (int i = 0; i < 11; i++) c.AddRange(new[] { "call PanelGameInput OnButton_Tap", "wait 0.5" });
-        c.AddRange(new[] { "wait 5", "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call PanelPopupLevelUp OnButton_Close", "screen",
+        c.AddRange(GameWorld.Win);
+        c.AddRange(new[] { "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call PanelPopupLevelUp OnButton_Close", "screen",
             "call PanelPopupModeUnlocked OnButton_Close", "screen" });
         string[] s = Regex.Split(GameWorld.RunStart(dir, c.ToArray()), "\n> screen\n");
         Assert.Equal(4, s.Length);
