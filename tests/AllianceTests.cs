@@ -22,7 +22,7 @@ public class AllianceTests
         server["clans"]["c1"] = new JObject { ["id"] = "c1", ["name"] = "Iron Fists", ["members"] = new JObject { [user.Name] = "owner" } };
         File.WriteAllText(file, server.ToString());
 
-        string[] s = GameWorld.RunStart(dir, new[] { "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3", "screen",
+        string[] s = GameWorld.RunAgain(dir, new[] { "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3", "screen",
             "call Event_00 OnButton_Select", "wait 3", "call PanelMenuBattleGroupSelect OnButton_2", "call 00_Map OnButton_Select", "call 01_Map OnButton_Select",
             "call PanelMenuBattleGroupSelect OnButton_Next", "wait 3", "screen", "call 00_BattleGroup OnButton_Select", "wait 3",
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
@@ -46,9 +46,9 @@ public class AllianceTests
     [Fact]
     public void AClanlessPlayerSeesTheAllianceEventsMapsAndWaitsForItsSet()
     {
-        string dir = GameWorld.Registered("call panelEula OnButton_Accept", "wait 3");
+        string dir = GameWorld.Registered(GameWorld.Home);
 
-        string o = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3",
+        string o = GameWorld.RunAgain(dir, "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3",
             "call Event_00 OnButton_Select", "wait 3", "screen", "call PanelMenuBattleGroupSelect OnButton_2", "call 00_Map OnButton_Select",
             "call 01_Map OnButton_Select", "call PanelMenuBattleGroupSelect OnButton_Next", "wait 3");
         Assert.DoesNotContain("Exception", o);
@@ -75,10 +75,10 @@ public class AllianceTests
         string[] events = { "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3",
             "call Event_00 OnButton_Select", "wait 3" };
 
-        GameWorld.RunStart(leader, events.Concat(new[] { "call PanelMenuBattleGroupSelect OnButton_2", "call 00_Map OnButton_Select",
+        GameWorld.RunAgain(leader, events.Concat(new[] { "call PanelMenuBattleGroupSelect OnButton_2", "call 00_Map OnButton_Select",
             "call 01_Map OnButton_Select", "call PanelMenuBattleGroupSelect OnButton_Next", "wait 3" }).ToArray());
         File.Copy(file, Path.Combine(member, "playblazer.json"), true);
-        string[] s = GameWorld.RunStart(member, events.Concat(new[] { "screen", "wait 15", "call PanelMenuBattleGroupSelect OnButton_ContinueToEvent",
+        string[] s = GameWorld.RunAgain(member, events.Concat(new[] { "screen", "wait 15", "call PanelMenuBattleGroupSelect OnButton_ContinueToEvent",
             "wait 1", "screen", "call 01_BattleGroup OnButton_Select", "wait 3", "screen" }).ToArray()).Split("\n> screen\n");
         Assert.Contains("labelEventSetNotStarted: An alliance leader has not started this event set yet.", s[1]);
         Assert.Contains("labelStateTitle: JOIN BATTLEGROUP", s[2]);

@@ -13,14 +13,14 @@ public class QuestTests
         string s = GameWorld.RunStart(dir, GameWorld.OpenACase.Concat(new[] {
             "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 3", "call panelHome OnButton_Quests", "wait 2", "screen",
             "call PanelMenuPlayer OnButton_Inbox", "wait 2", "screen" }).ToArray());
-        Assert.Contains("Task_00/labelProgress: 1/2", s);
-        Assert.Contains("Inbox_00/labelName: Starman I", s);
+        Assert.Contains("Task_00/labelProgress: 1 - 1/2", s);
+        Assert.Contains("Inbox_01/labelName: Starman I", s);
         Assert.Contains("\\\"Ach_2\\\":\\\"2$$;1$$;1$$;1$$;", File.ReadAllText(Path.Combine(dir, "playerprefs.json")));
 
-        string again = GameWorld.RunStart(dir, "call panelHome OnButton_Quests", "wait 2", "screen");
-        Assert.Contains("Task_00/labelProgress: 1/2", again);
+        string again = GameWorld.RunAgain(dir, "call panelHome OnButton_Quests", "wait 2", "screen");
+        Assert.Contains("Task_00/labelProgress: 1 - 1/2", again);
         Assert.Contains("Milestone_01/labelLimit: 80", again);
-        Assert.Contains("labelNext: Next reward at 30", again);
+        Assert.Contains("labelNext: Next reward at 80", again);
     }
 
     // A registered player's quest score goes to the server as sessions: the level-up's 30 points reach the first milestone
@@ -31,10 +31,10 @@ public class QuestTests
         string dir = GameWorld.Registered(GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/03_Item").Concat(new[] {
             "call PanelPopupItemReward ClosePopup", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 3",
             "call panelHome OnButton_Quests", "wait 2" }).ToArray());
-        string[] s = Regex.Split(GameWorld.RunStart(dir, "call Nav_1 OnButton_Select", "wait 2",
+        string[] s = Regex.Split(GameWorld.RunAgain(dir, "call Nav_1 OnButton_Select", "wait 2",
             "call gridSquadOwned/00_Select OnButton_Select", "wait 3", "call gridLevelUp/0000_List OnButton_Select", "wait 1",
             "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "call PanelMenuPlayer OnButton_Inbox", "wait 2",
-            "call Inbox_01 OnButton_Select", "wait 1", "call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1",
+            "call Inbox_02 OnButton_Select", "wait 1", "call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1",
             "call PanelPopupItemReward ClosePopup", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
             "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
             "call PanelMenuNavigation OnAttemptNavigation LOOT", "wait 3", "call wrapGachaList/Gacha_02 OnButton_Open", "wait 3",

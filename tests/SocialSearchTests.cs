@@ -12,7 +12,7 @@ public class SocialSearchTests
     public void ASearchedPlayerGetsAPrivateMessage()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        GameWorld.RunStart(dataDir, "call panelEula OnButton_Accept", "wait 3");
+        GameWorld.RunStart(dataDir, GameWorld.Home);
         string file = Path.Combine(dataDir, "playblazer.json");
         JObject server = JObject.Parse(File.ReadAllText(file));
         JObject me = (JObject)((JProperty)server["users"].First).Value;
@@ -26,7 +26,7 @@ public class SocialSearchTests
         string[] search = { "call PanelMenuPlayer OnButton_Inbox", "call PanelMenuSocial OnAttemptSubNavigation 2",
             "call PanelMenuSocialChat OnButton_Search", "type inputUserName Rival", "call PanelMenuSocialSearch OnButton_Search" };
 
-        string output = GameWorld.RunStart(dataDir, search.Concat(new[] { "screen", "call User_0 OnButton_Invite",
+        string output = GameWorld.RunAgain(dataDir, search.Concat(new[] { "screen", "call User_0 OnButton_Invite",
             "call User_0 OnButton_Message", "type inputChat Hello rival", "call PanelMenuPlayerPrivateChat OnButton_Chat", "screen" }).ToArray());
         Assert.Contains("gridUsers/User_0/labelName: Rival One", output);
         Assert.Contains("labelMessage: Hello rival", output);
@@ -41,7 +41,7 @@ public class SocialSearchTests
         mine.Value["clanRole"] = "owner";
         server["clans"]["c1"] = new JObject { ["id"] = "c1", ["name"] = "Iron Fists", ["members"] = new JObject { [mine.Name] = "owner" } };
         File.WriteAllText(file, server.ToString());
-        GameWorld.RunStart(dataDir, search.Concat(new[] { "call User_0 OnButton_Invite" }).ToArray());
+        GameWorld.RunAgain(dataDir, search.Concat(new[] { "call User_0 OnButton_Invite" }).ToArray());
         JToken invite = JObject.Parse(File.ReadAllText(file))["users"]["rival_1"]["clanInvites"].Single();
         Assert.Equal("c1", (string)invite["clanId"]);
         Assert.Equal(mine.Name, (string)invite["from"]);
@@ -69,7 +69,7 @@ public class SocialSearchTests
                 ["channel"] = "#Private", ["message"] = "Hello back", ["time"] = now - 60 });
         File.WriteAllText(file, server.ToString());
 
-        string[] s = GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Inbox", "call PanelMenuSocial OnAttemptSubNavigation 2", "wait 1", "screen",
+        string[] s = GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Inbox", "call PanelMenuSocial OnAttemptSubNavigation 2", "wait 1", "screen",
             "call gridChats/PanelMenuSocialUserObject(Clone) OnButton_Message", "wait 1", "screen").Split("\n> screen\n");
         Assert.Contains("gridChats/PanelMenuSocialUserObject(Clone)/labelName: rival_1", s[1]);
         Assert.Contains("tableChat/Chat_000/labelMessage: Hello rival", s[2]);
