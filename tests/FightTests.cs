@@ -76,20 +76,21 @@ public class FightTests
     {
         List<string> c = new List<string>(WinAndContinue);
         c.AddRange(new[] { "call objNodes/03_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "screen",
-            "wait 2", "call PanelGameInput OnButton_Tag", "wait 2", "screen", "wait 3", "screen", "wait 20", "screen" });
+            "wait 2", "call PanelGameInput OnButton_Tag", "wait 1", "screen", "wait 4.3", "screen", "wait 20", "screen" });
         string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), c.ToArray());
         Assert.Equal(6, s.Length);
         Assert.Contains(";Win;", s[1]);
-        Assert.Contains("SEO0_EP1_NODE3|EASY;BrockLesnar|STAR_1,AjStyles|STAR_1;", s[1]);
-        // Titan Crowe fights first, Ace Marlow waits with the health node 1 left him.
-        Assert.Contains("playerTagObjs_0/labelName: Titan Crowe\n  playerTagObjs_0/labelHealth: 74%", s[2]);
-        Assert.Contains("playerTagObjs_1/labelName: Ace Marlow\n  playerTagObjs_1/labelHealth: 54%", s[2]);
-        // Tagged in, Ace Marlow fights on his own health (54%, hit once since); Titan Crowe keeps his.
-        Assert.Contains("playerObj/labelHealth: 41%", s[3]);
-        Assert.Contains("playerTagObjs_0/labelHealth: 65%", s[3]);
-        // Knocked out, he is replaced by Titan Crowe, and the fight goes on.
+        Assert.Contains("SEO0_EP1_NODE3|EASY;AjStyles|STAR_1,BrockLesnar|STAR_1;", s[1]);
+        // Ace Marlow fights first on the health node 1 left him (57 of 79), Duke Halberd waits with node 2's.
+        Assert.Contains("playerObj/labelHealth: 72%", s[2]);
+        Assert.Contains("playerTagObjs_0/labelName: Ace Marlow", s[2]);
+        Assert.Contains("playerTagObjs_1/labelName: Duke Halberd\n  playerTagObjs_1/labelHealth: 90%", s[2]);
+        // Tagged in, Duke Halberd fights on his own health (68 of 75); Ace Marlow keeps his, hit since the start.
+        Assert.Contains("playerObj/labelHealth: 91%", s[3]);
+        Assert.Contains("playerTagObjs_0/labelHealth: 60%", s[3]);
+        // Knocked out, he is replaced by Ace Marlow on his 60%, and the fight goes on.
         Assert.Contains("playerTagObjs_1/labelHealth: 0%", s[4]);
-        Assert.Contains("playerObj/labelHealth: 65%", s[4]);
+        Assert.Contains("playerObj/labelHealth: 60%", s[4]);
         // Both down: the defeat, with no rewards of the wins before it.
         Assert.Contains(";Loss;", s[4]);
         Assert.Contains("objDefeat/labelDefeat: Defeat! Try the node again.", s[5]);
@@ -122,8 +123,9 @@ public class FightTests
         // The header shows story's energy, the node's cost taken, and its refill timer.
         Assert.Contains("labelEnergy: 14 / 20", next);
         Assert.Matches("labelEnergyTimer: 0[23]:[0-5][0-9]", next);
-        Assert.Contains("objVS/Versus/labelName1: DUKE", next);
-        // The health the fight left is kept for the next node.
-        Assert.InRange(int.Parse(Regex.Match(next, @"labelHealth: (\d+) / 75").Groups[1].Value), 1, 74);
+        // The next node is the tag node: Duke Halberd, second in the team, with the health the fight left him.
+        Match duke = Regex.Match(next, @"gridVSTag/1_Versus/labelHealth: (\d+) / 75\n.*\n  gridVSTag/1_Versus/labelName1: DUKE\n");
+        Assert.True(duke.Success);
+        Assert.InRange(int.Parse(duke.Groups[1].Value), 1, 74);
     }
 }
