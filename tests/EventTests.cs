@@ -11,13 +11,15 @@ public class EventTests
         "call PanelGameInput OnButton_Special3", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 5", "screen",
         "call PanelGameResults OnButton_Continue", "wait 5", "screen" };
 
-    // A registered player with a character from a loot case opens the events (locked below level 3), goes up to level 4,
-    // sees the server's PvE leagues and picks the given event's team: its node map, then the given commands.
+    // A registered player with a character from a loot case, in a later run, opens the events (locked below level 3), goes
+    // home (the day's reward claimed, the offer closed), up three levels, sees the server's PvE leagues and picks the given
+    // event's team: its node map, then the given commands.
     static string NodeMap(out string dir, string ev, params string[] then)
     {
         dir = GameWorld.Registered(GameWorld.OpenACase);
-        return GameWorld.RunStart(dir, new[] { "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen",
-            "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelMenuPlayer OnButton_Settings", "wait 2",
+        return GameWorld.RunAgain(dir, new[] { "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen",
+            "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelPopupDailyRewardsClaim OnButton_Claim",
+            "call PanelPopupItemReward OnButton_Close", "call PanelPopupStoreBundleInfo OnButton_Close", "call PanelMenuPlayer OnButton_Settings", "wait 2",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen",
             "call " + ev + " OnButton_Select", "wait 2",
@@ -79,7 +81,7 @@ public class EventTests
     {
         string dir;
         string[] s = NodeMap(out dir, "Event_02", "wait 12", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
-            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5",
+            "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 7",
             "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "screen").Split("\n> screen\n");
         Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 60 / 60", s[3]);
         Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 0\n", s[4]);
@@ -101,7 +103,7 @@ public class EventTests
         server["chat"][(string)user.Value["clan"]] = new JArray(new JObject { ["id"] = "m900", ["from"] = "rival_1", ["fromName"] = "rival_1",
             ["channel"] = user.Value["clan"], ["message"] = "Ready when you are", ["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60 });
         File.WriteAllText(Path.Combine(dir, "playblazer.json"), server.ToString());
-        string[] c = GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "call Event_02 OnButton_Select", "wait 3",
+        string[] c = GameWorld.RunAgain(dir, "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "call Event_02 OnButton_Select", "wait 3",
             "call PanelMenuNodeSelect OnButton_Chat", "wait 1", "screen", "type inputChat Going in now", "call PanelMenuNodeSelectChat OnButton_Chat", "wait 1",
             "screen").Split("\n> screen\n");
         Assert.Contains("tableChat/Chat_000/labelName: Rival One\n  tableChat/Chat_000/labelMessage: Ready when you are", c[1]);

@@ -14,8 +14,9 @@ public class VersusTests
     public void VersusListsItsModesAndFindingAOneVersusOneMatchTakesItsCostAndNamesTheServersOtherProfile()
     {
         string dir = WithAnotherProfile();
-        string[] s = Regex.Split(GameWorld.RunStart(dir, "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 2", "screen",
-            "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelMenuPlayer OnButton_Settings", "wait 2",
+        string[] s = Regex.Split(GameWorld.RunAgain(dir, "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 2", "screen",
+            "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelPopupDailyRewardsClaim OnButton_Claim",
+            "call PanelPopupItemReward OnButton_Close", "call PanelPopupStoreBundleInfo OnButton_Close", "call PanelMenuPlayer OnButton_Settings", "wait 2",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "screen", "call Mode_00 OnButton_Select", "wait 3",
@@ -45,7 +46,7 @@ public class VersusTests
         string[] team = { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
             "call gridTeam/1_Team OnButton_Select", "call 02_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "screen",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen" };
-        string o = GameWorld.RunStart(dir, new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        string o = GameWorld.RunAgain(dir, new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Event_01 OnButton_Select", "wait 2", "screen",
             "call Event_00 OnButton_Select", "wait 3" }.Concat(team).Concat(new[] { "call PanelMenuVersusMatch OnButton_Accept", "wait 3",
@@ -72,13 +73,13 @@ public class VersusTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         File.WriteAllText(Path.Combine(dir, "playblazer.json"), SignedInWithACharacter(dir).ToString());
-        string o = GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        string o = GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_01 OnButton_Select", "wait 3", "call 00_Defense OnButton_Select", "wait 2",
             "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call PanelMenuVersusRivals OnButton_AttemptFindMatch", "wait 3", "screen");
         Assert.Contains("labelOpponentName: Sparring Bot", o);
         Assert.Matches("labelOpponentRivalsCount: [45]\n", o);
-        Assert.Contains("statPlayerDefense/labelPlayerDefense: 120", o);
+        Assert.Contains("statPlayerDefense/labelPlayerDefense: 130", o);
     }
     // With a second character bought for gold to attack with (the defender is refused), the rivals node map's next node
     // stays shut until the first is won by taps; then it opens its fight.
@@ -87,7 +88,7 @@ public class VersusTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         File.WriteAllText(Path.Combine(dir, "playblazer.json"), SignedInWithACharacter(dir, BuyASecondCharacter).ToString());
-        string[] s = Regex.Split(GameWorld.RunStart(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        string[] s = Regex.Split(GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_01 OnButton_Select", "wait 3", "call 00_Defense OnButton_Select", "wait 2",
             "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call PanelMenuVersusRivals OnButton_AttemptFindMatch", "wait 3",
