@@ -16,7 +16,7 @@ public class DailyRewardTests
         c.Insert(c.IndexOf("call PanelPopupDailyRewardsClaim OnButton_Claim"), "screen");
         c.Add("screen");
         string[] s = GameWorld.RunStart(dir, c.ToArray()).Split("> screen");
-        Assert.Contains("PanelPopupDailyRewardsClaim", s[1]);
+        Assert.Contains("] PanelPopupDailyRewardsClaim\n", s[1]);
         int gold = StoreTests.Figure(s[1], "labelSoftCurrency");
         Assert.Equal(gold + 500, StoreTests.Figure(s[2], "labelSoftCurrency"));
         Assert.Equal(1, (int)JObject.Parse(File.ReadAllText(Path.Combine(dir, "playerprefs.json")))["DailyReward_monthly_claimed"]);
