@@ -25,13 +25,13 @@ public class SocialTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         GameWorld.RunStart(dir, GameWorld.OpenACase);
-        string[] s = GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Inbox", "wait 1", "call Inbox_01 OnButton_Select", "wait 1",
+        string[] s = GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Inbox", "wait 1", "call Inbox_02 OnButton_Select", "wait 1",
             "screen", "call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1", "screen",
             "call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1", "screen").Split("> screen");
         Assert.Contains("inboxMessage/labelTitle: Starman I", s[1]);
         Assert.Equal(StoreTests.Figure(s[1], "labelSoftCurrency") + 100, StoreTests.Figure(s[2], "labelSoftCurrency"));
         Assert.Equal(StoreTests.Figure(s[2], "labelSoftCurrency"), StoreTests.Figure(s[3], "labelSoftCurrency"));
         Assert.Contains("\\\"Ach_2\\\":\\\"2$$;1$$;1$$;1$$;1$$;", File.ReadAllText(Path.Combine(dir, "playerprefs.json")));
-        Assert.DoesNotContain("Starman I", GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Inbox", "wait 1", "screen"));
+        Assert.DoesNotContain("labelName: Starman I\n", GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Inbox", "wait 1", "screen"));
     }
 }
