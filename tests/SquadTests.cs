@@ -37,18 +37,19 @@ public class SquadTests
         string o = GameWorld.RunStart(dir, GameWorld.BuyItemAndOpenACase("objGroups/00_Group/gridItems/03_Item").Concat(new[] {
             "call Nav_1 OnButton_Select", "wait 2", "call gridSquadOwned/00_Select OnButton_Select", "wait 3", "screen",
             "call gridLevelUp/0000_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "screen",
-            "call gridLevelUp/0000_List OnButton_Select", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 5", "screen",
+            "call gridLevelUp/0000_List OnButton_Select", "call PanelPopupOk OnButton_Center", "wait 1", "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 5",
+            "screen",
             "call PanelPopupCurrency OnButton_Close", "wait 2", "screen" }).ToArray());
         Assert.DoesNotContain("no active object gridSquadOwned", o);
         string[] s = o.Split("> screen");
-        Assert.Contains("labelLevel: 2 / 5", s[1]);
+        Assert.Contains("labelLevel: 3 / 5", s[1]);
         Assert.Equal(3, Regex.Matches(s[1], @"gridLevelUp/\d+_List/labelAmount: 100").Count);
-        Assert.Contains("labelLevel: 3 / 5", s[2]);
+        Assert.Contains("labelLevel: 4 / 5", s[2]);
         Assert.Equal(2, Regex.Matches(s[2], @"gridLevelUp/\d+_List/labelAmount").Count);
         Assert.Equal(StoreTests.Figure(s[1], "labelHardCurrency") - 20, StoreTests.Figure(s[2], "labelHardCurrency"));
         Assert.Contains("labelUpgrade: 20", s[3]);
-        // The 10 cash short are offered for gold; declined, the level-up is refused.
-        Assert.Contains("labelInfo: You need 10 more cash. Convert?", s[3]);
+        // The 20 cash short are offered for gold; declined, the level-up is refused.
+        Assert.Contains("labelInfo: You need 20 more cash. Convert?", s[3]);
         Assert.DoesNotContain("PanelPopupCurrency", s[4]);
         Assert.Equal(StoreTests.Figure(s[2], "labelHardCurrency"), StoreTests.Figure(s[4], "labelHardCurrency"));
         Assert.Equal(2, Regex.Matches(s[4], @"gridLevelUp/\d+_List/labelAmount").Count);
