@@ -43,15 +43,13 @@ public class StoreTests
         Assert.Contains("gridItems/00_Reward/labelCount: x3", s[4]);
     }
 
-    // Three revive kits take the cash; a fourth's 10 cash short are covered with gold (100 a cash) in the currency
-    // popup.
+    // Two revive kits take the cash; a third's 10 cash short are covered with gold (100 a cash) in the currency popup.
     [Fact]
     public void APurchaseShortOfCashIsPaidWithGoldInTheCurrencyPopup()
     {
         string[] s = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), GameWorld.Home.Concat(new[] {
             "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/03_Nav OnButton_Select", "wait 3",
-            "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Add", "call PanelPopupStoreItemInfo OnButton_Add",
-            "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
+            "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Add", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
             "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen",
             "call PanelPopupCurrency OnButton_Center", "wait 3", "screen" }).ToArray()).Split("\n> screen\n");
         Assert.Equal(0, Figure(s[1], "labelHardCurrency"));
@@ -75,6 +73,10 @@ public class StoreTests
         save["progression"]["tutorial"] = new JArray(Enumerable.Range(0, (int)eTutorial.MAX));
         prefs["PlayerSaveData"] = save.ToString(Newtonsoft.Json.Formatting.None);
         File.WriteAllText(file, prefs.ToString());
+        // Cash enough for any day's offer.
+        JObject server = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")));
+        server["users"].First.First["wallet"]["currency_2"] = 100;
+        File.WriteAllText(Path.Combine(dir, "playblazer.json"), server.ToString());
         string[] toOffers = { "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/04_Nav OnButton_Select", "wait 3", "screen" };
         // The tiles are the store's own, by the item's kind: the day's offer differs by weekday, so each is found by its title.
         string listed = GameWorld.RunAgain(dir, toOffers);
