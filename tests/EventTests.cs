@@ -12,19 +12,17 @@ public class EventTests
         "call PanelGameResults OnButton_Continue", "wait 5", "screen" };
 
     // A registered player with a character from a loot case, in a later run, opens the events (locked below level 3), goes
-    // home (the day's reward claimed, the offer closed), up three levels, sees the server's PvE leagues and picks the given
-    // event's team: its node map, then the given commands.
+    // home (the offer closed), up three levels (each level-up popup closed), sees the server's PvE leagues and picks the
+    // given event's team: its node map, then the given commands.
     static string NodeMap(out string dir, string ev, params string[] then)
     {
         dir = GameWorld.Registered(GameWorld.OpenACase);
         return GameWorld.RunAgain(dir, new[] { "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen",
-            "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelPopupDailyRewardsClaim OnButton_Claim",
-            "call PanelPopupItemReward OnButton_Close", "call PanelPopupStoreBundleInfo OnButton_Close", "call PanelMenuPlayer OnButton_Settings", "wait 2",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen",
+            "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelPopupStoreBundleInfo OnButton_Close" }
+            .Concat(GameWorld.LevelUps(3)).Concat(new[] { "call PanelMenuNavigation OnAttemptNavigation EVENTS", "wait 2", "screen",
             "call " + ev + " OnButton_Select", "wait 2",
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
-            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen" }.Concat(then).ToArray());
+            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen" }).Concat(then).ToArray());
     }
     // The events open at their unlock level with the server's PvE leagues; with a character in the team, the event's
     // team select leads to its node map (the event's name and the nodes' opponents) and the server keeps the event joined.
