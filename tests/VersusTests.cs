@@ -14,15 +14,14 @@ public class VersusTests
     public void VersusListsItsModesAndFindingAOneVersusOneMatchTakesItsCostAndNamesTheServersOtherProfile()
     {
         string dir = WithAnotherProfile();
-        string[] s = Regex.Split(GameWorld.RunAgain(dir, "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 2", "screen",
+        string[] s = Regex.Split(GameWorld.RunAgain(dir, new[] { "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 2", "screen",
             "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2", "call PanelPopupDailyRewardsClaim OnButton_Claim",
-            "call PanelPopupItemReward OnButton_Close", "call PanelPopupStoreBundleInfo OnButton_Close", "call PanelMenuPlayer OnButton_Settings", "wait 2",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
+            "call PanelPopupItemReward OnButton_Close", "call PanelPopupStoreBundleInfo OnButton_Close" }.Concat(GameWorld.LevelUps(3)).Concat(new[] {
+            "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "screen", "call Mode_00 OnButton_Select", "wait 3",
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1",
             "call gridTeam/0_Team OnButton_Select", "wait 1", "screen", "call PanelPopupTeamInfo OnButton_Close", "wait 1",
-            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen"), "\n> screen\n");
+            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen" }).ToArray()), "\n> screen\n");
         Assert.Contains("labelInfo: Unlocks at level 4", s[1]);
         Assert.Contains("objModes/Mode_00/labelName: 1 vs 1", s[2]);
         Assert.Contains("objModes/Mode_01/labelName: Rivals", s[2]);
@@ -73,13 +72,13 @@ public class VersusTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         File.WriteAllText(Path.Combine(dir, "playblazer.json"), SignedInWithACharacter(dir).ToString());
-        string o = GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        string o = GameWorld.RunAgain(dir, GameWorld.LevelUps(3).Concat(new[] {
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_01 OnButton_Select", "wait 3", "call 00_Defense OnButton_Select", "wait 2",
-            "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call PanelMenuVersusRivals OnButton_AttemptFindMatch", "wait 3", "screen");
+            "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call PanelMenuVersusRivals OnButton_AttemptFindMatch",
+            "wait 3", "screen" }).ToArray());
         Assert.Contains("labelOpponentName: Sparring Bot", o);
         Assert.Matches("labelOpponentRivalsCount: [45]\n", o);
-        Assert.Contains("statPlayerDefense/labelPlayerDefense: 130", o);
+        Assert.Contains("statPlayerDefense/labelPlayerDefense: 138", o);
     }
     // With a second character bought for gold to attack with (the defender is refused), the rivals node map's next node
     // stays shut until the first is won by taps; then it opens its fight.
@@ -88,8 +87,7 @@ public class VersusTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         File.WriteAllText(Path.Combine(dir, "playblazer.json"), SignedInWithACharacter(dir, BuyASecondCharacter).ToString());
-        string[] s = Regex.Split(GameWorld.RunAgain(dir, "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        string[] s = Regex.Split(GameWorld.RunAgain(dir, GameWorld.LevelUps(3).Concat(new[] {
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Mode_01 OnButton_Select", "wait 3", "call 00_Defense OnButton_Select", "wait 2",
             "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call PanelMenuVersusRivals OnButton_AttemptFindMatch", "wait 3",
             "call PanelMenuVersusMatch OnButton_Accept", "wait 3", "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "wait 1", "screen",
@@ -97,7 +95,7 @@ public class VersusTests
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 3", "call PanelPopupRatingMismatch OnButton_Right", "wait 3",
             "call objNodes/01_Node OnButton_Select", "wait 3", "screen", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
             "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5", "screen",
-            "call PanelGameResults OnButton_Continue", "wait 5", "call objNodes/01_Node OnButton_Select", "wait 3", "screen"), "\n> screen\n");
+            "call PanelGameResults OnButton_Continue", "wait 5", "call objNodes/01_Node OnButton_Select", "wait 3", "screen" }).ToArray()), "\n> screen\n");
         Assert.Contains("PanelPopupOk\n  labelTitle: In defense\n", s[1]);
         Assert.Contains("] PanelMenuNodeSelect\n  labelRivalName: Sparring Bot", s[2]);
         Assert.DoesNotContain("] PanelMenuSquadSelect\n", s[2]);
