@@ -14,7 +14,7 @@ public class QuestTests
             "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 3", "call panelHome OnButton_Quests", "wait 2", "screen",
             "call PanelMenuPlayer OnButton_Inbox", "wait 2", "screen" }).ToArray());
         Assert.Contains("Task_00/labelProgress: 1 - 1/2", s);
-        Assert.Contains("Inbox_01/labelName: Starman I", s);
+        Assert.Contains("Inbox_02/labelName: Starman I\n", s);
         Assert.Contains("\\\"Ach_2\\\":\\\"2$$;1$$;1$$;1$$;", File.ReadAllText(Path.Combine(dir, "playerprefs.json")));
 
         string again = GameWorld.RunAgain(dir, "call panelHome OnButton_Quests", "wait 2", "screen");
