@@ -8,6 +8,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
+// Runs the game in this process: one test at a time with the other such tests.
+[Collection("In process")]
 public class DataTests
 {
     // The start's boot and a story fight read the data through the game's own loaders (JsonUtility, iSOResource) made strict: a text path

@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Runs the game as the start does, in a fresh world and data folder, and keeps its log.
 public static class GameWorld

@@ -4,6 +4,8 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
+// Runs the game in this process: one test at a time with the other such tests.
+[Collection("In process")]
 public class SettingsTests
 {
     [Fact]
