@@ -349,9 +349,8 @@ public class UIManager : MonoBehaviour
         InitializePanels();
         State = UIState.MENU;
         StateGame = StateGamePrev = GameState.NULL;
-        foreach (PanelBase p in new PanelBase[] { panelSplash, panelLoading, panelGameInput, panelGamePlayer, panelGameSpecial, panelGameNotification, panelGamePause,
-            panelGameResults, panelGameQTE })
-            if (p != null && p.Active) p.Disable(true);
+        foreach (PanelBase p in AllPanels())
+            if ((p == panelSplash || p == panelLoading || IsGamePanel(p)) && p.Active) p.Disable(true);
         MakeGamePanels(false);
         if (panelPlayer != null) panelPlayer.Enable(true);
         ToggleNavigation(true, true);
