@@ -43,9 +43,8 @@ public class HomeTests
     public void TheLevelReachedInOneRunIsShownInTheNext()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        string first = GameWorld.RunStart(dataDir, GameWorld.Home.Concat(new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 2",
-            "screen" }).ToArray());
+        string first = GameWorld.RunStart(dataDir, GameWorld.Home.Concat(GameWorld.LevelUps(2)).Concat(new[] { "call PanelMenuNavigation OnAttemptNavigation HOME",
+            "wait 2", "screen" }).ToArray());
         string level = first.Split('\n').Last(l => l.Contains("labelLevel: ")).Trim();
         Assert.NotEqual("labelLevel: 1", level);
         Assert.Contains(level, GameWorld.RunAgain(dataDir, "screen"));

@@ -45,10 +45,9 @@ public class VersusTests
         string[] team = { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
             "call gridTeam/1_Team OnButton_Select", "call 02_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "screen",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen" };
-        string o = GameWorld.RunAgain(dir, new[] { "call PanelMenuPlayer OnButton_Settings", "wait 2", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
-            "call PanelMenuSettings OnButton_LevelUp", "wait 1", "call PanelMenuSettings OnButton_LevelUp", "wait 1",
+        string o = GameWorld.RunAgain(dir, GameWorld.LevelUps(3).Concat(new[] {
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Event_01 OnButton_Select", "wait 2", "screen",
-            "call Event_00 OnButton_Select", "wait 3" }.Concat(team).Concat(new[] { "call PanelMenuVersusMatch OnButton_Accept", "wait 3",
+            "call Event_00 OnButton_Select", "wait 3" }).Concat(team).Concat(new[] { "call PanelMenuVersusMatch OnButton_Accept", "wait 3",
             "call PanelMenuSquadSelect OnButton_Fight", "wait 2", "screen", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3",
             "wait 12", "screen", "call PanelGameResults OnButton_Continue", "wait 5", "call PanelPopupUpgradeOffer OnButton_Close", "wait 1",
             "call PanelMenuVersusProgress OnButton_Next", "wait 3" }).Concat(team).ToArray());
