@@ -22,6 +22,7 @@ public class TutorialTests
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         List<string> c = new List<string>(GameWorld.Home);
         ScreenAfter(c, "wait 3");
+        c.Insert(c.IndexOf("call PanelGameInput OnButton_Special1"), "screen");
         ScreenAfter(c, "call PanelPopupEpisodeUnlocked OnButton_Close");
         ScreenAfter(c, "call PanelPopupLevelUp OnButton_Close");
         c.Insert(c.IndexOf("call panelSwing OnButton_Set"), "screen");
@@ -29,17 +30,19 @@ public class TutorialTests
         c.Add("screen");
         string o = GameWorld.RunStart(dir, c.ToArray());
         string[] s = Regex.Split(o, "\n> screen\n");
-        Assert.Equal(7, s.Length);
+        Assert.Equal(8, s.Length);
         Assert.Contains("[UIManager/panelGamePlayer] PanelGamePlayer", s[1]);
         Assert.Contains("[UIManager/panelTutorial] PanelTutorial\n  labelTutorial: Tap the screen to attack.", s[1]);
+        // The fight lasts to its last lesson: the special, filled in free play, is the one move left.
+        Assert.Contains("labelTutorial: Your special is ready. Tap it!", s[2]);
         // The first fight's XP makes level 2: its popup comes before the next tutorial.
-        Assert.Contains("] PanelPopupLevelUp\n", s[2]);
-        Assert.DoesNotContain("labelTutorial: Open loot cases", s[2]);
-        Assert.Contains("labelTutorial: Open loot cases to get superstars.", s[3]);
-        Assert.Contains("labelLevel: 2\n", s[3]);
-        Assert.Contains("labelTutorial: Tap when the marker is in the middle to pin your opponent!", s[4]);
-        Assert.Contains("labelTutorial: Tap your special now to reverse the move!", s[5]);
-        Assert.Contains("[UIManager/panelHome] PanelMenuHome", s[6]);
+        Assert.Contains("] PanelPopupLevelUp\n", s[3]);
+        Assert.DoesNotContain("labelTutorial: Open loot cases", s[3]);
+        Assert.Contains("labelTutorial: Open loot cases to get superstars.", s[4]);
+        Assert.Contains("labelLevel: 2\n", s[4]);
+        Assert.Contains("labelTutorial: Tap when the marker is in the middle to pin your opponent!", s[5]);
+        Assert.Contains("labelTutorial: Tap your special now to reverse the move!", s[6]);
+        Assert.Contains("[UIManager/panelHome] PanelMenuHome", s[7]);
         Assert.Contains("Analytics FTUE: Lootcase_Open2;", o);
         Assert.Contains("Analytics Choose_Faction: ", o);
         Assert.Contains("Analytics Daily_Reward: ", o);
