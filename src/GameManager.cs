@@ -279,6 +279,28 @@ public class GameManager : MonoBehaviour
         // kept on the server is chosen, or a new one made and named).
         while (BriviTecMultiplayer.Instance == null || BriviTecMultiplayer.Instance.CurrentPlayer == null
             || PopupManager.GetInstance.PopupActive) yield return null;
+        // The profile choice's Continue (AsyncGameManager.isReturninguser): the kept profile's
+        // progress comes from its save on the server ("progressionSync", which the versus screen
+        // leaves to this), then the player data is set up again from it.
+        if (AsyncGameManager.GetInstance != null && AsyncGameManager.GetInstance.isReturninguser)
+        {
+            bool done = false;
+            Dictionary<string, string> saved = null;
+            Action<RG_User, Dictionary<string, string>, string, string> ok = (u, d, v, t) => { if (t == "progressionSync") { saved = d; done = true; } };
+            Action<int, string, string> failed = (c, m, t) => { if (t == "progressionSync") done = true; };
+            BriviTecMultiplayer.OnGetUserSavedDataSuccessEvent += ok;
+            BriviTecMultiplayer.OnGetUserSavedDataFailureEvent += failed;
+            BriviTecMultiplayer.Instance.GetUserSavedData(null, "latest", "progressionSync");
+            while (!done) yield return null;
+            BriviTecMultiplayer.OnGetUserSavedDataSuccessEvent -= ok;
+            BriviTecMultiplayer.OnGetUserSavedDataFailureEvent -= failed;
+            if (MySaveData.Restore(saved))
+            {
+                MyPlayerData.InitialiazeTeamSystem();
+                MyPlayerData.Initialiaze();
+                Debug.Log("progress restored from the server's save");
+            }
+        }
         // A new player's first fight comes before the menu, as the tutorial sets it up.
         if (!m_progressionData.TutorialData.GetTutorialComplete(eTutorial.GAMEPLAY_1))
         {

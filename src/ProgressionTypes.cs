@@ -508,7 +508,15 @@ public class PlayerSaveData
         PlayerPrefs.Save();
         if ((updateNow || UpdateProfile) && gm.MyPlayerData.MySummaryData != null && AsyncGameManager.GetInstance != null && AsyncGameManager.GetInstance.asyncSavedata != null)
         {
-            Dictionary<string, object> summary = new Dictionary<string, object> { { "mysummary", gm.MyPlayerData.MySummaryData.PackPlayerData() } };
+            // The server's copy is the whole save (and the teams, kept in their own prefs) with the
+            // summary that other players read, so that a profile continued on a device without
+            // its prefs gets its progress back (Restore).
+            Dictionary<string, object> summary = new Dictionary<string, object>(data);
+            summary["mysummary"] = gm.MyPlayerData.MySummaryData.PackPlayerData();
+            Dictionary<string, object> teams = new Dictionary<string, object>();
+            foreach (string k in TEAM_KEYS)
+                if (PlayerPrefs.HasKey(k)) { teams[k] = PlayerPrefs.GetString(k); teams[k + "_Editable"] = PlayerPrefs.GetInt(k + "_Editable", 1).ToString(); }
+            summary["teams"] = teams;
             AsyncGameManager.GetInstance.asyncSavedata.UpdatePlayerGameData("summary", MiniJSON.Json.Serialize(summary));
             UpdateProfile = false;
         }
@@ -532,6 +540,34 @@ public class PlayerSaveData
                 owned.LoadData(c[2]);
                 GameManager.Instance.MyPlayerData.OwnedCharacters[c[0] + c[1]] = owned;
             }
+    }
+
+    static readonly string[] TEAM_KEYS = { "Team_STORY_MODE", "Team_PVE_EVENT", "Team_PVP_EVENT", "Team_PVP_RIVAL", "Team_PVP_DEFENSE", "Team_ALLIANCE_EVENT" };
+
+    /// <summary>
+    /// Takes the save kept on the server (the user saved data's "summary" that Save uploads) as
+    /// this device's save and loads it; false when the server holds no full save.
+    /// </summary>
+    public bool Restore(Dictionary<string, string> serverData)
+    {
+        string text;
+        if (serverData == null || !serverData.TryGetValue("summary", out text)) return false;
+        string compressed;
+        Dictionary<string, object> data = GetDictionary(text, serverData.TryGetValue("compressed", out compressed) && compressed == "1");
+        if (data == null || !data.ContainsKey("progression")) return false;
+        object teams;
+        if (data.TryGetValue("teams", out teams) && teams is Dictionary<string, object>)
+            foreach (KeyValuePair<string, object> t in (Dictionary<string, object>)teams)
+            {
+                if (t.Key.EndsWith("_Editable")) PlayerPrefs.SetInt(t.Key, Utility.ParseStrToInt(t.Value as string, 1));
+                else PlayerPrefs.SetString(t.Key, t.Value as string);
+            }
+        data.Remove("mysummary");
+        data.Remove("teams");
+        PlayerPrefs.SetString(KEY, MiniJSON.Json.Serialize(data));
+        PlayerPrefs.Save();
+        Load();
+        return true;
     }
 
     public void ClearAll(bool save)

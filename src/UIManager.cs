@@ -376,6 +376,9 @@ public class UIManager : MonoBehaviour
         else if (back == MenuState.EVENTS && PanelMenuEvents.OnEventsProgressEvent != null) PanelMenuEvents.OnEventsProgressEvent();
         else if (back == MenuState.VERSUS && PanelMenuVersus.OnVersusProgressEvent != null) PanelMenuVersus.OnVersusProgressEvent();
         else if (back == MenuState.ALLIANCE && GameManager.Instance.CurrentMode == eGameMode.ALLIANCE_EVENT && PanelMenuAllianceEvents.OnAllianceEventsProgressEvent != null) PanelMenuAllianceEvents.OnAllianceEventsProgressEvent();
+        // A menu with no progress of its own (home, as on a launch) starts the next tutorial here,
+        // as the screens' progress does when it is done.
+        else GetMenuTutorialActive();
     }
 
     /// <summary>

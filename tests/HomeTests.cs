@@ -71,7 +71,7 @@ public class HomeTests
     public void WithTheSavedSettingsGoneTheKeptProfileIsContinuedOrANewOneMade()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        GameWorld.RunStart(dataDir, GameWorld.Home.Take(1).Append("wait 3").ToArray());
+        GameWorld.RunStart(dataDir, GameWorld.Home);
         JObject server;
         string kept = (string)SavedUser(dataDir, out server)["userName"];
         File.Delete(Path.Combine(dataDir, "playerprefs.json"));
@@ -81,7 +81,10 @@ public class HomeTests
         Assert.Contains("labelButtonLeft: Restart\n  labelButtonRight: Continue\n", s[1]);
         Assert.DoesNotContain("PanelGamePlayer", s[1]);
         Assert.Contains("logged in as " + kept + "\n", o);
-        Assert.Contains("[UIManager/panelGamePlayer] PanelGamePlayer", s[2]);
+        // The kept profile's progress comes back from the server: the tutorials are done, home follows at level 2.
+        Assert.Contains("[UIManager/panelHome] PanelMenuHome", s[2]);
+        Assert.Contains("labelLevel: 2\n", s[2]);
+        Assert.DoesNotContain("PanelGamePlayer", s[2]);
 
         File.Delete(Path.Combine(dataDir, "playerprefs.json"));
         o = GameWorld.RunStart(dataDir, GameWorld.Home.Take(1).Concat(new[] { "wait 3", "call PanelPopupYesNo OnButton_Left",

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -49,6 +50,17 @@ public class TutorialTests
         Assert.DoesNotContain("Exception", o);
         JObject save = JObject.Parse((string)JObject.Parse(File.ReadAllText(Path.Combine(dir, "playerprefs.json")))["PlayerSaveData"]);
         Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, save["progression"]["tutorial"].ToObject<int[]>());
+    }
+
+    // A player who quits with the chain unfinished (the loot tutorial next) meets that tutorial on the next launch's menu.
+    [Fact]
+    public void AnUnfinishedTutorialChainGoesOnAtTheNextLaunch()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        List<string> first = new List<string>(GameWorld.Home);
+        GameWorld.RunStart(dir, first.Take(first.IndexOf("call PanelPopupLevelUp OnButton_Close") + 1).ToArray());
+        string o = GameWorld.RunStart(dir, "call panelIntro OnButton_Skip", "wait 3", "screen");
+        Assert.Contains("labelTutorial: Open loot cases to get superstars.", o);
     }
 
     // A story fight whose XP raises the level (node 02's 200 XP takes the player to level 3): back on the node map the
