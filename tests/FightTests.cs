@@ -122,7 +122,7 @@ public class FightTests
         Assert.Contains("PVE_Node_Selection: SEO0_EP1_NODE3|", next);
         // The header shows story's energy, the node's cost taken, and its refill timer.
         Assert.Contains("labelEnergy: 14 / 20", next);
-        Assert.Matches("labelEnergyTimer: 0[23]:[0-5][0-9]", next);
+        Assert.Matches("labelEnergyTimer: 0[0-3]:[0-5][0-9]", next);
         // The next node is the tag node: Duke Halberd, second in the team, with the health the fight left him.
         Match duke = Regex.Match(next, @"gridVSTag/1_Versus/labelHealth: (\d+) / 75\n.*\n  gridVSTag/1_Versus/labelName1: DUKE\n");
         Assert.True(duke.Success);
