@@ -514,7 +514,7 @@ public class PlayerSaveData
             Dictionary<string, object> summary = new Dictionary<string, object>(data);
             summary["mysummary"] = gm.MyPlayerData.MySummaryData.PackPlayerData();
             Dictionary<string, object> teams = new Dictionary<string, object>();
-            foreach (string k in TEAM_KEYS)
+            foreach (string k in System.Array.ConvertAll(TeamSystem.MODES, TeamSystem.Key))
                 if (PlayerPrefs.HasKey(k)) { teams[k] = PlayerPrefs.GetString(k); teams[k + "_Editable"] = PlayerPrefs.GetInt(k + "_Editable", 1).ToString(); }
             summary["teams"] = teams;
             AsyncGameManager.GetInstance.asyncSavedata.UpdatePlayerGameData("summary", MiniJSON.Json.Serialize(summary));
@@ -541,8 +541,6 @@ public class PlayerSaveData
                 GameManager.Instance.MyPlayerData.OwnedCharacters[c[0] + c[1]] = owned;
             }
     }
-
-    static readonly string[] TEAM_KEYS = { "Team_STORY_MODE", "Team_PVE_EVENT", "Team_PVP_EVENT", "Team_PVP_RIVAL", "Team_PVP_DEFENSE", "Team_ALLIANCE_EVENT" };
 
     /// <summary>
     /// Takes the save kept on the server (the user saved data's "summary" that Save uploads) as

@@ -7,13 +7,17 @@ public class TeamSystem
 {
     Dictionary<eGameMode, Team> m_teams = new Dictionary<eGameMode, Team>();
 
+    // The modes that keep a team, each in PlayerPrefs under its key.
+    public static readonly eGameMode[] MODES = { eGameMode.STORY_MODE, eGameMode.PVE_EVENT, eGameMode.PVP_EVENT, eGameMode.PVP_RIVAL, eGameMode.PVP_DEFENSE, eGameMode.ALLIANCE_EVENT };
+    public static string Key(eGameMode a_mode) { return "Team_" + a_mode; }
+
     public void InitializeTeamSystem()
     {
         m_teams.Clear();
-        foreach (eGameMode mode in new eGameMode[] { eGameMode.STORY_MODE, eGameMode.PVE_EVENT, eGameMode.PVP_EVENT, eGameMode.PVP_RIVAL, eGameMode.PVP_DEFENSE, eGameMode.ALLIANCE_EVENT })
+        foreach (eGameMode mode in MODES)
         {
             string slots = mode == eGameMode.PVP_DEFENSE ? "CharacterSlotsDefense" : (mode == eGameMode.PVE_EVENT || mode == eGameMode.ALLIANCE_EVENT ? "CharacterSlotsPvE" : "CharacterSlots");
-            Team team = new Team("Team_" + mode, slots);
+            Team team = new Team(Key(mode), slots);
             team.Load();
             m_teams[mode] = team;
         }
