@@ -103,6 +103,7 @@ public class PanelPopupOverdriveReward : PanelPopupItemReward
         }
 
         //make items
+        navActive = UIManager.Instance.NavigationActive;
         LoadItems(info, true);
 	}
 

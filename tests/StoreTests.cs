@@ -22,9 +22,11 @@ public class StoreTests
             "call PanelPopupOk OnButton_Center", "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreBundleInfo OnButton_Purchase",
             "wait 1", "screen", "call PanelPopupSubscriptionInfo OnButton_Close", "wait 3",
             "call PanelPopupOk OnButton_Center", "call gridNav/03_Nav OnButton_Select", "wait 3", "screen",
-            "call objGroups/00_Group/gridItems/07_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen" }).ToArray()),
+            "call objGroups/00_Group/gridItems/07_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen",
+            "call PanelPopupItemReward ClosePopup", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 3", "call PanelPopupStoreBundleInfo OnButton_Close",
+            "call featureNews/gridNews/00_Enemy OnButton_Select", "wait 3", "call PanelPopupStoreItemInfo OnButton_Close", "call gridNav/01_Nav OnButton_Select", "wait 3", "screen", "call gridNav/03_Nav OnButton_Select", "wait 3", "screen" }).ToArray()),
             "\n> screen\n");
-        Assert.Equal(5, s.Length);
+        Assert.Equal(7, s.Length);
         Assert.Contains("Billing: purchase bundle_starter unpaid", s[0]);
         Assert.Contains("labelIAPPrice: $", s[1]);
         Assert.Contains("Purchase failed", s[1]);
@@ -35,12 +37,20 @@ public class StoreTests
         Assert.Equal(Figure(s[3], "labelHardCurrency"), Figure(s[1], "labelHardCurrency"));
         Assert.Equal(Figure(s[3], "labelSoftCurrency"), Figure(s[1], "labelSoftCurrency"));
         Assert.Contains("gridItems/01_Item/labelTitle", s[3]);
-        int price = Figure(s[3], "objGroups/00_Group/gridItems/07_Item/labelCost");
+        int price = Figure(s[3], "objGroups/00_Group/gridItems/07_Item/buttonCost/labelCost");
         Assert.True(price > 0);
         Assert.Equal(Figure(s[3], "labelSoftCurrency") - price, Figure(s[4], "labelSoftCurrency"));
         Assert.Equal(Figure(s[3], "labelHardCurrency"), Figure(s[4], "labelHardCurrency"));
         Assert.Contains("Purchase complete", s[4]);
         Assert.Contains("gridItems/00_Reward/labelCount: x3", s[4]);
+        // Home (its offer closed), the day's offer in the home news opens the store's real-money tabs: the tiles that the items' tab left show the
+        // cash packs' real-money prices alone, and back on the items' tab each shows its own currency price again.
+        string cash = Regex.Match(s[5], @"(\S+_Item)/labelTitle: Cash pack small").Groups[1].Value;
+        Assert.NotEqual("", cash);
+        Assert.Contains(cash + "/buttonIAP/labelIAPPrice: $0.99", s[5]);
+        Assert.DoesNotContain(cash + "/buttonCost/labelCost", s[5]);
+        Assert.Matches(@"_Item/labelTitle: Level-up material\n  \S+_Item/buttonCost/labelCost: \d+", s[6]);
+        Assert.DoesNotContain("labelIAPPrice", s[6].Substring(s[6].IndexOf("] PanelMenuStore\n", StringComparison.Ordinal)));
     }
 
     // Two revive kits take the cash; a third's 10 cash short are covered with gold (100 a cash) in the currency popup.
@@ -104,9 +114,19 @@ public class StoreTests
         string[] s = GameWorld.RunStart(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), GameWorld.Home.Concat(new[] {
             "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/02_Nav OnButton_Select", "wait 3",
             "call objGroups/01_Group/gridItems/01_Item OnButton_Purchase", "wait 1", "screen", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
-            "call PanelPopupItemReward ClosePopup", "call Nav_1 OnButton_Select", "wait 2", "screen" }).ToArray()).Split("> screen");
+            "call PanelPopupItemReward ClosePopup", "wait 1", "screen",
+            "call objGroups/01_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
+            "call PanelPopupItemReward OnButton_Close", "wait 3", "screen", "call PanelPopupOverdriveReward OnButton_Close", "wait 3", "screen",
+            "call Nav_1 OnButton_Select", "wait 2", "screen" }).ToArray()).Split("> screen");
         Assert.Contains("PanelPopupStoreItemInfo\n  labelTitle: Titan Crowe", s[1]);
         Assert.Equal(Figure(s[1], "labelSoftCurrency") - Figure(s[1], "\n  labelCost"), Figure(s[2], "labelSoftCurrency"));
-        Assert.Matches("gridSquadOwned/0._Select/objSquad/PanelMenuSquadListObject\\(Clone\\)/labelName: TITAN CROWE", s[2]);
+        // Ace Marlow, owned already, comes as a duplicate: his overdrive reward popup (a one-star superstar has no overdrive
+        // level to show) closes, the navigation back.
+        Assert.Contains("PanelPopupOverdriveReward\n  labelTitle: ", s[3]);
+        Assert.Contains("labelName: ACE MARLOW", s[3]);
+        Assert.DoesNotContain("LVL", s[3]);
+        Assert.DoesNotContain("PanelPopupOverdriveReward", s[4]);
+        Assert.Contains("] PanelMenuNavigation\n", s[4]);
+        Assert.Matches("gridSquadOwned/0._Select/objSquad/PanelMenuSquadListObject\\(Clone\\)/labelName: TITAN CROWE", s[5]);
     }
 }
