@@ -411,7 +411,7 @@ public class TutorialProgressionData
     public bool GetTutorialComplete(eTutorial tutorial) { return m_completed.Contains(tutorial); }
     public void SetTutorialComplete(eTutorial tutorial)
     {
-        if (!m_completed.Contains(tutorial)) m_completed.Add(tutorial);
+        if (tutorial != eTutorial.NONE && !m_completed.Contains(tutorial)) m_completed.Add(tutorial);
     }
     public void ResetAll() { m_completed.Clear(); }
 

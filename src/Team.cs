@@ -108,6 +108,7 @@ public class Team
     public void ResetCharacters()
     {
         foreach (CharacterSlot slot in m_slots) slot.SetCharacter(null);
+        TeamEditable = true;
         Save();
     }
 

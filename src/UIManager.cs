@@ -523,7 +523,11 @@ public class UIManager : MonoBehaviour
         for (eTutorial t = eTutorial.GAMEPLAY_1; t <= eTutorial.UPGRADE_1; t++)
         {
             if (data.GetTutorialComplete(t)) continue;
-            if (t == eTutorial.LOOT_1 || t == eTutorial.STORY_1 || t == eTutorial.STORY_2 || t == eTutorial.UPGRADE_1)
+            // A story fight's tutorial left unfinished (the game quit in the fight) runs again from
+            // the menu tutorial before it, which starts that fight.
+            if (t == eTutorial.GAMEPLAY_2 || t == eTutorial.GAMEPLAY_3)
+                TutorialManager.Instance.StartMenuTutorial(t - 1);
+            else if (t == eTutorial.LOOT_1 || t == eTutorial.STORY_1 || t == eTutorial.STORY_2 || t == eTutorial.UPGRADE_1)
                 TutorialManager.Instance.StartMenuTutorial(t);
             return;
         }
