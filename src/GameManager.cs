@@ -189,10 +189,10 @@ public class GameManager : MonoBehaviour
         if (Instance == this) Instance = null;
     }
 
-    // The energy pools refill on the server clock while the menu runs.
+    // The energy pools refill and the versus cooldowns run down on the server clock while the menu runs.
     void Update()
     {
-        if (State >= eGameState.MENU) MyPlayerData.PlayerModeEnergy.UpdateEnergyLevel();
+        if (State >= eGameState.MENU) { MyPlayerData.PlayerModeEnergy.UpdateEnergyLevel(); MyPlayerData.UpdatePvPCooldowns(); }
     }
 
     void OnApplicationPause(bool paused)

@@ -5,8 +5,8 @@ using UnityEngine;
 /// <summary>
 /// The player's header over the menu: name, level, currencies, the energy of the mode being played
 /// and the inbox and store badges.
-/// Rewards earned but not yet shown are cached and held back from the figures until the tally
-/// is toggled off, so the header counts up when they are shown.
+/// Rewards earned while the tally is toggled off (as a grant begins) are held back from the figures
+/// until their popup counts them in or the tally is toggled on again (as the popup closes).
 /// </summary>
 public class PanelMenuPlayer : PanelBase
 {
@@ -21,7 +21,9 @@ public class PanelMenuPlayer : PanelBase
     public static Action<int, eEnergyMode> OnEnergyConsumeEvent;
     public static Action OnEnergyEffectEvent;
 
-    private static readonly List<RewardItem> _cachedRewards = new List<RewardItem>();
+    private static bool _tallyOff;
+    private static long _softHeld;
+    private static long _hardHeld;
 
     public UILabel labelName;
     public UILabel labelLevel;
@@ -38,15 +40,19 @@ public class PanelMenuPlayer : PanelBase
     public UILabel labelEnergy;
     public UILabel labelEnergyTimer;
 
-    private long _softHeld;
-    private long _hardHeld;
-
     /// <summary>
-    /// Keeps the rewards just granted so that the header shows them when the tally runs.
+    /// Holds back the currencies just granted while the tally is off, so that the header shows them as
+    /// they are counted in.
     /// </summary>
     public static void CacheEarnedRewards(List<RewardItem> rewards)
     {
-        if (rewards != null) _cachedRewards.AddRange(rewards);
+        if (rewards == null || !_tallyOff) return;
+        foreach (RewardItem item in rewards)
+        {
+            if (item.ItemCat != eItemCategory.CURRENCY) continue;
+            if (item.SubType1 == (int)eCurrencyType.GOLD) _softHeld += item.Quantity;
+            else _hardHeld += item.Quantity;
+        }
     }
 
     public override void InitializePanel()
@@ -103,22 +109,11 @@ public class PanelMenuPlayer : PanelBase
         labelHardCurrency.text = string.Format("{0:n0}", Math.Max(0, (long)gm.MyPlayerData.MyWallet.Cash - _hardHeld));
     }
 
-    void OnToggleTally(bool hold)
+    // Off (false) as rewards are about to be granted, on (true) as their popup closes with them in hand.
+    void OnToggleTally(bool on)
     {
         _softHeld = _hardHeld = 0;
-        if (hold)
-        {
-            foreach (RewardItem item in _cachedRewards)
-            {
-                if (item.ItemCat != eItemCategory.CURRENCY) continue;
-                if (item.SubType1 == (int)eCurrencyType.GOLD) _softHeld += item.Quantity;
-                else _hardHeld += item.Quantity;
-            }
-        }
-        else
-        {
-            _cachedRewards.Clear();
-        }
+        _tallyOff = !on;
         Refresh();
     }
 

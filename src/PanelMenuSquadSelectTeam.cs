@@ -288,8 +288,8 @@ public class PanelMenuSquadSelectTeam : PanelBase
 
 		if(mode == eGameMode.PVP_EVENT || mode == eGameMode.PVP_RIVAL)
 		{
-			// PvP event and rival teams are reset to the requested slot count before they are read
-			// back below.
+			// PvP event and rival teams are emptied before they are read back below; teamMax keeps
+			// them to the requested slot count.
 			GameManager.Instance.MyPlayerData.MyTeam.GetTeam(gameMode).ResetPvPCharacters(mode, slots);
 		}
 		// teamMax is capped by both the slots asked for and the slots the player has unlocked. A

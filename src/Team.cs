@@ -120,10 +120,11 @@ public class Team
 
     public void ResetAllPlayerSelections() { ResetCharacters(); }
 
+    // Empties the slots and keeps their layout: the items screen reads a list of every slot, and the
+    // team select fills no more than a_slots of the unlocked ones.
     public void ResetPvPCharacters(eGameMode a_mode, int a_slots)
     {
-        m_slots.Clear();
-        for (int i = 0; i < a_slots; i++) m_slots.Add(new CharacterSlot());
+        foreach (CharacterSlot slot in m_slots) slot.SetCharacter(null);
         Save();
     }
 

@@ -42,8 +42,9 @@ public class EventTests
         Assert.Contains(((JObject)user["existingEvents"]).Properties(), p => p.Name.StartsWith("pve_event_") && ((string)p.Value).Contains("\"selected\":1"));
     }
     // An event node's fight won by taps gives the event's shards and comes back to its node map, the shard counted; the next
-    // node shows its fight's rewards from the event's episode. With that node won too, the reward node credits its reward
-    // (the path reward popup) and opens node 3, whose tag fight comes next.
+    // node shows its fight's rewards from the event's episode. With that node won too, the reward node, showing the energy
+    // it costs, takes that much, credits its reward (the path reward popup, the header holding it back until the popup
+    // counts it in on its close, then at the wallet's figures), and opens node 3, whose tag fight comes next.
     [Fact]
     public void EventFightsWonByTapsComeBackToTheNodeMapAndItsRewardNodeCreditsItsRewardAndOpensTheNext()
     {
@@ -62,13 +63,21 @@ public class EventTests
         Assert.Contains("shardObject/labelCount: 2/20", s[8]);
         int gold = int.Parse(System.Text.RegularExpressions.Regex.Match(s[8], "labelSoftCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
         int cash = int.Parse(System.Text.RegularExpressions.Regex.Match(s[8], "labelHardCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+        Assert.Contains("objNodes/02_Node/labelNode: 2\n", s[8]);
+        Assert.Equal(Energy(s[8]) - 2, Energy(s[9]));
         Assert.Contains("PanelPopupItemReward\n  labelTitle: PATH REWARD\n", s[9]);
+        Assert.Contains("labelSoftCurrency: " + gold.ToString("N0") + "\n  labelHardCurrency: " + cash.ToString("N0") + "\n", s[9]);
         Assert.Contains("[UIManager/panelSquadSelect] PanelMenuSquadSelect", s[10]);
         Assert.Contains("[UIManager/panelSquadSelect/panelTag] PanelBase", s[10]);
         Assert.Contains("gridVSTag/1_Versus/objSquad/PanelMenuSquadObject(Clone)/labelName:", s[10]);
         JObject user = (JObject)((JProperty)JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")))["users"].First).Value;
         Assert.Equal(gold + 250, (int)user["wallet"]["currency_1"]);
         Assert.Equal(cash + 2, (int)user["wallet"]["currency_2"]);
+        Assert.Contains("labelSoftCurrency: " + (gold + 250).ToString("N0") + "\n  labelHardCurrency: " + (cash + 2).ToString("N0") + "\n", s[10]);
+    }
+    static int Energy(string screen)
+    {
+        return int.Parse(System.Text.RegularExpressions.Regex.Match(screen, "objEnergy/labelEnergy: ([0-9]+) /").Groups[1].Value);
     }
     // A clanless player on the co-op event's node map is put into a clan by the server's user-grouped league; a co-op node
     // fight won by taps deals the target's health as the event's score: the league's leaderboard keeps it, the results lead

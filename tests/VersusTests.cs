@@ -9,7 +9,8 @@ public class VersusTests
 {
     // Versus opens at its unlock level with the modes, the server's tag event and the season's milestones; with a character
     // owned and another profile on the server, 1v1 leads to team select at the balancing's find cost, a tap on a character
-    // already in the team shows its info, and finding a match debits the find cost and shows that profile as the opponent.
+    // already in the team shows its info, and finding a match debits the find cost and shows that profile as the opponent;
+    // accepted, its heal opens the items screen with the 1v1 team's superstar.
     [Fact]
     public void VersusListsItsModesAndFindingAOneVersusOneMatchTakesItsCostAndNamesTheServersOtherProfile()
     {
@@ -21,7 +22,8 @@ public class VersusTests
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "screen", "call Mode_00 OnButton_Select", "wait 3",
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1",
             "call gridTeam/0_Team OnButton_Select", "wait 1", "screen", "call PanelPopupTeamInfo OnButton_Close", "wait 1",
-            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen" }).ToArray()), "\n> screen\n");
+            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen", "call PanelMenuVersusMatch OnButton_Accept", "wait 3",
+            "call PanelMenuSquadSelect OnButton_Heal", "wait 2", "screen" }).ToArray()), "\n> screen\n");
         Assert.Contains("labelInfo: Unlocks at level 4", s[1]);
         Assert.Contains("objModes/Mode_00/labelName: 1 vs 1", s[2]);
         Assert.Contains("objModes/Mode_01/labelName: Rivals", s[2]);
@@ -34,10 +36,14 @@ public class VersusTests
         Assert.Contains("labelSoftCurrency: " + (before - 50).ToString("N0"), s[4]);
         Assert.Contains("labelOpponentName: Ann Rival", s[4]);
         Assert.Contains("labelFindCost: 50", s[4]);
+        Assert.Contains("[UIManager/panelItems] PanelMenuItems\n  gridTeam/0_Squad/objSquad/PanelMenuSquadObject(Clone)/labelRating: 138\n"
+            + "  gridTeam/0_Squad/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW\n", s[5]);
     }
     // With a second character bought for gold and another profile on the server, the upcoming tag event's card takes no
     // tap; the running one's team of two finds that profile as a two-character opponent at the tag find cost, the match is
-    // fought as a tag fight (both sides' pairs on the fight screen) to its result, and the next match screen counts it.
+    // fought as a tag fight (both sides' pairs on the fight screen) to its result. Its superstars then rest: picked again,
+    // each opens the cooldown popup (under the one-star rest of 300 s), whose pay button takes its cash cost and frees the
+    // pick, and the next match screen counts the fight.
     [Fact]
     public void ATagMatchIsFoundWithATwoCharacterOpponentAndFoughtToItsCountedResult()
     {
@@ -50,7 +56,10 @@ public class VersusTests
             "call Event_00 OnButton_Select", "wait 3" }).Concat(team).Concat(new[] { "call PanelMenuVersusMatch OnButton_Accept", "wait 3",
             "call PanelMenuSquadSelect OnButton_Fight", "wait 2", "screen", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3",
             "wait 12", "screen", "call PanelGameResults OnButton_Continue", "wait 5", "call PanelPopupUpgradeOffer OnButton_Close", "wait 1",
-            "call PanelMenuVersusProgress OnButton_Next", "wait 3" }).Concat(team).ToArray());
+            "call PanelMenuVersusProgress OnButton_Next", "wait 3", "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "wait 1", "screen",
+            "call PanelPopupCooldown OnButton_Center", "wait 1", "screen", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
+            "call gridTeam/1_Team OnButton_Select", "call 02_List OnButton_Select", "call PanelPopupCooldown OnButton_Center", "call 02_List OnButton_Select",
+            "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen" }).ToArray());
         string[] s = Regex.Split(o, "\n> screen\n");
         Assert.DoesNotContain("] PanelMenuSquadSelectTeam", s[1]);
         Assert.Contains("labelCost: 50", s[2]); // m_PvP_Tag_Config.FindCostAmount
@@ -62,7 +71,13 @@ public class VersusTests
         Assert.Contains("opponentTagObjs_1/labelName:", s[4]);
         Assert.Matches("PvP_Fight_End: [^\n]*\\|Tag\\|pvp_event_[^\n]*;(Win|Loss);", o);
         Assert.Contains("] PanelGameResults\n", s[5]);
-        Assert.Matches("labelPlayerWinRate: (1 - 0|0 - 1)\n", s[7]);
+        Match popup = Regex.Match(s[6], "PanelPopupCooldown\n  labelCharacter: Ace Marlow\n  labelTimer: 00:0[0-4]:[0-5][0-9]\n  labelCost: ([1-9][0-9]*)\n");
+        Assert.True(popup.Success, s[6]);
+        int cost = int.Parse(popup.Groups[1].Value);
+        int cash = int.Parse(Regex.Match(s[6], "labelHardCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+        Assert.DoesNotContain("] PanelPopupCooldown\n", s[7]);
+        Assert.Contains("labelHardCurrency: " + (cash - cost).ToString("N0") + "\n", s[7]);
+        Assert.Matches("labelPlayerWinRate: (1 - 0|0 - 1)\n", s[8]);
     }
     // With no other profile on the server, a rivals search finds the server's bot, builds its
     // defense (one character a slot of its level, drawn from the player's level and the next) and shows it on the match screen.
