@@ -28,7 +28,7 @@ public class PanelMenuSquadListObject : PanelMenuSquadObject
 			// A timer value of -1 counts as no cooldown even when time remains.
 			bool onCooldown = ( ownedData.PVPCoolDownTimer.TimeLeftInSeconds > 0 ) && ( ownedData.PVPCoolDownTimer.TimeInSeconds != -1 );
 
-			if( _state == eSquadState.INFO )
+			if( _state == eSquadState.ALL )
 			{
 				widgetCooldown.alpha = onCooldown ? 1 : 0;
 				
