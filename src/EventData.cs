@@ -294,7 +294,8 @@ public class EventData
         bIsPlayed = data.TryGetValue("played", out v) && Convert.ToInt32(v) == 1;
         IsPaidOnce = data.TryGetValue("paid", out v) && Convert.ToInt32(v) == 1;
         if (data.TryGetValue("clan", out v)) LastPlayedClanID = Convert.ToString(v);
-        if (data.TryGetValue("score", out v)) SetStanding(-1, Convert.ToDouble(v));
+        // A registered player's quest score is the league's on the server (its leaderboard, read at login), not the one kept here.
+        if (data.TryGetValue("score", out v) && (mode != eGameMode.QUEST || AsyncGameManager.GetInstance.IsGuest)) SetStanding(-1, Convert.ToDouble(v));
         if (m_episodeData != null && (mode == eGameMode.PVE_EVENT || mode == eGameMode.ALLIANCE_EVENT)) (m_PvEMode = mode == eGameMode.ALLIANCE_EVENT ? new AllianceEventProgressionData(this) : new PvEProgressionData()).InitFromSO(this, mode);
         if (m_PvEMode != null && data.TryGetValue("pve", out v)) m_PvEMode.Load(Convert.ToString(v));
         if (AllianceModeData != null && data.TryGetValue("alliance", out v))

@@ -17,6 +17,8 @@ public class EventManager
     private const string LB_TAG = "EventLB_";
 
     private readonly List<EventData> _events = new List<EventData>();
+    // The quests whose leaderboard is read at login, until it comes in.
+    private readonly List<EventData> _questsRead = new List<EventData>();
 
     public EventData CurrentEvent { get; private set; }
     public EventData PvEEvent { get; private set; }
@@ -75,7 +77,16 @@ public class EventManager
             _events.Add(e);
             added = true;
             if (e.bIsSelected) SelectEvent(e, null, false);
-            if (e.mode == eGameMode.QUEST) GameManager.Instance.QuestManager.AddQuestEventData(e);
+            // A selected alliance event's sets are the clan's: read at once, so that the battle group joined before is found.
+            if (e.bIsSelected && e.IsAllianceEventSet) e.FightProgressionData.GetClanSaveData(AllianceEventProgressionData.RefreshEventSetConstant);
+            if (e.mode == eGameMode.QUEST)
+            {
+                GameManager.Instance.QuestManager.AddQuestEventData(e);
+                // A quest's score is the player's in its league on the server: its leaderboard's standing. Once it is
+                // read, the points earned before (as a guest) go to the server.
+                _questsRead.Add(e);
+                GetLeaderboards(e, e.ranked_lb_id);
+            }
         }
         SortEvents(false);
         if (added && OnEventsAdded != null) OnEventsAdded();
@@ -91,9 +102,10 @@ public class EventManager
         if (BriviTecMultiplayer.OnGetGameScoresSuccessEvent != null) BriviTecMultiplayer.OnGetGameScoresSuccessEvent(scores, scores.id);
     }
 
-    // The clan's alliance event sets, read by the battle-group screen's refresh or under the lock of a planned set: a
-    // set that the clan started takes the place of one not started here. Under the lock, a planned set then starts, is
-    // kept on the clan, and its battle groups open.
+    // The clan's alliance event sets, read at login, by the battle-group screen's refresh or under the lock of a planned
+    // set: a set that the clan started takes the place of one not started here, and each map counts the players who
+    // joined its battle groups in that set (each join is posted to the clan as "league^set^group"). Under the lock, a
+    // planned set then starts, is kept on the clan, and its battle groups open.
     void OnClanSavedData(RG_Clan clan, Dictionary<string, string> data, string tag)
     {
         EventData e = AllianceEvent;
@@ -110,6 +122,17 @@ public class EventManager
             alliance.LoadEventSets(saved.Split('~')[2]);
             if (alliance.ActiveEventSet == null || alliance.ActiveEventSet.Status != eEventSetStatus.INITIALIZED)
                 alliance.ActiveEventSet = planned;
+            foreach (EpisodeDifficulty map in e.m_episodeData.m_difficulty) map.NumberUsers = 0;
+            foreach (RG_ClanActivity a in clan.activities)
+            {
+                string[] join = Convert.ToString(a.data).Split('^');
+                if (a.type != ActivityType.CLAN_CUSTOM_MSG || join.Length != 3 || join[0] != e.league.id || alliance.ActiveEventSet == null
+                    || join[1] != alliance.ActiveEventSet.ID.ToString()) continue;
+                BattleGroupData group = alliance.ActiveEventSet.m_BattleGroupList[Convert.ToInt32(join[2])];
+                if (group.m_usersJoined.Contains(a.user.userName)) continue;
+                group.m_usersJoined.Add(a.user.userName);
+                e.m_episodeData.m_difficulty[group.m_mapIndex].NumberUsers++;
+            }
         }
         if (!activate) return;
         alliance.FireActivateEventSetAPI();
@@ -125,6 +148,7 @@ public class EventManager
             {
                 if (e.FightProgressionData != null) e.FightProgressionData.FetchedLeaderboardOnce = true;
                 e.OnScores(scores, tag);
+                if (_questsRead.Remove(e)) e.m_ThisEventQuest.UpdateProgressForQuestOnPBServer();
             }
     }
 

@@ -1541,6 +1541,8 @@ public class PanelMenuAllianceEvents : PanelMenuEvents
 
         UIManager.Instance.HidePlayer();
         UIManager.Instance.HideSquadSelect();
+        // The prefight's lock timer ends here: the fight holds the lock until its end releases it.
+        PanelMenuSquadSelect.OnCancelReleaseLockInvokeEvent();
 
         yield return new WaitForSeconds(0.75f);
 

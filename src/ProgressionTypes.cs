@@ -222,7 +222,7 @@ public class DifficultyProgressionData
     }
 
     /// <summary>
-    /// Back to the start of a run: first node active, the others locked, no path, no fight data.
+    /// Back to the start of a run: first node active, the others locked, no path, each opponent at full health.
     /// </summary>
     public void ResetDifficultyProgression()
     {
@@ -233,8 +233,8 @@ public class DifficultyProgressionData
 
     public void ResetOpponentData()
     {
-        foreach (NodeProgressionData node in Nodes)
-            if (node.FightData != null) node.FightData.Clear();
+        for (int i = 0; i < Nodes.Count; i++)
+            if (Nodes[i].FightData != null) Nodes[i].ResetOpponentData(Index, i);
     }
 
     public string Pack()

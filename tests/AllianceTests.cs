@@ -7,7 +7,8 @@ using Xunit;
 public class AllianceTests
 {
     // A registered player with a character who leads an alliance plans the alliance event's set (two battle groups on the
-    // episode's maps), joins one, picks the team, wins the map's first fight and is back on its node map, the score sent.
+    // episode's maps), joins one, picks the team, wins the map's first fight and is back on its node map, the score sent;
+    // the prefight's lock timer, past its minute by the fight's end, no longer moves the alliance screen during the fight.
     [Fact]
     public void AnAllianceEventsBattleGroupLeadsToItsNodeMapAndAWonFightScores()
     {
@@ -22,13 +23,15 @@ public class AllianceTests
         server["clans"]["c1"] = new JObject { ["id"] = "c1", ["name"] = "Iron Fists", ["members"] = new JObject { [user.Name] = "owner" } };
         File.WriteAllText(file, server.ToString());
 
-        string[] s = GameWorld.RunAgain(dir, new[] { "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3", "screen",
+        string o = GameWorld.RunAgain(dir, new[] { "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3", "screen",
             "call Event_00 OnButton_Select", "wait 3", "call PanelMenuBattleGroupSelect OnButton_2", "call 00_Map OnButton_Select", "call 01_Map OnButton_Select",
             "call PanelMenuBattleGroupSelect OnButton_Next", "wait 3", "screen", "call 00_BattleGroup OnButton_Select", "wait 3",
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3", "screen",
             "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2" }.Concat(GameWorld.Win).Concat(new[] {
-            "call PanelGameResults OnButton_Continue", "wait 5", "screen" }).ToArray()).Split("\n> screen\n");
+            "wait 60", "call PanelGameResults OnButton_Continue", "wait 5", "screen" }).ToArray());
+        string[] s = o.Split("\n> screen\n");
+        Assert.DoesNotContain("Exception", o);
         Assert.Contains("objEvents/Event_00/labelName: Alliance Event", s[1]);
         Assert.Contains("labelStateTitle: JOIN BATTLEGROUP", s[2]);
         Assert.Contains("objBattleGroups/00_BattleGroup/labelRating: 300", s[2]);
@@ -56,8 +59,10 @@ public class AllianceTests
         Assert.Contains("labelEventSetNotStarted: An alliance leader has not started this event set yet.", o);
     }
 
-    // The leader of a two-member alliance starts the alliance event's set; the other member, waiting on the event, sees the
-    // started set on the next refresh of the alliance's data, goes on to its battle groups and joins one.
+    // The leader of a two-member alliance starts the alliance event's set and joins a battle group; the other member, waiting
+    // on the event, sees the started set on the next refresh of the alliance's data, goes on to its battle groups, each with
+    // the players who joined it (the other group filled by five), is refused the full one and joins the leader's. After a
+    // restart the leader is back on the group's node map; quitting it and joining again leads to the map's nodes.
     [Fact]
     public void AMemberJoinsTheSetThatTheLeaderStarted()
     {
@@ -74,17 +79,40 @@ public class AllianceTests
         File.WriteAllText(file, server.ToString());
         string[] events = { "call PanelMenuNavigation OnAttemptNavigation ALLIANCE", "wait 3", "call PanelMenuAllianceHome OnAttemptSubNavigation 3", "wait 3",
             "call Event_00 OnButton_Select", "wait 3" };
+        string[] team = { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
+            "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3" };
 
         GameWorld.RunAgain(leader, events.Concat(new[] { "call PanelMenuBattleGroupSelect OnButton_2", "call 00_Map OnButton_Select",
-            "call 01_Map OnButton_Select", "call PanelMenuBattleGroupSelect OnButton_Next", "wait 3" }).ToArray());
-        File.Copy(file, Path.Combine(member, "playblazer.json"), true);
-        string[] s = GameWorld.RunAgain(member, events.Concat(new[] { "screen", "wait 15", "call PanelMenuBattleGroupSelect OnButton_ContinueToEvent",
-            "wait 1", "screen", "call 01_BattleGroup OnButton_Select", "wait 3", "screen" }).ToArray()).Split("\n> screen\n");
+            "call 01_Map OnButton_Select", "call PanelMenuBattleGroupSelect OnButton_Next", "wait 3", "call 01_BattleGroup OnButton_Select", "wait 3" })
+            .Concat(team).ToArray());
+        server = JObject.Parse(File.ReadAllText(file));
+        JArray feed = (JArray)server["clans"]["c1"]["activity"];
+        JToken join = feed.Last(a => (string)a["type"] == "CLAN_CUSTOM_MSG");
+        for (int i = 0; i < 5; i++)
+            feed.Add(new JObject { ["type"] = "CLAN_CUSTOM_MSG", ["userName"] = "other" + i, ["message"] = ((string)join["message"]).TrimEnd('1') + "0", ["time"] = join["time"] });
+        File.WriteAllText(Path.Combine(member, "playblazer.json"), server.ToString());
+        string o = GameWorld.RunAgain(member, events.Concat(new[] { "screen", "wait 15", "call PanelMenuBattleGroupSelect OnButton_ContinueToEvent",
+            "wait 1", "screen", "call 00_BattleGroup OnButton_Select", "wait 3", "call 01_BattleGroup OnButton_Select", "wait 3", "screen" }).ToArray());
+        string[] s = o.Split("\n> screen\n");
         Assert.Contains("labelEventSetNotStarted: An alliance leader has not started this event set yet.", s[1]);
         Assert.Contains("labelStateTitle: JOIN BATTLEGROUP", s[2]);
         Assert.Contains("objBattleGroups/01_BattleGroup/labelRating: 450", s[2]);
+        Assert.Contains("objBattleGroups/00_BattleGroup/labelNumberUsers: Players: 5/2", s[2]);
+        Assert.Contains("objBattleGroups/01_BattleGroup/labelNumberUsers: Players: 1/2", s[2]);
         Assert.DoesNotContain("labelEventSetNotStarted", s[2]);
+        Assert.DoesNotContain("Joining map 0", o);
         Assert.Contains("[UIManager/panelSquadSelectTeam] PanelMenuSquadSelectTeam", s[3]);
         Assert.Contains("labelRatingTarget: 450", s[3]);
+
+        File.Copy(Path.Combine(member, "playblazer.json"), file, true);
+        s = GameWorld.RunAgain(leader, events.Concat(new[] { "screen", "call PanelMenuNodeSelect OnButton_Quit", "call PanelPopupYesNo OnButton_Right", "wait 3",
+            "call Event_00 OnButton_Select", "wait 3", "call PanelMenuBattleGroupSelect OnButton_ContinueToEvent", "wait 1", "screen",
+            "call 01_BattleGroup OnButton_Select", "wait 3", "screen" }).ToArray()).Split("\n> screen\n");
+        Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[1]);
+        Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadObject(Clone)/labelRating: 310", s[1]);
+        Assert.DoesNotContain("labelStateTitle", s[1]);
+        Assert.Contains("objBattleGroups/01_BattleGroup/labelNumberUsers: Players: 2/2", s[2]);
+        Assert.DoesNotContain("Exception", s[2]);
+        Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadObject(Clone)/labelRating: 310", s[3]);
     }
 }

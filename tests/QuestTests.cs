@@ -23,8 +23,9 @@ public class QuestTests
         Assert.Contains("labelNext: Next reward at 80", again);
     }
 
-    // A registered player's quest score goes to the server as sessions: the level-up's 30 points reach the first milestone
-    // (30), the second loot case's 50 the next (80); the server puts each milestone's reward in the inbox once.
+    // A registered player's quest score goes to the server as sessions: the 110 points earned as a guest go at the login,
+    // once the quest's leaderboard is read, and reach both milestones (30, 80); the level-up's 30 and the second loot
+    // case's 50 reach none; the server puts each milestone's reward in the inbox once.
     [Fact]
     public void TheServerGrantsEachQuestMilestoneOnceToTheInbox()
     {
@@ -33,7 +34,7 @@ public class QuestTests
             "call panelHome OnButton_Quests", "wait 2" }).ToArray());
         string[] s = Regex.Split(GameWorld.RunAgain(dir, "call Nav_1 OnButton_Select", "wait 2",
             "call gridSquadOwned/00_Select OnButton_Select", "wait 3", "call gridLevelUp/0000_List OnButton_Select", "wait 1",
-            "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "call PanelMenuPlayer OnButton_Inbox", "wait 2",
+            "call PanelMenuSquadInfoDetails OnButton_Upgrade", "wait 8", "call PanelMenuPlayer OnButton_Inbox", "wait 2", "screen",
             "call Inbox_02 OnButton_Select", "wait 1", "call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1",
             "call PanelPopupItemReward ClosePopup", "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3",
             "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
@@ -41,9 +42,11 @@ public class QuestTests
             "call Chest_006 OnButton_Open", "wait 3", "call PanelPopupItemReward ClosePopup", "call PanelMenuPlayer OnButton_Inbox", "wait 2",
             "screen", "call Inbox_00 OnButton_Select", "wait 1", "call PanelMenuSocialInboxMessage OnButton_Collect", "wait 1", "screen"),
             "\n> screen\n");
-        Assert.Single(Regex.Matches(s[1], "labelDesc: Milestone reached: 30 points\n"));
-        Assert.Single(Regex.Matches(s[1], "labelDesc: Milestone reached: 80 points\n"));
-        Assert.Contains("Inbox_00/labelName: Daily Quests", s[1]);
-        Assert.Equal(StoreTests.Figure(s[1], "labelHardCurrency") + 10, StoreTests.Figure(s[2], "labelHardCurrency"));
+        Assert.Contains("Inbox_01/labelDesc: Milestone reached: 30 points", s[1]);
+        Assert.Contains("Inbox_00/labelDesc: Milestone reached: 80 points", s[1]);
+        Assert.Single(Regex.Matches(s[2], "labelDesc: Milestone reached: 30 points\n"));
+        Assert.Single(Regex.Matches(s[2], "labelDesc: Milestone reached: 80 points\n"));
+        Assert.Contains("Inbox_00/labelName: Daily Quests", s[2]);
+        Assert.Equal(StoreTests.Figure(s[2], "labelHardCurrency") + 10, StoreTests.Figure(s[3], "labelHardCurrency"));
     }
 }

@@ -21,6 +21,7 @@ namespace BriviTec
         public RG_ClanMember you;
         public RG_ClanWallet wallet = new RG_ClanWallet();
         public List<RG_User> members = new List<RG_User>();
+        public List<RG_ClanActivity> activities = new List<RG_ClanActivity>();
         public bool IsChatConnected;
 
         public bool IsValid { get { return !string.IsNullOrEmpty(id); } }
@@ -38,6 +39,8 @@ namespace BriviTec
             if (data["savedData"] is JObject s) c.savedData = s.ToObject<Dictionary<string, string>>();
             if (data["attrs"] is JObject a) c.CustomAttributes = a.ToObject<Dictionary<string, object>>();
             if (data["wallet"] is JObject w) c.wallet = new RG_ClanWallet { clanID = c.id, currencies = w.ToObject<Dictionary<string, float>>() };
+            if (data["activity"] is JArray f) c.activities = f.Select(x => new RG_ClanActivity { type = (ActivityType)System.Enum.Parse(typeof(ActivityType), (string)x["type"]),
+                user = new RG_User { userName = (string)x["userName"] }, data = (string)x["message"], creationTimeStamp = (ulong)x["time"] }).ToList();
             if (data["members"] is JObject m) c.members = m.Properties().Select(p => RG_User.From<RG_User>(Playblazer.PBManager.User(p.Name))).Where(u => u != null).ToList();
             JObject sum = new JObject();
             if (data["scores"] is JObject sc)
