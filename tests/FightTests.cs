@@ -11,14 +11,18 @@ public class FightTests
     static readonly string[] WinAndContinue = new[] { "wait 2" }.Concat(GameWorld.Win)
         .Concat(new[] { "call PanelGameResults OnButton_Continue", "wait 5" }).ToArray();
 
-    // From a fresh start: home (the tutorials gave the story team two characters), then story's next node, where the heal tutorial
-    // heals the hurt fighter with the kit it gives; the fight starts and runs the given commands.
+    // From home (the tutorials gave the story team two characters), story's next node, where the heal tutorial heals the hurt
+    // fighter with the kit it gives.
+    static readonly string[] HealTutorial = { "call Nav_2 OnButton_Select", "wait 3", "call objNodes/02_Node OnButton_Select", "wait 3",
+        "call PanelTutorial OnButton_Skip", "wait 1", "call PanelMenuSquadSelect OnButton_Heal", "wait 3", "call gridHealRevives/02_HealRevive OnButton_Use",
+        "wait 3", "call PanelTutorial OnButton_Skip", "wait 3" };
+
+    // From a fresh start: home, then the heal tutorial; its node's fight starts and runs the given commands.
     static string[] Fight(string dataDir, params string[] fight)
     {
         List<string> c = new List<string>(GameWorld.Home);
-        c.AddRange(new[] { "call Nav_2 OnButton_Select", "wait 3", "call objNodes/02_Node OnButton_Select", "wait 3", "call PanelTutorial OnButton_Skip",
-            "wait 1", "call PanelMenuSquadSelect OnButton_Heal", "wait 3", "call gridHealRevives/02_HealRevive OnButton_Use", "wait 3",
-            "call PanelTutorial OnButton_Skip", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "screen" });
+        c.AddRange(HealTutorial);
+        c.AddRange(new[] { "call PanelMenuSquadSelect OnButton_Fight", "screen" });
         c.AddRange(fight);
         return Regex.Split(GameWorld.RunStart(dataDir, c.ToArray()), "\n> screen\n");
     }
@@ -36,13 +40,20 @@ public class FightTests
     public void AFightLostByKnockoutLeadsToTheReviveTutorialWhichGivesAReviveKit()
     {
         string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "wait 25", "screen",
-            "call PanelGameResults OnButton_Continue", "wait 5", "screen");
+            "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call PanelMenuSquadSelect OnButton_Heal", "wait 3", "screen",
+            "call PanelMenuSubNavigationObject(Clone)#1 OnButton_Select", "wait 3", "screen");
         Assert.Contains(";Loss;", s[1]);
         Assert.Contains("objDefeat/labelDefeat: Defeat! Try the node again.", s[2]);
         Assert.DoesNotContain("gridRewards", s[2]);
         Assert.Contains("Heal_Revive_Buy: REVIVE_KIT_XXL;0;1;Free", s[2]);
         Assert.DoesNotContain("Exception", s[2]);
         Assert.Contains("objVS/Versus/labelHealth: 0 / 75", s[3]);
+        // The revive list opens with each revive kit up to the 3XL one, the kit given among them; the team's lists its team revive and heal kits.
+        Assert.DoesNotContain("Exception", s[3]);
+        Assert.Contains("gridHealRevives/02_HealRevive/labelOwned: 1", s[4]);
+        Assert.Contains("gridHealRevives/03_HealRevive/objItem/PanelMenuItemObject(Clone)/labelInfo: +100%", s[4]);
+        Assert.DoesNotContain("Exception", s[4]);
+        Assert.Contains("gridHealRevives/07_HealRevive/objItem/PanelMenuItemObject(Clone)/labelInfo: +100%", s[5]);
     }
 
     [Fact]
@@ -61,14 +72,43 @@ public class FightTests
     }
 
     [Fact]
-    public void AButtonCastsOnlyItsOwnCardAndASwipeLandsMoreThanATap()
+    public void AKickedOutPinLetsTheFightGoOnWhereTheOpponentsMoveNoLongerLands()
+    {
+        // A later run (the pin tutorial's run keeps its meter waiting in the middle), the heal tutorial, Ace Marlow picked; four taps
+        // leave the opponent at 23%, and the special cast then starts the pin just as the opponent's own special is under way. The set
+        // two seconds in, outside the meter's middle, is a kick-out.
+        string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        GameWorld.RunStart(dataDir, GameWorld.Home);
+        List<string> c = new List<string>(HealTutorial);
+        c.AddRange(new[] { "call gridTeam/0_Squad OnButton_Select", "call PanelMenuSquadSelect OnButton_Fight", "wait 2" });
+        c.AddRange(Enumerable.Repeat(new[] { "call PanelGameInput OnButton_Tap", "wait 0.3" }, 4).SelectMany(x => x));
+        c.AddRange(new[] { "screen", "call PanelGameInput OnButton_Special3", "wait 3", "call panelSwing OnButton_Set", "screen",
+            "call PanelGameInput OnButton_Tap", "wait 0.3", "call PanelGameInput OnButton_Tap", "wait 0.3", "screen" });
+        string[] s = Regex.Split(GameWorld.RunAgain(dataDir, c.ToArray()), "\n> screen\n");
+        Assert.Contains("playerTagObjs_0/labelName: Ace Marlow", s[1]);
+        Assert.Contains("opponentObj/labelHealth: 23%", s[1]);
+        // The fight goes on with Ace Marlow on his 26%: the opponent's special, held by the pin, does not land after it.
+        Assert.DoesNotContain("PVE_Fight_End", s[1]);
+        Assert.Contains("[UIManager/panelGamePlayer] PanelGamePlayer\n  playerObj/labelHealth: 26%", s[2]);
+        // Two taps then take the opponent's last 28%.
+        Assert.Contains("SEO0_EP1_NODE2|EASY;AjStyles|STAR_1;TripleH|STAR_1;1;Win;", s[2]);
+    }
+
+    [Fact]
+    public void AButtonCastsOnlyItsOwnCardAndASwipeLandsMoreThanATapAndABlockedHitLessThanAClean()
     {
         string[] s = Fight(Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")), "wait 2", "call PanelGameInput OnButton_Tap",
-            "wait 0.5", "call PanelGameInput OnButton_SwipeFar", "wait 0.5", "screen", "call PanelGameInput OnButton_Swipe", "wait 0.5", "screen");
+            "wait 0.5", "call PanelGameInput OnButton_SwipeFar", "wait 0.5", "screen", "call PanelGameInput OnButton_Swipe", "wait 0.5", "screen",
+            "wait 2", "screen", "call PanelGameInput OnButton_Block", "call PanelGameInput OnButton_Block", "screen");
         // The tap took 22%; the far swipe, which has no card in the deck, cast nothing (not the tap again).
         Assert.Contains("opponentObj/labelHealth: 78%", s[2]);
         // The swipe's card takes more than the tap's.
         Assert.Contains("opponentObj/labelHealth: 42%", s[3]);
+        // The opponent's clean hit takes 10% of the player's health; the hits on the player's blocks land a point each.
+        Assert.Contains("playerObj/labelHealth: 96%", s[3]);
+        Assert.Contains("playerObj/labelHealth: 86%", s[4]);
+        Assert.Contains("labelDamageP1: -1\n", s[5]);
+        Assert.Contains("playerObj/labelHealth: 85%", s[5]);
     }
 
     [Fact]

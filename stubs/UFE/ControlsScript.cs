@@ -191,7 +191,7 @@ public class ControlsScript : MonoBehaviour
         ControlsScript op = opControlsScript;
         if (op == null || op.MyHealthManager == null) return;
         bool blocked = op.isBlocking && !a_hit.unblockable;
-        float damage = a_hit.damageOnHit;
+        float damage = blocked ? a_hit.damageOnBlock : a_hit.damageOnHit;
         op.MyHealthManager.DamageMe(ref damage, currentMove, a_hit, blocked);
         EnergySystem mine = MyEnergy, theirs = op.MyEnergy;
         if (blocked)
@@ -263,9 +263,11 @@ public class ControlsScript : MonoBehaviour
 
     // The pin: the fighters hold while the player sets the swing meter of the game's QTE panel; three
     // counts set in its middle zone win the round, a set outside it is a kick-out and the fight goes on.
+    // The pinned side's move ends with the pin, so none of its hits lands after a kick-out.
     IEnumerator Pin()
     {
         UFE.SetPinning(true);
+        opControlsScript.KillCurrentMove();
         UIManager.OnGameUITransitionEvent(UIManager.GameState.EVENT);
         GameObject panel = FindObjectOfType<PanelGameQTE>().panelSwing;
         panel.SetActive(true);

@@ -5,6 +5,8 @@ public class Hit
 {
     public int activeFrame = 6;
     public float damageOnHit = 1f;
+    // A blocked hit lands a fifth of a clean one's damage.
+    public float damageOnBlock = 0.2f;
     public bool unblockable;
     public float m_stunDamageMultiplier = 1f;
 }
