@@ -62,7 +62,8 @@ public class AllianceTests
     // The leader of a two-member alliance starts the alliance event's set and joins a battle group; the other member, waiting
     // on the event, sees the started set on the next refresh of the alliance's data, goes on to its battle groups, each with
     // the players who joined it (the other group filled by five), is refused the full one and joins the leader's. After a
-    // restart the leader is back on the group's node map; quitting it and joining again leads to the map's nodes.
+    // restart the leader is back on the group's node map; quitting it empties the team, and joining again leads to team
+    // select, then to the map's nodes.
     [Fact]
     public void AMemberJoinsTheSetThatTheLeaderStarted()
     {
@@ -107,7 +108,7 @@ public class AllianceTests
         File.Copy(Path.Combine(member, "playblazer.json"), file, true);
         s = GameWorld.RunAgain(leader, events.Concat(new[] { "screen", "call PanelMenuNodeSelect OnButton_Quit", "call PanelPopupYesNo OnButton_Right", "wait 3",
             "call Event_00 OnButton_Select", "wait 3", "call PanelMenuBattleGroupSelect OnButton_ContinueToEvent", "wait 1", "screen",
-            "call 01_BattleGroup OnButton_Select", "wait 3", "screen" }).ToArray()).Split("\n> screen\n");
+            "call 01_BattleGroup OnButton_Select", "wait 3" }).Concat(team).Append("screen").ToArray()).Split("\n> screen\n");
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[1]);
         Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadObject(Clone)/labelRating: 310", s[1]);
         Assert.DoesNotContain("labelStateTitle", s[1]);
