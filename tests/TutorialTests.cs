@@ -76,9 +76,10 @@ public class TutorialTests
 
     // A story fight whose XP raises the level (node 02's 200 XP takes the player to level 3): back on the node map the
     // level-up popup shows the new level, its close shows the mode that level unlocks (events), and that one's close the map.
-    // The season then goes on to its end (node 03's fight, node 04's reward), which frees the story team; the saved tutorials
-    // gain the heal tutorial that the hurt team met and nothing from the story fights. On the next launch Story opens its
-    // modes, the season's rival choice, the difficulty and team select, and Season 2's first episode, whose first fight is won.
+    // The season then goes on to its end (node 03's fight, node 04's reward, the header at the wallet's figures once the
+    // reward popup closes), which frees the story team; the saved tutorials gain the heal tutorial that the hurt team met
+    // and nothing from the story fights. On the next launch Story opens its modes, the season's rival choice, the difficulty
+    // and team select, and Season 2's first episode, whose first fight is won.
     [Fact]
     public void AFightThatRaisesTheLevelShowsTheLevelUpThenTheUnlockedModeAndTheStoryGoesOnToSeason2()
     {
@@ -92,9 +93,9 @@ public class TutorialTests
         c.AddRange(new[] { "call objNodes/03_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2" });
         c.AddRange(GameWorld.Win);
         c.AddRange(new[] { "call PanelGameResults OnButton_Continue", "wait 5", "call objNodes/04_Node OnButton_Select", "wait 3", "screen",
-            "call PanelPopupItemReward OnButton_Close", "wait 3" });
+            "call PanelPopupItemReward OnButton_Close", "wait 3", "screen" });
         string[] s = Regex.Split(GameWorld.RunStart(dir, c.ToArray()), "\n> screen\n");
-        Assert.Equal(5, s.Length);
+        Assert.Equal(6, s.Length);
         Assert.Contains(";Win;", s[0]);
         Assert.Contains("] PanelPopupLevelUp\n  labelLevel: 3\n  labelExperience: 0 / 900\n", s[1]);
         Assert.Contains("labelInfoTitle: Events unlocked!", s[2]);
@@ -105,6 +106,8 @@ public class TutorialTests
         Assert.Contains("Analytics PVE_Fight_End: SEO0_EP1_NODE3|EASY;", s[3]);
         Assert.Contains(";Win;", s[3]);
         Assert.Contains("labelTitle: PATH REWARD", s[4]);
+        JObject wallet = (JObject)((JProperty)JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")))["users"].First).Value["wallet"];
+        Assert.Contains("labelSoftCurrency: " + ((int)wallet["currency_1"]).ToString("N0") + "\n  labelHardCurrency: " + ((int)wallet["currency_2"]).ToString("N0") + "\n", s[5]);
         JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playerprefs.json")));
         Assert.Equal(1, (int)prefs["Team_STORY_MODE_Editable"]);
         Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 7 }, JObject.Parse((string)prefs["PlayerSaveData"])["progression"]["tutorial"].ToObject<int[]>());
