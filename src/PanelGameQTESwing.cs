@@ -13,6 +13,8 @@ public class PanelGameQTESwing : MonoBehaviour
     float m_value, m_time;
 
     public void SetTutorialPin(bool a_on) { m_tutorialPin = a_on; m_set = false; }
+    // The tutorial's pin ends with its panel: a later pin's marker swings.
+    void OnDisable() { m_tutorialPin = false; }
     public bool GetMeterSet() { return m_set; }
     public bool GetMeterMiddle() { return Mathf.Abs(m_value - 0.5f) <= middleZone; }
 

@@ -74,17 +74,16 @@ public class FightTests
     [Fact]
     public void AKickedOutPinLetsTheFightGoOnWhereTheOpponentsMoveNoLongerLands()
     {
-        // A later run (the pin tutorial's run keeps its meter waiting in the middle), the heal tutorial, Ace Marlow picked; four taps
-        // leave the opponent at 23%, and the special cast then starts the pin just as the opponent's own special is under way. The set
-        // two seconds in, outside the meter's middle, is a kick-out.
+        // The heal tutorial, Ace Marlow picked; four taps leave the opponent at 23%, and the special cast then starts the pin just as
+        // the opponent's own special is under way. The set two seconds in, outside the meter's middle (no longer held there, as it
+        // was in the pin tutorial), is a kick-out.
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        GameWorld.RunStart(dataDir, GameWorld.Home);
-        List<string> c = new List<string>(HealTutorial);
+        List<string> c = new List<string>(GameWorld.Home.Concat(HealTutorial));
         c.AddRange(new[] { "call gridTeam/0_Squad OnButton_Select", "call PanelMenuSquadSelect OnButton_Fight", "wait 2" });
         c.AddRange(Enumerable.Repeat(new[] { "call PanelGameInput OnButton_Tap", "wait 0.3" }, 4).SelectMany(x => x));
         c.AddRange(new[] { "screen", "call PanelGameInput OnButton_Special3", "wait 3", "call panelSwing OnButton_Set", "screen",
             "call PanelGameInput OnButton_Tap", "wait 0.3", "call PanelGameInput OnButton_Tap", "wait 0.3", "screen" });
-        string[] s = Regex.Split(GameWorld.RunAgain(dataDir, c.ToArray()), "\n> screen\n");
+        string[] s = Regex.Split(GameWorld.RunStart(dataDir, c.ToArray()), "\n> screen\n");
         Assert.Contains("playerTagObjs_0/labelName: Ace Marlow", s[1]);
         Assert.Contains("opponentObj/labelHealth: 23%", s[1]);
         // The fight goes on with Ace Marlow on his 26%: the opponent's special, held by the pin, does not land after it.
