@@ -409,7 +409,10 @@ public class GameManager : MonoBehaviour
     {
         // One quest a frame, so the fight-end updates don't all go out at once.
         yield return null;
-        if (quest != null && IsNetworkAvailable) quest.UpdateProgressForQuestOnPBServer();
+        if (quest == null || !IsNetworkAvailable) yield break;
+        quest.UpdateProgressForQuestOnPBServer();
+        // Task progress that earns no points yet is kept with the quest's saved progress.
+        if (quest.m_isQuestProgress) quest.SaveProgress();
     }
 
     /// <summary>
