@@ -17,10 +17,14 @@ public class QuestTests
         Assert.Contains("Inbox_02/labelName: Starman I\n", s);
         Assert.Contains("\\\"Ach_2\\\":\\\"2$$;1$$;1$$;1$$;", File.ReadAllText(Path.Combine(dir, "playerprefs.json")));
 
-        string again = GameWorld.RunAgain(dir, "call panelHome OnButton_Quests", "wait 2", "screen");
+        string again = GameWorld.RunAgain(dir, "call panelHome OnButton_Quests", "wait 2", "screen", "call PanelMenuSocialQuest OnButton_Next",
+            "wait 2", "screen");
         Assert.Contains("Task_00/labelProgress: 1 - 1/2", again);
         Assert.Contains("Milestone_01/labelLimit: 80", again);
         Assert.Contains("labelNext: Next reward at 80", again);
+        // The weekly quest's counts that earn no points yet: the first-time flow's two cases and level-ups, and this case.
+        Assert.Contains("Task_00/labelProgress: 3/10", again);
+        Assert.Contains("Task_01/labelProgress: 2/5", again);
     }
 
     // A registered player's quest score goes to the server as sessions: the 110 points earned as a guest go at the login,
