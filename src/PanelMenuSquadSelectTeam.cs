@@ -1635,7 +1635,7 @@ public class PanelMenuSquadSelectTeam : PanelBase
 					                                                       owned.CalculateCoolDownCost(), "PVPCooldown", 1, OnCooldownSuccess);
 				}
 				popupObj.ClosePopup(true);
-				break;
+				return;																										//OnCooldownSuccess resets cooldownIndex, later when cash is short
 			case PopupButtonClick.RightButtonClick:																			//Skip
 				vfxListToggle.PlayParticle(listObjects[cooldownIndex].transform.position);
 				listObjects[cooldownIndex].Squad.EnableSquadAll();
