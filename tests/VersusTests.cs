@@ -39,26 +39,31 @@ public class VersusTests
         Assert.Contains("[UIManager/panelItems] PanelMenuItems\n  gridTeam/0_Squad/objSquad/PanelMenuSquadObject(Clone)/labelRating: 138\n"
             + "  gridTeam/0_Squad/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW\n", s[5]);
     }
-    // With a second character bought for gold and another profile on the server, the upcoming tag event's card takes no
-    // tap; the running one's team of two finds that profile as a two-character opponent at the tag find cost, the match is
-    // fought as a tag fight (both sides' pairs on the fight screen) to its result. Its superstars then rest: picked again,
-    // each opens the cooldown popup (under the one-star rest of 300 s), whose pay button takes its cash cost and frees the
-    // pick, and the next match screen counts the fight.
+    // With a second character bought for gold, the player at level 5 with 7 cash and another profile on the server, the
+    // upcoming tag event's card takes no tap; the running one's team of two finds that profile as a two-character opponent
+    // at the tag find cost, the match is fought as a tag fight (both sides' pairs on the fight screen) to its result. Its
+    // superstars then rest: picked again, each opens the cooldown popup (under the one-star rest of 300 s), whose pay button
+    // takes its cash cost and frees the pick, the second's cash short and covered with gold (100 a cash) in the currency
+    // popup, and the next match screen counts the fight.
     [Fact]
     public void ATagMatchIsFoundWithATwoCharacterOpponentAndFoughtToItsCountedResult()
     {
-        string dir = WithAnotherProfile(BuyASecondCharacter);
+        string dir = WithAnotherProfile(BuyASecondCharacter.Concat(GameWorld.LevelUps(3)).ToArray());
+        JObject server = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")));
+        server["users"].First.First["wallet"]["currency_2"] = 7;
+        File.WriteAllText(Path.Combine(dir, "playblazer.json"), server.ToString());
         string[] team = { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
             "call gridTeam/1_Team OnButton_Select", "call 02_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "screen",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen" };
-        string o = GameWorld.RunAgain(dir, GameWorld.LevelUps(3).Concat(new[] {
+        string o = GameWorld.RunAgain(dir, new[] {
             "call PanelMenuNavigation OnAttemptNavigation VERSUS", "wait 3", "call Event_01 OnButton_Select", "wait 2", "screen",
-            "call Event_00 OnButton_Select", "wait 3" }).Concat(team).Concat(new[] { "call PanelMenuVersusMatch OnButton_Accept", "wait 3",
+            "call Event_00 OnButton_Select", "wait 3" }.Concat(team).Concat(new[] { "call PanelMenuVersusMatch OnButton_Accept", "wait 3",
             "call PanelMenuSquadSelect OnButton_Fight", "wait 2", "screen", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3",
             "wait 12", "screen", "call PanelGameResults OnButton_Continue", "wait 5", "call PanelPopupUpgradeOffer OnButton_Close", "wait 1",
             "call PanelMenuVersusProgress OnButton_Next", "wait 3", "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "wait 1", "screen",
             "call PanelPopupCooldown OnButton_Center", "wait 1", "screen", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
-            "call gridTeam/1_Team OnButton_Select", "call 02_List OnButton_Select", "call PanelPopupCooldown OnButton_Center", "call 02_List OnButton_Select",
+            "call gridTeam/1_Team OnButton_Select", "call 02_List OnButton_Select", "call PanelPopupCooldown OnButton_Center", "wait 1",
+            "call PanelPopupCurrency OnButton_Center", "wait 1", "call 02_List OnButton_Select",
             "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1", "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen" }).ToArray());
         string[] s = Regex.Split(o, "\n> screen\n");
         Assert.DoesNotContain("] PanelMenuSquadSelectTeam", s[1]);
@@ -78,6 +83,8 @@ public class VersusTests
         Assert.DoesNotContain("] PanelPopupCooldown\n", s[7]);
         Assert.Contains("labelHardCurrency: " + (cash - cost).ToString("N0") + "\n", s[7]);
         Assert.Matches("labelPlayerWinRate: (1 - 0|0 - 1)\n", s[8]);
+        int gold = int.Parse(Regex.Match(s[7], "labelSoftCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+        Assert.Contains("labelSoftCurrency: " + (gold - 100 * (2 * cost - cash) - 50).ToString("N0") + "\n", s[8]);
     }
     // With no other profile on the server, a rivals search finds the server's bot, builds its
     // defense (one character a slot of its level, drawn from the player's level and the next) and shows it on the match screen.
