@@ -361,16 +361,11 @@ public class UIManager : MonoBehaviour
         // fight, which no menu started, is story's first node.
         MenuState back = StateMenuPrev != MenuState.NULL ? StateMenuPrev
             : GameManager.Instance.CurrentMode == eGameMode.STORY_MODE ? MenuState.STORY : MenuState.HOME;
-        StateMenu = MenuState.NULL;
-        // The events panel picks its node map up again while the menu is still hidden.
-        if (back == MenuState.EVENTS)
-        {
-            StateMenu = MenuState.HIDE;
-            panelEvents.Enable(false);
-            StateMenuPrev = MenuState.HIDE;
-            StateMenu = back;
-        }
-        else OnMenuUITransitionEvent(back);
+        // Its panel takes the fight's return as it is enabled: the events panel while the menu is still
+        // hidden, the others in their own state.
+        StateMenu = back == MenuState.EVENTS ? MenuState.HIDE : back;
+        GetMenuPanel(back).Enable(false);
+        StateMenu = back;
         // and plays the fight's progress on it.
         if (back == MenuState.STORY && PanelMenuStory.OnStoryProgressEvent != null) PanelMenuStory.OnStoryProgressEvent();
         else if (back == MenuState.EVENTS && PanelMenuEvents.OnEventsProgressEvent != null) PanelMenuEvents.OnEventsProgressEvent();
@@ -418,13 +413,20 @@ public class UIManager : MonoBehaviour
         if (next == StateMenu) return;
         PanelBase current = GetMenuPanel(StateMenu);
         if (current != null && current.Active) current.Disable(false);
-        StateMenuPrev = StateMenu;
-        StateMenu = next;
         State = UIState.MENU;
         PanelBase panel = GetMenuPanel(next);
+        // The panel is enabled in the state it comes from, which its enable reads (its own state: back
+        // from its fight).
         if (panel != null) panel.Enable(false);
+        StateMenuPrev = StateMenu;
+        StateMenu = next;
         if (next == MenuState.HIDE) HidePlayer();
         else if (panelPlayer != null && !panelPlayer.Active) panelPlayer.Enable(false);
+        // A change to a screen with a tab of its own that the navigation did not make moves its tab
+        // there, as the navigation takes its tab from the state as it is enabled.
+        PanelMenuNavigation.NavigationState tab = PanelMenuNavigation.GetNavigationState(next);
+        if (panelNavigation != null && panelNavigation.Active && tab != PanelMenuNavigation.State
+            && PanelMenuNavigation.GetNavigationState(tab) == next) panelNavigation.Enable(false);
     }
 
     void OnGameUITransition(GameState next)
