@@ -53,7 +53,8 @@ public class StoreTests
         Assert.DoesNotContain("labelIAPPrice", s[6].Substring(s[6].IndexOf("] PanelMenuStore\n", StringComparison.Ordinal)));
     }
 
-    // Two revive kits take the cash; a third's 10 cash short are covered with gold (100 a cash) in the currency popup.
+    // Two revive kits take the cash; a third's 10 cash short are covered with gold (100 a cash) in the currency popup. A loot
+    // case bought then moves the menu to its claim in Loot, and a tap on the navigation's Store opens the store again.
     [Fact]
     public void APurchaseShortOfCashIsPaidWithGoldInTheCurrencyPopup()
     {
@@ -61,13 +62,17 @@ public class StoreTests
             "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/03_Nav OnButton_Select", "wait 3",
             "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Add", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "call PanelPopupItemReward ClosePopup",
             "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen",
-            "call PanelPopupCurrency OnButton_Center", "wait 3", "screen" }).ToArray()).Split("\n> screen\n");
+            "call PanelPopupCurrency OnButton_Center", "wait 3", "screen", "call PanelPopupItemReward ClosePopup", "call gridNav/02_Nav OnButton_Select", "wait 3",
+            "call objGroups/00_Group/gridItems/00_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3",
+            "call PanelPopupItemReward OnButton_Close", "wait 3", "screen", "call Nav_7 OnButton_Select", "wait 3", "screen" }).ToArray()).Split("\n> screen\n");
         Assert.Equal(0, Figure(s[1], "labelHardCurrency"));
         Assert.Contains("labelInfo: You need 10 more cash. Convert?", s[1]);
         Assert.Contains("PanelPopupCurrency\n  labelCost: 1,000", s[1]);
         Assert.Equal(Figure(s[1], "labelSoftCurrency") - 1000, Figure(s[2], "labelSoftCurrency"));
         Assert.Equal(0, Figure(s[2], "labelHardCurrency"));
         Assert.Contains("PanelPopupItemReward\n  labelTitle: Purchase complete\n  gridItems/00_Reward/labelCount: x1\n  gridItems/00_Reward/labelInfo: +25%", s[2]);
+        Assert.Contains("[UIManager/panelLoot] PanelMenuLoot\n", s[3]);
+        Assert.Contains("[UIManager/panelStore] PanelMenuStore\n", s[4]);
     }
 
     // Past the tutorials (the in-game offers wait for the last), the store's in-game offer and the day's offer are each

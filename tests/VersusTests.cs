@@ -10,7 +10,7 @@ public class VersusTests
     // Versus opens at its unlock level with the modes, the server's tag event and the season's milestones; with a character
     // owned and another profile on the server, 1v1 leads to team select at the balancing's find cost, a tap on a character
     // already in the team shows its info, and finding a match debits the find cost and shows that profile as the opponent;
-    // accepted, its heal opens the items screen with the 1v1 team's superstar.
+    // accepted, its heal opens the items screen with the 1v1 team's superstar, and back from it the match's fight starts.
     [Fact]
     public void VersusListsItsModesAndFindingAOneVersusOneMatchTakesItsCostAndNamesTheServersOtherProfile()
     {
@@ -23,7 +23,8 @@ public class VersusTests
             "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1",
             "call gridTeam/0_Team OnButton_Select", "wait 1", "screen", "call PanelPopupTeamInfo OnButton_Close", "wait 1",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 5", "screen", "call PanelMenuVersusMatch OnButton_Accept", "wait 3",
-            "call PanelMenuSquadSelect OnButton_Heal", "wait 2", "screen" }).ToArray()), "\n> screen\n");
+            "call PanelMenuSquadSelect OnButton_Heal", "wait 2", "screen", "call UIManager OnBack", "wait 2", "call PanelMenuSquadSelect OnButton_Fight",
+            "wait 2", "screen" }).ToArray()), "\n> screen\n");
         Assert.Contains("labelInfo: Unlocks at level 4", s[1]);
         Assert.Contains("objModes/Mode_00/labelName: 1 vs 1", s[2]);
         Assert.Contains("objModes/Mode_01/labelName: Rivals", s[2]);
@@ -38,6 +39,7 @@ public class VersusTests
         Assert.Contains("labelFindCost: 50", s[4]);
         Assert.Contains("[UIManager/panelItems] PanelMenuItems\n  gridTeam/0_Squad/objSquad/PanelMenuSquadObject(Clone)/labelRating: 138\n"
             + "  gridTeam/0_Squad/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW\n", s[5]);
+        Assert.Contains("] PanelGamePlayer\n", s[6]);
     }
     // With a second character bought for gold and another profile on the server, the upcoming tag event's card takes no
     // tap; the running one's team of two finds that profile as a two-character opponent at the tag find cost, the match is
