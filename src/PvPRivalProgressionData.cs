@@ -296,10 +296,9 @@ public class PvPRivalProgressionData
             if (m_episodeProgressionData.DifficultyData[0].Nodes.Count > a_nodeIndex)
             {
                 eStatus status = m_episodeProgressionData.DifficultyData[0].Nodes[a_nodeIndex].Status;
-                // This relies on the enum order: a node counts as playable from UNLOCKED up to,
-                // but not including, ACTIVE. An index past the end returns false instead of
-                // throwing.
-                return (status >= eStatus.UNLOCKED && status < eStatus.ACTIVE);
+                // This relies on the enum order: a node counts as playable from UNLOCKED up to
+                // ACTIVE, inclusive. An index past the end returns false instead of throwing.
+                return (status >= eStatus.UNLOCKED && status <= eStatus.ACTIVE);
             }
             return false;
         }

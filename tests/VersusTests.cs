@@ -104,7 +104,7 @@ public class VersusTests
         Assert.Contains("statPlayerDefense/labelPlayerDefense: 138", o);
     }
     // With a second character bought for gold to attack with (the defender is refused), the rivals node map's next node
-    // stays shut until the first is won by taps; then it opens its fight.
+    // stays shut until the first is won by taps; then it opens its fight. The first node, left for the node map, opens again.
     [Fact]
     public void ARivalsFightWonByTapsOpensTheNextNode()
     {
@@ -116,7 +116,8 @@ public class VersusTests
             "call PanelMenuVersusMatch OnButton_Accept", "wait 3", "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "wait 1", "screen",
             "call PanelPopupOk OnButton_Center", "call 02_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList", "wait 1",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "wait 3", "call PanelPopupRatingMismatch OnButton_Right", "wait 3",
-            "call objNodes/01_Node OnButton_Select", "wait 3", "screen", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
+            "call objNodes/01_Node OnButton_Select", "wait 3", "screen", "call objNodes/00_Node OnButton_Select", "wait 3", "call UIManager OnBack", "wait 2",
+            "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
             "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5", "screen",
             "call PanelGameResults OnButton_Continue", "wait 5", "call objNodes/01_Node OnButton_Select", "wait 3", "screen" }).ToArray()), "\n> screen\n");
         Assert.Contains("PanelPopupOk\n  labelTitle: In defense\n", s[1]);
