@@ -663,6 +663,14 @@ public class PanelMenuItems : PanelBase
     /// </summary>
     private void LoadAllianceHealRevives()
     {
+        // The heal and revive tutorials give a regular kit and wait for its use, so while one runs
+        // the regular kits show.
+        if (TutorialManager.Tutorial == eTutorial.HEAL_1 || TutorialManager.Tutorial == eTutorial.REVIVE_1)
+        {
+            LoadHealRevives();
+            return;
+        }
+
         int i, count;
         bool heal = false, revive = false;
         AllianceHealthReviveKitCollection wareRef = GameManager.Instance.MyWareHouse.MyAllianceHealKitMasterCollection;
