@@ -9,6 +9,7 @@ public class AllianceTests
     // A registered player with a character who leads an alliance plans the alliance event's set (two battle groups on the
     // episode's maps), joins one, picks the team, wins the map's first fight and is back on its node map, the score sent;
     // the prefight's lock timer, past its minute by the fight's end, no longer moves the alliance screen during the fight.
+    // Each node after the first shows the two energy that entering it takes.
     [Fact]
     public void AnAllianceEventsBattleGroupLeadsToItsNodeMapAndAWonFightScores()
     {
@@ -37,6 +38,7 @@ public class AllianceTests
         Assert.Contains("objBattleGroups/00_BattleGroup/labelRating: 300", s[2]);
         Assert.Contains("objBattleGroups/01_BattleGroup/labelRating: 450", s[2]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
+        Assert.Contains("objNodes/01_Node/labelNode: 2", s[3]);
         Assert.Contains("objNodes/02_Node/widgetItem/PanelMenuItemObject(Clone)/labelInfo: 250", s[3]);
         Assert.Contains("shardObject/labelCount: 0/20", s[3]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[4]);
@@ -61,9 +63,11 @@ public class AllianceTests
 
     // The leader of a two-member alliance starts the alliance event's set and joins a battle group; the other member, waiting
     // on the event, sees the started set on the next refresh of the alliance's data, goes on to its battle groups, each with
-    // the players who joined it (the other group filled by five), is refused the full one and joins the leader's. After a
-    // restart the leader is back on the group's node map; quitting it empties the team, and joining again leads to team
-    // select, then to the map's nodes.
+    // the players who joined it (the other group filled by five), is refused the full one and joins the leader's. The
+    // leader's hurt superstar meets the heal tutorial at the first node, which heals it with the regular kit it gives and
+    // ends. After a restart the leader is back on the group's node map; quitting it empties the team, and joining again
+    // leads to team select, then to the map's nodes, where the alliance's heal list opens and its kit, bought, heals; knocked
+    // out, the superstar meets the revive tutorial, which revives it and ends, and team select takes it again.
     [Fact]
     public void AMemberJoinsTheSetThatTheLeaderStarted()
     {
@@ -82,13 +86,20 @@ public class AllianceTests
             "call Event_00 OnButton_Select", "wait 3" };
         string[] team = { "call gridTeam/0_Team OnButton_Select", "call 01_List OnButton_Select", "call PanelMenuSquadSelectTeam OnButton_SelectList",
             "call PanelMenuSquadSelectTeam OnButton_SelectTeam", "call PanelPopupRatingMismatch OnButton_Right", "wait 3" };
+        // The heal or revive tutorial's steps (each runs on while the tutorial waits): its text, the heal button, the kit it
+        // gives used, its last text; short, as team select's lock timer goes back to the node map a minute after the node's lock.
+        string[] tutorial = { "call PanelTutorial OnButton_Skip", "call PanelMenuSquadSelect OnButton_Heal", "call gridHealRevives/02_HealRevive OnButton_Use",
+            "call PanelTutorial OnButton_Skip", "screen" };
 
-        GameWorld.RunAgain(leader, events.Concat(new[] { "call PanelMenuBattleGroupSelect OnButton_2", "call 00_Map OnButton_Select",
+        string heal = GameWorld.RunAgain(leader, events.Concat(new[] { "call PanelMenuBattleGroupSelect OnButton_2", "call 00_Map OnButton_Select",
             "call 01_Map OnButton_Select", "call PanelMenuBattleGroupSelect OnButton_Next", "wait 3", "call 01_BattleGroup OnButton_Select", "wait 3" })
-            .Concat(team).ToArray());
+            .Concat(team.Select(c => c.Replace("01_List", "02_List"))).Append("call objNodes/00_Node OnButton_Select").Append("wait 3").Concat(tutorial)
+            .ToArray()).Split("\n> screen\n")[1];
+        Assert.Contains("objVS/Versus/labelHealth: 75 / 75", heal);
+        Assert.DoesNotContain("labelTutorial", heal);
         server = JObject.Parse(File.ReadAllText(file));
         JArray feed = (JArray)server["clans"]["c1"]["activity"];
-        JToken join = feed.Last(a => (string)a["type"] == "CLAN_CUSTOM_MSG");
+        JToken join = feed.First(a => (string)a["type"] == "CLAN_CUSTOM_MSG");
         for (int i = 0; i < 5; i++)
             feed.Add(new JObject { ["type"] = "CLAN_CUSTOM_MSG", ["userName"] = "other" + i, ["message"] = ((string)join["message"]).TrimEnd('1') + "0", ["time"] = join["time"] });
         File.WriteAllText(Path.Combine(member, "playblazer.json"), server.ToString());
@@ -108,12 +119,21 @@ public class AllianceTests
         File.Copy(Path.Combine(member, "playblazer.json"), file, true);
         s = GameWorld.RunAgain(leader, events.Concat(new[] { "screen", "call PanelMenuNodeSelect OnButton_Quit", "call PanelPopupYesNo OnButton_Right", "wait 3",
             "call Event_00 OnButton_Select", "wait 3", "call PanelMenuBattleGroupSelect OnButton_ContinueToEvent", "wait 1", "screen",
-            "call 01_BattleGroup OnButton_Select", "wait 3" }).Concat(team).Append("screen").ToArray()).Split("\n> screen\n");
+            "call 01_BattleGroup OnButton_Select", "wait 3" }).Concat(team).Concat(new[] { "screen", "call objNodes/00_Node OnButton_Select", "wait 3",
+            "call PanelMenuSquadSelect OnButton_Heal", "wait 3", "call gridHealRevives/00_HealRevive OnButton_Add", "call gridHealRevives/00_HealRevive OnButton_Buy",
+            "wait 2", "call gridHealRevives/00_HealRevive OnButton_Add", "call gridHealRevives/00_HealRevive OnButton_Use", "wait 3", "call UIManager OnBack",
+            "wait 3", "screen", "call PanelMenuSquadSelect OnButton_Fight", "wait 3", "call PanelGamePlayer OnButton_Pause", "call PanelGamePauseNew OnButton_Menu",
+            "call PanelPopupYesNo OnButton_Right", "wait 5", "call PanelGameResults OnButton_Continue" }).Concat(tutorial).ToArray()).Split("\n> screen\n");
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[1]);
         Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadObject(Clone)/labelRating: 310", s[1]);
         Assert.DoesNotContain("labelStateTitle", s[1]);
         Assert.Contains("objBattleGroups/01_BattleGroup/labelNumberUsers: Players: 2/2", s[2]);
         Assert.DoesNotContain("Exception", s[2]);
         Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadObject(Clone)/labelRating: 310", s[3]);
+        Assert.DoesNotContain("Exception", s[3]);
+        Assert.Contains("objVS/Versus/labelHealth: 78 / 79", s[4]);
+        Assert.Contains("objVS/Versus/labelHealth: 59 / 79", s[5]);
+        Assert.DoesNotContain("labelTutorial", s[5]);
+        Assert.DoesNotContain("Pick a superstar", s[5]);
     }
 }
