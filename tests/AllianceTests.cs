@@ -66,8 +66,9 @@ public class AllianceTests
     // the players who joined it (the other group filled by five), is refused the full one and joins the leader's. The
     // leader's hurt superstar meets the heal tutorial at the first node, which heals it with the regular kit it gives and
     // ends. After a restart the leader is back on the group's node map; quitting it empties the team, and joining again
-    // leads to team select, then to the map's nodes, where the alliance's heal list opens and its kit, bought, heals; knocked
-    // out, the superstar meets the revive tutorial, which revives it and ends, and team select takes it again.
+    // leads to team select, then to the map's nodes, where the alliance's heal list opens and its 3XL kit, listed at 600 gold,
+    // takes that from the gold and heals in full; knocked out, the superstar meets the revive tutorial, which revives it and
+    // ends, and team select takes it again.
     [Fact]
     public void AMemberJoinsTheSetThatTheLeaderStarted()
     {
@@ -120,8 +121,8 @@ public class AllianceTests
         s = GameWorld.RunAgain(leader, events.Concat(new[] { "screen", "call PanelMenuNodeSelect OnButton_Quit", "call PanelPopupYesNo OnButton_Right", "wait 3",
             "call Event_00 OnButton_Select", "wait 3", "call PanelMenuBattleGroupSelect OnButton_ContinueToEvent", "wait 1", "screen",
             "call 01_BattleGroup OnButton_Select", "wait 3" }).Concat(team).Concat(new[] { "screen", "call objNodes/00_Node OnButton_Select", "wait 3",
-            "call PanelMenuSquadSelect OnButton_Heal", "wait 3", "call gridHealRevives/00_HealRevive OnButton_Add", "call gridHealRevives/00_HealRevive OnButton_Buy",
-            "wait 2", "call gridHealRevives/00_HealRevive OnButton_Add", "call gridHealRevives/00_HealRevive OnButton_Use", "wait 3", "call UIManager OnBack",
+            "call PanelMenuSquadSelect OnButton_Heal", "wait 3", "call gridHealRevives/03_HealRevive OnButton_Add", "screen", "call gridHealRevives/03_HealRevive OnButton_Buy",
+            "wait 2", "call gridHealRevives/03_HealRevive OnButton_Add", "call gridHealRevives/03_HealRevive OnButton_Use", "wait 3", "call UIManager OnBack",
             "wait 3", "screen", "call PanelMenuSquadSelect OnButton_Fight", "wait 3", "call PanelGamePlayer OnButton_Pause", "call PanelGamePauseNew OnButton_Menu",
             "call PanelPopupYesNo OnButton_Right", "wait 5", "call PanelGameResults OnButton_Continue" }).Concat(tutorial).ToArray()).Split("\n> screen\n");
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[1]);
@@ -131,9 +132,11 @@ public class AllianceTests
         Assert.DoesNotContain("Exception", s[2]);
         Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadObject(Clone)/labelRating: 310", s[3]);
         Assert.DoesNotContain("Exception", s[3]);
-        Assert.Contains("objVS/Versus/labelHealth: 78 / 79", s[4]);
-        Assert.Contains("objVS/Versus/labelHealth: 59 / 79", s[5]);
-        Assert.DoesNotContain("labelTutorial", s[5]);
-        Assert.DoesNotContain("Pick a superstar", s[5]);
+        Assert.Contains("gridHealRevives/03_HealRevive/labelBuy: 600", s[4]);
+        Assert.Equal(StoreTests.Figure(s[4], "labelSoftCurrency") - 600, StoreTests.Figure(s[5], "labelSoftCurrency"));
+        Assert.Contains("objVS/Versus/labelHealth: 79 / 79", s[5]);
+        Assert.Contains("objVS/Versus/labelHealth: 59 / 79", s[6]);
+        Assert.DoesNotContain("labelTutorial", s[6]);
+        Assert.DoesNotContain("Pick a superstar", s[6]);
     }
 }
