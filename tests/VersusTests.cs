@@ -33,7 +33,7 @@ public class VersusTests
         Assert.Contains("[UIManager/panelSquadSelectTeam] PanelMenuSquadSelectTeam", s[3]);
         Assert.Contains("labelCost: 50", s[3]); // m_PvP_1v1_Config.FindCostAmount
         Assert.Contains("PanelPopupTeamInfo\n  labelTitle: ACE MARLOW\n", s[3]);
-        int before = int.Parse(Regex.Match(s[3], "labelSoftCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+        int before = StoreTests.Figure(s[3], "labelSoftCurrency");
         Assert.Contains("labelSoftCurrency: " + (before - 50).ToString("N0"), s[4]);
         Assert.Contains("labelOpponentName: Ann Rival", s[4]);
         Assert.Contains("labelFindCost: 50", s[4]);
@@ -70,7 +70,7 @@ public class VersusTests
         string[] s = Regex.Split(o, "\n> screen\n");
         Assert.DoesNotContain("] PanelMenuSquadSelectTeam", s[1]);
         Assert.Contains("labelCost: 50", s[2]); // m_PvP_Tag_Config.FindCostAmount
-        int before = int.Parse(Regex.Match(s[2], "labelSoftCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+        int before = StoreTests.Figure(s[2], "labelSoftCurrency");
         Assert.Contains("labelSoftCurrency: " + (before - 50).ToString("N0"), s[3]);
         Assert.Contains("labelOpponentName: Ann Rival", s[3]);
         Assert.Contains("gridSquadOpponent/Squad_01/labelName:", s[3]);
@@ -81,11 +81,11 @@ public class VersusTests
         Match popup = Regex.Match(s[6], "PanelPopupCooldown\n  labelCharacter: Ace Marlow\n  labelTimer: 00:0[0-4]:[0-5][0-9]\n  labelCost: ([1-9][0-9]*)\n");
         Assert.True(popup.Success, s[6]);
         int cost = int.Parse(popup.Groups[1].Value);
-        int cash = int.Parse(Regex.Match(s[6], "labelHardCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+        int cash = StoreTests.Figure(s[6], "labelHardCurrency");
         Assert.DoesNotContain("] PanelPopupCooldown\n", s[7]);
         Assert.Contains("labelHardCurrency: " + (cash - cost).ToString("N0") + "\n", s[7]);
         Assert.Matches("labelPlayerWinRate: (1 - 0|0 - 1)\n", s[8]);
-        int gold = int.Parse(Regex.Match(s[7], "labelSoftCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
+        int gold = StoreTests.Figure(s[7], "labelSoftCurrency");
         Assert.Contains("labelSoftCurrency: " + (gold - 100 * (2 * cost - cash) - 50).ToString("N0") + "\n", s[8]);
     }
     // With no other profile on the server, a rivals search finds the server's bot, builds its
