@@ -37,7 +37,7 @@ public class VersusTests
         Assert.Contains("labelSoftCurrency: " + (before - 50).ToString("N0"), s[4]);
         Assert.Contains("labelOpponentName: Ann Rival", s[4]);
         Assert.Contains("labelFindCost: 50", s[4]);
-        Assert.Contains("[UIManager/panelItems] PanelMenuItems\n  gridTeam/0_Squad/objSquad/PanelMenuSquadObject(Clone)/labelRating: 138\n"
+        Assert.Contains("[UIManager/panelItems/panelTeam] PanelBase\n  gridTeam/0_Squad/objSquad/PanelMenuSquadObject(Clone)/labelRating: 138\n"
             + "  gridTeam/0_Squad/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW\n", s[5]);
         Assert.Contains("] PanelGamePlayer\n", s[6]);
     }
