@@ -385,6 +385,7 @@ public class PanelMenuLoot : PanelBase
                 MenuManager.OnLootLoadEvent(null);
                 break;
         }
+        _stateGacha = newState;
 
         switch (newState)
         {
@@ -397,7 +398,6 @@ public class PanelMenuLoot : PanelBase
                 LoadGachaLoot(_state);
                 break;
         }
-        _stateGacha = newState;
         // When disable is true, the camera, background and navigation changes are skipped, for use
         // while the panel is closing.
         if (!disable)

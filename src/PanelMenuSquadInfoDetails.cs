@@ -560,7 +560,6 @@ public class PanelMenuSquadInfoDetails : PanelBase
 
 	private void InitLevelUp()
 	{
-		gridLevelUp.maxPerLine = 5;
 		var levelMats = GameManager.Instance.MyPlayerData.MyPlayerInventory.GetOwnedLevelUpMaterial();
 
 		int i;

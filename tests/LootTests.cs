@@ -20,6 +20,7 @@ public class LootTests
         Assert.Contains("Gacha_02/labelCount: x1", s[1]);
         Assert.Contains("gridGachaClaim/Chest_006/labelCount: x1", s[2]);
         Assert.Contains("Lootcase_Open: STAR1", s[2]);
+        Assert.Contains("Gacha_02/labelCount: x0", s[3]);
         Assert.DoesNotContain("Chest_006", s[3]);
     }
 }
