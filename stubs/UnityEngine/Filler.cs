@@ -141,8 +141,6 @@ namespace UnityEngine
 		{
 			if (v is JObject parts && cur is GameObject g) { Carry(g, parts, root); return g; }
 			if (v is JObject o) { cur = cur ?? Activator.CreateInstance(t, true); Apply(cur, o, root); return cur; }
-			// A list of values for a field that is no list gives them in turn (a path, then the object's values).
-			if (v is JArray steps && !t.IsArray && !typeof(IList).IsAssignableFrom(t)) { foreach (JToken x in steps) cur = Value(t, cur, x, root); return cur; }
 			if (v is JArray a && (t.IsArray || typeof(IList).IsAssignableFrom(t)))
 			{
 				Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
@@ -151,6 +149,8 @@ namespace UnityEngine
 				if (!t.IsArray) return l;
 				Array r = Array.CreateInstance(e, l.Count); l.CopyTo(r, 0); return r;
 			}
+			// A list of values for a field that is no list gives them in turn (a path, then the object's values).
+			if (v is JArray steps) { foreach (JToken x in steps) cur = Value(t, cur, x, root); return cur; }
 			// A path ("statDefense/labelDefense") places the field's object in the prefab's groups under the root; in a
 			// list, each path is one more object.
 			bool part = cur == null && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t));
