@@ -92,8 +92,8 @@ namespace UnityEngine
 				Component c = World.AddComponent(k.go, t, false);
 				if (c == null) return null;
 				if (depth < MaxDepth) Fill(c, depth + 1); else FillPlain(c, MaxDepth, null);
-				// A scene object's values (as its scene left them) from Resources/Scene/<class>.json where it exists.
-				string sv; if (!sceneValues.TryGetValue(t, out sv)) sceneValues[t] = sv = Resources.FindFile("Scene/" + t.Name);
+				// A scene object's values (as its scene left them) from Resources/Scene/<class>.json, or its nearest base class's (short of the engine's), where it exists.
+				string sv; if (!sceneValues.TryGetValue(t, out sv)) for (Type b = t; sv == null && b.Assembly != typeof(Component).Assembly; b = b.BaseType) sceneValues[t] = sv = Resources.FindFile("Scene/" + b.Name);
 				if (sv != null && sv.EndsWith(".json")) Apply(c, JObject.Parse(System.IO.File.ReadAllText(sv)), k.go);
 				if (k.go.activeInHierarchy) { World.Awaken(c); }
 				return c;
