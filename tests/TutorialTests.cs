@@ -128,7 +128,7 @@ public class TutorialTests
         Assert.Contains("] PanelPopupRivalChoice\n", s[2]);
         Assert.Contains("gridEpisodes/00_Episode/labelTitle: Easy", s[3]);
         Assert.Contains("[UIManager/panelSquadSelectTeam] PanelMenuSquadSelectTeam", s[4]);
-        Assert.Contains("objTop/objStory/labelStorySeason: Season 2\n  objTop/objStory/labelStoryEpisode: Episode 1/2", s[5]);
+        Assert.Contains("objStory/labelStorySeason: Season 2\n  objStory/labelStoryEpisode: Episode 1/2", s[5]);
         Assert.Contains("Analytics PVE_Fight_End: SEO1_EP0_NODE0|EASY;", o);
         Assert.Contains(";Win;", s[5]);
         Assert.DoesNotContain("Exception", o);

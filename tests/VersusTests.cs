@@ -121,7 +121,7 @@ public class VersusTests
             "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 5", "screen",
             "call PanelGameResults OnButton_Continue", "wait 5", "call objNodes/01_Node OnButton_Select", "wait 3", "screen" }).ToArray()), "\n> screen\n");
         Assert.Contains("PanelPopupOk\n  labelTitle: In defense\n", s[1]);
-        Assert.Contains("] PanelMenuNodeSelect\n  objTop/objRival/labelRivalName: Sparring Bot", s[2]);
+        Assert.Contains("] PanelMenuNodeSelect\n  objRival/labelRivalName: Sparring Bot", s[2]);
         Assert.DoesNotContain("] PanelMenuSquadSelect\n", s[2]);
         Assert.Matches("Rival_Fight_End: [^\n]*;Win;", s[2]);
         Assert.Contains("gridRewards/Reward_0/labelInfo: Versus shards", s[3]);
