@@ -92,9 +92,7 @@ namespace UnityEngine
 				Component c = World.AddComponent(k.go, t, false);
 				if (c == null) return null;
 				if (depth < MaxDepth) Fill(c, depth + 1); else FillPlain(c, MaxDepth, null);
-				// A scene object's values (as its scene left them) from Resources/Scene/<class>.json, or its nearest base class's (short of the engine's), where it exists.
-				string sv; if (!sceneValues.TryGetValue(t, out sv)) for (Type b = t; sv == null && b.Assembly != typeof(Component).Assembly; b = b.BaseType) sceneValues[t] = sv = Resources.FindFile("Scene/" + b.Name);
-				if (sv != null && sv.EndsWith(".json")) Apply(c, JObject.Parse(System.IO.File.ReadAllText(sv)), k.go);
+				SceneValues(c);
 				if (k.go.activeInHierarchy) { World.Awaken(c); }
 				return c;
 			}
@@ -107,6 +105,14 @@ namespace UnityEngine
 				return o;
 			}
 			return null;
+		}
+		// A scene object's values (as its scene left them) from Resources/Scene/<class>.json, or its nearest base class's (short of the engine's), where it exists.
+		internal static void SceneValues(Component c)
+		{
+			Type t = c.GetType();
+			string sv;
+			if (!sceneValues.TryGetValue(t, out sv)) { for (Type b = t; sv == null && b.Assembly != typeof(Component).Assembly; b = b.BaseType) sv = Resources.FindFile("Scene/" + b.Name); sceneValues[t] = sv; }
+			if (sv != null && sv.EndsWith(".json")) Apply(c, JObject.Parse(System.IO.File.ReadAllText(sv)), c.go);
 		}
 		// A prefab's values from its JSON: a field's value as JsonUtility reads it; an object gives the values of the object (component, class) the field holds; a string under a component field names the prefab's component of that class.
 		internal static void Apply(object o, JObject j, GameObject root)

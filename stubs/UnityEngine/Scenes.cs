@@ -133,8 +133,8 @@ namespace UnityEngine.SceneManagement
 			try
 			{
 				foreach (Component c in comps) Filler.Fill(c);
-				// A root's values as the scene leaves them, from Resources/Scene/<class>.json where it exists.
-				foreach (Component c in comps) { string sv = Resources.FindFile("Scene/" + c.GetType().Name); if (sv != null && sv.EndsWith(".json")) Filler.Apply(c, Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(sv)), c.go); }
+				// A root's values as the scene leaves them.
+				foreach (Component c in comps) Filler.SceneValues(c);
 			}
 			finally { Filler.sceneRoots = null; }
 			foreach (GameObject g in made) if (!g.dead) g.SetActive(true);
