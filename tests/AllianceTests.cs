@@ -126,11 +126,11 @@ public class AllianceTests
             "wait 3", "screen", "call PanelMenuSquadSelect OnButton_Fight", "wait 3", "call PanelGamePlayer OnButton_Pause", "call PanelGamePauseNew OnButton_Menu",
             "call PanelPopupYesNo OnButton_Right", "wait 5", "call PanelGameResults OnButton_Continue" }).Concat(tutorial).ToArray()).Split("\n> screen\n");
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[1]);
-        Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadObject(Clone)/labelRating: 310", s[1]);
+        Assert.Contains("objNodes/00_Node/widgetFight/gridFight/PanelMenuSquadObject(Clone)/labelRating: 310", s[1]);
         Assert.DoesNotContain("labelStateTitle", s[1]);
         Assert.Contains("objBattleGroups/01_BattleGroup/labelNumberUsers: Players: 2/2", s[2]);
         Assert.DoesNotContain("Exception", s[2]);
-        Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadObject(Clone)/labelRating: 310", s[3]);
+        Assert.Contains("objNodes/00_Node/widgetFight/gridFight/PanelMenuSquadObject(Clone)/labelRating: 310", s[3]);
         Assert.DoesNotContain("Exception", s[3]);
         Assert.Contains("gridHealRevives/03_HealRevive/labelBuy: 600", s[4]);
         Assert.Equal(StoreTests.Figure(s[4], "labelSoftCurrency") - 600, StoreTests.Figure(s[5], "labelSoftCurrency"));

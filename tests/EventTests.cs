@@ -36,7 +36,7 @@ public class EventTests
         Assert.Contains("objEvents/Event_01/labelName: Weekly Event", s[2]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
         Assert.Contains("labelEvent: Weekly Event", s[3]);
-        Assert.Contains("objNodes/01_Node/gridFight/PanelMenuSquadObject(Clone)/labelName:", s[3]);
+        Assert.Contains("objNodes/01_Node/widgetFight/gridFight/PanelMenuSquadObject(Clone)/labelName:", s[3]);
         Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", s[3]);
         JObject user = (JObject)((JProperty)JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")))["users"].First).Value;
         Assert.Contains(((JObject)user["existingEvents"]).Properties(), p => p.Name.StartsWith("pve_event_") && ((string)p.Value).Contains("\"selected\":1"));
@@ -90,8 +90,8 @@ public class EventTests
         string[] s = NodeMap(out dir, "Event_02", "wait 12", "call objNodes/00_Node OnButton_Select", "wait 3", "call PanelMenuSquadSelect OnButton_Fight", "wait 2",
             "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Tap", "wait 0.5", "call PanelGameInput OnButton_Special3", "wait 7",
             "call PanelGameResults OnButton_Continue", "wait 5", "screen", "call objNodes/01_Node OnButton_Select", "wait 3", "screen").Split("\n> screen\n");
-        Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 60 / 60", s[3]);
-        Assert.Contains("objNodes/00_Node/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 0\n", s[4]);
+        Assert.Contains("objNodes/00_Node/widgetFight/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 60 / 60", s[3]);
+        Assert.Contains("objNodes/00_Node/widgetFight/gridFight/PanelMenuSquadGiantObject(Clone)/labelHealth: 0\n", s[4]);
         Assert.DoesNotContain("PanelMenuSquadSelect", s[4]);
         Assert.Contains("objVS/Versus/labelHealth: 120 / 120", s[5]);
         JObject server = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playblazer.json")));
