@@ -26,7 +26,7 @@ public class ItemTests
 
     static string Shown(string screen)
     {
-        return string.Join(" ", Regex.Matches(screen, @"gridInventory/Inv_\d+/labelInfo: (\S+)").Select(m => m.Groups[1].Value));
+        return string.Join(" ", Regex.Matches(screen, @"gridInventory/Inv_\d+/objInfo/labelInfo: (\S+)").Select(m => m.Groups[1].Value));
     }
 
     [Fact]
@@ -40,6 +40,6 @@ public class ItemTests
         Assert.Contains("gridBoosts/01_Boost/labelOwned: 1", s[1]);
         Assert.DoesNotContain("gridBoostsActive/01_Boost", s[1]);
         Assert.Contains("gridBoosts/01_Boost/labelOwned: 0", s[2]);
-        Assert.Contains("gridBoostsActive/01_Boost/objItem/PanelMenuItemObject(Clone)/labelInfo: +10%", s[2]);
+        Assert.Contains("gridBoostsActive/01_Boost/objItem/PanelMenuItemObject(Clone)/objInfo/labelInfo: +10%", s[2]);
     }
 }

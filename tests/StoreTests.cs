@@ -42,7 +42,7 @@ public class StoreTests
         Assert.Equal(Figure(s[3], "labelSoftCurrency") - price, Figure(s[4], "labelSoftCurrency"));
         Assert.Equal(Figure(s[3], "labelHardCurrency"), Figure(s[4], "labelHardCurrency"));
         Assert.Contains("Purchase complete", s[4]);
-        Assert.Contains("gridItems/00_Reward/labelCount: x3", s[4]);
+        Assert.Contains("gridItems/00_Reward/objCount/labelCount: x3", s[4]);
         // Home (its offer closed), the day's offer in the home news opens the store's real-money tabs: the tiles that the items' tab left show the
         // cash packs' real-money prices alone, and back on the items' tab each shows its own currency price again.
         string cash = Regex.Match(s[5], @"(\S+_Item)/labelTitle: Cash pack small").Groups[1].Value;
@@ -70,7 +70,7 @@ public class StoreTests
         Assert.Contains("PanelPopupCurrency\n  labelCost: 1,000", s[1]);
         Assert.Equal(Figure(s[1], "labelSoftCurrency") - 1000, Figure(s[2], "labelSoftCurrency"));
         Assert.Equal(0, Figure(s[2], "labelHardCurrency"));
-        Assert.Contains("PanelPopupItemReward\n  labelTitle: Purchase complete\n  gridItems/00_Reward/labelCount: x1\n  gridItems/00_Reward/labelInfo: +25%", s[2]);
+        Assert.Contains("PanelPopupItemReward\n  labelTitle: Purchase complete\n  gridItems/00_Reward/objInfo/labelInfo: +25%", s[2]);
         Assert.Contains("[UIManager/panelLoot] PanelMenuLoot\n", s[3]);
         Assert.Contains("[UIManager/panelStore] PanelMenuStore\n", s[4]);
     }
