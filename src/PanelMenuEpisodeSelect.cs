@@ -154,11 +154,10 @@ public class PanelMenuEpisodeSelect : PanelBase
 
 	IEnumerator DelayedUpdateEventTimer()
 	{
+		EventData eventData = (mode == eGameMode.ALLIANCE_EVENT) ? GameManager.Instance.CurrentAllianceEvent : GameManager.Instance.CurrentEvent;
 		double timeRemaining = 0;
 		do{
-			// Reads CurrentEvent even when started for an alliance event, so the timer shows the
-			// PvE event's time and needs CurrentEvent to be non-null.
-			timeRemaining = GameManager.Instance.CurrentEvent.league.timeRemaining;
+			timeRemaining = eventData.IsAllianceEventSet ? eventData.AllianceModeData.ActiveEventSet.TimeRemaining : eventData.league.timeRemaining;
 			// Loops once per second until the remaining time reaches zero, then clears the label
 			// and ends.
 			labelEventTimer.text = (timeRemaining > 0) ? BriviTecMultiplayer.FormattedTime((long)timeRemaining) : string.Empty;
