@@ -39,7 +39,7 @@ public class AllianceTests
         Assert.Contains("objBattleGroups/01_BattleGroup/labelRating: 450", s[2]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
         Assert.Contains("objNodes/01_Node/labelNode: 2", s[3]);
-        Assert.Contains("objNodes/02_Node/widgetItem/PanelMenuItemObject(Clone)/labelInfo: 250", s[3]);
+        Assert.Contains("objNodes/02_Node/widgetItem/PanelMenuItemObject(Clone)/objInfo/labelInfo: 250", s[3]);
         Assert.Contains("shardObject/labelCount: 0/20", s[3]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[4]);
         Assert.Contains("shardObject/labelCount: 2/20", s[4]);

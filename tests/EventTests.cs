@@ -54,12 +54,12 @@ public class EventTests
                 "call PanelPopupRewards OnButton_Close", "wait 1" }).Concat(FightWonByTaps)
             .Concat(new[] { "call objNodes/02_Node OnButton_Select", "wait 3", "screen", "call PanelPopupItemReward OnButton_Close", "wait 3",
                 "call objNodes/03_Node OnButton_Select", "wait 3", "screen" }).ToArray()).Split("\n> screen\n");
-        Assert.Contains("gridRewards/Reward_0/labelInfo: Event shards", s[4]);
+        Assert.Contains("gridRewards/Reward_0/objInfo/labelInfo: Event shards", s[4]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[5]);
         Assert.Contains("shardObject/labelCount: 1/20", s[5]);
         Assert.DoesNotContain("PanelBlocker", s[5]);
         Assert.Contains("labelTitle: Fight rewards", s[6]);
-        Assert.Contains("gridEpisodeRewards/1_Reward/labelInfo: 150", s[6]);
+        Assert.Contains("gridEpisodeRewards/1_Reward/objInfo/labelInfo: 150", s[6]);
         Assert.Contains("shardObject/labelCount: 2/20", s[8]);
         int gold = int.Parse(System.Text.RegularExpressions.Regex.Match(s[8], "labelSoftCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));
         int cash = int.Parse(System.Text.RegularExpressions.Regex.Match(s[8], "labelHardCurrency: ([0-9,]+)").Groups[1].Value.Replace(",", ""));

@@ -51,9 +51,9 @@ public class FightTests
         // The revive list opens with each revive kit up to the 3XL one, the kit given among them; the team's lists its team revive and heal kits.
         Assert.DoesNotContain("Exception", s[3]);
         Assert.Contains("gridHealRevives/02_HealRevive/labelOwned: 1", s[4]);
-        Assert.Contains("gridHealRevives/03_HealRevive/objItem/PanelMenuItemObject(Clone)/labelInfo: +100%", s[4]);
+        Assert.Contains("gridHealRevives/03_HealRevive/objItem/PanelMenuItemObject(Clone)/objInfo/labelInfo: +100%", s[4]);
         Assert.DoesNotContain("Exception", s[4]);
-        Assert.Contains("gridHealRevives/07_HealRevive/objItem/PanelMenuItemObject(Clone)/labelInfo: +100%", s[5]);
+        Assert.Contains("gridHealRevives/07_HealRevive/objItem/PanelMenuItemObject(Clone)/objInfo/labelInfo: +100%", s[5]);
     }
 
     [Fact]
@@ -149,7 +149,7 @@ public class FightTests
         Assert.Contains("opponentObj/labelHealth: 100%", s[1]);
         Assert.Contains(";Win;", s[1]);
         Assert.Contains("[UIManager/panelGameResults] PanelGameResults", s[2]);
-        Assert.Contains("gridRewards/Reward_0/labelInfo: Story shards", s[2]);
+        Assert.Contains("gridRewards/Reward_0/objInfo/labelInfo: Story shards", s[2]);
         Assert.Contains("[UIManager/panelNodeSelect] PanelMenuNodeSelect", s[3]);
         Assert.Contains("shardObject/labelCount: 4/10", s[3]);
         Assert.DoesNotContain("PanelBlocker", s[3]);

@@ -124,7 +124,7 @@ public class VersusTests
         Assert.Contains("] PanelMenuNodeSelect\n  objRival/labelRivalName: Sparring Bot", s[2]);
         Assert.DoesNotContain("] PanelMenuSquadSelect\n", s[2]);
         Assert.Matches("Rival_Fight_End: [^\n]*;Win;", s[2]);
-        Assert.Contains("gridRewards/Reward_0/labelInfo: Versus shards", s[3]);
+        Assert.Contains("gridRewards/Reward_0/objInfo/labelInfo: Versus shards", s[3]);
         Assert.Contains("[UIManager/panelSquadSelect] PanelMenuSquadSelect\n", s[4]);
     }
     // The store's character for gold bought, its reward closed.
