@@ -426,8 +426,7 @@ public class AbilityBase
 
 		PanelGamePlayer.OnAbilityInitEvent(m_PlayerNum, this);
 
-		// PIN_2_LAST_CHANCE sets pin variables on start, but StopAbility does not restore them for
-		// that type.
+		// The pin types set pin variables on start; StopAbility restores them for the same types.
 		if (m_eAbilityType == eAbilityCategoryType.PIN_EARLY || m_eAbilityType == eAbilityCategoryType.PIN_NO_LAST_CHANCE || m_eAbilityType == eAbilityCategoryType.PIN_2_LAST_CHANCE )
 		{
 
@@ -598,7 +597,7 @@ public class AbilityBase
 		// never-ending.
 		m_Timer = -1f;
 
-		if (m_eAbilityType == eAbilityCategoryType.PIN_EARLY || m_eAbilityType == eAbilityCategoryType.PIN_NO_LAST_CHANCE )
+		if (m_eAbilityType == eAbilityCategoryType.PIN_EARLY || m_eAbilityType == eAbilityCategoryType.PIN_NO_LAST_CHANCE || m_eAbilityType == eAbilityCategoryType.PIN_2_LAST_CHANCE )
 		{
 			if( UFE.GetPlayer1ControlsScript() != null ) 
 			{
