@@ -273,10 +273,11 @@ public class AchivementManager
 				// assumes the prefix sits at the start.
 				if(pair.Key.Contains("Ach_"))
 				{
-					// int.Parse throws on a non-numeric suffix, and an index at or past the list
-					// count throws too, for example after the config list shrinks.
+					// int.Parse throws on a non-numeric suffix; an index outside the list, for
+					// example after the config list shrinks, is skipped.
 					int AchID = int.Parse(pair.Key.Substring(4).Trim());
-					m_achListWithProgress[AchID].Load(pair.Value as string);
+					if(AchID >= 0 && AchID < m_achListWithProgress.Count)
+						m_achListWithProgress[AchID].Load(pair.Value as string);
 				}
 			}
 		}
