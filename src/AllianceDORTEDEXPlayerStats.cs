@@ -56,9 +56,9 @@ public class AllianceDORTEDEXPlayerStats : MonoBehaviour
             if (playerStats == null)
                 playerStats = new DORTEDEXPlayerStats();
 
-            // The stored JSON is read as a map of string to string; if the deserializer yields
-            // another map type, this cast gives null and the profile is reset below.
-            var valueList = Json.Deserialize(temp) as Dictionary<string, string>;
+            // The stored JSON is read as a map of string to object; if it is not a JSON object,
+            // this cast gives null and the profile is reset below.
+            var valueList = Json.Deserialize(temp) as Dictionary<string, object>;
 
             if (valueList != null)
             {
@@ -67,7 +67,7 @@ public class AllianceDORTEDEXPlayerStats : MonoBehaviour
                 // and any other case falls through to a reset.
                 if (valueList.ContainsKey("clanName"))
                 {
-                    isCorrect = (valueList["clanName"] == MyClan.name);
+                    isCorrect = ((valueList["clanName"] as string) == MyClan.name);
                 }
 
                 if (isCorrect)
@@ -75,19 +75,19 @@ public class AllianceDORTEDEXPlayerStats : MonoBehaviour
                     // int.Parse throws on a non-numeric value, so a bad Donations entry aborts
                     // this method instead of resetting.
                     if (valueList.ContainsKey("Donations"))
-                        playerStats.donationCount = int.Parse(valueList["Donations"]);
+                        playerStats.donationCount = int.Parse(valueList["Donations"].ToString());
                     if (valueList.ContainsKey("HerosFound"))
-                        playerStats.SuperStarsFound = valueList["HerosFound"];
+                        playerStats.SuperStarsFound = valueList["HerosFound"] as string;
                     if (valueList.ContainsKey("FavoriteHero"))
-                        playerStats.FavoriteSuperStar = valueList["FavoriteHero"];
+                        playerStats.FavoriteSuperStar = valueList["FavoriteHero"] as string;
 
                     if (valueList.ContainsKey("HighestTrophies"))
-                        playerStats.HighestTrophies = int.Parse(valueList["HighestTrophies"]);
+                        playerStats.HighestTrophies = int.Parse(valueList["HighestTrophies"].ToString());
                     return;
                 }
             }
         }
-        // Reached on empty data, a parse that is not a string map, or a clan name mismatch; it
+        // Reached on empty data, a parse that is not a JSON object, or a clan name mismatch; it
         // writes fresh defaults back to the server.
         ClearPlayerClanData();
     }
@@ -149,7 +149,7 @@ public class AllianceDORTEDEXPlayerStats : MonoBehaviour
 
         if (!string.IsNullOrEmpty(data))
         {
-            // Unlike the local read, values are read as objects and converted with ToString, so
+            // As in the local read, values are read as objects and converted with ToString, so
             // numbers stored as JSON numbers also parse.
             var playerInfo = Json.Deserialize(data) as Dictionary<string, object>;
             if (playerInfo != null)

@@ -435,10 +435,10 @@ public class SummaryData
             string customData = BriviTec.BriviTecMultiplayer.Instance.CurrentPlayer.customData.ToString();
             if (!string.IsNullOrEmpty(customData))
             {
-                Dictionary<string, string> customDataDict = Playblazer.MiniJSON.Json.Deserialize(customData) as Dictionary<string, string>;
+                Dictionary<string, object> customDataDict = Playblazer.MiniJSON.Json.Deserialize(customData) as Dictionary<string, object>;
                 if (customDataDict != null && customDataDict.ContainsKey("Donations"))
                 {
-                    donation = int.Parse(customDataDict["Donations"]);
+                    donation = int.Parse(customDataDict["Donations"].ToString());
                 }
             }
         }
