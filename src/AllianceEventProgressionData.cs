@@ -91,11 +91,6 @@ public class AllianceEventProgressionData : PvEProgressionData
 
         if (m_Costing != null)
         {
-            foreach (MapCosting i in m_Costing)
-            {
-                i.Clear();
-            }
-            m_Costing.Clear();
             m_Costing = null;
         }
     }
@@ -202,7 +197,7 @@ public class AllianceEventProgressionData : PvEProgressionData
 
     public void SaveBattleGroupDataForNode()
     {
-        if (ActiveEventSet == null || ActiveEventSet.m_BattleGroupList.Count <= m_battleGroupIndex || !BriviTecMultiplayer.Instance.CurrentPlayer.HasJoinedClan)
+        if (ActiveEventSet == null || m_battleGroupIndex < 0 || ActiveEventSet.m_BattleGroupList.Count <= m_battleGroupIndex || !BriviTecMultiplayer.Instance.CurrentPlayer.HasJoinedClan)
             return;
 
         tempDict.Clear();
