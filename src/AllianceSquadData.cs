@@ -150,9 +150,8 @@ public class MemberContribution
 				int idx=0;
 				_charId = (eCharacterNames)System.Convert.ToInt32(result[idx++]);
 				_username = result[idx++];
-				// Packed as long but read with ToInt32, so a timestamp above the int range throws
-				// on load.
-				_timestamp = System.Convert.ToInt32(result[idx++]);
+				// Packed as long and read back as long.
+				_timestamp = System.Convert.ToInt64(result[idx++]);
 			}
 		}
 	}//----------------------
