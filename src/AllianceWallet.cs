@@ -393,8 +393,13 @@ public class AllianceWallet
 		if (bWaitForServerResponse && callback != null)
 		{
 			// The tag is prefixed with the current second to keep tags unique. Two calls with the
-			// same refTag in the same second would collide on Add and throw.
+			// same refTag in the same second are refused with a failed callback.
 			text = ((!string.IsNullOrEmpty(text)) ? (GameManager.TimeInSeconds.ToString() + text) : GameManager.TimeInSeconds.ToString());
+			if (this.tagCallbacks.ContainsKey(text))
+			{
+				callback(false);
+				return;
+			}
 		}
 		bool flag = false;
 		ObscuredLong obscuredLong = (long)((int)amt);
@@ -503,6 +508,11 @@ public class AllianceWallet
 		if (bWaitForServerResponse && callback != null)
 		{
 			text = ((!string.IsNullOrEmpty(text)) ? (GameManager.TimeInSeconds.ToString() + text) : GameManager.TimeInSeconds.ToString());
+			if (this.tagCallbacks.ContainsKey(text))
+			{
+				callback(false);
+				return;
+			}
 		}
 		bool flag = false;
 		ObscuredLong obscuredLong = (long)(-(long)((int)amt));
@@ -575,12 +585,15 @@ public class AllianceWallet
 			dictionary.Add(this.GetCurrencyString(currency), Mathf.Abs((long)obscuredLong));
 			BriviTecMultiplayer.Instance.DebitClanWallet(dictionary, text);
 		}
-		// On a local failure with no wait requested, the callback is never called. Success also
+		// On a local failure the callback is called with false. Success also
 		// triggers a save.
-		if (callback != null && !this.tagCallbacks.ContainsValue(callback) && flag)
+		if (callback != null && !this.tagCallbacks.ContainsValue(callback))
 		{
 			callback(flag);
-			GameManager.Instance.MySaveData.Save(false, false);
+			if (flag)
+			{
+				GameManager.Instance.MySaveData.Save(false, false);
+			}
 		}
 	}
 }
