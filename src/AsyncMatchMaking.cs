@@ -200,6 +200,7 @@ public class AsyncMatchMaking : IAsyncListener
 
 
     public const string Hack_Tag = "GET_MATCHMAKING_HACK";
+    private string _hackUserName;
 
     public void FindMatch_Hack(string userName)
     {
@@ -207,6 +208,7 @@ public class AsyncMatchMaking : IAsyncListener
         // matching tag. A call with no such reply leaves the handler attached, and a repeated call
         // adds it again.
         BriviTecMultiplayer.OnGetProfileSuccessEvent += OnGetProfileSuccessEvent;
+        _hackUserName = userName;
         BriviTecMultiplayer.Instance.GetProfile(userName,Hack_Tag);
     }
 
@@ -221,7 +223,7 @@ public class AsyncMatchMaking : IAsyncListener
             AsyncMessageManager.GetProfileScoresSuccessEvent += SelectHAckOpponent;
             // The scores request is chained after the profile, so the opponent is announced only
             // once both have arrived.
-            AsyncGameManager.GetInstance.asyncProfileScores.GetProfileScores(user.userName,Hack_Tag);
+            AsyncGameManager.GetInstance.asyncProfileScores.GetProfileScores(user != null ? user.userName : _hackUserName,Hack_Tag);
         }
     }
 
