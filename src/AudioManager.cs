@@ -28,6 +28,7 @@ public class AudioManager : MonoBehaviour
 
     private Dictionary<string, Playlist> playlists;
     private int _playlistSourceIndex = 0;
+    private Coroutine _playlistUpdateRoutine = null;
 
     //--------
 
@@ -694,10 +695,11 @@ public class AudioManager : MonoBehaviour
 
     public void UpdatePlaylist(string name)
     {
-        StopCoroutine("DelayedUpdatePlaylist");
+        if (_playlistUpdateRoutine != null)
+            StopCoroutine(_playlistUpdateRoutine);
         // Waits for the playlist source to finish, then plays the playlist again unless it is
         // paused.
-        StartCoroutine(DelayedUpdatePlaylist(name));
+        _playlistUpdateRoutine = StartCoroutine(DelayedUpdatePlaylist(name));
     }
 
     public void PausePlaylist(string name)
@@ -709,7 +711,8 @@ public class AudioManager : MonoBehaviour
         var playlist = playlists[name];
         if (playlist != null)
         {
-            StopCoroutine("DelayedUpdatePlaylist");
+            if (_playlistUpdateRoutine != null)
+                StopCoroutine(_playlistUpdateRoutine);
             playlist.PausePlaylist();
 			
 			Debug.LogError( "Pause" );
