@@ -265,7 +265,7 @@ public class BattleGroupData
             // contents.
             userBattleGroupScore.Clear();
 
-            userBattleGroupScore = JsonConvert.DeserializeObject<Dictionary<string, BattleGroupNodeData>>(data);
+            userBattleGroupScore = JsonConvert.DeserializeObject<Dictionary<string, BattleGroupNodeData>>(data) ?? new Dictionary<string, BattleGroupNodeData>();
         }
         catch (Exception e)
         {
