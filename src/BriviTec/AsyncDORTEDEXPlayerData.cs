@@ -235,7 +235,8 @@ namespace BriviTec
         /// </summary>
         public void FetchPlayerCustomData()
         {
-            string customData = player.CreateUser().customData.ToString();
+            var user = player.CreateUser();
+            string customData = (user.customData != null) ? user.customData.ToString() : null;
             if (!string.IsNullOrEmpty(customData))
             {
                 playerStats = UserExtractedData(customData);
