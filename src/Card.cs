@@ -182,10 +182,10 @@ public class Card
         float multiWeapon = 1;
 
         if (m_isModifierActive)
-            multiModified = DAMAGE_MULTIPLIER_MODIFIED * preferredDamageFactor * nodqDamageFactor;
+            multiModified = DAMAGE_MULTIPLIER_MODIFIED * nodqDamageFactor;
 
         if (m_isWeaponMove)
-            multiWeapon = DAMAGE_MULTIPLIER_WEAPON * preferredDamageFactor * nodqDamageFactor;
+            multiWeapon = DAMAGE_MULTIPLIER_WEAPON * nodqDamageFactor;
 
         if(m_isMatchSpecificMove == eMatchType.RUMBLE)
         {
