@@ -475,9 +475,10 @@ public class CharMasterCollection : ScriptableObject
     private List<OpponentData> GetOpponentFromCharacterList(float a_rating,
         Dictionary<string, CharacterDetails> a_characterDict, eRarity a_baseRarity, eRarity a_maxRarity,
         List<eCharacterNames> a_charactertoExclude, eOpponentType a_oppType, 
-        bool a_maleOnly, bool a_bShowLogs = false, int a_pass = 1)
+        bool a_maleOnly, bool a_bShowLogs = false, int a_pass = 1, bool a_poolExhausted = false)
     {
         List<OpponentData> opponentList = new List<OpponentData>();
+        bool poolExhausted = a_poolExhausted;
 
         if (a_characterDict.Count == 0)
         {
@@ -500,6 +501,8 @@ public class CharMasterCollection : ScriptableObject
             {
                 if (a_bShowLogs)
                     Debug.Log("CharacterDict EXCLUDED EVERYTHING! - PASS: " + a_pass);
+
+                poolExhausted = true;
 
                 a_characterDict = m_characterDict.Where(x => (x.Value.m_disableCharacter == false
                 && x.Value.m_IsMale == a_maleOnly)).
@@ -575,10 +578,20 @@ public class CharMasterCollection : ScriptableObject
         else
         {
             if(charDetails!=null)
+            {
                 a_charactertoExclude.Add(charDetails.CharNameEnum);
-            a_characterDict.Clear();
+                a_charactertoExclude.Add(charDetails.m_IsActualChar);
+            }
+            // Once everything was excluded, the fallback pool is searched without refilling it:
+            // each failed character leaves it, and an empty pool ends the search.
+            if (poolExhausted)
+                a_characterDict = a_characterDict.Where(x => x.Value.m_IsActualChar != charDetails.m_IsActualChar).ToDictionary(x => x.Key, x => x.Value);
+            else
+                a_characterDict.Clear();
+            if (poolExhausted && a_characterDict.Count == 0)
+                return opponentList;
             opponentList = GetOpponentFromCharacterList(a_rating, a_characterDict, a_baseRarity, a_maxRarity,
-            a_charactertoExclude, a_oppType, a_maleOnly, a_bShowLogs, ++a_pass);
+            a_charactertoExclude, a_oppType, a_maleOnly, a_bShowLogs, ++a_pass, poolExhausted);
         }
 
         return opponentList;
