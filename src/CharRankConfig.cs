@@ -235,8 +235,11 @@ public class CharRankConfigCollection : ScriptableObject
 
 	public void Init()
 	{
-		// Always replaces the list with an empty one, so the loop below never runs.
-		m_ListRankConfigInfo = new List<CharRankConfigInfo>();
+		// Only creates a list when none is set, so entries configured on the asset are kept.
+		if( m_ListRankConfigInfo == null )
+		{
+			m_ListRankConfigInfo = new List<CharRankConfigInfo>();
+		}
 		for( int i = 0; i < m_ListRankConfigInfo.Count; ++i )
 		{
 			m_ListRankConfigInfo[ i ].Init();
