@@ -22,8 +22,8 @@ public class CharRankUpReqConfig : ScriptableObject
 
 	public void Init()
 	{
-		// Only a list that already exists is replaced with an empty one; a null list stays null.
-		if(m_RankUpReqList != null)
+		// Only a null list is replaced with an empty one; an existing list is kept.
+		if(m_RankUpReqList == null)
 		{
 			m_RankUpReqList = new List<CharacterRankUp>();
 		}
