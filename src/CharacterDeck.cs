@@ -17,7 +17,7 @@ public class DeckObjectCollection
 
     /// <summary>
     /// Deep-copies the deck list with DeckObject.GetCopyAsNew, so each DeckObject is a new
-    /// instance. Their inner lists are still shared, as below.
+    /// instance. Their inner lists are copied as well, as below.
     /// </summary>
     public DeckObjectCollection GetCopyAsNew()
     {
@@ -60,10 +60,10 @@ public class DeckObject
             m_cardType = m_cardType,
             m_cost = m_cost,
             m_tier = m_tier,
-            m_rarityList = m_rarityList,
+            m_rarityList = new List<eRarity>(m_rarityList),
             m_isSmashingSkillMove = m_isSmashingSkillMove,
             m_tandemTagCat = m_tandemTagCat,
-            m_teamMate = m_teamMate,
+            m_teamMate = new List<eCharacterNames>(m_teamMate),
             m_overrideMatchSpecific = m_overrideMatchSpecific
         };
     }
