@@ -261,6 +261,7 @@ public class CharacterDetails : StoreItem
         m_EnergyGain = charDetails.m_EnergyGain;
         m_BlockPrevent = charDetails.m_BlockPrevent;
         m_HealthRegen = charDetails.m_HealthRegen;
+        m_CharRating = charDetails.m_CharRating;
         m_CurrentHealth = charDetails.m_CurrentHealth;
         m_CurrentHealthFactor = charDetails.m_CurrentHealthFactor;
         m_AbilityProb = charDetails.m_AbilityProb;
@@ -790,9 +791,10 @@ public class CharacterDetails : StoreItem
 		{
 			AbilityBase dCharAbility = SelectedDCharAbilities[a_abilityGroup.m_ability];
 
-			// When the stored value equals one dynamic copy exactly, the whole entry is dropped,
-			// counters included, instead of being reduced. The comparison is exact float equality.
-			if(dCharAbility.m_AbilityParam1 == dynamicAbility.m_AbilityParam1)
+			// When the stored value equals one dynamic copy exactly and the ability is not one of
+			// the character's own, the whole entry is dropped, counters included, instead of being
+			// reduced. The comparison is exact float equality.
+			if(dCharAbility.m_AbilityParam1 == dynamicAbility.m_AbilityParam1 && !IsOwnedAbility(a_abilityGroup.m_ability))
 			{
 				SelectedDCharAbilities.Remove(a_abilityGroup.m_ability);
 			}
@@ -815,6 +817,19 @@ public class CharacterDetails : StoreItem
 			}
 		}
 	}
+
+    private bool IsOwnedAbility(eCharacterAbility ability)
+    {
+        if (ability == eCharacterAbility.NONE)
+            return false;
+        return ability == m_SignatureAbility ||
+            (enablePassiveAbilities && m_OverDriveLevel > 0 && ability == m_PassiveAbility) ||
+            ability == m_SharedAbility1.abilityName ||
+            ability == m_SharedAbility2.abilityName ||
+            ability == m_SharedAbility3.abilityName ||
+            ability == m_SharedAbility4.abilityName ||
+            ability == m_SharedAbility5.abilityName;
+    }
 
     /// <summary>
     /// Sets the steal signature ability. For some abilities we have to ensure that they are random
@@ -1102,7 +1117,6 @@ public class CharacterDetails : StoreItem
     public bool didAbilityResist(eAbilityCategoryType oppAbilityType, int playerNum)
     {
         float probability = UnityEngine.Random.Range(0f, 1f);
-        probability = -1;
         AbilityBase resistAbility = GetAbilityByCategory(eAbilityCategoryType.NO_DEBUFFS);
         if (resistAbility != null && resistAbility.IsActive)
         {
