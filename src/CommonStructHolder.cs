@@ -478,6 +478,7 @@ public class ItemInfo
 		SetItem(i.ItemCat, i.SubType1, i.SubType2, _Value);
 		Quantity = _Quantity;
 		QuantityMax = 0;
+		Tier = _Tier;
 		Recursive = false;
 	}
 
@@ -564,6 +565,7 @@ public class ItemInfo
         SetItem(i.ItemCat, i.SubType1, i.SubType2, _Value);
         Quantity = _Quantity;
         QuantityMax = 0;
+        Tier = _Tier;
         // Only the gacha constructor copies the recursive flag; every other constructor sets it to
         // false.
         Recursive = i.isRecursive;
@@ -665,6 +667,7 @@ public class ItemInfo
         SetItem(i.ItemCat, i.SubType1, i.SubType2, _Value);
         Quantity = _Quantity;
         QuantityMax = 0;
+        Tier = _Tier;
         Recursive = false;
     }
 
