@@ -48,7 +48,7 @@ public class PlayerContribution_BG
         if (strs.Length > i) Score = Utility.ParseStrToInt(strs[i++]);
         if (strs.Length > i) Name = strs[i++];
         // Missing trailing fields keep their earlier values.
-        if (strs.Length > i) UserStatus = (CooperativeTarget.eStatus)Utility.ParseStrToInt(strs[i++]);
+        if (strs.Length > i) UserStatus = Utility.ParseEnum(UserStatus, strs[i++]);
     }
 
 }
@@ -683,6 +683,7 @@ public class CooperativeTarget
 
 
     Dictionary<string, string> scores;
+    private int _pendingScoreUpdates = 0;
 
     public bool UpdateScore(double incrValue, bool bPlayerWon)
     {
@@ -714,10 +715,13 @@ public class CooperativeTarget
                         Status = eStatus.started;
                     }
                     Debug.LogError("incrValue" + incrValue);
-                    // Both handlers are attached on every call and removed on the first tagged
-                    // reply, so overlapping requests can attach them more than once.
-                    BriviTecMultiplayer.OnUpdateClanProfileScoresSuccessEvent += OnUpdateClanProfileScoresSuccessEvent;
-                    BriviTecMultiplayer.OnUpdateClanProfileScoresFailureEvent += OnUpdateClanProfileScoresFailureEvent;
+                    // Both handlers are attached once while requests are pending and removed when
+                    // the last tagged reply arrives.
+                    if (_pendingScoreUpdates++ == 0)
+                    {
+                        BriviTecMultiplayer.OnUpdateClanProfileScoresSuccessEvent += OnUpdateClanProfileScoresSuccessEvent;
+                        BriviTecMultiplayer.OnUpdateClanProfileScoresFailureEvent += OnUpdateClanProfileScoresFailureEvent;
+                    }
                     // The tag carries league id, field and the win flag separated by ';'; the
                     // success handler splits it in that order, so the order must not change.
                     string tag = string.Format("{0}{1};{2};{3}", CooperativeScoreTag, _eventData.league.id, field, bPlayerWon);
@@ -745,12 +749,16 @@ public class CooperativeTarget
 
     private void OnUpdateClanProfileScoresSuccessEvent(RG_ClanProfileScores scores, string tag)
     {
-        // Any reply carrying the coop tag detaches the handlers, including replies meant for other
-        // targets.
+        // Any reply carrying the coop tag counts against the pending requests, including replies
+        // meant for other targets; the last one detaches the handlers.
         if (!string.IsNullOrEmpty(tag) && tag.Contains(CooperativeScoreTag))
         {
-            BriviTecMultiplayer.OnUpdateClanProfileScoresSuccessEvent -= OnUpdateClanProfileScoresSuccessEvent;
-            BriviTecMultiplayer.OnUpdateClanProfileScoresFailureEvent -= OnUpdateClanProfileScoresFailureEvent;
+            if (--_pendingScoreUpdates <= 0)
+            {
+                _pendingScoreUpdates = 0;
+                BriviTecMultiplayer.OnUpdateClanProfileScoresSuccessEvent -= OnUpdateClanProfileScoresSuccessEvent;
+                BriviTecMultiplayer.OnUpdateClanProfileScoresFailureEvent -= OnUpdateClanProfileScoresFailureEvent;
+            }
 
             // Only the current target applies the reply; others skip it after detaching.
             if (_eventData.coopTargets.CurrentTarget != null && _eventData.coopTargets.CurrentTarget.ID == this.ID)
@@ -814,8 +822,12 @@ public class CooperativeTarget
     {
         if (!string.IsNullOrEmpty(tag) && tag.Contains(CooperativeScoreTag))
         {
-            BriviTecMultiplayer.OnUpdateClanProfileScoresSuccessEvent -= OnUpdateClanProfileScoresSuccessEvent;
-            BriviTecMultiplayer.OnUpdateClanProfileScoresFailureEvent -= OnUpdateClanProfileScoresFailureEvent;
+            if (--_pendingScoreUpdates <= 0)
+            {
+                _pendingScoreUpdates = 0;
+                BriviTecMultiplayer.OnUpdateClanProfileScoresSuccessEvent -= OnUpdateClanProfileScoresSuccessEvent;
+                BriviTecMultiplayer.OnUpdateClanProfileScoresFailureEvent -= OnUpdateClanProfileScoresFailureEvent;
+            }
         }
     }
 }
