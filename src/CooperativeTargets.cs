@@ -375,10 +375,8 @@ public class CooperativeTargets
 
                                                                 foreach (PlayerContribution p in t.PlayerData)
                                                                 {
-                                                                    // Each defeat counts as one extra point on the local
-                                                                    // side only. remoteScores sums plain scores, so a
-                                                                    // tie in score with any local defeat still reads as
-                                                                    // local being ahead.
+                                                                    // Each defeat counts as one extra point, on the local
+                                                                    // side here and on the remote side below.
                                                                     localScores += p.Score;
                                                                     if (p.UGEDefeated)
                                                                     {
@@ -407,6 +405,10 @@ public class CooperativeTargets
                                                                     p1.UGEDefeated = false;
                                                                     p1.Load(pDatas[k]);
                                                                     remoteScores += p1.Score;
+                                                                    if (p1.UGEDefeated)
+                                                                    {
+                                                                        remoteScores++;
+                                                                    }
                                                                     t.UpdatePlayerList(p1.UserName, p1.Score,p1.Name, p1.UGEDefeated, false,p1.country);
                                                                 }
 
