@@ -318,8 +318,13 @@ public class DORTEDEXAllianceMemberStats
                 if (!string.IsNullOrEmpty(charactersStr[i]))
                 {
                     var charDataList = charactersStr[i].Split(new[] { _CharacterNameRaritySplit }, StringSplitOptions.None);
-                    // Enum.Parse throws on an unknown name, and an entry with fewer than five
-                    // fields throws on indexing.
+                    // An entry with an unknown name or rarity, or with fewer than five fields, is
+                    // skipped.
+                    if (charDataList.Length < 5 || !Enum.IsDefined(typeof(eCharacterNames), charDataList[0]) ||
+                        !Enum.IsDefined(typeof(eRarity), charDataList[1]))
+                    {
+                        continue;
+                    }
                     var charData = new DORTEDEXAllianceTopCharacter((eCharacterNames)Enum.Parse(typeof(eCharacterNames), charDataList[0]), 
                         (eRarity)Enum.Parse(typeof(eRarity), charDataList[1]), Utility.ParseStrToInt(charDataList[2]), 
                         Utility.ParseStrToInt(charDataList[3]), Utility.ParseStrToInt(charDataList[4]));
