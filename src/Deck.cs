@@ -35,7 +35,7 @@ public class Deck {
     {
         List<KeyValuePair<string, Card>> filteredData =
            m_cardDict.Where(q => q.Value.m_isSpecial == a_isSpecial).ToList();
-        return Test(filteredData);
+        return Test(filteredData) ?? new List<Card>();
     }
 
 
@@ -43,7 +43,7 @@ public class Deck {
     {
         List<KeyValuePair<string, Card>> filteredData =
            m_cardDict.Where(q => q.Value.m_type == eMoveType.TAUNT).ToList();
-        return Test(filteredData);
+        return Test(filteredData) ?? new List<Card>();
     }
 
     //Functional prgm
@@ -65,8 +65,7 @@ public class Deck {
 
     /// <summary>
     /// Turns matched pairs into a List&lt;Card&gt; boxed as object. It returns null, not an empty
-    /// list, when there are no matches. Callers that cast the result and call LINQ on it will throw
-    /// on an empty deck.
+    /// list, when there are no matches; an input map reads null as a button with no card.
     /// </summary>
     public System.Object Test(List<KeyValuePair<string, Card>> a_keyValueList)
     {
