@@ -123,8 +123,8 @@ public class EnergyButtomMap : MonoBehaviour
     /// <returns><c>true</c> if this instance has enough energy; otherwise, <c>false</c>.</returns>
     public bool HasEnoughEnergy()
     {
-        // Strictly greater: energy equal to the cost is not enough. A used slot (cost -1) passes
+        // Greater or equal: energy equal to the cost is enough. A used slot (cost -1) passes
         // for any energy of 0 or more.
-        return m_levelManager.m_playerEnergySystem.m_energy > m_energyValue;
+        return m_levelManager.m_playerEnergySystem.m_energy >= m_energyValue;
     }
 }
