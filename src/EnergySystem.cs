@@ -154,7 +154,7 @@ public class EnergySystem : MonoBehaviour {
                     // Once the opponent's health reaches zero, the finish fill rate replaces the
                     // mode-based rate.
                     if (ControlScriptReff.opControlsScript.MyHealthManager.CurrentHealth <= 0f)
-                        IncrementEnergyValue(GameVariables.Instance.GameplayVariables.m_fillRatePlayerFinishHim * Time.deltaTime);
+                        IncrementEnergyValue(m_fillRateFinishHimPlayer * Time.deltaTime);
                     else
                     {
                         if (m_matchType == eMatchType.RUMBLE)
@@ -182,7 +182,7 @@ public class EnergySystem : MonoBehaviour {
                 else
                 {
                     if (ControlScriptReff.opControlsScript.MyHealthManager.CurrentHealth <= 0f)
-                        IncrementEnergyValue(GameVariables.Instance.GameplayVariables.m_fillRateOppFinishHim * Time.deltaTime);
+                        IncrementEnergyValue(m_fillRateFinishHimOpp * Time.deltaTime);
                     else
                     {
                         if (m_matchType == eMatchType.RUMBLE)
