@@ -106,10 +106,9 @@ public class EpisodeDifficulty
         Nodes = new List<EpisodeNode>();
         for (int i = 0; i < len; ++i)
         {
-            // This check tests the loop counter against the split array, not the read cursor.
-            // While i is below the array length, an empty entry at position i skips a node without
-            // moving index, so the next node is read from the slot meant for this one.
-            if (i >= datalist.Length || string.IsNullOrEmpty(datalist[i]))
+            // This check tests the read cursor against the split array. An empty entry is consumed
+            // below without adding a node, so later nodes keep their own slots.
+            if (index >= datalist.Length)
                 continue;
 
             if (datalist.Length > index)
