@@ -136,7 +136,7 @@ public class EventSetData
                                 if (curr.isValid)
                                 {                                  
                                     var listCurr = tempTotalCosting.Find(x => x.currencyType == curr.currencyType);
-                                    if (listCurr.isValid)
+                                    if (listCurr != null && listCurr.isValid)
                                     {
                                         listCurr.amount += curr.amount;
                                     }
@@ -270,7 +270,10 @@ public class EventSetData
         if (m_Status >= eEventSetStatus.INITIALIZED && TimeRemaining <= 0)
         {
             Debug.LogError("eEventSetStatus.EXPIRED");
+            eEventSetStatus statusBeforeExpiry = m_Status;
+            m_Status = eEventSetStatus.EXPIRED;
             Scoring.OnEventSetCompleted();
+            m_Status = statusBeforeExpiry;
 
             Status = eEventSetStatus.EXPIRED;
         }
