@@ -59,6 +59,13 @@ public class FacebookController
 
     public void Login(System.Action<bool> callback = null)
     {           
+        if (callback != null)
+        {
+            // Added for this login only, beside the other listeners of loginCallback.
+            System.Action<bool> once = null;
+            once = ok => { loginCallback -= once; callback(ok); };
+            loginCallback += once;
+        }
         Logout();
         FBLogin();
     }
