@@ -95,7 +95,7 @@ public class FightSaveData
 
                     // Rewards are filled only when the fight has none yet, so repeated calls do
                     // not stack items. The belt bonus is replaced only inside that same branch.
-                    if(fight.m_reward.ItemList.Count == 0)
+                    if(fight.m_reward.ItemList.Count == 0 && GameManager.Instance.MyWareHouse.MyPvEEvntRewardData != null)
                     {
                         // Reward type slot 0 feeds the fight reward and slot 2 feeds the belt
                         // bonus. The items are copied with a fixed 1f last argument so the shared
@@ -219,7 +219,7 @@ public class FightSaveData
         if(a_gameMode == eGameMode.STORY_MODE && a_StoryIndex > -1)
         {
             EpisodeNode node = epData.m_difficulty[diffIndex].Nodes[nodeIndex];
-            NodeFight fight = node.m_nodeFightList[fightIndex];
+            NodeFight fight = (node.m_nodeFightList != null && fightIndex >= 0 && fightIndex < node.m_nodeFightList.Count) ? node.m_nodeFightList[fightIndex] : null;
 
             int storyRewardIndex = 0;
 
