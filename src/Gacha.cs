@@ -339,10 +339,10 @@ public class Gacha : StoreItem
                         else
                         {
                             ItemInfoGroup = new GachaItemInfoGroup(i, m_GachaOption[i].m_GachaItem[j].ItemCat, m_GachaOption[i].m_GachaItem[j].ItemCat == eItemCategory.CHARACTERS ? m_GachaOption[i].m_GachaItem[j].SubType2 : m_GachaOption[i].m_GachaItem[j].SubType1, m_GachaOption[i].m_probablity, false);
-                            // The item that creates a group is stored with 0 odds, while later
-                            // items in that group keep their raw Probability. Changing this
+                            // The item that creates a group keeps its raw Probability, like
+                            // later items in that group. Changing this
                             // changes the displayed rates.
-                            ItemInfoGroup.Info = new List<GachaItemInfo>() { new GachaItemInfo(new ItemInfo(m_GachaOption[i].m_GachaItem[j]), 0f) };
+                            ItemInfoGroup.Info = new List<GachaItemInfo>() { new GachaItemInfo(new ItemInfo(m_GachaOption[i].m_GachaItem[j]), m_GachaOption[i].m_GachaItem[j].Probability) };
                             ItemInfoGroup.Info.Sort((x, y) => x.Compare(y));
                             ItemInfos.Add(ItemInfoGroup);
                         }
