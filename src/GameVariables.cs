@@ -102,6 +102,7 @@ public class GameVariables : ScriptableObject
         wrapper.AbilityVariables = AbilityVariables;
         wrapper.CharacterSetupData = CharacterSetupData;
         wrapper.VersusSquad = VersusSquad;
+        wrapper.PvEModeConfig = PvEModeConfig;
         wrapper.StoryModeConfig = StoryModeConfig;
         wrapper.StoryModeCardConfig = StoryModeCardConfig;
         wrapper.TeamConstants = TeamConstants;
@@ -835,7 +836,7 @@ public class GameVariables : ScriptableObject
                 GetGameplayAbilityColor(ability.m_eAbilityType, GetGameplayAbilityValue(ability.Param1)));
             case eCharacterAbility.REDUCE_CRITICAL_ALL: return string.Format(ScriptLocalization.Get("k_ABILITY_REDUCE_CRITICAL_ALL_PASSIVE_DESC"),
                 GetGameplayAbilityColor(ability.m_eAbilityType, GetGameplayAbilityValue(ability.Param1)));
-            case eCharacterAbility.REDUCE_DAMAGE: return string.Format(ScriptLocalization.Get("k_ABILITY_NO_REDUCE_DAMAGE_PASSIVE_DESC"),
+            case eCharacterAbility.REDUCE_DAMAGE: return string.Format(ScriptLocalization.Get("k_ABILITY_REDUCE_DAMAGE_PASSIVE_DESC"),
                 GetGameplayAbilityColor(ability.m_eAbilityType, GetGameplayAbilityValue(ability.Param1)));
             default:
                 return string.Empty;
