@@ -58,9 +58,9 @@ public class IngameOfferCollection : ScriptableObject
         IngameOfferItemWrapper aWrapper = new IngameOfferItemWrapper();
         aWrapper.m_IngameOfferItemList = this.m_IngameOfferItemList;
         iCDNUnityJSON iCDNUnityJSON = new iCDNUnityJSON();
-        // The type passed here is GachaPoolDataWrapper, while Load reads the same file as
-        // IngameOfferItemWrapper.
-        iCDNUnityJSON.SetObject(aWrapper, AssetPath + "ingame_offer_data.txt", typeof(GachaPoolDataWrapper));
+        // The type passed here is IngameOfferItemWrapper, matching the type Load reads the same
+        // file as.
+        iCDNUnityJSON.SetObject(aWrapper, AssetPath + "ingame_offer_data.txt", typeof(IngameOfferItemWrapper));
     }
 
     [ContextMenu("Load")]
