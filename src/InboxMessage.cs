@@ -45,12 +45,12 @@ public class InboxMessage//MessageData
 	public void	Init(ZalreLia.InboxSystem.Reward rwd)
 	{
 		m_RefRewardMsg = rwd;
-		// m_ElapseTime starts from the server's remaining milliseconds converted to seconds, minus
-		// Time.time. For example, 90000 ms with Time.time at 10 gives 80. The row's coroutine then
+		// m_ElapseTime starts from the server's remaining milliseconds converted to seconds. For
+		// example, 90000 ms gives 90. The row's coroutine then
 		// counts it down by one per tick.
 		if( m_RefRewardMsg.RemainingTime > 0 )
 		{
-			m_ElapseTime = (float)TimeSpan.FromMilliseconds(m_RefRewardMsg.RemainingTime).TotalSeconds - Time.time;
+			m_ElapseTime = (float)TimeSpan.FromMilliseconds(m_RefRewardMsg.RemainingTime).TotalSeconds;
 		}
 		else
 			m_ElapseTime = 0;

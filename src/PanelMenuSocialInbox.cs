@@ -188,8 +188,8 @@ public class PanelMenuSocialInbox : PanelBase {
 
 	/// <summary>
 	/// Fills at most INIT_INBOX rows, and WrapList supplies the rest while scrolling. Each
-	/// message's expiry is turned into seconds and offset by Time.time so that the countdown in the
-	/// message view can run down from it.
+	/// message's remaining time is turned into seconds so that the countdown in the message view
+	/// can run down from it.
 	/// </summary>
 	private void LoadList() {
 
@@ -199,7 +199,7 @@ public class PanelMenuSocialInbox : PanelBase {
 		count = Mathf.Min(inboxMessages.Count, inboxObjects.Count);
 
 		for (i = 0; i < count; i++) {
-			inboxMessages[i].m_ElapseTime = (float)TimeSpan.FromMilliseconds(inboxMessages[i].m_RefRewardMsg.RemainingTime).TotalSeconds - Time.time;
+			inboxMessages[i].m_ElapseTime = (float)TimeSpan.FromMilliseconds(inboxMessages[i].m_RefRewardMsg.RemainingTime).TotalSeconds;
 			inboxObjects[i].EnableMessage(i, inboxMessages[i]);
 			countActive++;
 		}
