@@ -35,7 +35,7 @@ public class LerpPanel : MonoBehaviour
 
     protected virtual void AdvanceTowardsPosition()
     {
-        float delta = RealTime.deltaTime * speed;
+        float delta = RealTime.deltaTime;
 
         bool trigger = false;
         Vector3 before = mTrans.localPosition;
@@ -44,9 +44,8 @@ public class LerpPanel : MonoBehaviour
         Vector3 after = mTrans.localPosition + (offsetDistance * delta);
         float remainingDistance = Vector3.Distance(after, target);
 
-        // Stops only once the position passes 200 above the target on y; movement on other axes or
-        // downward never triggers this.
-        if ((after.y > target.y + 200.0f))
+        // Stops once this step reaches or passes the target, in any direction.
+        if (Vector3.Distance(before, target) <= (after - before).magnitude)
         {
             after = target;
 
@@ -92,9 +91,9 @@ public class LerpPanel : MonoBehaviour
 
         Vector3 _dis = pos - go.transform.localPosition;
         float _mag = _dis.magnitude;
-        // A target equal to the current position gives a zero magnitude here, and the direction
-        // becomes NaN.
-        Vector3 _nor = _dis / _mag;
+        // A target equal to the current position gives a zero direction here, and the next update
+        // finishes at once.
+        Vector3 _nor = _dis.normalized;
         comp.offsetDistance = _nor * comp.speed;
 
         return comp;
