@@ -510,9 +510,8 @@ public class LevelManager : InGameManagerBase
                         SaveOpponentHealth(bPlayerWon);
                         if (GameManager.Instance.CurrentEvent.IsCoopEventInEvents)
                         {
-                            // Node 0 of difficulty 0 is used here no matter what the current
-                            // difficulty index is.
-                            if (GameManager.Instance.CurrentEpisode.GetDifficulty(0).Nodes[_CompletedFightNodeIndex].m_nodeType == eNodeType.ALLIANCE_COOP_NODE)
+                            // The node is read from the difficulty that was just played.
+                            if (GameManager.Instance.CurrentEpisode.GetDifficulty(_CompletedDifficultyIndex).Nodes[_CompletedFightNodeIndex].m_nodeType == eNodeType.ALLIANCE_COOP_NODE)
                             {
                                 int target_index = GameManager.Instance.CurrentAllianceEvent.FightProgressionData.Fight;
                                 CooperativeTarget target = GameManager.Instance.CurrentAllianceEvent.coopTargets.GetTargetByFightIndex(target_index);

@@ -1056,8 +1056,8 @@ public class PvEProgressionData
                 {
                     WaitingForTimestamp = GameManager.TimeInSeconds;
                 }
-                // Reads difficulty 0 of the current episode, whatever the selected difficulty is.
-                if (GameManager.Instance.CurrentEpisode.GetDifficulty(0).Nodes[CurrentNodeIndex].m_nodeType == eNodeType.ALLIANCE_COOP_NODE && !bFromNodeSelectScreen)
+                // The node is read from the difficulty that was just played.
+                if (GameManager.Instance.CurrentEpisode.GetDifficulty(CurrentDifficultyIndex).Nodes[CurrentNodeIndex].m_nodeType == eNodeType.ALLIANCE_COOP_NODE && !bFromNodeSelectScreen)
                 {
                     int fightIndex = GameManager.Instance.CurrentEvent.FightProgressionData.Fight;
                     CooperativeTarget ctarget = GameManager.Instance.CurrentEvent.coopTargets.GetTargetByFightIndex(fightIndex);
