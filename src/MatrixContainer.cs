@@ -86,7 +86,7 @@ public class MatrixContainer : Container
     protected override object GetObject (int row, int column)
     {
         object returnValue = null;
-        if (this.columns.Count > column && this.rows.Count > row) {
+        if (column > -1 && row > -1 && this.columns.Count > column && this.rows.Count > row) {
             if (this.type.Equals ("UnityEngine.Object")) {
                 if (this.cells [row].objectCells.Count > column) {
                     returnValue = this.cells [row].objectCells [column];
@@ -118,7 +118,7 @@ public class MatrixContainer : Container
     /// </summary>
     protected override void SetObject (object value, int row, int column)
     {
-        if (this.columns.Count > column && this.rows.Count > row) {
+        if (column > -1 && row > -1 && this.columns.Count > column && this.rows.Count > row) {
             if (this.type.Equals ("UnityEngine.Object")) {
                 if (this.cells [row].objectCells.Count > column) {
                     this.cells [row].objectCells [column] = (UnityEngine.Object)value;
@@ -247,8 +247,8 @@ public class MatrixContainer : Container
     public void AddColumn (string title, params string[] arr)
     {
         // Value r goes to row r.
-        for (int r = 0; r < this.cells.Count && r < arr.Length; r++) {
-            this.cells [r].cells.Add (arr [r]);
+        for (int r = 0; r < this.cells.Count; r++) {
+            this.cells [r].cells.Add (r < arr.Length ? arr [r] : "0");
             this.cells [r].objectCells.Add (null);
             this.cells [r].referenceIndex.Add (0);
         }
@@ -272,10 +272,14 @@ public class MatrixContainer : Container
         int col = this.columns.IndexOf (title);
         if (col > -1) {
             for (int r = 0; r < this.cells.Count; r++) {
-                // All three per-row lists lose the same index, keeping them in step with columns.
+                // All three per-row lists lose the same index where they hold it, keeping them in step with columns.
                 this.cells [r].cells.RemoveAt (col);
-                this.cells [r].objectCells.RemoveAt (col);
-                this.cells [r].referenceIndex.RemoveAt (col);
+                if (this.cells [r].objectCells.Count > col) {
+                    this.cells [r].objectCells.RemoveAt (col);
+                }
+                if (this.cells [r].referenceIndex.Count > col) {
+                    this.cells [r].referenceIndex.RemoveAt (col);
+                }
             }
             this.columns.RemoveAt (col);
         }
