@@ -46,8 +46,8 @@ public class ModifierController : MonoBehaviour {
         // The material is instantiated once so per-modifier changes do not alter the shared asset;
         // OnDestroy frees this copy.
         if(m_firstTime) {
-            Material m = (Material)Object.Instantiate(gameObject.GetComponentInChildren<Renderer>().material);
-            gameObject.GetComponentInChildren<Renderer>().material = m;
+            Material m = (Material)Object.Instantiate(gameObject.GetComponentInChildren<Renderer>(true).material);
+            gameObject.GetComponentInChildren<Renderer>(true).material = m;
             this.m_mat = m;
             m_firstTime = false;
         }
