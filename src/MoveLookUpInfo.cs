@@ -4,11 +4,13 @@ using System.Collections.Generic;
 public class MoveLookUpInfo
 {
     /// <summary>
-    /// Cache from a card's eMyButton to the ButtonPress resolved for it. It is filled lazily by the
-    /// GetInitButtonPressByCard paths and is never emptied here, so the first match for a key is
-    /// reused until a non-NONE value overwrites it.
+    /// Caches from a card's eMyButton to the ButtonPress resolved for it, one for basic cards and
+    /// one for special cards. They are filled lazily by the GetInitButtonPressByCard paths and are
+    /// never emptied here, so the first match for a key is reused until a non-NONE value
+    /// overwrites it.
     /// </summary>
     private Dictionary<eMyButton, ButtonPress> m_myButtonLookUp = new Dictionary<eMyButton, ButtonPress>();
+    private Dictionary<eMyButton, ButtonPress> m_specialButtonLookUp = new Dictionary<eMyButton, ButtonPress>();
     private List<MoveInfo> m_basicMoves = new List<MoveInfo>();
     private List<MoveInfo> m_initMoves = new List<MoveInfo>();
     private List<MoveInfo> m_loopMoves = new List<MoveInfo>();
@@ -226,8 +228,8 @@ public class MoveLookUpInfo
     }
 
     /// <summary>
-    /// Special cards resolve through init moves, others through basic moves; both consult and fill
-    /// the shared button cache first.
+    /// Special cards resolve through init moves, others through basic moves; each consults and
+    /// fills its own button cache first.
     /// </summary>
     public ButtonPress GetInitButtonPressByCard(Card a_card)
     {
@@ -245,11 +247,10 @@ public class MoveLookUpInfo
     {
         ButtonPress result = ButtonPress.NONE;
 
-        // The cache is keyed by button alone, so a special and a basic card with the same
-        // m_myButton share one cached ButtonPress.
-        if (this.m_myButtonLookUp.ContainsKey(a_card.m_myButton) == true)
+        // Special cards use their own cache, kept apart from the basic card cache.
+        if (this.m_specialButtonLookUp.ContainsKey(a_card.m_myButton) == true)
         {
-            return this.m_myButtonLookUp[a_card.m_myButton];
+            return this.m_specialButtonLookUp[a_card.m_myButton];
         }
 
         MoveInfo move = this.GetInitMoveForCard(a_card);
@@ -262,7 +263,10 @@ public class MoveLookUpInfo
         if (move.buttonExecution != null && move.buttonExecution.Length > 0)
         {
             result = move.buttonExecution[0];
-            this.AddKeyToLookUp(a_card.m_myButton, result);
+            if (result != ButtonPress.NONE)
+            {
+                this.m_specialButtonLookUp[a_card.m_myButton] = result;
+            }
         }
 
         return result;
