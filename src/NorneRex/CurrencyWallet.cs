@@ -190,7 +190,7 @@ namespace NorneRex
         /// <summary>
         /// The configured initial values are overwritten right after by the arguments, so the
         /// arguments alone decide the final balances. Note that the profile's GoldCurrency field is
-        /// set from Cash here.
+        /// set from Gold here.
         /// </summary>
         public void SetBalances(ObscuredLong cashCurrency, ObscuredLong goldCurrency,
             ObscuredLong loyalityCurrency, ObscuredLong respectCurrency)
@@ -210,7 +210,7 @@ namespace NorneRex
             // Storing the value and then calling UpdateAttribute with the packed profile sends it
             // to the server as customData.
             GameManager.Instance.MyPlayerData.ProfileSelectData.GoldCurrency
-                = Cash;
+                = Gold;
             BriviTecMultiplayer.Instance.CurrentPlayer.UpdateAttribute("customData",
                 GameManager.Instance.MyPlayerData.ProfileSelectData.Pack(), string.Empty);
         }
