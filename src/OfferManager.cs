@@ -273,7 +273,7 @@ public class OfferManager
 
                 activeOffer.offeritem.m_lstStoreDataItem[i].m_StoreItemRef = a_ItemCollection.GetItem(activeOffer.offeritem.m_lstStoreDataItem[i].m_ItemID);
 
-                if (!activeOffer.offeritem.m_lstStoreDataItem[i].m_StoreItemRef.IsOnSale)
+                if (activeOffer.offeritem.m_lstStoreDataItem[i].m_StoreItemRef == null || !activeOffer.offeritem.m_lstStoreDataItem[i].m_StoreItemRef.IsOnSale)
                 {
                     return null;
                 }
