@@ -107,7 +107,7 @@ public class OutlinePostProcess : MonoBehaviour
 			CalculateViewProjection();
 
 			m_ppMat.SetMatrix("_ViewProjectInverse", currentViewProjMat.inverse);
-			m_ppMat.SetMatrix("_Camera2World", cameraComp.worldToCameraMatrix);
+			m_ppMat.SetMatrix("_Camera2World", cameraComp.cameraToWorldMatrix);
 			m_ppMat.SetMatrix("_MatrixVP", currentViewProjMat);
 			m_ppMat.SetMatrix("_ClipToWorld", cameraComp.cameraToWorldMatrix * cameraComp.projectionMatrix.inverse);
 			m_ppMat.SetTexture("_BackgroundTex", m_BackgroundTex);
