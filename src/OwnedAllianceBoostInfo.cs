@@ -31,7 +31,7 @@ public class OwnedAllianceBoostInfo : OwnedItem
 
 	public OwnedAllianceBoostInfo GetBoostInfoToEquip()
 	{
-		OwnedAllianceBoostInfo OwnedAllianceBoostInfo = new OwnedAllianceBoostInfo();
+		OwnedAllianceBoostInfo OwnedAllianceBoostInfo = new OwnedAllianceBoostInfo(this);
 
 		return OwnedAllianceBoostInfo;
 	}
