@@ -30,7 +30,7 @@ public class OwnedBoostInfo : OwnedItem
 
 	public OwnedBoostInfo GetBoostInfoToEquip()
 	{
-		OwnedBoostInfo OwnedBoostInfo = new OwnedBoostInfo();
+		OwnedBoostInfo OwnedBoostInfo = new OwnedBoostInfo( this );
 
 		return OwnedBoostInfo;
 	}
