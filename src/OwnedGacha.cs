@@ -156,7 +156,7 @@ public class OwnedGacha : OwnedItem
 	/// </summary>
 	public void CalculateQtyAndShards()
 	{
-		if(!this.GachaRef.m_IsShardGacha)
+		if(this.GachaRef == null || !this.GachaRef.m_IsShardGacha)
 			return;
 
 		this.m_quantity = 0;
