@@ -33,6 +33,7 @@ public class PanelConnecting : PanelBase
         // The animation sits at the centre with no text and moves up 184 to make room when a
         // message is shown.
         objAnim.transform.localPosition = new Vector3 (0f, (string.IsNullOrEmpty (text) ? 0f : 184f));
+        StopCoroutine("DelayedHide");
         if (!Active)
         {
             Enable(false);
@@ -46,8 +47,8 @@ public class PanelConnecting : PanelBase
         {
 			if (gameObject.activeInHierarchy)
 			{
-                // Hiding waits for end of frame; a display request in the same frame still leaves
-                // the panel up only if it calls Enable again afterwards.
+                // Hiding waits for end of frame; a display request in the same frame cancels
+                // the pending hide and leaves the panel up.
                 StartCoroutine("DelayedHide");
             }
             else
