@@ -157,7 +157,7 @@ public class PanelGameSpecial : PanelBase
 		if (player) {
 			controlScript = PanelGameInput.ControlScript;
 		} else {
-			controlScript = PanelGameInput.ControlScript.opControlsScript;
+			controlScript = PanelGameInput.ControlScript != null ? PanelGameInput.ControlScript.opControlsScript : null;
 		}
 		ControlsScript controls = controlScript;
 		Card card = null;
