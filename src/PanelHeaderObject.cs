@@ -36,7 +36,8 @@ public class PanelHeaderObject : MonoBehaviour
     public void RefreshHeader(int min = 948, float off = 0f)
     {
         // Labels at or over the limit shrink to fit it; shorter ones size to their text.
-        if (label.width >= min)
+        label.overflowMethod = UILabel.Overflow.ResizeFreely;
+        if (label.printedSize.x >= min)
         {
             label.overflowMethod = UILabel.Overflow.ShrinkContent;
             label.width = min;
