@@ -86,6 +86,8 @@ public class PanelMenuAllianceEvents : PanelMenuEvents
         OnAllianceEventsRefreshEvent -= OnEventsRefresh;
         OnAllianceEventsProgressBeginEvent -= OnEventsProgressBegin;
 
+        OnShowAllianceBattleGroupSelectEvent -= OnShowAllianceBattleGroupSelect;
+
         AsyncMessageManager.UpdateUserSaveDataSuccessEvent -= OnUpdateUserSaveDataSucccess;
         AsyncMessageManager.UpdateUserSaveDataFailureEvent -= OnUpdateUserSaveDataFailure;
 
@@ -797,6 +799,7 @@ public class PanelMenuAllianceEvents : PanelMenuEvents
         //event ended
         if (IsEventEnded(data) == true)
         {
+            eventData = data;
             OnEventsTimerCompleted();
             return;
         }
@@ -1278,9 +1281,8 @@ public class PanelMenuAllianceEvents : PanelMenuEvents
 
         //alliance event
         GameManager gameManager = GameManager.Instance;
-        // This reads AllianceModeData before the null check below, so eventData must still have
-        // mode data here.
-        int diffIndex = eventData.AllianceModeData.CurrentDifficultyIndex;
+        // Without mode data the difficulty index counts as -1, so the check below skips the rewards.
+        int diffIndex = eventData.AllianceModeData != null ? eventData.AllianceModeData.CurrentDifficultyIndex : -1;
         if (gameManager.CurrentAllianceEvent != null && gameManager.CurrentAllianceEvent.bIsSelected
           && eventData.AllianceModeData != null && diffIndex != -1)
         {
