@@ -137,10 +137,10 @@ public class PanelMenuAllianceSeasonObject : PanelBase
       this.milestoneObjects[index2].DisableMilestone();
     // Progress fills one equal slice per reward and interpolates inside the current slice: with 4
     // rewards, next index 2, limits 100 and 200 and score 150, progress is 2/4 + 0.25*0.5 = 0.625.
-    int nextIndex = Mathf.Clamp(this._data.ProgressRewardIndex + 1, 0, index1);
+    int nextIndex = Mathf.Clamp(this._data.ProgressRewardIndex + 1, 0, index1 - 1);
     int previousIndex = Mathf.Clamp(nextIndex - 1, 0, index1);
     float lower = nextIndex > 0 ? (float) this._data.progressRewards[previousIndex].Limit : 0.0f;
-    // nextIndex can be clamped to the reward count, and this read needs it to be a valid index
+    // nextIndex is clamped to the last reward, so this read is a valid index
     // into progressRewards.
     float upper = (float) this._data.progressRewards[nextIndex].Limit;
     float fraction = ((float) score - lower) / (upper - lower);
