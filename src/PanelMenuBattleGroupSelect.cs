@@ -225,8 +225,8 @@ public class PanelMenuBattleGroupSelect : PanelBase
     {
         state = eBattleGroupSelect.SELECT_BATTLEGROUP_COUNT;
 		// SetIndex is zero-based and shown one-based, so index 0 reads as "EventSet 1".
-		// ActiveEventSet must be non-null here.
-		labelStateTitle.text = "SELECT BATTLEGROUP COUNT" + " for EventSet "+ (eventData.AllianceModeData.ActiveEventSet.SetIndex+1);
+		// Without an ActiveEventSet the set number is left out of the title.
+		labelStateTitle.text = "SELECT BATTLEGROUP COUNT" + (eventData.AllianceModeData != null && eventData.AllianceModeData.ActiveEventSet != null ? " for EventSet "+ (eventData.AllianceModeData.ActiveEventSet.SetIndex+1) : string.Empty);
 
         panelMapsSelect.cachedGameObject.SetActive(false);
         panelBattleGroupsSelect.cachedGameObject.SetActive(false);
