@@ -110,9 +110,8 @@ public class PanelMenuBattleGroupSelectObject : MonoBehaviour
 				
 				if(GameManager.Instance.PvEEventData != null)
 				{
-					// This reads PvEModeData before the null check on the next condition, so that
-					// check cannot guard this line.
-					if(GameManager.Instance.PvEEventData.PvEModeData.SequentialDifficulty
+					// PvEModeData may be null, so it is checked before its flag is read.
+					if((GameManager.Instance.PvEEventData.PvEModeData != null && GameManager.Instance.PvEEventData.PvEModeData.SequentialDifficulty)
 					   || GameManager.Instance.PvEEventData.pveModeObjective == ePvEEventMode.TTL)
 					{
 						if(GameManager.Instance.PvEEventData.PvEModeData != null
@@ -136,7 +135,7 @@ public class PanelMenuBattleGroupSelectObject : MonoBehaviour
 				
 				if(GameManager.Instance.PvEEventData != null)
 				{
-					if(GameManager.Instance.PvEEventData.PvEModeData.SequentialDifficulty
+					if((GameManager.Instance.PvEEventData.PvEModeData != null && GameManager.Instance.PvEEventData.PvEModeData.SequentialDifficulty)
 					   || GameManager.Instance.PvEEventData.pveModeObjective == ePvEEventMode.TTL)
 					{
 						if(GameManager.Instance.PvEEventData.PvEModeData != null
