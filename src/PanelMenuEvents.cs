@@ -1241,7 +1241,7 @@ public class PanelMenuEvents : PanelBase
 
 		if(eventData != null && eventData.bIsSelected)
 		{
-			int diffIndex = eventData.PvEModeData.CurrentDifficultyIndex;
+			int diffIndex = eventData.PvEModeData != null ? eventData.PvEModeData.CurrentDifficultyIndex : -1;
 
 			// A difficulty index of -1 means no difficulty has been chosen, so no reward is shown.
 			if(eventData.PvEModeData != null && diffIndex != -1)
