@@ -191,6 +191,7 @@ public class PanelMenuEventsObject : MonoBehaviour
                             spriteStars[i].cachedGameObject.SetActive(false);
                     }
 
+                    gridStars.gameObject.SetActive(true);
                     gridStars.enabled = true;
                     gridStars.Reposition();
                 }
@@ -276,6 +277,9 @@ public class PanelMenuEventsObject : MonoBehaviour
                 case RG_LeagueStatus.UpComing:
 
                     textureBkg.color = new Color(0.25f, 0.25f, 0.25f, 1);
+                    if (textureCharacter != null && textureCharacter.isActiveAndEnabled)
+                        textureCharacter.color = Color.white;
+                    objCompleted.SetActive(false);
                     objUnavailable.SetActive(true);
                     objButtons.SetActive(false);
 
