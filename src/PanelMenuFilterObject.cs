@@ -213,6 +213,7 @@ public class PanelMenuFilterObject : MonoBehaviour {
     objFilterType.SetActive(true);
     objFilterShow.SetActive(false);
     objFilterGender.SetActive(false);
+    RefreshFilters();
     tableContent.enabled = true;
     tableContent.Reposition();
   }
@@ -238,8 +239,7 @@ public class PanelMenuFilterObject : MonoBehaviour {
     objFilterType.SetActive(false);
     objFilterShow.SetActive(true);
     objFilterGender.SetActive(true);
-    // Only squad mode syncs the toggle visuals with the incoming state here; inventory sort
-    // buttons are synced by LoadSort alone.
+    // Syncs the toggle visuals with the incoming state.
     RefreshFilters();
     tableContent.enabled = true;
     tableContent.Reposition();
@@ -457,6 +457,7 @@ public class PanelMenuFilterObject : MonoBehaviour {
   /// </summary>
   public void FilterReset() {
     PanelMenuFilterSortObject sortObj = null;
+    sortObjectCurrent = null;
     switch (_mode) {
       case eFilterMode.INVENTORY:
         foreach (KeyValuePair<eFilterSort, FilterSortInfo> kvp in _sort) {
@@ -469,6 +470,9 @@ public class PanelMenuFilterObject : MonoBehaviour {
 
           if (sortObj != null) {
             sortObj.ToggleSort(kvp.Value.Active, kvp.Value.Direction);
+          }
+          if (sortObj != null && kvp.Value.Active == true) {
+            sortObjectCurrent = sortObj;
           }
         }
 
@@ -488,6 +492,9 @@ public class PanelMenuFilterObject : MonoBehaviour {
           if (sortObj != null) {
             sortObj.ToggleSort(kvp.Value.Active, kvp.Value.Direction);
           }   
+          if (sortObj != null && kvp.Value.Active == true) {
+            sortObjectCurrent = sortObj;
+          }
         } 
 
         _filter.Clear();
