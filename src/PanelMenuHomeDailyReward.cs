@@ -93,6 +93,9 @@ public class PanelMenuHomeDailyReward : MonoBehaviour
 				}
 			}
 
+			if (m_CurrentRewardPanel >= m_Panels.Count)
+				m_CurrentRewardPanel = 0;
+
 			//Turn on only one cube
 			if (m_Panels.Count == 1)
 				m_Panels[0].gameObject.SetActive(true);
