@@ -49,7 +49,7 @@ public class PanelMenuHomeNewsFeed : MonoBehaviour
 		{
 			// A shorter feed list can leave the saved index out of range, so it resets to the
 			// first item.
-			if (newsIndex > (feeds.Count - 1))
+			if (newsIndex < 0 || newsIndex > (feeds.Count - 1))
 			{
 				SetNews(0, true);
 			}
@@ -206,8 +206,13 @@ public class PanelMenuHomeNewsFeed : MonoBehaviour
 		// A single item or none gets no markers, because there is nothing to swipe through.
 		if (count > 1)
 		{
-			// Only the first markers within the prebuilt pool are shown; feeds longer than the
-			// pool get no extra markers here.
+			// The pool grows to fit the feed, then only the first count markers are shown.
+			while (markerObjects.Count < count)
+			{
+				UISprite addedSprite = GetMarkerObject(markerObjects.Count);
+				addedSprite.alpha = 0.5f;
+				addedSprite.cachedTransform.localScale = Vector3.one * 0.6f;
+			}
 			for (int i = 0; i < markerObjects.Count; i++)
 			{
 				markerObjects[i].cachedGameObject.SetActive(i < count);
