@@ -18,9 +18,11 @@ public class PanelMenuHomeQuest : MonoBehaviour
     public void EnableQuest()
     {
         bool state = false;
-        // With valid quests the object's active state is left untouched; only the badge changes.
+        // With valid quests the object is shown again and the badge changes.
         if (GameManager.Instance.QuestManager.GetAllValidQuests().Count > 0)
         {
+            if (!this.gameObject.activeSelf)
+                this.gameObject.SetActive(true);
             if (GameManager.Instance.QuestManager.GetNewQuestCount() > 0)
             {
                 objBadge.SetActive(true);
