@@ -49,6 +49,8 @@ public class PanelMenuHomeTimedGacha : MonoBehaviour
                 dailyGacha.gameObject.SetActive(false);
                 hourlyGacha.gameObject.SetActive(true);
                 stateDaily = false;
+                this.StopCoroutine("DelayedUpdateBothGacha");
+                TweenScale.Begin(this.hourlyGacha.gameObject, 0.0F, Vector3.one);
                 this.StopCoroutine("DelayedUpdateHourGacha");
                 this.StartCoroutine("DelayedUpdateHourGacha");
                 break;
@@ -57,6 +59,8 @@ public class PanelMenuHomeTimedGacha : MonoBehaviour
                 dailyGacha.gameObject.SetActive(true);
                 hourlyGacha.gameObject.SetActive(false);
                 stateDaily = true;
+                this.StopCoroutine("DelayedUpdateBothGacha");
+                TweenScale.Begin(this.dailyGacha.gameObject, 0.0F, Vector3.one);
                 this.StopCoroutine("DelayedUpdateDailyGacha");
                 this.StartCoroutine("DelayedUpdateDailyGacha");
                 break;
