@@ -518,9 +518,9 @@ public class PanelMenuItemObject : MonoBehaviour
 				}
 				else
 				{
-					CharacterDetails cd = GameManager.Instance.MyWareHouse.MyCharMasterCollection.GetCharacterOfLowestRarity(co.m_eCharName);
+					CharacterDetails cd = (co != null) ? GameManager.Instance.MyWareHouse.MyCharMasterCollection.GetCharacterOfLowestRarity(co.m_eCharName) : null;
 
-					textureCharacter.mainTexture = cd.GetCharacterTexture();
+					textureCharacter.mainTexture = (cd != null) ? cd.GetCharacterTexture() : CharacterDetails.GetNoneCharacterTexture();
 					textureCharacter.type = UIBasicSprite.Type.Simple;
 					textureCharacter.cachedTransform.localPosition = Vector3.zero;
 					textureCharacter.MakePixelPerfect();
@@ -592,7 +592,10 @@ public class PanelMenuItemObject : MonoBehaviour
 			// A gacha type with no warehouse entry reuses the MAIN icon setup, because there is no
 			// loot art to draw.
 			if (gacha == null)
+			{
+				_state = eItemState.MAIN;
 				goto case eItemState.MAIN;
+			}
 
 			switch(_info.Item)
 			{
