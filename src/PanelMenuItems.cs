@@ -186,6 +186,8 @@ public class PanelMenuItems : PanelBase
         if (_state == newState)
             return;
 
+        selectIndex = -1;
+
         switch (_state)
         {
             case eItemsState.BOOST:
@@ -238,6 +240,8 @@ public class PanelMenuItems : PanelBase
             index = 0;
 
         _stateMenu = menu;
+        this.teamActive = teamActive;
+        selectIndex = -1;
 
         // LoadTeam sets teamIndex first. RefreshTeam then uses teamIndex for highlighting and
         // counts the members present.
@@ -305,6 +309,7 @@ public class PanelMenuItems : PanelBase
         {
             for (i = 0; i < teamObjects.Count; i++)
                 teamObjects[i].SelectTeam(true, true);
+            teamIndex = index;
         }
         else if (index > -1 && index < count)
         {
