@@ -490,7 +490,13 @@ public class PanelMenuNarration : PanelBase
 					else if(nodeFight.m_fightType == eFightType.FIGHT_SURPRISE)
 					{
 						speakerType = narrationNode.m_speakerType;
-						speakerIcon = GameManager.Instance.MyWareHouse.MyCharMasterCollection.GetCharacter(nodeFight.m_surpriseID, nodeFight.m_surpriseRarity, false).GetCharacterIcon(true);
+						CharacterDetails character = GameManager.Instance.MyWareHouse.MyCharMasterCollection.GetCharacter(nodeFight.m_surpriseID, nodeFight.m_surpriseRarity, false);
+						if(character == null)
+						{
+							//dont add this narration image
+							continue;
+						}
+						speakerIcon = character.GetCharacterIcon(true);
 					}
 					else
 					{
