@@ -208,6 +208,11 @@ public class PanelMenuNodeSelectObject : MonoBehaviour
 		// Requirements take precedence: abilities are loaded only when the node has no entry
 		// requirement. The widgets share one position slot, so at most one of the two shows.
 		if (!_requirementsValid) LoadAbilities();
+		else
+		{
+			_abilitiesValid = false;
+			widgetAbility.cachedGameObject.SetActive(false);
+		}
 
 		// Setup depending on node type
 		switch (_type)
@@ -276,7 +281,7 @@ public class PanelMenuNodeSelectObject : MonoBehaviour
 			for (j = 0; j < count; j++)
 			{
 				line = GetLineObject(j);
-				line.EnableLine(_pos, _nodeData.m_parents[j].m_positions);
+				line.EnableLine(pos, _nodeData.m_parents[j].m_positions);
 			}
 
 			// Disable remaining lines after count
@@ -304,8 +309,8 @@ public class PanelMenuNodeSelectObject : MonoBehaviour
 		// The first node shows no cost. Any other node shows its override when that is zero or
 		// more, and otherwise shows the cost passed in.
 		labelNode.text = i > 0 ? (node.OverridenTraversalCost >= 0 ? node.OverridenTraversalCost : cost).ToString() : string.Empty;
-		// The stored position is set here, after the branch block, which already used _pos for its
-		// lines. Those lines therefore use the position from the previous call.
+		// The stored position is set here, after the branch block, which drew its lines from the
+		// position passed in to this call.
 		transform.localPosition = _pos = pos;
 
 		objButton.GetComponent<BoxCollider>().size = new Vector3(_width, 292.0f);
