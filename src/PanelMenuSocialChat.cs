@@ -47,9 +47,10 @@ public class PanelMenuSocialChat : PanelBase
         // Guests get the locked view and the login popup instead of the chat list.
         if (AsyncGameManager.GetInstance != null && AsyncGameManager.GetInstance.IsNoTGuest)
         {
+            this.objLocked.SetActive (false);
             this.objChat.SetActive (true);
-            // The empty-list notice is shown first and hidden as soon as any row is added below.
-            this.objNoChats.SetActive (true);
+            // The empty-list notice is shown only while no rows exist, and hidden as soon as any row is added below.
+            this.objNoChats.SetActive (this.chatHistroy.Count == 0);
             
             PanelMenuLocked.OnHideLockedEvent (instant);
 
@@ -95,6 +96,9 @@ public class PanelMenuSocialChat : PanelBase
                             objNoChats.SetActive(false);
                         }
                     }
+
+                    gridChats.Reposition ();
+                    scrollChats.ResetPosition ();
                 }
             }
         }
@@ -193,8 +197,7 @@ public class PanelMenuSocialChat : PanelBase
                         }
                     }
 
-                    // New rows are laid out and the scroll view reset only on this path. The
-                    // enable path leaves the layout to the grid as it stands.
+                    // New rows are laid out and the scroll view reset, as on the enable path.
                     gridChats.Reposition ();
                     scrollChats.ResetPosition ();
                 }
