@@ -354,6 +354,12 @@ public class PanelMenuSocialQuest : PanelBase
         gridRewards.enabled = true;
         gridRewards.Reposition();
 
+        if (rewards.Count == 0)
+        {
+            objNext.SetActive(false);
+            return;
+        }
+
         objNext.SetActive(true);
         // The "next" badge sits over the next milestone's reward cell, using cellWidth times its
         // index.
@@ -403,9 +409,13 @@ public class PanelMenuSocialQuest : PanelBase
 
     private void OnLeaderboardSuccess(RG_GameScores score, string tag)
     {
-        // Results for another quest's leaderboard are ignored, and the handlers are removed.
+        // Results for another quest's leaderboard are ignored while this request stays pending.
+        // With no quest loaded, the handlers are removed and the overlay is hidden.
         if (_quest == null || !_quest.HasLeaderboard(score.id))
         {
+            if (_quest != null)
+                return;
+            PanelConnecting.OnHideConnectEvent.Invoke();
             BriviTecMultiplayer.OnGetNearByGameScoresSuccessEvent -= OnLeaderboardSuccess;
             BriviTecMultiplayer.OnGetNearByGameScoresFailureEvent -= OnLeaderboardFailure;
             return;
