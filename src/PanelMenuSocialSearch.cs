@@ -149,8 +149,13 @@ public class PanelMenuSocialSearch : PanelBase
             for (int i = count; i < userObjects.Count; i++)
                 userObjects[i].DisableMember();
         }
+        else
+        {
+            for (int i = 0; i < userObjects.Count; i++)
+                userObjects[i].DisableMember();
+        }
 
-        // When nothing is found, the grid is still repositioned but the previous rows are not
+        // When nothing is found, the grid is still repositioned and the previous rows are
         // hidden.
         gridUsers.Reposition();
         scrollUsers.ResetPosition();

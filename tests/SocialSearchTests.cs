@@ -41,7 +41,10 @@ public class SocialSearchTests
         mine.Value["clanRole"] = "owner";
         server["clans"]["c1"] = new JObject { ["id"] = "c1", ["name"] = "Iron Fists", ["members"] = new JObject { [mine.Name] = "owner" } };
         File.WriteAllText(file, server.ToString());
-        GameWorld.RunAgain(dataDir, search.Concat(new[] { "call User_0 OnButton_Invite" }).ToArray());
+        output = GameWorld.RunAgain(dataDir, search.Concat(new[] { "call User_0 OnButton_Invite",
+            "type inputUserName Nobody", "call PanelMenuSocialSearch OnButton_Search", "screen" }).ToArray());
+        // A search that finds no one leaves no row of the earlier search.
+        Assert.DoesNotContain("gridUsers/User_0", output.Split("> screen").Last());
         JToken invite = JObject.Parse(File.ReadAllText(file))["users"]["rival_1"]["clanInvites"].Single();
         Assert.Equal("c1", (string)invite["clanId"]);
         Assert.Equal(mine.Name, (string)invite["from"]);
