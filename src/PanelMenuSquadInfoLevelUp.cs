@@ -444,6 +444,11 @@ public class PanelMenuSquadInfoLevelUp : PanelBase
             // playing.
             StopAllCoroutines();
 
+            if (AudioManager.Instance != null)
+            {
+                AudioManager.Instance.StopAudio(eAudioSource.UI_STATE);
+            }
+
             StartCoroutine("DelayedSkipTally");
         }
 
