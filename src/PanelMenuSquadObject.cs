@@ -288,7 +288,7 @@ public class PanelMenuSquadObject : MonoBehaviour
 		{
 			int i;
 			// Star count is the rarity ordinal plus one; HERO uses its own badge instead of stars.
-			int stars = (int)_rarity + 1;
+			int stars = (int)data.CharacterRarity + 1;
 			
 			for( i = 0; i < spriteStars.Length; i++ )
 			{
