@@ -293,9 +293,8 @@ public class PanelMenuSquadSelectTeam : PanelBase
 			GameManager.Instance.MyPlayerData.MyTeam.GetTeam(gameMode).ResetPvPCharacters(mode, slots);
 		}
 		// teamMax is capped by both the slots asked for and the slots the player has unlocked. A
-		// slots value of -1 gives Min(-1, n) = -1, so no slot can be filled even though slotMax
-		// shows every slot.
-		teamMax										= Mathf.Min(slots, GameManager.Instance.MyPlayerData.MyTeam.GetTeam(mode).GetUnlockedSlotCount());
+		// negative slots value counts as every slot, the same as slotMax.
+		teamMax										= Mathf.Min(slotMax, GameManager.Instance.MyPlayerData.MyTeam.GetTeam(mode).GetUnlockedSlotCount());
 		
 		//Team Load
 		for(i = 0; i < imax; ++i)
