@@ -228,7 +228,7 @@ public class SelectVersusInfoSingle : SelectVersusInfo
 			// Repositions the grid so the enabled badges close up the gaps left by hidden ones.
 			gridBonus.Reposition ();
 		}
-		else
+		else if (details != null)
 		{
 			bonusHealth.EnableBadge (details.HealthOverride);
 			bonusDamage.EnableBadge (details.DamageOverride);
