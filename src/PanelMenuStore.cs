@@ -552,7 +552,7 @@ public class PanelMenuStore : PanelBase
 	{
 		Int32 i;
 		Int32 valid = -1;
-		i = _state;
+		i = Mathf.Max(_state, 0);
 		while (i < navObjects.Count)
 		{
 			if (navObjects[i].Valid)
