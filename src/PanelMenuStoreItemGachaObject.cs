@@ -229,6 +229,7 @@ public class PanelMenuStoreItemGachaObject : PanelMenuStoreItem
         }
         // Coroutines cannot start on an inactive object, so rotation only begins while the tile is
         // shown and there is more than one page.
+        StopCoroutine("DelayedUpdateContents");
         if (gameObject.activeInHierarchy && contentIndex > -1) StartCoroutine("DelayedUpdateContents", _index);
     }
 
