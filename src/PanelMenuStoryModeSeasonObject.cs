@@ -205,6 +205,8 @@ public class PanelMenuStoryModeSeasonObject : PanelMenuStoryModeObject
 
                 if (!objProgress.activeSelf)
                     objProgress.SetActive(true);
+                if (objLocked.activeSelf)
+                    objLocked.SetActive(false);
                 break;
         }
 
