@@ -400,8 +400,8 @@ public class PanelMenuTTL : PanelBase
 
 	/// <summary>
 	/// Expects status "ok" and developerData in the form "Name;Rarity", with both parts being enum
-	/// member names, for example "X;Y". Enum.Parse throws on an unknown name, and a string with no
-	/// ';' makes the index 1 read out of range.
+	/// member names, for example "X;Y". An unknown name, or a string with no ';', is reported as
+	/// invalid data.
 	/// </summary>
 	void OnServerResponse (RGQRCodeManager.ServerResponse response)
 	{
@@ -410,8 +410,13 @@ public class PanelMenuTTL : PanelBase
 				if (!String.IsNullOrEmpty (response.developerData)) {
 					string[] developerData = response.developerData.Split (new char[] {';'});
 					RewardCharacterDetails charDetail = new RewardCharacterDetails ();
-					charDetail.Name = (eCharacterNames)Enum.Parse (typeof(eCharacterNames), developerData [0]);
-					charDetail.Rarity = (eRarity)Enum.Parse (typeof(eRarity), developerData [1]);
+					try {
+						charDetail.Name = (eCharacterNames)Enum.Parse (typeof(eCharacterNames), developerData [0]);
+						charDetail.Rarity = (eRarity)Enum.Parse (typeof(eRarity), developerData [1]);
+					} catch (Exception) {
+						charDetail.Name = eCharacterNames.None;
+						charDetail.Rarity = eRarity.NONE;
+					}
 
 					if (charDetail.Name != eCharacterNames.None && charDetail.Rarity != eRarity.NONE) {
 						// The reward is only granted if the master collection has a key made of
