@@ -2242,6 +2242,12 @@ public class PanelMenuVersus : PanelBase
             return;
         }
 
+        if (user == null)
+        {
+            OnMatchMakingFailure("No Profile Found!", tag);
+            return;
+        }
+
         _modeOpponent.oppUser = user;
 
         if (!user.bIsBot)
@@ -3176,7 +3182,7 @@ public class PanelMenuVersus : PanelBase
             //Find min max range here
             var charRating = (float)team.CharacterSlots[i].GetCharacter().CharRating + (float)team.CharacterSlots[i].GetCharacter().CharRating * GameManager.Instance.MyPlayerData.GetMutiplierforTag(winStreak, eventData).MaxRange;
 
-            int minIndex = 0;
+            int minIndex = -1;
             float min = float.MaxValue;
 
             //Find Closest
@@ -3193,6 +3199,7 @@ public class PanelMenuVersus : PanelBase
                     minIndex = j;
                 }
             }
+            if (minIndex < 0) break;
             result.Add(allCharactersList[minIndex]);
             chosenIndex.Add(minIndex);
         }
@@ -3692,7 +3699,7 @@ public class PanelMenuVersus : PanelBase
 
                     AsyncGameManager.GetInstance.asyncMatchMaking.FindMatch(5, custom_rule, Mode.ToString());
                 }
-                if (GameManager.Instance.MyPlayerData.CurrentTeam.IsAllFemaleTeam())
+                else if (GameManager.Instance.MyPlayerData.CurrentTeam.IsAllFemaleTeam())
                 {
                     //Bundle Parsing
                     if (eventData.TagPlayerCount == 2)
@@ -3750,6 +3757,10 @@ public class PanelMenuVersus : PanelBase
                     Debug.Log("min: " + low + " | max: " + high);
 
                     AsyncGameManager.GetInstance.asyncMatchMaking.FindMatch(5, custom_rule, Mode.ToString());
+                }
+                else
+                {
+                    AsyncGameManager.GetInstance.asyncMatchMaking.FindMatch(5, null, Mode.ToString());
                 }
             }
             else
