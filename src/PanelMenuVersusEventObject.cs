@@ -527,6 +527,11 @@ public class PanelMenuVersusEventObject : PanelMenuVersusModeObject
             // The caption says complete after the final milestone, otherwise it names the next
             // reward.
             labelReward.text = I2.Loc.ScriptLocalization.Get(complete ? "k_VS_STAT_NEXT_MILESTONE_COMPLETE" : "k_VS_STAT_NEXT_MILESTONE_REWARD");
+
+            if (!objReward.activeSelf)
+            {
+                objReward.SetActive(true);
+            }
         }
 
         if (objSponsor.activeSelf)
