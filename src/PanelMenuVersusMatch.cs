@@ -367,7 +367,7 @@ public class PanelMenuVersusMatch : PanelBase
         int iMax = PanelMenuVersus.ModeSlots;
         int iCnt = 0;
         int iVal = 0;
-        List<CharacterDetails> charactersOpp = null;
+        List<CharacterDetails> charactersOpp = new List<CharacterDetails>();
         switch (PanelMenuVersus.Mode)
         {
             case eVersusMode.RIVALS:
