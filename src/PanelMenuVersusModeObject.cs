@@ -43,7 +43,8 @@ public class PanelMenuVersusModeObject : MonoBehaviour
             case eVersusMode.SINGLE:
                 labelName.text = ScriptLocalization.Get("k_VS_EVENT_1V1");
                 // Try to load the 1v1 background from the Event Config 
-                if (GameManager.Instance.PVP_SingleBG.m_texture2D != null)
+                _mat.mainTexture = null;
+                if (GameManager.Instance.PVP_SingleBG != null && GameManager.Instance.PVP_SingleBG.m_texture2D != null)
                 {
                     _mat.mainTexture = null;
                     _mat.mainTexture = GameManager.Instance.PVP_SingleBG.m_texture2D;
@@ -64,7 +65,8 @@ public class PanelMenuVersusModeObject : MonoBehaviour
                 iReq = GameVariables.Instance.m_PvP_Rivals_Config.LevelRequirement;
                 labelName.text = ScriptLocalization.Get("k_VS_EVENT_RIVALS");
                 // Try to load the Rivals background from the Event Config 
-                if (GameManager.Instance.PVP_RivalsBG.m_texture2D != null)
+                _mat.mainTexture = null;
+                if (GameManager.Instance.PVP_RivalsBG != null && GameManager.Instance.PVP_RivalsBG.m_texture2D != null)
                 {
                     _mat.mainTexture = null;
                     _mat.mainTexture = GameManager.Instance.PVP_RivalsBG.m_texture2D;
