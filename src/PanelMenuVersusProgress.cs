@@ -472,7 +472,7 @@ public class PanelMenuVersusProgress : PanelBase
 		{
 			// Each segment's duration is its share of the total gain times TIME_TALLY: crossing a
 			// 300 limit from 100 with a total gain of 400 takes 0.5 seconds.
-			yield return milestoneObject.StartCoroutine(milestoneObject.DelayedTallyReward((season == true) ? _progressDisplay.SeasonScore : _progressDisplay.EventScore, data.progressRewards[index].Limit, data.progressRewards[index].Limit, (float)((data.progressRewards[index].Limit - scoreDisplay) / scoreTotal) * TIME_TALLY));
+			yield return milestoneObject.StartCoroutine(milestoneObject.DelayedTallyReward(scoreDisplay, data.progressRewards[index].Limit, data.progressRewards[index].Limit, (float)((data.progressRewards[index].Limit - scoreDisplay) / scoreTotal) * TIME_TALLY));
 			scoreDisplay = data.progressRewards[index].Limit;
 			objMilestone.transform.localScale = Vector3.one * 1.25f;
 			TweenScale.Begin(objMilestone, TIME_TALLY * 0.125f, Vector3.one);
