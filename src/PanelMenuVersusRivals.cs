@@ -579,7 +579,7 @@ public class PanelMenuVersusRivals : PanelBase
 						{
 							canUse = true;
 						}
-						if( Utility.ParseStrToInt( ssfd[ 1 ], 0 ) < 5 )
+						if( ssfd.Length == 2 && Utility.ParseStrToInt( ssfd[ 1 ], 0 ) < 5 )
 						{
 							r = ( eRarity )System.Enum.Parse( typeof( eRarity ), ssfd[1] );
 						}
