@@ -187,9 +187,9 @@ public class PanelMenuVersusSeasonObject : PanelBase
 
         // The bar fills per slice: with 4 slices, index 1 and a score halfway between limits,
         // progress is 1/4 + 0.5 * 1/4 = 0.375.
-        int currentRewardIndex = Mathf.Clamp(_data.ProgressRewardIndex + 1, 0, milestones);
+        int currentRewardIndex = Mathf.Clamp(_data.ProgressRewardIndex + 1, 0, milestones - 1);
         int previousRewardIndex = Mathf.Clamp(currentRewardIndex - 1, 0, milestones);
-        float previousLimit = previousRewardIndex > 0 ? (float)_data.progressRewards[previousRewardIndex].Limit : 0f;
+        float previousLimit = currentRewardIndex > 0 ? (float)_data.progressRewards[previousRewardIndex].Limit : 0f;
         float targetLimit = (float)_data.progressRewards[currentRewardIndex].Limit;
         float limitDiff = targetLimit - previousLimit;
         float currentDiff = (float)score - previousLimit;
