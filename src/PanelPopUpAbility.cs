@@ -201,6 +201,7 @@ public class PanelPopUpAbility : PopUpBase
 		// the sizes of the children placed before it.
 		this.gridAbilities.Reposition();
 		this.gridMoveAbilities.Reposition();
+		this.gridDynamicAbilities.Reposition();
 		this.tableContent.Reposition();
 		this.scrollAbilities.ResetPosition();
 	}
