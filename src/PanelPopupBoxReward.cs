@@ -136,6 +136,10 @@ public class PanelPopupBoxReward : PanelPopupItemReward
 		GameObject gameObject;
 		for (i = 0; i < itemObjects.Count; i++)
 		{
+			if (i < itemCount)
+			{
+				itemObjects[i].EnableItem(_rewards[i]);
+			}
 			gameObject = itemObjects[i].gameObject;
 			gameObject.GetComponent<Collider>().enabled = true;
 			TweenScale.Begin(gameObject, 0f, Vector3.one);
