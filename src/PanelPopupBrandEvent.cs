@@ -206,11 +206,14 @@ public class PanelPopupBrandEvent : PopUpBase
     {
         if (characters != null && characters.Count > 0)
         {
-            // Find returns null when every owned character of this show is a free agent, and the
-            // next lines then read from chars.
+            // Find returns null when every owned character of this show is a free agent, and then
+            // no icon is added.
             var chars = characters.Find(x => !x.Character.m_ShowList.Contains(eShowType.FREE_AGENTS));
-            PanelMenuItemObject item = NGUITools.AddChild(objCharacters[index], baseObj).GetComponent<PanelMenuItemObject>();
-            item.EnableItem(new ItemInfo(eItemCategory.CHARACTERS, (int)chars.CharacterName, (int)chars.CharacterRarity, 0, 0));
+            if (chars != null)
+            {
+                PanelMenuItemObject item = NGUITools.AddChild(objCharacters[index], baseObj).GetComponent<PanelMenuItemObject>();
+                item.EnableItem(new ItemInfo(eItemCategory.CHARACTERS, (int)chars.CharacterName, (int)chars.CharacterRarity, 0, 0));
+            }
             // The count covers every owned character of the show, free agents included, while the
             // icon shows one non-free-agent.
             labelSuperstars[index].text = string.Format(ScriptLocalization.Get("k_POP_BRAND_EV_OWNED"), characters.Count);
