@@ -86,7 +86,7 @@ public class PanelPopupCooldown : PopUpBase
 
         
         MONETIZATION_DATA ad = AdMonetizationVariables.Instance.GetAdMonetizationItem("SpeedUp_Versus");
-        if (ad.IsEnable && RGAdSupportManager.IsVideoAvailable("SpeedUp_Versus"))
+        if (ad != null && ad.IsEnable && RGAdSupportManager.IsVideoAvailable("SpeedUp_Versus"))
         {
             // param_1 is read as minutes: a value of 5 takes 300 seconds off each ad.
             LoadButtons(true, (long)character.PVPCoolDownTimer.TimeLeftInSeconds, (long)TimeSpan.FromMinutes(ad.param_1).TotalSeconds);
