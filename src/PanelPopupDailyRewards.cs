@@ -115,6 +115,7 @@ public class PanelPopupDailyRewards : PopUpBase
 
             m_TabObjects.Clear();
             m_GridObjects.Clear();
+            rewardObjects = null;
 
             // The templates are enabled while they are cloned so the copies start active. They are
             // hidden again at the end.
@@ -151,7 +152,7 @@ public class PanelPopupDailyRewards : PopUpBase
                     // its config title. The key is built from the upper-case English month.
                     if (i == 0)
                     {
-                        tab.ButtonLabel.text = I2.Loc.ScriptLocalization.Get("k_MONTH_NAME_" + RG_DailyReward.Instance.DailyRewardManager[i].CurrentDateTime.ToString("MMMM").ToUpper());
+                        tab.ButtonLabel.text = I2.Loc.ScriptLocalization.Get("k_MONTH_NAME_" + RG_DailyReward.Instance.DailyRewardManager[i].CurrentDateTime.ToString("MMMM", System.Globalization.CultureInfo.InvariantCulture).ToUpperInvariant());
 
                         tab.SetButtonDirection(PanelDailyRewardTab.ButtonDirection.LEFT);
                     }
@@ -259,8 +260,8 @@ public class PanelPopupDailyRewards : PopUpBase
     }
 
     /// <summary>
-    /// Creates a fresh item prefab instance under each reward slot. RefreshRwds instead reuses the
-    /// first existing child.
+    /// Creates an item prefab instance under each reward slot that has none yet, and reuses the
+    /// first existing child otherwise, as RefreshRwds does.
     /// </summary>
     private void LoadRewards(PanelDailyRewardGrid grid, int rewardListOffset)
     {
@@ -294,7 +295,9 @@ public class PanelPopupDailyRewards : PopUpBase
             rewardObj = GetRewardObject(pointer + rewardListOffset, grid.Grid.gameObject);
             if (rewardObj != null)
             {
-                rewardObj.InitReward(NGUITools.AddChild(rewardObj.objItem, itemPrefab).GetComponent<PanelMenuItemObject>(), i, currentRewardInDay, rewardMaxCount,
+                Transform itemParent = rewardObj.objItem.transform;
+                PanelMenuItemObject item = itemParent.childCount > 0 ? itemParent.GetChild(0).GetComponent<PanelMenuItemObject>() : NGUITools.AddChild(rewardObj.objItem, itemPrefab).GetComponent<PanelMenuItemObject>();
+                rewardObj.InitReward(item, i, currentRewardInDay, rewardMaxCount,
                     grid.Grid.maxPerLine, scrollMaxCount - 1, rewardList[i]);
                 grid.RewardObjects.Add(rewardObj);
             }
@@ -445,16 +448,18 @@ public class PanelPopupDailyRewards : PopUpBase
              RG_DailyReward.Instance.DailyRewardManager.Count > 0)
         {
             int offset = 0;
+            int gridIndex = 0;
             for (int i = 0; i < RG_DailyReward.Instance.DailyRewardManager.Count; i++)
             {
                 if (RG_DailyReward.Instance.DailyRewardManager[i].HasStarted)
                 {
-                    // Uses i to index m_GridObjects, which holds only started tracks. The index
-                    // lines up only while every earlier manager has started.
-                    m_GridObjects[i].RewardManager = RG_DailyReward.Instance.DailyRewardManager[i];
+                    // m_GridObjects holds only started tracks, so it is indexed by a separate
+                    // counter that advances once per started manager.
+                    m_GridObjects[gridIndex].RewardManager = RG_DailyReward.Instance.DailyRewardManager[i];
 
-                    RefreshRwds(m_GridObjects[i], offset);
-                    offset += m_GridObjects[i].RewardManager.RewardsList.Count;
+                    RefreshRwds(m_GridObjects[gridIndex], offset);
+                    offset += m_GridObjects[gridIndex].RewardManager.RewardsList.Count;
+                    gridIndex++;
                 }
             }
         }
