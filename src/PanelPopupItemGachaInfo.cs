@@ -51,8 +51,11 @@ public class GachaItemInfoGroup
     {
         this.Probability = -1;
         this.Featured = false;
-        // Throws if Info was never assigned, since the constructor leaves it null.
-        this.Info.Clear();
+        // Info may never have been assigned, since the constructor leaves it null.
+        if (this.Info != null)
+        {
+            this.Info.Clear();
+        }
         this.Info = null;
     }
 
@@ -277,10 +280,15 @@ public class PanelPopupItemGachaInfoObject : MonoBehaviour
 
     public void EnableInfo(int i)
     {
-        // Resets the stagger index to zero, so the delay in DelayedUpdateContents is 0 after the
-        // popup is re-enabled.
-        this._index = 0;
+        // Sets the stagger index to the row position and restarts page rotation after the popup
+        // is re-enabled.
+        this._index = i;
         this._timer = TIME_TOGGLE * i;
+        if (base.gameObject.activeInHierarchy && this.contentIndexMax > 1)
+        {
+            base.StopCoroutine("DelayedUpdateContents");
+            base.StartCoroutine("DelayedUpdateContents");
+        }
     }
 
     private void LoadContents(bool featured)
