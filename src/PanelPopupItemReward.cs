@@ -407,6 +407,8 @@ public class PanelPopupItemReward : PopUpBase
 		// of closing.
 		if (itemInfo != null && itemInfo.Count > 0)
 		{
+			// Lets the last tiles land before LoadItems stops their claim coroutines.
+			yield return new WaitForSeconds(TIME_TWEEN);
 			TweenAlpha.Begin(spriteBackground.cachedGameObject, TIME_TWEEN, 1f);
 			widgetContent.GetComponent<TweenScale>().ResetToBeginning();
 			widgetContent.GetComponent<TweenScale>().PlayForward();
