@@ -39,8 +39,8 @@ public class PanelPopupLogin : PopUpBase
     #endregion
 
     /// <summary>
-    /// Events are subscribed in Start but unsubscribed in OnDisable, so a popup that is re-enabled
-    /// without a new Start no longer receives them.
+    /// Events are subscribed in OnEnable and unsubscribed in OnDisable, so a popup that is re-enabled
+    /// receives them again.
     /// </summary>
     private void Start()
     {
@@ -51,7 +51,10 @@ public class PanelPopupLogin : PopUpBase
 		labelLimit.text = string.Format(I2.Loc.ScriptLocalization.Get("k_CHARACTER_LIMIT"),loginSetting.maximumCharacters);
 		buttonCreate.GetComponent<UIWidget>().alpha = 0.5f;
 		buttonCreate.GetComponent<BoxCollider>().enabled = false;
+    }
 
+	void OnEnable()
+	{
 		AsyncMessageManager.ShowLoginMessageEvent += ShowLoginMessage;
 
 
@@ -59,7 +62,7 @@ public class PanelPopupLogin : PopUpBase
 		FacebookController.logoutCallback += OnFBLogout;
 		
 		AsyncMessageManager.LinkingSocialAccount += OnFBLogin;
-    }
+	}
 
 	void OnDisable()
 	{
