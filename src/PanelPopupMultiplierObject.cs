@@ -46,7 +46,7 @@ public class PanelPopupMultiplierObject : MonoBehaviour
         objActive.SetActive(activated);
         objInactive.SetActive(!activated);
         buttonUse.SetActive(player);
-        labelTimer.text = BriviTecMultiplayer.FormattedTime(GameManager.TimeInSeconds - timeStamp);
+        labelTimer.text = BriviTecMultiplayer.FormattedTime(timeStamp - GameManager.TimeInSeconds);
     }
 
     /// <summary>
