@@ -109,8 +109,7 @@ public class PanelPopupOverdriveReward : PanelPopupItemReward
 
     protected override void LoadItems(List<ItemInfo> items, bool sort = false)
     {
-        // Taken before null entries are removed, so the loop below runs over the original count;
-        // the list must hold no nulls or it will index past the end.
+        // Updated after null entries are removed, so the loop below runs over the remaining count.
         int totalItemCount = items.Count;
         GameObject childItem = Resources.Load<GameObject>("03_UI_Assets/Prefabs/Menu/PanelMenuItemObject");
         PanelMenuItemObject itemObject = null;
@@ -122,6 +121,7 @@ public class PanelPopupOverdriveReward : PanelPopupItemReward
                 items.RemoveAt(i);
             }
         }
+        totalItemCount = items.Count;
 
         if (sort)
         {
