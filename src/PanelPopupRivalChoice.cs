@@ -20,6 +20,7 @@ public class PanelPopupRivalChoice : PopUpBase
 		int i;
 		int count				= 0;
 		int countMax			= info.Count;
+		int shownIndex			= 0;
 
 		GameObject rivalObj		= null;
 		GameObject origRivalObj	= Resources.Load<GameObject>("03_UI_Assets/Prefabs/Popup/PanelPopupRivalChoiceObject");
@@ -54,12 +55,13 @@ public class PanelPopupRivalChoice : PopUpBase
 			rivalItem.Init(i, OnSelectRival, OnRewardRival, i == countMax - 1);
 
 			// Show and increment count
+			shownIndex = i;
 			count++;;
 		}
 
 		// If there was just 1 character
-		if(count <= 1)
-			OnSelectRival(0);
+		if(count == 1)
+			OnSelectRival(shownIndex);
 	}
 
 	private void OnSelectRival(int index)
