@@ -196,9 +196,10 @@ public class PanelPopupSponsorDetails : PopUpBase
             if (!string.IsNullOrEmpty(webRequest.downloadHandler.text))
             {
                 var dict = ZalreLia.Utilities.Json.Deserialize(webRequest.downloadHandler.text) as Dictionary<string, object>;
-                // The cast requires "status" to be present and a string; a missing key or a
-                // non-object body throws inside the coroutine.
-                string status = (string)dict["status"];
+                // A missing or non-string "status", or a non-object body, leaves status null and
+                // takes the failure path.
+                object statusObj = null;
+                string status = (dict != null && dict.TryGetValue("status", out statusObj)) ? statusObj as string : null;
                 if (status == "ok")
                 {
 
@@ -208,11 +209,11 @@ public class PanelPopupSponsorDetails : PopUpBase
                 }
                 else
                 {
-                    // A nested "error" object takes precedence; the status text is only logged
-                    // when no such object exists.
-                    if (dict.ContainsKey("error"))
+                    // An "error" entry takes precedence (its fields are logged when it is an
+                    // object); the status text is only logged when there is no such entry.
+                    if (dict != null && dict.ContainsKey("error"))
                     {
-                        var errorData = dict["error"] as Dictionary<string, object>;
+                        var errorData = dict["error"] as Dictionary<string, object> ?? new Dictionary<string, object>();
                         if (errorData.ContainsKey("message"))
                         {
                             Debug.LogError($"Sponsored Event : Error Msg = {errorData["message"]}");
@@ -222,7 +223,7 @@ public class PanelPopupSponsorDetails : PopUpBase
                             Debug.LogError($"Sponsored Event : Error Str = {errorData["code_str"]}");
                         }
                     }
-                    else if (status.Contains("error"))
+                    else if (status != null && status.Contains("error"))
                     {
                         Debug.LogError($"Sponsored Event : Status ={status}");
                     }
