@@ -40,11 +40,11 @@ public class PanelPopupStoreBundleInfo : PanelPopupStoreItemInfo
         }
 
         labelTitle.text = (itemStore != null ? I2.Loc.ScriptLocalization.Get(itemStore.PackName) : bundle.m_eBundleCollectionType.ToString().ToUpper());
-        var isRTL = I2.Loc.LocalizationManager.CanApplyRTLFix(itemStore.PackName + "_Description");
+        var isRTL = itemStore != null && I2.Loc.LocalizationManager.CanApplyRTLFix(itemStore.PackName + "_Description");
 
         // The description is fetched with an RTL fix when the language requires it, using 70 as
         // the line length for that fix.
-        var descText = I2.Loc.ScriptLocalization.Get(itemStore.PackName + "_Description", isRTL, 70);
+        var descText = itemStore != null ? I2.Loc.ScriptLocalization.Get(itemStore.PackName + "_Description", isRTL, 70) : string.Empty;
         labelDesc.text = descText;
 
         List<ItemInfo> items = new List<ItemInfo>();
