@@ -237,7 +237,8 @@ public class PopupManager : MonoBehaviour
 
     void OnDestroy()
     {
-        // Clears every listener when the manager goes, so static subscribers do not outlive it.
-        OnButtonPressed = null;   
+        // Clears every listener when the live manager goes, so static subscribers do not outlive it.
+        if (_instance == this)
+            OnButtonPressed = null;   
     }
 }
