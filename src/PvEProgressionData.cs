@@ -926,7 +926,10 @@ public class PvEProgressionData
                         GameManager.Instance.CurrentEvent.SaveProgress();
                         // The node reward is granted after SaveProgress, so it applies to
                         // whichever node CurrentEpisodeNode points at by then.
-                        HandleNodeReward(bFromNodeSelectScreen);
+                        if (!bResetReward)
+                        {
+                            HandleNodeReward(bFromNodeSelectScreen);
+                        }
                         GameManager.Instance.MySaveData.Save(true, bResetReward);
                         if (bFromNodeSelectScreen)
                         {
@@ -1276,9 +1279,8 @@ public class PvEProgressionData
     }
     void OnUpdateExistingEventsDataFailureEvent(int errorCode, string errMsg, string tag)
     {
-        // The whole tag is compared with the league id here, so tags of the form "id;flag" never
-        // match, and the handlers stay subscribed.
-        if (GameManager.Instance.CurrentEvent != null && GameManager.Instance.CurrentEvent.league.id == tag)
+        // The part of the tag before the first ';' is compared with the league id here.
+        if (GameManager.Instance.CurrentEvent != null && !string.IsNullOrEmpty(tag) && GameManager.Instance.CurrentEvent.league.id == tag.Split(';')[0])
         {
             BriviTecMultiplayer.OnUpdateExistingEventsDataSuccessEvent -= OnUpdateExistingEventsDataSuccessEvent;
             BriviTecMultiplayer.OnUpdateExistingEventsDataFailureEvent -= OnUpdateExistingEventsDataFailureEvent;
@@ -1389,7 +1391,7 @@ public class PvEProgressionData
     /// </summary>
     public void ResetOpponentHealth()
     {
-        if (m_episodes == null || m_episodes.Count <= m_currentEpisodeIndex || m_episodes[m_currentEpisodeIndex].DifficultyData == null || m_episodes[m_currentEpisodeIndex].DifficultyData.Count <= m_currentDifficultyIndex)
+        if (m_episodes == null || m_episodes.Count <= m_currentEpisodeIndex || m_episodes[m_currentEpisodeIndex].DifficultyData == null || m_episodes[m_currentEpisodeIndex].DifficultyData.Count <= m_currentDifficultyIndex || m_currentDifficultyIndex < 0)
             return;
 
         DifficultyProgressionData diffProgressionObj = m_episodes[m_currentEpisodeIndex].DifficultyData[m_currentDifficultyIndex];
