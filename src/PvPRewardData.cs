@@ -32,7 +32,7 @@ public class PvPRewardData  : ScriptableObject
         dataWrapper.m_RewardList = m_RewardList;
         iCDNUnityJSON iCDNObject = new iCDNUnityJSON();
         // The file name follows the enum value, so renaming a type changes which file is used.
-        iCDNObject.SetObject(dataWrapper, AssetPath + m_ePVPRewardsType + ".txt", typeof(RewardPoolDataWrapper));
+        iCDNObject.SetObject(dataWrapper, AssetPath + m_ePVPRewardsType + ".txt", typeof(PvPRewardDataWrapper));
     }
 
     [ContextMenu("Load")]

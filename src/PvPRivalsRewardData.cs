@@ -40,7 +40,7 @@ public class PvPRivalsRewardData  : ScriptableObject
         PvPRivalsRewardDataWrapper dataWrapper = new PvPRivalsRewardDataWrapper();
         dataWrapper.m_ListOfRewardList = m_ListOfRewardList;
         iCDNUnityJSON iCDNObject = new iCDNUnityJSON();
-        iCDNObject.SetObject( dataWrapper , AssetPath + "PvPRivalsRewards.txt" , typeof(RewardPoolDataWrapper) ); 
+        iCDNObject.SetObject( dataWrapper , AssetPath + "PvPRivalsRewards.txt" , typeof(PvPRivalsRewardDataWrapper) ); 
 
     }
 

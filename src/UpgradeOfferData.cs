@@ -36,7 +36,7 @@ public class UpgradeOfferData : ScriptableObject
 	{
 		UpgradeOfferDataDataWrapper l_Wrapper = new UpgradeOfferDataDataWrapper() { m_ListOfTiers = m_listUpgradeRewardGroup };
 		iCDNUnityJSON l_Json = new iCDNUnityJSON();
-		l_Json.SetObject(l_Wrapper, AssetPath + "UpgradeOfferRewards.txt", typeof(RewardPoolDataWrapper));
+		l_Json.SetObject(l_Wrapper, AssetPath + "UpgradeOfferRewards.txt", typeof(UpgradeOfferDataDataWrapper));
 	}
 
 	[ContextMenu("Load")]
