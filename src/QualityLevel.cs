@@ -173,7 +173,7 @@ public class QualityLevel {
     
     private static int GetQualityLevel(string a_name, int[] a_id, int[] a_rate)
     {
-        int index = GetIndex(a_name, a_id);
+        int index = Math.Min(GetIndex(a_name, a_id), a_rate.Length - 1);
 
   
         return a_rate[index];
@@ -335,6 +335,10 @@ public class QualityLevel {
 		if(m_iQualityLevel < (int)EQuality.EMedLOD_LowPP)
 		{
 			QualityLevel.m_bDisableVFX = true;
+		}
+		else
+		{
+			QualityLevel.m_bDisableVFX = false;
 		}
 
 		// Unity quality level 1 needs more than 2100 MB, or a Tegra with more than 1500 MB; level
