@@ -173,6 +173,12 @@ public class Quest
     {
         // m_eventData must be assigned before this call, since the log reads its league name.
         Debug.Log("Quest : registering callbacks for " + m_eventData.league.name);
+        BriviTecMultiplayer.OnSendSessionSuccessEvent -= OnSendSessionSuccessEvent;
+        BriviTecMultiplayer.OnSendSessionFailureEvent -= OnSendSessionFailureEvent;
+        BriviTecMultiplayer.OnUpdateExistingEventsDataSuccessEvent -= OnUpdateProgressSuccessEvent;
+        BriviTecMultiplayer.OnSendSessionSuccessEvent += OnSendSessionSuccessEvent;
+        BriviTecMultiplayer.OnSendSessionFailureEvent += OnSendSessionFailureEvent;
+        BriviTecMultiplayer.OnUpdateExistingEventsDataSuccessEvent += OnUpdateProgressSuccessEvent;
         for (int i = 0; i < m_QuestTasks.Count; i++)
         {
             m_QuestTasks[i].RegisterTaskCallbacks();
@@ -181,6 +187,9 @@ public class Quest
 
     public void DeRegisterTaskCallbacksOnExpiry()
     {
+        BriviTecMultiplayer.OnSendSessionSuccessEvent -= OnSendSessionSuccessEvent;
+        BriviTecMultiplayer.OnSendSessionFailureEvent -= OnSendSessionFailureEvent;
+        BriviTecMultiplayer.OnUpdateExistingEventsDataSuccessEvent -= OnUpdateProgressSuccessEvent;
         for (int i = 0; i < m_QuestTasks.Count; i++)
         {
             m_QuestTasks[i].DeRegisterTaskCallbacks();
