@@ -50,7 +50,7 @@ public class TaskDefinition
         // that order. For example "3|1~2~0~0|1.5|4|50|True".
         return ((int)m_eTaskType).ToString() + Delimiter1 +
         m_EnumParam1 + Delimiter2 + m_EnumParam2 + Delimiter2 + m_EnumParam3 + Delimiter2 + m_EnumParam4 + Delimiter1 +
-        m_floatParam1 + Delimiter1 + m_intParam1 + Delimiter1 + m_RwdPoints.ToString() + Delimiter1 + m_BoolParam1;
+        m_floatParam1.ToString(System.Globalization.CultureInfo.InvariantCulture) + Delimiter1 + m_intParam1 + Delimiter1 + m_RwdPoints.ToString() + Delimiter1 + m_BoolParam1;
     }
 
 
@@ -104,9 +104,9 @@ public class TaskDefinition
             {
                 if (!string.IsNullOrEmpty(_tempDataList[0].Trim()))
                 {
-                    // Convert uses the current culture, so the decimal separator in this field
-                    // depends on the device locale.
-                    m_floatParam1 = (float)System.Convert.ToSingle(_tempDataList[0].Trim());
+                    // Convert uses the invariant culture, so the decimal separator in this field
+                    // does not depend on the device locale.
+                    m_floatParam1 = (float)System.Convert.ToSingle(_tempDataList[0].Trim(), System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
         }
