@@ -28,8 +28,7 @@ public class QuestProgression
     public string Pack()
     {
         string tmp = string.Empty;
-        // The score is a double, but LoadData parses it with int.Parse, so a fractional score
-        // written here cannot be read back.
+        // The score is a double, and LoadData parses it back as a double.
         tmp = m_QuestScore.ToString() + m_Sep1;
         tmp += m_QuestVisited.ToString() + m_Sep1_2;
 
@@ -65,7 +64,7 @@ public class QuestProgression
         {
             // An empty score field keeps the previous score, which then also becomes the
             // acknowledged baseline.
-            m_QuestScore = int.Parse(DataList[0].Trim());
+            m_QuestScore = double.Parse(DataList[0].Trim());
         }
         m_QuestScorePrev = m_QuestScore;
 
@@ -89,9 +88,9 @@ public class QuestProgression
             string[] taskList = tempData[1].Trim().Split(separator2, System.StringSplitOptions.None);
             Debug.Log(m_MyQuest.m_QuestDefn.m_strQuestID + " | Quest TaskProgress Data Array Length = " + taskList.Length);
 
-            // The saved task count must not exceed the quest's task count, and tasks are matched
+            // Saved tasks beyond the quest's task count are ignored, and tasks are matched
             // by position.
-            for (int i = 0; i < taskList.Length; i++)
+            for (int i = 0; i < taskList.Length && i < m_MyQuest.m_QuestTasks.Count; i++)
             {
                 m_MyQuest.m_QuestTasks[i].LoadData(taskList[i].Trim());
             }
