@@ -39,9 +39,8 @@ public class QuestSystemManager
         {
             m_QuestEventDataList.Clear();
         }
-        // After a reset the list is null; only AddQuestEventData recreates it, so the lookups
-        // called before that will throw.
-        m_QuestEventDataList = null;
+        // After a reset the list is empty until AddQuestEventData adds quests again.
+        m_QuestEventDataList = new List<EventData>();
     }
 
     public void AddQuestEventData(EventData e)
