@@ -53,6 +53,11 @@ public class QuickCharacterController : MonoBehaviour
     private IEnumerator m_coroutine = null;
 
     /// <summary>
+    /// The name of the weapon the pending coroutine will disable.
+    /// </summary>
+    private string m_coroutineWeaponName = null;
+
+    /// <summary>
     /// The m_is player.
     /// </summary>
     public bool m_isPlayer;
@@ -211,7 +216,7 @@ public class QuickCharacterController : MonoBehaviour
         // Stops the pending auto-disable timer so only one timer runs at a time.
         if (m_coroutine != null)
         {
-            DisableWeapon(a_name);
+            DisableWeapon(m_coroutineWeaponName);
         }
 
         t.SetActive(true);
@@ -256,6 +261,7 @@ public class QuickCharacterController : MonoBehaviour
         float fTime = (float)diff / 30f;
 
         m_coroutine = DisableWeapon(a_name, fTime);
+        m_coroutineWeaponName = a_name;
         StartCoroutine(m_coroutine);
     }
 
