@@ -242,8 +242,8 @@ public partial class RGA
                 matchOtherDetails = matchMode.ToString() + "|" + RGA.PvP_Single_FightCount.ToString() + "|1V1";
                 break;
             case eVersusMode.TAG:
-                // In Tag mode the league id is read whenever a current event exists.
-                matchOtherDetails = RGA.PvP_Tag_FightCount.ToString() + "|Tag" + "|" + (GameManager.Instance.CurrentEvent != null ? GameManager.Instance.CurrentEvent.league.id : string.Empty);
+                // In Tag mode the league id is read whenever a current event with a league exists.
+                matchOtherDetails = RGA.PvP_Tag_FightCount.ToString() + "|Tag" + "|" + (GameManager.Instance.CurrentEvent != null && GameManager.Instance.CurrentEvent.league != null ? GameManager.Instance.CurrentEvent.league.id : string.Empty);
                 break;
             case eVersusMode.RIVALS:
                 // Rivals leaves out the mode suffix and reports under its own event name.
