@@ -155,10 +155,9 @@ public partial class RGA
 		string mode = "TTL";
 		string content = isQrScan ? "Scan_QR" : "Enter_Code";
 		string action = successfull ? "Successful" : "Unsuccessful";
-		// When successfull is true this reads currentOwnedCharacter.Character without checking
-		// currentOwnedCharacter for null, so a successful call needs the lookup above to return an
-		// owned character.
-		string line_id =  successfull && currentOwnedCharacter.Character != null ? GetCharacterInfo (currentOwnedCharacter.Character) : string.Empty ;
+		// When successfull is true this reads currentOwnedCharacter.Character only if the lookup
+		// above returned an owned character; otherwise line_id stays empty.
+		string line_id =  successfull && currentOwnedCharacter != null && currentOwnedCharacter.Character != null ? GetCharacterInfo (currentOwnedCharacter.Character) : string.Empty ;
 		// A failed attempt leaves both line_id and claim_type empty, whatever the ownership state.
 		string claim_type = successfull ? (isOverdrive ? "Character_Overdrive" : "New_Character") : string.Empty;
 		
