@@ -459,10 +459,11 @@ public partial class RGA
         string opponent = GetCharactersInfo(opponentChar1, opponentChar2, opponentChar3, true);
 
         string finalXpEarnedSynergy = finalXpEarned;
+        string beltBonusCount = (GameManager.Instance.MyPlayerData.ActiveBeltBonus != null && GameManager.Instance.MyPlayerData.ActiveBeltBonus.BonusList != null) ? GameManager.Instance.MyPlayerData.ActiveBeltBonus.BonusList.Count.ToString() : "0";
 
         // Fight time is sent in minutes. For example, 90 seconds gives "1.5". The belt field is
         // "bonusCount|used".
-        string eventCompParam = GetCompleteParamString(eventModeParam, player, opponent, finalXpEarnedSynergy, (fightQuit) ? "Quit" : ((fightWon) ? "Win" : "Loss"), ((a_fightTime / 60.0f)).ToString(), (fightWon) ? GetXPStatus((int)xpEarnedSynergy) : GetXPStatus(0), BoolEvaluator(bSynergy), GetBarSeperatorParam(GameManager.Instance.MyPlayerData.ActiveBeltBonus.BonusList.Count.ToString(), BoolEvaluator(bBeltReward)), GetBarSeperatorParam(GetBarSeperatorParam("EVENTS" , strItemsEarnedCount), GameManager.Instance.MyPlayerData.MyPlayerInventory.MyItemsInventory.GetGachaShards(GachaType.EVENT_SHARDS).ToString()), string.Empty);
+        string eventCompParam = GetCompleteParamString(eventModeParam, player, opponent, finalXpEarnedSynergy, (fightQuit) ? "Quit" : ((fightWon) ? "Win" : "Loss"), ((a_fightTime / 60.0f)).ToString(), (fightWon) ? GetXPStatus((int)xpEarnedSynergy) : GetXPStatus(0), BoolEvaluator(bSynergy), GetBarSeperatorParam(beltBonusCount, BoolEvaluator(bBeltReward)), GetBarSeperatorParam(GetBarSeperatorParam("EVENTS" , strItemsEarnedCount), GameManager.Instance.MyPlayerData.MyPlayerInventory.MyItemsInventory.GetGachaShards(GachaType.EVENT_SHARDS).ToString()), string.Empty);
 
         if (GameManager.Instance.CurrentEvent != null && GameManager.Instance.CurrentEvent.IsTeamSelect)
         {
@@ -474,7 +475,7 @@ public partial class RGA
             // The team-select variant appends only the damage for co-op nodes, with no group id.
             string finalXpEarnedTeam = (_isCoOpEvent && _isCoOpNode) ? GetBarSeperatorParam((fightWon) ? xpEarned.ToString() : "0", Mathf.CeilToInt(_OpponentDamFight).ToString()) : ((fightWon) ? xpEarned.ToString() : "0");
 
-            eventCompParam = GetCompleteParamString(eventModeParamTeam, playerTeam, opponentTeam, finalXpEarnedTeam, (fightQuit) ? "Quit" : ((fightWon) ? "Win" : "Loss"), ((a_fightTime / 60.0f)).ToString(), (fightWon) ? GetXPStatus((int)xpEarnedSynergy) : GetXPStatus(0), BoolEvaluator(bSynergy),GetBarSeperatorParam(GetBarSeperatorParam(GameManager.Instance.MyPlayerData.ActiveBeltBonus.BonusList.Count.ToString(), BoolEvaluator(bBeltReward)), GetTeamSelectString()), GetBarSeperatorParam(GetBarSeperatorParam("EVENTS", strItemsEarnedCount), GameManager.Instance.MyPlayerData.MyPlayerInventory.MyItemsInventory.GetGachaShards(GachaType.EVENT_SHARDS).ToString()), string.Empty);
+            eventCompParam = GetCompleteParamString(eventModeParamTeam, playerTeam, opponentTeam, finalXpEarnedTeam, (fightQuit) ? "Quit" : ((fightWon) ? "Win" : "Loss"), ((a_fightTime / 60.0f)).ToString(), (fightWon) ? GetXPStatus((int)xpEarnedSynergy) : GetXPStatus(0), BoolEvaluator(bSynergy),GetBarSeperatorParam(GetBarSeperatorParam(beltBonusCount, BoolEvaluator(bBeltReward)), GetTeamSelectString()), GetBarSeperatorParam(GetBarSeperatorParam("EVENTS", strItemsEarnedCount), GameManager.Instance.MyPlayerData.MyPlayerInventory.MyItemsInventory.GetGachaShards(GachaType.EVENT_SHARDS).ToString()), string.Empty);
         }
         int iEventMoneyEarned = 0;
         int iEventDiamondsEarned = 0;
