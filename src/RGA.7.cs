@@ -662,6 +662,7 @@ public partial class RGA
 		
 		// Skillup_Material_Rewards
 		List<RewardItem> m_skillup_material = a_rewardList.FindAll(x => x.ItemCat == eItemCategory.SKILL_MATERIAL_SMASH ||
+		                                                                x.ItemCat == eItemCategory.SKILL_MATERIAL_STYLE ||
 		                                                                x.ItemCat == eItemCategory.SKILL_MATERIAL_STEAL);
 		
 		// XP_Level_Rewards
