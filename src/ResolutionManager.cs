@@ -74,8 +74,8 @@ public class ResolutionManager
 		}
 
 
-		LowResolutionWidth = (int)(HighResolutionWidth * xScaleFactorAndroid);
-		LowResolutionHeight = (int)(HighResolutionHeight * yScaleFactorAndroid);
+		LowResolutionWidth = (int)(HighResolutionWidth * xScaleFactor);
+		LowResolutionHeight = (int)(HighResolutionHeight * yScaleFactor);
 
 
 	}
