@@ -176,6 +176,7 @@ public class Reward
     {
         float randomRewardChance = Random.Range(0.0f, 1.0f);
         float totalWeightage = 0f;
+        bool rolled = false;
 
         for (int i = 0; i < m_ItemList.Count; i++)
         {
@@ -184,13 +185,13 @@ public class Reward
 
             if ((m_ItemList[i].ItemCat == eItemCategory.CURRENCY && m_ItemList[i].SubType1 == (int)eCurrencyType.GOLD) || m_ItemList[i].ItemCat == eItemCategory.XP)
                 m_ItemList[i].Probability = 1.0f;
-            else
+            else if (!rolled)
             {
                 totalWeightage += m_ItemList[i].Probability;
                 if (randomRewardChance <= totalWeightage)
                 {
                     m_ItemList[i].Probability = 1.0f;
-                    break;
+                    rolled = true;
                 }
             }
         }
