@@ -299,7 +299,12 @@ public static class RewardAnalyser
         {
             // The reward list quantities are multiplied by cnt in ProcessRewardList, so a reward
             // of 5 with cnt 2 grants 10.
-            List<RewardItem> rewards = GameManager.Instance.MyWareHouse.MyOverDriveRwdData.GetRewardForRarity(rarity).ItemList;
+            Reward overdriveReward = GameManager.Instance.MyWareHouse.MyOverDriveRwdData.GetRewardForRarity(rarity);
+            if (overdriveReward == null)
+            {
+                return;
+            }
+            List<RewardItem> rewards = overdriveReward.ItemList;
             ProcessRewardList(rewards, cnt, "REWARD_OVERDIRIVE");
             // Queued for DisplayOverdriveRewards only after the rewards are granted, so the popup
             // shows items the player already has.
