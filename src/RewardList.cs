@@ -56,14 +56,15 @@ public class RewardList
             {
                 RewardItem rewardItem = option.GetRewardItem();
 
-                if (option.m_rewardOptionType == eRewardItemOptionType.REWARD_POOL) 
+                if (option.m_rewardOptionType == eRewardItemOptionType.REWARD_POOL && rewardItem != null) 
                 {
                     // Pool quantity is drawn again here, between minCount and maxCount inclusive,
                     // because the int overload of Random.Range excludes its upper bound.
                     rewardItem.Quantity = Random.Range(option.minCount , option.maxCount + 1);
                 }
 
-                rewardItemList.Add(rewardItem);
+                if (rewardItem != null)
+                    rewardItemList.Add(rewardItem);
                 break;
             }
         }
@@ -99,8 +100,8 @@ public class RewardItemOption
     }
 
     /// <summary>
-    /// Returns null for any other option type, and for a pool that yields nothing; callers add the
-    /// result as it is.
+    /// Returns null for any other option type, and for a pool that yields nothing; the guaranteed
+    /// pass adds the result as it is, the weighted pick skips a null.
     /// </summary>
     public RewardItem GetRewardItem()
     {
