@@ -126,15 +126,15 @@ public class RopeController : MonoBehaviour
 
     public void SetAnimatorsToValue(eRopeAnimations a_value, ControlsScript a_character, RopeObject a_ropeObject = null)
     {
-        // Without a rope object nothing happens, not even a RESET request.
-        if (a_ropeObject == null)
-            return;
-
-        else if (a_value == eRopeAnimations.RESET)
+        // A RESET request resets all ropes; otherwise nothing happens without a rope object.
+        if (a_value == eRopeAnimations.RESET)
         {
             ResetAnimators();
             return;
         }
+
+        else if (a_ropeObject == null)
+            return;
 
         // Works on a copy, so swapping sides leaves the move's rope data unchanged.
         RopeObject ropeObject = new RopeObject(a_ropeObject);
