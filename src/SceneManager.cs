@@ -50,9 +50,8 @@ public class PinCollection
 
     public bool CheckHealthConditions(ePinType a_pinType, float a_health)
     {
-        // Integer Range excludes the max, so chance is always 0 and any condition with probability
-        // of at least 0 passes.
-        int chance = UnityEngine.Random.Range(0, 1);
+        // Float Range gives a roll in [0, 1] that each condition compares against its probability.
+        float chance = UnityEngine.Random.Range(0f, 1f);
 
         foreach (KeyValuePair<string, Pin> entry in m_pinDict)
         {
