@@ -33,12 +33,14 @@ public class CrowdSpriteAnimation : MonoBehaviour {
     }
 
     /// <summary>
-    /// Both axes step each tick and wrap at 1. With 4 columns and 2 rows: (0.25,0.5), (0.5,0),
-    /// (0.75,0.5), (0,0).
+    /// x steps across the columns each tick; when a row is finished, x wraps and y moves to the
+    /// next row. Both wrap at 1.
     /// </summary>
     void UpdateSpriteOffset()
     {
-        _offset += _tiling;
+        _offset.x += _tiling.x;
+        if (_offset.x >= 1)
+            _offset.y += _tiling.y;
         _offset.x = _offset.x >= 1 ? 0 : _offset.x;
         _offset.y = _offset.y >= 1 ? 0 : _offset.y;
         m_Material.SetTextureOffset("_MainTex", _offset);

@@ -25,9 +25,12 @@ public class SpriteAnimation : MonoBehaviour {
 
 	private void UpdateSpriteOffset()
 	{
-		// Both axes step together, so with 4 columns and 2 rows the offsets run (0.25, 0.5), (0.5,
-		// 0), (0.75, 0.5), (0, 0).
-		m_Offset += m_Tiling;
+		// Step across the columns; when a row is finished, x wraps and y moves to the next row.
+		m_Offset.x += m_Tiling.x;
+		if(m_Offset.x >= 1)
+		{
+			m_Offset.y += m_Tiling.y;
+		}
 
 		m_Offset.x = (m_Offset.x >=1)? 0: m_Offset.x;
 		m_Offset.y = (m_Offset.y >=1)? 0: m_Offset.y; 
