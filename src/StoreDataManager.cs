@@ -388,7 +388,7 @@ public class StoreDataManager
 	public List<StoreDataItem> GetStoreDataItems(int section, int group)
 	{
 		if (m_StoreData != null && m_StoreData.m_StoreSectionList != null && 
-            m_StoreData.m_StoreSectionList.Count > section && m_StoreData.m_StoreSectionList [section].m_StoreSectionGroup != null && 
+            section >= 0 && m_StoreData.m_StoreSectionList.Count > section && m_StoreData.m_StoreSectionList [section].m_StoreSectionGroup != null && 
             m_StoreData.m_StoreSectionList [section].m_StoreSectionGroup.Count > group)
 		{
 			return m_StoreData.m_StoreSectionList [section].m_StoreSectionGroup [group].m_StoreDataItemList; 
