@@ -749,8 +749,7 @@ public class NodeProgressionData
     /// <summary>
     /// Fight nodes in PvE create no fight saves. Instead they clear the node's fights and fill its
     /// reward from the XP-level table, but only if the reward list is empty, so rewards are not
-    /// added twice. Index 0 is used when no reward data exists, yet the fill step still reads that
-    /// data.
+    /// added twice. Index 0 is used when no reward data exists, and the fill step is then skipped.
     /// </summary>
     public void InitFromSO(EpisodeData epData, int diffIndex, int nodeIndex, ref List<eCharacterNames> recentCharacterList, eGameMode a_gameMode)
     {
@@ -780,7 +779,7 @@ public class NodeProgressionData
                 }
                 if (epNode.m_nodeFightList != null)
                     epNode.m_nodeFightList.Clear();
-                if (epNode.m_nodeReward.ItemList.Count == 0)
+                if (epNode.m_nodeReward.ItemList.Count == 0 && GameManager.Instance.MyWareHouse.MyPvEEvntRewardData != null)
                 {
                     // Each item is copied with a multiplier of 1.0, so later changes to node
                     // rewards never alter the shared table entries.
@@ -826,7 +825,7 @@ public class NodeProgressionData
                 }
                 if (epNode.m_nodeFightList != null)
                     epNode.m_nodeFightList.Clear();
-                if (epNode.m_nodeReward.ItemList.Count == 0)
+                if (epNode.m_nodeReward.ItemList.Count == 0 && GameManager.Instance.MyWareHouse.MyStoryModeRewardData != null)
                 {
                     List<RewardItem> itemList = GameManager.Instance.MyWareHouse.MyStoryModeRewardData.m_xpLevelRewardDataList[index].m_difficulty[diffIndex].m_rewardTypes[(int)RewardType.TournamentReward].GetRewardItemList();
                     foreach (RewardItem item in itemList)
