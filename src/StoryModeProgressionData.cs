@@ -962,7 +962,10 @@ public class StoryModeProgressionData
                 m_bGeneratedEpisodeinFixedSeason = false;
                 // This is the end of a fixed season. The check is repeated after the season index
                 // is incremented, because the next season may be the first generated one.
-                if (CurrentEpisodeIndex >= this.SeasonData[CurrentSeasonIndex].Episodes.Count)
+                if (CurrentEpisodeIndex >= this.SeasonData[CurrentSeasonIndex].Episodes.Count
+                    && !(GameManager.Instance.UpdatedSeasonList.m_seasons.Count > CurrentSeasonIndex
+                         && GameManager.Instance.UpdatedSeasonList.m_seasons[CurrentSeasonIndex].m_episodes.Count > m_currentEpisodeIndex
+                         && GameManager.Instance.UpdatedSeasonList.m_seasons[CurrentSeasonIndex].m_episodes[m_currentEpisodeIndex] != null))
                 {
                     m_currentEpisodeIndex = 0;
                     m_seasonProgressionData[m_currentSeasonIndex].Status = eStatus.COMPLETED;
@@ -1068,7 +1071,6 @@ public class StoryModeProgressionData
         if (l_nodeCurrent.m_nodeType == eNodeType.FIGHT_REWARD || l_nodeCurrent.m_nodeType == eNodeType.CHOICE_NODE)
         {
             GameManager.Instance.ProgressionData.GetStoryModeData(a_storyIndex).CurrentLosingStreak = 0;
-            GameManager.Instance.ProgressionData.GetStoryModeData(a_storyIndex).m_currentWinStreak += 1;
             if (GameManager.Instance.ProgressionData.GetStoryModeData(a_storyIndex).m_highestWinStreak < GameManager.Instance.ProgressionData.GetStoryModeData(a_storyIndex).m_currentWinStreak)
             {
                 GameManager.Instance.ProgressionData.GetStoryModeData(a_storyIndex).m_highestWinStreak = GameManager.Instance.ProgressionData.GetStoryModeData(a_storyIndex).m_currentWinStreak;
@@ -2023,7 +2025,10 @@ public class StoryModeProgressionData
             for (int i = 0; i < l_ep1.m_difficulty.Count; i++)
             {
                 int l_lastNodeidx = l_ep1.m_difficulty[i].Nodes.Count - 1;
-                l_ep1.m_difficulty[i].m_difficultyReward.AddRewardToReward(m_currentRivalData.Rewards[index]);
+                if (m_currentRivalData != null && m_currentRivalData.Choices != null && m_currentRivalData.Choices.Count > index)
+                {
+                    l_ep1.m_difficulty[i].m_difficultyReward.AddRewardToReward(m_currentRivalData.Rewards[index]);
+                }
 
                 l_ep1.m_difficulty[i].Nodes[l_lastNodeidx].m_nodeFightList[0].m_opponentList[0].Replace(l_choice.ID, l_choice.Rarity);
                 l_ep2.DifficultyData[i].Nodes[l_lastNodeidx].FightData[0].OpponentData[0].SetOpponent(l_ep1.m_difficulty[i].Nodes[l_lastNodeidx].m_nodeFightList[0].m_opponentList[0]);
