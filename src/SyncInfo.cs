@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using BriviTec;
 using ZalreLia;
 
@@ -34,7 +35,7 @@ public class SyncInfo
             {
                 int idx = 0;
                 userName = pair[idx++].Trim();
-                timeStampSec = Convert.ToDouble(pair[idx++].Trim());
+                timeStampSec = Convert.ToDouble(pair[idx++].Trim(), CultureInfo.InvariantCulture);
 
                 if (idx < pair.Length)
                 {
@@ -50,13 +51,13 @@ public class SyncInfo
 
                 if (idx < pair.Length)
                 {
-                    progression = Convert.ToDouble(pair[idx++].Trim());
+                    progression = Convert.ToDouble(pair[idx++].Trim(), CultureInfo.InvariantCulture);
                 }
             }
         }
     }
     public string Pack()
     {
-        return string.Format("{0}#{1}#{2}#{3}#{4:0.000000}#",  userName, timeStampSec, (bIsHacker ? 1 : 0), (bIsCompressed ? 1 : 0), progression);
+        return string.Format(CultureInfo.InvariantCulture, "{0}#{1}#{2}#{3}#{4:0.000000}#",  userName, timeStampSec, (bIsHacker ? 1 : 0), (bIsCompressed ? 1 : 0), progression);
     }
 }
