@@ -154,7 +154,8 @@ public class CharMasterCollection : ScriptableObject
         {
             for (int j = 0; j < m_CharCollection[i].m_SynergyList.Count; j++)
             {
-                m_CharCollection[i].m_SynergyList[j].m_SynergyData = new SynergyData(GameManager.Instance.MyWareHouse.MySynergyCollection.GetSynergy(m_CharCollection[i].m_SynergyList[j].m_eSynergyID, true));
+                SynergyData collectionData = GameManager.Instance.MyWareHouse.MySynergyCollection.GetSynergy(m_CharCollection[i].m_SynergyList[j].m_eSynergyID, true);
+                m_CharCollection[i].m_SynergyList[j].m_SynergyData = collectionData != null ? new SynergyData(collectionData) : null;
             }
         }
 

@@ -20,7 +20,8 @@ public class SynergyConfig  {
         {
             // Runtime data is not serialized, so after a load it is null and is rebuilt from the
             // collection. The copy here is then copied again.
-            m_SynergyData = new SynergyData(GameManager.Instance.MyWareHouse.MySynergyCollection.GetSynergy(_config.m_eSynergyID, true));
+            SynergyData collectionData = GameManager.Instance.MyWareHouse.MySynergyCollection.GetSynergy(_config.m_eSynergyID, true);
+            m_SynergyData = collectionData != null ? new SynergyData(collectionData) : null;
         }
         else
         {
