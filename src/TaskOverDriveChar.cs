@@ -142,9 +142,9 @@ public class TaskOverDriveChar : TaskBase {
 		// therefore never reduces progress.
 		if (l_iOverDrivedCharCount > 0 &&  l_iOverDrivedCharCount > l_iCurrentOdCount)
 		{
-			// The live total replaces the carried progress. Completions are then taken from the
-			// whole total, not only from the gain over the credited amount.
-			m_iODCount = l_iOverDrivedCharCount;
+			// The live total, less the amount already completed, replaces the carried progress.
+			// Completions are then taken only from the part not yet completed.
+			m_iODCount = l_iOverDrivedCharCount - (m_iTaskCompletionCount * m_TaskDefn.m_intParam1);
 			int l_iTaskIterations = m_iODCount / m_TaskDefn.m_intParam1;
 			m_iODCount = m_iODCount % m_TaskDefn.m_intParam1;
 
