@@ -33,7 +33,7 @@ public class TitleOfferData : ScriptableObject
 	{
 		TitleOfferDataDataWrapper l_Wrapper = new TitleOfferDataDataWrapper() { m_ListOfTiers = m_listTitleRewardGroup };
 		iCDNUnityJSON l_Json = new iCDNUnityJSON();
-		l_Json.SetObject(l_Wrapper, AssetPath + "TitleOfferRewards.txt", typeof(RewardPoolDataWrapper));
+		l_Json.SetObject(l_Wrapper, AssetPath + "TitleOfferRewards.txt", typeof(TitleOfferDataDataWrapper));
 	}
 
 	[ContextMenu("Load")]
@@ -101,10 +101,9 @@ public class TitleOfferData : ScriptableObject
 			t_tierTotalWeight = group.m_ListOfTiers.Sum(obj => obj.m_Weight);
 
 			tier = GetRandomTier(t_tierTotalWeight, group.m_ListOfTiers);
-			// The cap is exclusive here (level must stay below it), while the level check counts a
-			// level equal to the cap as valid, so a player sitting exactly on a cap passes the
-			// check but has that tier rejected on every draw.
-			if ((t_currentLevel < tier.m_XpRequired) || (tier.m_XpMaxCap > 0 && t_currentLevel >= tier.m_XpMaxCap))
+			// The cap is inclusive here, matching the level check, so a level equal to the cap
+			// is admitted.
+			if ((t_currentLevel < tier.m_XpRequired) || (tier.m_XpMaxCap > 0 && t_currentLevel > tier.m_XpMaxCap))
 			{
 				continue;
 			}
