@@ -93,7 +93,7 @@ public class UIChatMessage
             // when there is an activity, otherwise the stored one.
             ulong now = Convert.ToUInt64(BriviTecMultiplayer.Instance.TimeInSeconds);
             ulong created = (thisActivity != null) ? thisActivity.creationTimeStamp : timeStamp;
-            return GetTimeAgo(now - created);
+            return GetTimeAgo((now > created) ? now - created : 0);
         }
     }
 
@@ -117,8 +117,8 @@ public class UIChatMessage
     {
         message = msg;
         type = t;
-        userName = user.userName;
-        displayName = user.name;
+        userName = (user != null) ? user.userName : null;
+        displayName = (user != null) ? user.name : null;
         IsMyMessage = user != null && user.IsMatched(player);
         timeStamp = time;
         thisActivity = null;
@@ -302,7 +302,7 @@ public class UIChatMessage
     /// </summary>
     public void Refresh(RG_Item modifiedItem)
     {
-        if (thisActivity == null)
+        if (thisActivity == null || thisActivity.data == null)
         {
             return;
         }
@@ -321,7 +321,7 @@ public class UIChatMessage
         maxCard = (int)request.item.quantity;
         donationCountYou = (int)request.YouDonated();
         receivedCard = (int)request.itemsReceived;
-        canDonate = thisRequest.CanDonate;
+        canDonate = request.CanDonate;
         if (canDonate)
         {
             int donorLimit = PanelMenuAlliance.Instance.DonationData.DonorConfig.DonorFilter[(int)BriviTecMultiplayer.Instance.CurrentPlayer.clanRole - 1];
