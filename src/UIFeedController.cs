@@ -90,12 +90,12 @@ public class UIFeedController : MonoBehaviour
 		canScroll = true;
 
 		// When load is true the remote list is requested and processed in OnNewsFeedDownload.
-		// Otherwise the built-in inAppFeeds are used directly, and only if there are any.
+		// Otherwise a copy of the built-in inAppFeeds is used, and only if there are any.
 		if (load) {
 			NewsFeedManager.GetUpdatedNewsFeedList (OnNewsFeedDownload);
 		} else {
 			if (inAppFeeds.Any()) {
-				feeds = inAppFeeds;
+				feeds = new List<UIFeed> (inAppFeeds);
 				FilterOut ();
 			}
 		}
@@ -154,7 +154,7 @@ public class UIFeedController : MonoBehaviour
 		bool isFeedLoaded = (newsFeedList.isNotNull () && newsFeedList.Count > 0);
 		if (!feeds.Any ()) {
 			// With no usable remote entries, the built-in feeds take their place.
-			feeds = inAppFeeds;
+			feeds = new List<UIFeed> (inAppFeeds);
 		}
 
 		FilterOut ();
@@ -253,13 +253,13 @@ public class UIFeedController : MonoBehaviour
 		if (!this.offerfeeds.Any ()) {
 			this.offerfeeds = this.inAppFeeds.Where (f => f.category == UIFeedCategory.OFFER).ToList ();
 		} else {
-			this.offerfeeds.AddRange (this.inAppFeeds.Where (f => f.category == UIFeedCategory.OFFER && f.alwayspresents).ToList ());
+			this.offerfeeds.AddRange (this.inAppFeeds.Where (f => f.category == UIFeedCategory.OFFER && f.alwayspresents && !this.offerfeeds.Contains (f)).ToList ());
 		}
 
 		if (!this.featurefeeds.Any ()) {
 			this.featurefeeds = this.inAppFeeds.Where (f => f.category == UIFeedCategory.FEATURE).ToList ();
 		} else {
-			this.featurefeeds.AddRange (this.inAppFeeds.Where (f => f.category == UIFeedCategory.FEATURE && f.alwayspresents).ToList ());
+			this.featurefeeds.AddRange (this.inAppFeeds.Where (f => f.category == UIFeedCategory.FEATURE && f.alwayspresents && !this.featurefeeds.Contains (f)).ToList ());
 		}
 	}
 
@@ -471,6 +471,12 @@ public class UIFeedController : MonoBehaviour
 						starterPackOfferFeed = null;
 					}
 				}
+			}
+			else if (starterPackOfferFeed != null)
+			{
+				offerfeeds.Remove (starterPackOfferFeed);
+				feeds.Remove (starterPackOfferFeed);
+				starterPackOfferFeed = null;
 			}
 		}
 	}
