@@ -1044,10 +1044,10 @@ public static class Utility {
 				                       splCardList[i].m_myButton + "_Loop") as MoveInfo;
 				splChargeMoveList.Add(temp);
 			}
-			// This call sits inside the loop and passes the whole growing list each time, so
-			// earlier charge moves are handed to AddAction again on each pass, nulls included.
-			a_myTeam.AddAction(splChargeMoveList,a_myCharacter);
 		}
+		// Missing assets are dropped, and the whole list is handed to the team once.
+		splChargeMoveList = splChargeMoveList.Where(q=>q!=null).ToList();
+		a_myTeam.AddAction(splChargeMoveList,a_myCharacter);
 	}
 
 	public static string GetProjectPathFromCDNPath(string cdnPath)
@@ -1225,14 +1225,14 @@ public static class Utility {
     /// </summary>
     public static double DistanceTo(double lat1, double lon1, double lat2, double lon2, char unit = 'K')
     {
-        // Spherical law of cosines on degrees. Mathf works in float, so two points very close
-        // together can round the cosine above 1 or lose precision; nearby distances are coarse.
+        // Spherical law of cosines on degrees. Mathf works in float, so the cosine is clamped to
+        // [-1, 1] before Acos and precision is lost; nearby distances are coarse.
         double rlat1 = Mathf.PI * lat1 / 180;
         double rlat2 = Mathf.PI * lat2 / 180;
         double theta = lon1 - lon2;
         double rtheta = Mathf.PI * theta / 180;
         double dist = Mathf.Sin((float)rlat1) * Mathf.Sin((float)rlat2) + Mathf.Cos((float)rlat1) * Mathf.Cos((float)rlat2) * Mathf.Cos((float)rtheta);
-        dist = Mathf.Acos((float)dist);
+        dist = Mathf.Acos(Mathf.Clamp((float)dist, -1f, 1f));
         dist = dist * 180 / Mathf.PI;
         // Degrees of arc become statute miles: one degree is 60 nautical miles and one nautical
         // mile is 1.1515 miles. Example: 1 degree of arc gives 60 * 1.1515 = 69.09 miles.
