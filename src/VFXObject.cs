@@ -77,9 +77,10 @@ public class VFXObject : MonoBehaviour
 		m_localRot = transform.localEulerAngles;
 		m_WorldRot = transform.eulerAngles;
 		SetparticalPointers();
-		// Start runs after the first Init of a new instance, so it clears the name Init just set
-		// and takes the rotations again.
-		m_VFXName = eVFXName.None;
+		// Start runs after the first Init of a new instance, so it clears the name only when Init
+		// has not set it, and takes the rotations again.
+		if (m_originalTransform == null)
+			m_VFXName = eVFXName.None;
 	}
 
 
