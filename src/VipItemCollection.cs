@@ -51,7 +51,7 @@ public class VIPSystemCollection : ScriptableObject
 		VIPSystemCollectionWrapper wrapper = new VIPSystemCollectionWrapper();
 		wrapper.m_VipItemList = m_VipItemList;
 		iCDNUnityJSON l_json = new iCDNUnityJSON();
-		l_json.SetObject(wrapper, AssetPath+"vip_system.txt",typeof(GachaPoolDataWrapper));
+		l_json.SetObject(wrapper, AssetPath+"vip_system.txt",typeof(VIPSystemCollectionWrapper));
 	}
 	
 	[ContextMenu("Load")]
