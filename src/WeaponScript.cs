@@ -78,6 +78,8 @@ public class WeaponScript : MonoBehaviour
     /// </summary>
     public void FixedUpdate()
     {
+        if (string.IsNullOrEmpty(m_strAnimName))
+            return;
         m_AnimTime += Time.fixedDeltaTime;
         // Time is set and Sample is called by hand so the pose follows the physics step; enabling
         // happens only for the sample.
