@@ -44,7 +44,7 @@ public class XpLevelUpRewardData : ScriptableObject {
 		listWrapper.m_ListOfLevelUpRewardGroup = m_listLevelUpRewardGroup;
 
 		iCDNUnityJSON json = new iCDNUnityJSON ();
-		json.SetObject (listWrapper, AssetPath + "XpLevelUpRewards.txt", typeof(RewardPoolDataWrapper));
+		json.SetObject (listWrapper, AssetPath + "XpLevelUpRewards.txt", typeof(XpLevelUpRewardDataWrapper));
 	}
 
 	#if UNITY_EDITOR
