@@ -151,8 +151,8 @@ public class XpLevels
 		
 		
 		// One grant can pass several levels. For example, with 50 of 100 xp at level 3 and a level
-		// 4 cost of 200, gaining 300 goes to level 4 with 250 xp, then to level 5 with 50 xp. The
-		// cost stays the one for the starting level on every pass.
+		// 4 cost of 200, gaining 300 goes to level 4 with 250 xp, then to level 5 with 50 xp. Each
+		// pass uses the cost of the level being left.
 		while( m_CurrentXp >= cur_xpdata.m_xpValue )
 		{
 			m_CurrentXp = m_CurrentXp - cur_xpdata.m_xpValue;
@@ -164,6 +164,10 @@ public class XpLevels
 			levelupRewardList.AddRange(GameManager.Instance.MyWareHouse.My_XpLevelUp_RewardData.GetXpLevelUpRewards((int)CurrentXpLevel, 3));
 
 			GameManager.Instance.MyPlayerData.ProfileSelectData.PlayerLevel = (int)CurrentXpLevel;
+
+			cur_xpdata = XpCurveBaseData.Find( x => x.m_xpLevel == CurrentXpLevel );
+			if ( cur_xpdata == null )
+				break;
 		}
 
 
@@ -373,13 +377,13 @@ public class XpLevels
 
 	/// <summary>
 	/// The curve is indexed by position, not by level number. This assumes entry k belongs to level
-	/// k+1 and that there are at least currentXpLevel entries, otherwise the index is out of range.
+	/// k+1 and that there are at least currentXpLevel - 1 entries, otherwise the index is out of range.
 	/// </summary>
 	long GetTotalXp( int currentXpLevel, long CurrentXp)
 	{
 		long totalXp = 0;
 
-		for(int temp = 0 ; temp < currentXpLevel; temp++)
+		for(int temp = 0 ; temp < currentXpLevel - 1; temp++)
 		{
 			totalXp += XpCurveBaseData[ temp ].m_xpValue;
 		}

@@ -23,6 +23,9 @@ public class HomeTests
         Assert.Contains("labelSoftCurrency: " + ((int)user["wallet"]["currency_1"]).ToString("N0"), first);
         Assert.Contains("labelHardCurrency: " + ((int)user["wallet"]["currency_2"]).ToString("N0"), first);
         Assert.Contains("labelLevel: " + (int)user["profileScores"]["level"], first);
+        // The saved xp is in-level|level|total: at level 2 the total adds level 1's 100 (the curve's first step) to the in-level xp.
+        string[] xp = ((string)JObject.Parse((string)user["savedData"]["summary"])["xp"]).Split('|');
+        Assert.Equal(new[] { "2", (100 + long.Parse(xp[0])).ToString() }, new[] { xp[1], xp[2] });
 
         user["wallet"]["currency_1"] = 4321;
         user["wallet"]["currency_2"] = 77;
