@@ -28,14 +28,14 @@ public class Deck {
         // appear.
         List<KeyValuePair<string, Card>> filteredData =
             m_cardDict.Where(q => q.Value.m_type == a_moveType).ToList();
-        return Test(filteredData);
+        return ToCardList(filteredData);
     }
 
     public System.Object GetCardsOfType(bool a_isSpecial)
     {
         List<KeyValuePair<string, Card>> filteredData =
            m_cardDict.Where(q => q.Value.m_isSpecial == a_isSpecial).ToList();
-        return Test(filteredData) ?? new List<Card>();
+        return ToCardList(filteredData) ?? new List<Card>();
     }
 
 
@@ -43,7 +43,7 @@ public class Deck {
     {
         List<KeyValuePair<string, Card>> filteredData =
            m_cardDict.Where(q => q.Value.m_type == eMoveType.TAUNT).ToList();
-        return Test(filteredData) ?? new List<Card>();
+        return ToCardList(filteredData) ?? new List<Card>();
     }
 
     //Functional prgm
@@ -51,7 +51,7 @@ public class Deck {
     {
         List<KeyValuePair<string, Card>> filteredData =
             m_cardDict.Where(q => q.Value.m_isSpecial == a_isSpecial && q.Value.m_type == a_moveType).ToList();
-        return Test(filteredData);
+        return ToCardList(filteredData);
     }
 
 
@@ -60,14 +60,14 @@ public class Deck {
     {
         List<KeyValuePair<string, Card>> filteredData =
             m_cardDict.Where(q => q.Value.m_isSpecial == a_isSpecial && q.Value.m_specialTier == a_cardTier).ToList();
-        return Test(filteredData);
+        return ToCardList(filteredData);
     }
 
     /// <summary>
     /// Turns matched pairs into a List&lt;Card&gt; boxed as object. It returns null, not an empty
     /// list, when there are no matches; an input map reads null as a button with no card.
     /// </summary>
-    public System.Object Test(List<KeyValuePair<string, Card>> a_keyValueList)
+    public System.Object ToCardList(List<KeyValuePair<string, Card>> a_keyValueList)
     {
         if (a_keyValueList != null)
         {
