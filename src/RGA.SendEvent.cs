@@ -21,7 +21,7 @@ public partial class RGA
             PrintEventLogs(eventName, eventName, eventParams);
             return;
         }
-        string balance = ((int)cost.ayo) == 0 ? GetGoldBalance() : GetCashBalance();
+        string balance = cost.ayo == NorneRex.eCurrency.GOLD ? GetGoldBalance() : GetCashBalance();
         ZalreLiaManager.SendAnalyticsEvent(eventName, eventParams + ";" + SinkStr, ((int)cost.ayo).ToString(), cost.ayp.ToString(), balance);
         PrintEventLogs(eventName, eventName, eventParams + ";" + SinkStr, ((int)cost.ayo).ToString(), cost.ayp.ToString(), balance);
     }
