@@ -555,7 +555,7 @@ public class PanelMenuVersusRivals : PanelBase
 				if( sessions[ index ].gameType == eVersusMode.RIVALS.ToString() && sessions[ index ].CanTakeRevenge )
 				{
 					eVersusMode sessionMode = ( eVersusMode )System.Enum.Parse( typeof( eVersusMode ), sessions[ index ].gameType, true );
-					string[] ssfd;
+					string[] customDataParts;
 					bool canUse = true;
 					// fromCustomData is split on '|' into a character id and a rarity. The
 					// character portrait is used only when there are exactly two parts, both below
@@ -563,25 +563,25 @@ public class PanelMenuVersusRivals : PanelBase
 					// back to the opponent's profile picture.
 					if( !string.IsNullOrEmpty( sessions[ index ].fromCustomData ) )
 					{
-						ssfd = sessions[ index ].fromCustomData.Split( '|' );
+						customDataParts = sessions[ index ].fromCustomData.Split( '|' );
 						eCharacterNames c = eCharacterNames.None;
 						eRarity r = eRarity.NONE;
-						if( ssfd.Length == 2 )
+						if( customDataParts.Length == 2 )
 						{
 							canUse = false;
 						}
 						// A part that does not parse becomes 0 and so passes this bound check.
-						if( Utility.ParseStrToInt( ssfd[ 0 ], 0 ) < 102 )
+						if( Utility.ParseStrToInt( customDataParts[ 0 ], 0 ) < 102 )
 						{
-							c = ( eCharacterNames )System.Enum.Parse( typeof( eCharacterNames ), ssfd[ 0 ] );
+							c = ( eCharacterNames )System.Enum.Parse( typeof( eCharacterNames ), customDataParts[ 0 ] );
 						}
 						else
 						{
 							canUse = true;
 						}
-						if( ssfd.Length == 2 && Utility.ParseStrToInt( ssfd[ 1 ], 0 ) < 5 )
+						if( customDataParts.Length == 2 && Utility.ParseStrToInt( customDataParts[ 1 ], 0 ) < 5 )
 						{
-							r = ( eRarity )System.Enum.Parse( typeof( eRarity ), ssfd[1] );
+							r = ( eRarity )System.Enum.Parse( typeof( eRarity ), customDataParts[1] );
 						}
 						else
 						{
