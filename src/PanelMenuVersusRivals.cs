@@ -571,7 +571,7 @@ public class PanelMenuVersusRivals : PanelBase
 							canUse = false;
 						}
 						// A part that does not parse becomes 0 and so passes this bound check.
-						if( Utility.ParseStrToInt( customDataParts[ 0 ], 0 ) < 102 )
+						if( Utility.ParseStrToInt( customDataParts[ 0 ], 0 ) < (int)eCharacterNames.MAX )
 						{
 							c = ( eCharacterNames )System.Enum.Parse( typeof( eCharacterNames ), customDataParts[ 0 ] );
 						}
@@ -579,7 +579,7 @@ public class PanelMenuVersusRivals : PanelBase
 						{
 							canUse = true;
 						}
-						if( customDataParts.Length == 2 && Utility.ParseStrToInt( customDataParts[ 1 ], 0 ) < 5 )
+						if( customDataParts.Length == 2 && Utility.ParseStrToInt( customDataParts[ 1 ], 0 ) < (int)eRarity.MAX )
 						{
 							r = ( eRarity )System.Enum.Parse( typeof( eRarity ), customDataParts[1] );
 						}
