@@ -318,12 +318,12 @@ public class AbilityBase
 			// Resistance is checked on the opposing fighter; a resisted trigger returns before the
 			// pity reset, so pity keeps its accumulated value.
 			if( m_PlayerNum == 1 ) { //this ability activated for player 1, check for resist only on player 2
-				if (UFE.GetPlayer2ControlsScript().CharacterDetailsRef.didAbilityResist (m_eAbilityType, (int)1)) {//if it does, no ability is activated, and ends
+				if (UFE.GetPlayer2ControlsScript().CharacterDetailsRef.didAbilityResist (m_eAbilityType, 1)) {//if it does, no ability is activated, and ends
 					return;
 				}
 			}
 			else { //check for player 1	
-				if (UFE.GetPlayer1ControlsScript().CharacterDetailsRef.didAbilityResist (m_eAbilityType, (int)2)) {//if it does, no ability is activated, and ends
+				if (UFE.GetPlayer1ControlsScript().CharacterDetailsRef.didAbilityResist (m_eAbilityType, 2)) {//if it does, no ability is activated, and ends
 					return;
 				}
 			}

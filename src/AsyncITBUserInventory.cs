@@ -37,7 +37,7 @@ public class AsyncITBUserInventory : MonoBehaviour
     private void AddToUserInventory(object data, string tag = null)
     {
         var itemName = "ch_";
-        var tempCount = (int) 0;
+        var tempCount = 0;
 
         userInventory.TransferItemGlobalToUserInventory(itemName, tempCount,
             tag);
@@ -62,7 +62,7 @@ public class AsyncITBUserInventory : MonoBehaviour
     private void UpdateUserInventory(object data, int debitedCards)
     {
         var itemName = "ch_";
-        var tempCount = (int) 0;
+        var tempCount = 0;
 
         userInventory.DebitUserInventory(itemName, debitedCards);
     }

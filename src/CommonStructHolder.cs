@@ -697,7 +697,7 @@ public class ItemInfo
         Quantity = 1;
         QuantityMax = (int)odMat.m_OverDriveMaterial.m_maxQty;
         // Rarity is zero-based here, so 1 is added to get the tier. Rarity 0 becomes tier 1.
-        Tier = (int)odMat.m_OverDriveMaterial.m_eRarity + (int)1;
+        Tier = (int)odMat.m_OverDriveMaterial.m_eRarity + 1;
         Recursive = false;
     }
 
@@ -707,7 +707,7 @@ public class ItemInfo
         Quantity = 1;
         QuantityMax = (int)skillSmashMat.m_SmashingSkillMaterial.m_maxQty;
         // The tier is rarity plus 1, the same as the other skill materials.
-        Tier = (int)skillSmashMat.m_SmashingSkillMaterial.m_eRarity + (int)1;
+        Tier = (int)skillSmashMat.m_SmashingSkillMaterial.m_eRarity + 1;
         Recursive = false;
     }
     public ItemInfo(OwnedStyleSkillMaterial styleSkillMat)
@@ -715,7 +715,7 @@ public class ItemInfo
         SetItem(styleSkillMat.m_eCategory, (int)styleSkillMat.m_StyleSkillMaterial.m_eRarity, (int)styleSkillMat.m_StyleSkillMaterial.m_eWrestlerCat);
         Quantity = 1;
         QuantityMax = (int)styleSkillMat.m_StyleSkillMaterial.m_maxQty;
-        Tier = (int)styleSkillMat.m_StyleSkillMaterial.m_eRarity + (int)1;
+        Tier = (int)styleSkillMat.m_StyleSkillMaterial.m_eRarity + 1;
         Recursive = false;
     }
 
@@ -724,7 +724,7 @@ public class ItemInfo
         SetItem(skillStealMat.m_eCategory, (int)skillStealMat.m_StealSkillMaterial.m_eRarity, (int)skillStealMat.m_StealSkillMaterial.m_eWrestlerCat);
         Quantity = 1;
         QuantityMax = (int)skillStealMat.m_StealSkillMaterial.m_maxQty;
-        Tier = (int)skillStealMat.m_StealSkillMaterial.m_eRarity + (int)1;
+        Tier = (int)skillStealMat.m_StealSkillMaterial.m_eRarity + 1;
         Recursive = false;
     }
     

@@ -130,7 +130,7 @@ public class PanelMenuItems : PanelBase
         {
             case eItemsState.BOOST:
                 panelBoosts.Enable(instant);
-                PanelMenuSubNavigation.OnSubNavigationNavEvent((int)-1, null, null);
+                PanelMenuSubNavigation.OnSubNavigationNavEvent(-1, null, null);
                 break;
             case eItemsState.HEAL_REVIVE:
                 panelHealRevives.Enable(instant);

@@ -89,7 +89,7 @@ private void Awake() {
     gameManager.CurrentEpisodeNode = gameManager.CurrentEpisode.GetDifficulty(0).Nodes[0];
 
     PanelMenuStory.NodeProgressIndex = 0;
-    gameManager.CurrentEpisode.m_difficulty[0].Nodes[0].m_nodeFightList[0].SetFightType((int)0, (int)0);
+    gameManager.CurrentEpisode.m_difficulty[0].Nodes[0].m_nodeFightList[0].SetFightType(0, 0);
     gameManager.CurrentFight = gameManager.CurrentEpisode.m_difficulty[0].Nodes[0].m_nodeFightList[0].GetSelectedFight();
 
     AddCharacterToTeam(pChar, rarity, 0);
@@ -134,7 +134,7 @@ private void Awake() {
     gameManager.CurrentEpisodeNode = gameManager.CurrentEpisode.GetDifficulty(0).Nodes[0];
 
     PanelMenuStory.NodeProgressIndex = 0;
-    gameManager.CurrentEpisode.m_difficulty[0].Nodes[0].m_nodeFightList[0].SetFightType((int)0, (int)0);
+    gameManager.CurrentEpisode.m_difficulty[0].Nodes[0].m_nodeFightList[0].SetFightType(0, 0);
     gameManager.CurrentFight = gameManager.CurrentEpisode.m_difficulty[0].Nodes[0].m_nodeFightList[0].GetSelectedFight();
 
     Team squad = gameManager.MyPlayerData.MyTeam.GetTeam(eGameMode.STORY_MODE);
@@ -171,7 +171,7 @@ private void Awake() {
     gameManager.CurrentEpisodeNode = gameManager.CurrentEpisode.GetDifficulty(0).Nodes[1];
 
     PanelMenuStory.NodeProgressIndex = 1;
-    gameManager.CurrentEpisode.m_difficulty[0].Nodes[1].m_nodeFightList[0].SetFightType((int)1, (int)0);
+    gameManager.CurrentEpisode.m_difficulty[0].Nodes[1].m_nodeFightList[0].SetFightType(1, 0);
     gameManager.CurrentFight = gameManager.CurrentEpisode.m_difficulty[0].Nodes[1].m_nodeFightList[0].GetSelectedFight();
 
     Team squad = gameManager.MyPlayerData.MyTeam.GetTeam(eGameMode.STORY_MODE);

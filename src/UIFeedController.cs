@@ -578,7 +578,7 @@ public class UIFeedController : MonoBehaviour
 		yield return new WaitForSeconds (1f);
 
 		List<RewardItem> goldReward = new List<RewardItem> ();
-		goldReward.Add (new RewardItem (eItemCategory.CURRENCY, (int)0, (int)0, reward));
+		goldReward.Add (new RewardItem (eItemCategory.CURRENCY, 0, 0, reward));
 
 		//close the coin fly
 		if (PanelMenuPlayer.OnToggleTallyEvent != null) {
@@ -613,7 +613,7 @@ public class UIFeedController : MonoBehaviour
 			int reward = Utility.ParseStrToInt (PluginsManager.GetVariableValue ("FACEBOOK_FOLLOWUS_REWARD"), 0);
 			if (reward > 0) {
 				List<RewardItem> goldReward = new List<RewardItem> ();
-				goldReward.Add (new RewardItem (eItemCategory.CURRENCY, (int)0, (int)0, reward));
+				goldReward.Add (new RewardItem (eItemCategory.CURRENCY, 0, 0, reward));
 
 				//close the coin fly
 				if (PanelMenuPlayer.OnToggleTallyEvent != null) {
@@ -645,7 +645,7 @@ public class UIFeedController : MonoBehaviour
 			GameManager.Instance.MyPlayerData.m_isFBLoginRewarded = true;
 			if (reward > 0) {
 				List<RewardItem> goldReward = new List<RewardItem> ();
-				goldReward.Add (new RewardItem (eItemCategory.CURRENCY, (int)0, (int)0, reward));
+				goldReward.Add (new RewardItem (eItemCategory.CURRENCY, 0, 0, reward));
 				//close the coin fly
 				if (PanelMenuPlayer.OnToggleTallyEvent != null) {
 					PanelMenuPlayer.OnToggleTallyEvent (false);
