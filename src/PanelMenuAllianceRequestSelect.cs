@@ -11,9 +11,9 @@ public class PanelMenuAllianceRequestSelect : PanelMenuAllianceBase
 {
   public delegate void DonateCallback(RewardItem id);
 
-  public static Action<int> OnRequestSelectEvent = (Action<int>) null;
+  public static Action<int> OnRequestSelectEvent = null;
   private const int INIT_DONATE = 10;
-  private PanelMenuAllianceRequestSelect.DonateCallback _callback = (PanelMenuAllianceRequestSelect.DonateCallback) null;
+  private PanelMenuAllianceRequestSelect.DonateCallback _callback = null;
   public UIScrollView scrollView;
   public UIGrid gridRequests;
   public GameObject buttonSelect;
@@ -39,7 +39,7 @@ public class PanelMenuAllianceRequestSelect : PanelMenuAllianceBase
     PanelMenuAllianceRequestSelect.OnRequestSelectEvent -= new Action<int>(this.OnRequestSelect);
     // Clearing the callback here means a debit that completes after the panel closes never reports
     // a choice.
-    this._callback = (PanelMenuAllianceRequestSelect.DonateCallback) null;
+    this._callback = null;
   }
 
   public void EnableSelect(List<RewardItem> ids, PanelMenuAllianceRequestSelect.DonateCallback callback)
@@ -59,8 +59,8 @@ public class PanelMenuAllianceRequestSelect : PanelMenuAllianceBase
     // ids arrive.
     int num = 10;
     GameObject original = Resources.Load<GameObject>("03_UI_Assets/Prefabs/Menu/PanelMenuAllianceRequestObject");
-    if ((UnityEngine.Object) original == (UnityEngine.Object) null)
-      Debug.LogError((object) "No PanelMenuAllianceRequestObject!");
+    if (original == null)
+      Debug.LogError("No PanelMenuAllianceRequestObject!");
     else {
       this.requestObjects = new List<PanelMenuAllianceRequestObject>();
       // Each row is told its index so its click can raise OnRequestSelectEvent with that index.
@@ -78,11 +78,11 @@ public class PanelMenuAllianceRequestSelect : PanelMenuAllianceBase
   private void LoadRequests(List<RewardItem> ids)
   {
     int element = 0;
-    PanelMenuAllianceRequestObject requestObject = (PanelMenuAllianceRequestObject) null;
+    PanelMenuAllianceRequestObject requestObject = null;
     for (int index2 = 0; index2 < ids.Count; ++index2)
     {
       requestObject = this.GetRequestObject(element);
-      if ((UnityEngine.Object) requestObject != (UnityEngine.Object) null)
+      if (requestObject != null)
         requestObject.EnableRequest(ids[index2]);
       ++element;
     }
@@ -156,7 +156,7 @@ public class PanelMenuAllianceRequestSelect : PanelMenuAllianceBase
       return;
     // A null item tells the caller the player backed out without choosing.
     if (this._callback != null)
-      this._callback((RewardItem) null);
+      this._callback(null);
     this.Disable(true);
   }
 

@@ -36,7 +36,7 @@ public class PanelMenuAllianceSeasonObject : PanelBase
     // more rewards.
     int num1 = 5;
     GameObject original = Resources.Load<GameObject>("03_UI_Assets/Prefabs/Menu/PanelMenuVersusSeasonMilestoneObject");
-    PanelMenuVersusSeasonMilestoneObject component = (PanelMenuVersusSeasonMilestoneObject) null;
+    PanelMenuVersusSeasonMilestoneObject component = null;
     this.milestoneObjects = new List<PanelMenuVersusSeasonMilestoneObject>();
     for (int index = 0; index < num1; ++index)
     {
@@ -76,7 +76,7 @@ public class PanelMenuAllianceSeasonObject : PanelBase
   {
     // Stopping the countdown before clearing _data keeps the coroutine from reading a null season.
     this.StopAllCoroutines();
-    this._data = (EventData) null;
+    this._data = null;
     this.Disable(instant);
   }
 
@@ -118,7 +118,7 @@ public class PanelMenuAllianceSeasonObject : PanelBase
     // units, the last at the right end.
     float step = barWidth / (float) index1;
     double score = (double) Mathf.Max(0.0f, (float) this._data.Score);
-    PanelMenuVersusSeasonMilestoneObject milestoneObject = (PanelMenuVersusSeasonMilestoneObject) null;
+    PanelMenuVersusSeasonMilestoneObject milestoneObject = null;
     Vector3 vector3_1 = new Vector3((float) -this.barMilestone.foregroundWidget.width / 2f, 0.0f);
     // Every marker but the last is nudged 6 units right; the last stays flush with the bar end.
     Vector3 vector3_2 = new Vector3(6f, 0.0f);
@@ -126,7 +126,7 @@ public class PanelMenuAllianceSeasonObject : PanelBase
     {
       vector3_1.x += step;
       milestoneObject = this.GetMilestoneObject(index2);
-      if ((UnityEngine.Object) milestoneObject != (UnityEngine.Object) null)
+      if (milestoneObject != null)
       {
         double limit = this._data.progressRewards[index2].Limit;
         Vector3 offset = index2 < index1 - 1 ? vector3_1 + vector3_2 : vector3_1;
