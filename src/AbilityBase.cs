@@ -318,12 +318,12 @@ public class AbilityBase
 			// Resistance is checked on the opposing fighter; a resisted trigger returns before the
 			// pity reset, so pity keeps its accumulated value.
 			if( m_PlayerNum == 1 ) { //this ability activated for player 1, check for resist only on player 2
-				if (UFE.GetPlayer2ControlsScript().CharacterDetailsRef.didAbilityResist (m_eAbilityType, (int)1)) {//if it does, no ability is activated, and ends
+				if (UFE.GetPlayer2ControlsScript().CharacterDetailsRef.didAbilityResist (m_eAbilityType, 1)) {//if it does, no ability is activated, and ends
 					return;
 				}
 			}
 			else { //check for player 1	
-				if (UFE.GetPlayer1ControlsScript().CharacterDetailsRef.didAbilityResist (m_eAbilityType, (int)2)) {//if it does, no ability is activated, and ends
+				if (UFE.GetPlayer1ControlsScript().CharacterDetailsRef.didAbilityResist (m_eAbilityType, 2)) {//if it does, no ability is activated, and ends
 					return;
 				}
 			}
@@ -426,8 +426,7 @@ public class AbilityBase
 
 		PanelGamePlayer.OnAbilityInitEvent(m_PlayerNum, this);
 
-		// PIN_2_LAST_CHANCE sets pin variables on start, but StopAbility does not restore them for
-		// that type.
+		// The pin types set pin variables on start; StopAbility restores them for the same types.
 		if (m_eAbilityType == eAbilityCategoryType.PIN_EARLY || m_eAbilityType == eAbilityCategoryType.PIN_NO_LAST_CHANCE || m_eAbilityType == eAbilityCategoryType.PIN_2_LAST_CHANCE )
 		{
 
@@ -598,7 +597,7 @@ public class AbilityBase
 		// never-ending.
 		m_Timer = -1f;
 
-		if (m_eAbilityType == eAbilityCategoryType.PIN_EARLY || m_eAbilityType == eAbilityCategoryType.PIN_NO_LAST_CHANCE )
+		if (m_eAbilityType == eAbilityCategoryType.PIN_EARLY || m_eAbilityType == eAbilityCategoryType.PIN_NO_LAST_CHANCE || m_eAbilityType == eAbilityCategoryType.PIN_2_LAST_CHANCE )
 		{
 			if( UFE.GetPlayer1ControlsScript() != null ) 
 			{

@@ -478,6 +478,7 @@ public class ItemInfo
 		SetItem(i.ItemCat, i.SubType1, i.SubType2, _Value);
 		Quantity = _Quantity;
 		QuantityMax = 0;
+		Tier = _Tier;
 		Recursive = false;
 	}
 
@@ -564,6 +565,7 @@ public class ItemInfo
         SetItem(i.ItemCat, i.SubType1, i.SubType2, _Value);
         Quantity = _Quantity;
         QuantityMax = 0;
+        Tier = _Tier;
         // Only the gacha constructor copies the recursive flag; every other constructor sets it to
         // false.
         Recursive = i.isRecursive;
@@ -665,6 +667,7 @@ public class ItemInfo
         SetItem(i.ItemCat, i.SubType1, i.SubType2, _Value);
         Quantity = _Quantity;
         QuantityMax = 0;
+        Tier = _Tier;
         Recursive = false;
     }
 
@@ -694,7 +697,7 @@ public class ItemInfo
         Quantity = 1;
         QuantityMax = (int)odMat.m_OverDriveMaterial.m_maxQty;
         // Rarity is zero-based here, so 1 is added to get the tier. Rarity 0 becomes tier 1.
-        Tier = (int)odMat.m_OverDriveMaterial.m_eRarity + (int)1;
+        Tier = (int)odMat.m_OverDriveMaterial.m_eRarity + 1;
         Recursive = false;
     }
 
@@ -704,7 +707,7 @@ public class ItemInfo
         Quantity = 1;
         QuantityMax = (int)skillSmashMat.m_SmashingSkillMaterial.m_maxQty;
         // The tier is rarity plus 1, the same as the other skill materials.
-        Tier = (int)skillSmashMat.m_SmashingSkillMaterial.m_eRarity + (int)1;
+        Tier = (int)skillSmashMat.m_SmashingSkillMaterial.m_eRarity + 1;
         Recursive = false;
     }
     public ItemInfo(OwnedStyleSkillMaterial styleSkillMat)
@@ -712,7 +715,7 @@ public class ItemInfo
         SetItem(styleSkillMat.m_eCategory, (int)styleSkillMat.m_StyleSkillMaterial.m_eRarity, (int)styleSkillMat.m_StyleSkillMaterial.m_eWrestlerCat);
         Quantity = 1;
         QuantityMax = (int)styleSkillMat.m_StyleSkillMaterial.m_maxQty;
-        Tier = (int)styleSkillMat.m_StyleSkillMaterial.m_eRarity + (int)1;
+        Tier = (int)styleSkillMat.m_StyleSkillMaterial.m_eRarity + 1;
         Recursive = false;
     }
 
@@ -721,7 +724,7 @@ public class ItemInfo
         SetItem(skillStealMat.m_eCategory, (int)skillStealMat.m_StealSkillMaterial.m_eRarity, (int)skillStealMat.m_StealSkillMaterial.m_eWrestlerCat);
         Quantity = 1;
         QuantityMax = (int)skillStealMat.m_StealSkillMaterial.m_maxQty;
-        Tier = (int)skillStealMat.m_StealSkillMaterial.m_eRarity + (int)1;
+        Tier = (int)skillStealMat.m_StealSkillMaterial.m_eRarity + 1;
         Recursive = false;
     }
     

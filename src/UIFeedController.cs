@@ -90,12 +90,12 @@ public class UIFeedController : MonoBehaviour
 		canScroll = true;
 
 		// When load is true the remote list is requested and processed in OnNewsFeedDownload.
-		// Otherwise the built-in inAppFeeds are used directly, and only if there are any.
+		// Otherwise a copy of the built-in inAppFeeds is used, and only if there are any.
 		if (load) {
 			NewsFeedManager.GetUpdatedNewsFeedList (OnNewsFeedDownload);
 		} else {
 			if (inAppFeeds.Any()) {
-				feeds = inAppFeeds;
+				feeds = new List<UIFeed> (inAppFeeds);
 				FilterOut ();
 			}
 		}
@@ -154,7 +154,7 @@ public class UIFeedController : MonoBehaviour
 		bool isFeedLoaded = (newsFeedList.isNotNull () && newsFeedList.Count > 0);
 		if (!feeds.Any ()) {
 			// With no usable remote entries, the built-in feeds take their place.
-			feeds = inAppFeeds;
+			feeds = new List<UIFeed> (inAppFeeds);
 		}
 
 		FilterOut ();
@@ -253,13 +253,13 @@ public class UIFeedController : MonoBehaviour
 		if (!this.offerfeeds.Any ()) {
 			this.offerfeeds = this.inAppFeeds.Where (f => f.category == UIFeedCategory.OFFER).ToList ();
 		} else {
-			this.offerfeeds.AddRange (this.inAppFeeds.Where (f => f.category == UIFeedCategory.OFFER && f.alwayspresents).ToList ());
+			this.offerfeeds.AddRange (this.inAppFeeds.Where (f => f.category == UIFeedCategory.OFFER && f.alwayspresents && !this.offerfeeds.Contains (f)).ToList ());
 		}
 
 		if (!this.featurefeeds.Any ()) {
 			this.featurefeeds = this.inAppFeeds.Where (f => f.category == UIFeedCategory.FEATURE).ToList ();
 		} else {
-			this.featurefeeds.AddRange (this.inAppFeeds.Where (f => f.category == UIFeedCategory.FEATURE && f.alwayspresents).ToList ());
+			this.featurefeeds.AddRange (this.inAppFeeds.Where (f => f.category == UIFeedCategory.FEATURE && f.alwayspresents && !this.featurefeeds.Contains (f)).ToList ());
 		}
 	}
 
@@ -472,6 +472,12 @@ public class UIFeedController : MonoBehaviour
 					}
 				}
 			}
+			else if (starterPackOfferFeed != null)
+			{
+				offerfeeds.Remove (starterPackOfferFeed);
+				feeds.Remove (starterPackOfferFeed);
+				starterPackOfferFeed = null;
+			}
 		}
 	}
 
@@ -572,7 +578,7 @@ public class UIFeedController : MonoBehaviour
 		yield return new WaitForSeconds (1f);
 
 		List<RewardItem> goldReward = new List<RewardItem> ();
-		goldReward.Add (new RewardItem (eItemCategory.CURRENCY, (int)0, (int)0, reward));
+		goldReward.Add (new RewardItem (eItemCategory.CURRENCY, 0, 0, reward));
 
 		//close the coin fly
 		if (PanelMenuPlayer.OnToggleTallyEvent != null) {
@@ -607,7 +613,7 @@ public class UIFeedController : MonoBehaviour
 			int reward = Utility.ParseStrToInt (PluginsManager.GetVariableValue ("FACEBOOK_FOLLOWUS_REWARD"), 0);
 			if (reward > 0) {
 				List<RewardItem> goldReward = new List<RewardItem> ();
-				goldReward.Add (new RewardItem (eItemCategory.CURRENCY, (int)0, (int)0, reward));
+				goldReward.Add (new RewardItem (eItemCategory.CURRENCY, 0, 0, reward));
 
 				//close the coin fly
 				if (PanelMenuPlayer.OnToggleTallyEvent != null) {
@@ -639,7 +645,7 @@ public class UIFeedController : MonoBehaviour
 			GameManager.Instance.MyPlayerData.m_isFBLoginRewarded = true;
 			if (reward > 0) {
 				List<RewardItem> goldReward = new List<RewardItem> ();
-				goldReward.Add (new RewardItem (eItemCategory.CURRENCY, (int)0, (int)0, reward));
+				goldReward.Add (new RewardItem (eItemCategory.CURRENCY, 0, 0, reward));
 				//close the coin fly
 				if (PanelMenuPlayer.OnToggleTallyEvent != null) {
 					PanelMenuPlayer.OnToggleTallyEvent (false);
