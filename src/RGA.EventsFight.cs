@@ -459,7 +459,7 @@ public partial class RGA
         string opponent = GetCharactersInfo(opponentChar1, opponentChar2, opponentChar3, true);
 
         string finalXpEarnedSynergy = finalXpEarned;
-        string beltBonusCount = (GameManager.Instance.MyPlayerData.ActiveBeltBonus != null && GameManager.Instance.MyPlayerData.ActiveBeltBonus.BonusList != null) ? GameManager.Instance.MyPlayerData.ActiveBeltBonus.BonusList.Count.ToString() : "0";
+        string beltBonusCount = GetBeltBonusCount();
 
         // Fight time is sent in minutes. For example, 90 seconds gives "1.5". The belt field is
         // "bonusCount|used".

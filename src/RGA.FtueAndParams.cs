@@ -375,6 +375,14 @@ public partial class RGA
 	}
 
 	/// <summary>
+	/// The active belt bonus's count as text, "0" when there is no bonus list.
+	/// </summary>
+	private static string GetBeltBonusCount()
+	{
+		return (GameManager.Instance.MyPlayerData.ActiveBeltBonus != null && GameManager.Instance.MyPlayerData.ActiveBeltBonus.BonusList != null) ? GameManager.Instance.MyPlayerData.ActiveBeltBonus.BonusList.Count.ToString() : "0";
+	}
+
+	/// <summary>
 	/// Gets the bar seperator param.
 	/// </summary>
 	/// <returns>The bar seperator param.</returns>

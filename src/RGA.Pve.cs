@@ -252,7 +252,7 @@ public partial class RGA
                                               (a_fightTime / 60f).ToString(),
                                               (fightWon ? GetXPStatus(exp) : GetXPStatus(0)),
                                               BoolEvaluator(hasSynergy),
-                                              GetBarSeperatorParam((GameManager.Instance.MyPlayerData.ActiveBeltBonus != null && GameManager.Instance.MyPlayerData.ActiveBeltBonus.BonusList != null) ? GameManager.Instance.MyPlayerData.ActiveBeltBonus.BonusList.Count.ToString() : "0", BoolEvaluator(isBelt)),
+                                              GetBarSeperatorParam(GetBeltBonusCount(), BoolEvaluator(isBelt)),
                                               GetBarSeperatorParam(GetBarSeperatorParam("STORY", (fightQuit || !fightWon) ? "0" : a_fightShards.ToString() ),
                                                                    GameManager.Instance.MyPlayerData.MyPlayerInventory.MyItemsInventory.GetGachaShards(GachaType.STORY_SHARDS).ToString()), 
                                               string.Empty);

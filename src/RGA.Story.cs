@@ -480,7 +480,7 @@ public partial class RGA
         // Fight time is sent in minutes, so 90 seconds becomes 1.5. XP earned and the reward count
         // are only reported on a win; a loss or quit sends XP status 0 and count "0".
         string message = GetCompleteParamString(storyModeStatus, GetCharacterInfo(playerChar1, playerChar2, playerChar3), GetCharacterInfo(opponentChar1, opponentChar2, opponentChar3), fightWon ? rewardAmount.ToString() : "0", fightQuit ? "Quit" : (fightWon ? "Win" : "Loss"), (a_fightTime / 60f).ToString(), fightWon ? GetXPStatus(xpEarned) : GetXPStatus(0),
-                                                                                        BoolEvaluator(isSynergyActive), GetBarSeperatorParam((GameManager.Instance.MyPlayerData.ActiveBeltBonus != null && GameManager.Instance.MyPlayerData.ActiveBeltBonus.BonusList != null ? GameManager.Instance.MyPlayerData.ActiveBeltBonus.BonusList.Count : 0).ToString(), BoolEvaluator(isBeltActive)), GetBarSeperatorParam(GetBarSeperatorParam("STORY", store_shard), GameManager.Instance.MyPlayerData.MyPlayerInventory.MyItemsInventory.GetGachaShards(GachaType.STORY_SHARDS).ToString()), string.Empty);
+                                                                                        BoolEvaluator(isSynergyActive), GetBarSeperatorParam(GetBeltBonusCount(), BoolEvaluator(isBeltActive)), GetBarSeperatorParam(GetBarSeperatorParam("STORY", store_shard), GameManager.Instance.MyPlayerData.MyPlayerInventory.MyItemsInventory.GetGachaShards(GachaType.STORY_SHARDS).ToString()), string.Empty);
         int coinRewardAmount = 0;
         int cashRewardAmount = 0;
 
