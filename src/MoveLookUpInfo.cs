@@ -263,10 +263,7 @@ public class MoveLookUpInfo
         if (move.buttonExecution != null && move.buttonExecution.Length > 0)
         {
             result = move.buttonExecution[0];
-            if (result != ButtonPress.NONE)
-            {
-                this.m_specialButtonLookUp[a_card.m_myButton] = result;
-            }
+            this.AddKeyToLookUp(this.m_specialButtonLookUp, a_card.m_myButton, result);
         }
 
         return result;
@@ -299,24 +296,24 @@ public class MoveLookUpInfo
         if (move.buttonExecution != null && move.buttonExecution.Length > 0)
         {
             result = move.buttonExecution[0];
-            this.AddKeyToLookUp(a_card.m_myButton, result);
+            this.AddKeyToLookUp(this.m_myButtonLookUp, a_card.m_myButton, result);
         }
 
         return result;
     }
 
-    private void AddKeyToLookUp(eMyButton a_key, ButtonPress a_value)
+    private void AddKeyToLookUp(Dictionary<eMyButton, ButtonPress> a_lookUp, eMyButton a_key, ButtonPress a_value)
     {
         // NONE is never stored, so failed lookups are retried on every call.
         if (a_value != ButtonPress.NONE)
         {
-            if (this.m_myButtonLookUp.ContainsKey(a_key) == false)
+            if (a_lookUp.ContainsKey(a_key) == false)
             {
-                this.m_myButtonLookUp.Add(a_key, a_value);
+                a_lookUp.Add(a_key, a_value);
             }
             else
             {
-                this.m_myButtonLookUp[a_key] = a_value;
+                a_lookUp[a_key] = a_value;
             }
         }
     }
