@@ -470,9 +470,8 @@ public class PanelMenuFilterObject : MonoBehaviour {
 
           if (sortObj != null) {
             sortObj.ToggleSort(kvp.Value.Active, kvp.Value.Direction);
-          }
-          if (sortObj != null && kvp.Value.Active == true) {
-            sortObjectCurrent = sortObj;
+            if (kvp.Value.Active == true)
+              sortObjectCurrent = sortObj;
           }
         }
 
@@ -491,10 +490,9 @@ public class PanelMenuFilterObject : MonoBehaviour {
 
           if (sortObj != null) {
             sortObj.ToggleSort(kvp.Value.Active, kvp.Value.Direction);
+            if (kvp.Value.Active == true)
+              sortObjectCurrent = sortObj;
           }   
-          if (sortObj != null && kvp.Value.Active == true) {
-            sortObjectCurrent = sortObj;
-          }
         } 
 
         _filter.Clear();
