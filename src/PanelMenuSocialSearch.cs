@@ -122,9 +122,9 @@ public class PanelMenuSocialSearch : PanelBase
     {
         objLoading.SetActive(false);
         
+        int count = 0;
         if (logins != null && logins.Count > 0)
         {
-            int count = 0;
             PanelMenuSocialSearchObject obj = null;
             for (int i = 0; i < logins.Count; i++)
             {
@@ -144,16 +144,11 @@ public class PanelMenuSocialSearch : PanelBase
                     count++;
                 }
             }
+        }
 
-            // All other objects should be disabled
-            for (int i = count; i < userObjects.Count; i++)
-                userObjects[i].DisableMember();
-        }
-        else
-        {
-            for (int i = 0; i < userObjects.Count; i++)
-                userObjects[i].DisableMember();
-        }
+        // All other objects should be disabled
+        for (int i = count; i < userObjects.Count; i++)
+            userObjects[i].DisableMember();
 
         // When nothing is found, the grid is still repositioned and the previous rows are
         // hidden.
