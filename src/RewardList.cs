@@ -55,16 +55,17 @@ public class RewardList
             if(rewardGenerator < totalProbability)
             {
                 RewardItem rewardItem = option.GetRewardItem();
+                if (rewardItem == null)
+                    break;
 
-                if (option.m_rewardOptionType == eRewardItemOptionType.REWARD_POOL && rewardItem != null) 
+                if (option.m_rewardOptionType == eRewardItemOptionType.REWARD_POOL) 
                 {
                     // Pool quantity is drawn again here, between minCount and maxCount inclusive,
                     // because the int overload of Random.Range excludes its upper bound.
                     rewardItem.Quantity = Random.Range(option.minCount , option.maxCount + 1);
                 }
 
-                if (rewardItem != null)
-                    rewardItemList.Add(rewardItem);
+                rewardItemList.Add(rewardItem);
                 break;
             }
         }
