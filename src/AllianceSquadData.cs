@@ -171,9 +171,8 @@ public class AllianceSquadData
 			// Convert.ToInt32 throws on non-numeric text, so a damaged string aborts Load after
 			// the lock owner is already replaced.
 			_combatRating = Convert.ToInt32 (asdata[count ++]);
-			// The timestamp is read back as a 32-bit value; a stored value beyond int range throws
-			// here.
-			_lastUpdatedTimestamp = Convert.ToInt32 (asdata[count ++]);
+			// Packed as long and read back as long.
+			_lastUpdatedTimestamp = Convert.ToInt64 (asdata[count ++]);
 			string[] sep2 = { _sSep };
 
 			string[] slotdata = asdata [count++].Split (sep2, StringSplitOptions.None);
