@@ -262,7 +262,7 @@ public class AllianceRivalData
 		string json = MiniJSON.Json.Serialize (Pack ());
 		string cid = string.Empty;
 		
-		BriviTecMultiplayer.Instance.CurrentPlayer.UpdateExistingEventsData (leagueID, cid, null, null);
+		BriviTecMultiplayer.Instance.CurrentPlayer.UpdateExistingEventsData (leagueID, json, cid, null);
 	}
 	
 	// This needs to happen every time someone fights
