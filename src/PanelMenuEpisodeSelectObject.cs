@@ -138,9 +138,9 @@ public class PanelMenuEpisodeSelectObject : MonoBehaviour {
 					// level gate apply.
 					if (GameManager.Instance.PvEEventData != null
 						&& GameManager.Instance.PvEEventData.m_episodeData.m_IsBranchNode
+					    && GameManager.Instance.PvEEventData.PvEModeData != null
 						&& (GameManager.Instance.PvEEventData.PvEModeData.SequentialDifficulty
 						|| GameManager.Instance.PvEEventData.pveModeObjective == ePvEEventMode.TTL)
-					    && GameManager.Instance.PvEEventData.PvEModeData != null
 					    && GameManager.Instance.CurrentEvent.PvEModeData.EpisodeData[0].DifficultyData[0].ReplayIterationIndex == 0)
 					{
 						// Branch Node
@@ -148,9 +148,9 @@ public class PanelMenuEpisodeSelectObject : MonoBehaviour {
 					}
 					else if (GameManager.Instance.PvEEventData != null
 						&& !GameManager.Instance.PvEEventData.m_episodeData.m_IsBranchNode
+					    && GameManager.Instance.PvEEventData.PvEModeData != null
 						&& (GameManager.Instance.PvEEventData.PvEModeData.SequentialDifficulty
 						|| GameManager.Instance.PvEEventData.pveModeObjective == ePvEEventMode.TTL)
-					    && GameManager.Instance.PvEEventData.PvEModeData != null
 					    && GameManager.Instance.PvEEventData.PvEModeData.GetDifficultyStatus(0) != eStatus.COMPLETED)
 					{
 						// Sequential nodes
@@ -206,9 +206,9 @@ public class PanelMenuEpisodeSelectObject : MonoBehaviour {
 				{
 					if (GameManager.Instance.PvEEventData != null
 						&& GameManager.Instance.PvEEventData.m_episodeData.m_IsBranchNode
+					    && GameManager.Instance.PvEEventData.PvEModeData != null
 						&& (GameManager.Instance.PvEEventData.PvEModeData.SequentialDifficulty
 						|| GameManager.Instance.PvEEventData.pveModeObjective == ePvEEventMode.TTL)
-					    && GameManager.Instance.PvEEventData.PvEModeData != null
 					    && GameManager.Instance.CurrentEvent.PvEModeData.EpisodeData[0].DifficultyData[1].ReplayIterationIndex == 0)
 					{
 						// Branch Node
@@ -216,9 +216,9 @@ public class PanelMenuEpisodeSelectObject : MonoBehaviour {
 					}
 					else if (GameManager.Instance.PvEEventData != null
 						&& !GameManager.Instance.PvEEventData.m_episodeData.m_IsBranchNode
+					    && GameManager.Instance.PvEEventData.PvEModeData != null
 						&& (GameManager.Instance.PvEEventData.PvEModeData.SequentialDifficulty
 						|| GameManager.Instance.PvEEventData.pveModeObjective == ePvEEventMode.TTL)
-					    && GameManager.Instance.PvEEventData.PvEModeData != null
 					    && GameManager.Instance.PvEEventData.PvEModeData.GetDifficultyStatus(1) != eStatus.COMPLETED)
 					{
 						// Sequential nodes
