@@ -165,9 +165,9 @@ public class PanelMenuEpisodeSelectObject : MonoBehaviour {
 				{
 					if (GameManager.Instance.CurrentAllianceEvent != null
 						&& GameManager.Instance.CurrentAllianceEvent.m_episodeData.m_IsBranchNode
+					    && GameManager.Instance.CurrentAllianceEvent.PvEModeData != null
 						&& (GameManager.Instance.CurrentAllianceEvent.PvEModeData.SequentialDifficulty
 						|| GameManager.Instance.CurrentAllianceEvent.pveModeObjective == ePvEEventMode.TTL)
-					    && GameManager.Instance.CurrentAllianceEvent.PvEModeData != null
 					    && GameManager.Instance.CurrentEvent.PvEModeData.EpisodeData[0].DifficultyData[0].ReplayIterationIndex == 0)
 					{
 						// Branch Node
@@ -175,9 +175,9 @@ public class PanelMenuEpisodeSelectObject : MonoBehaviour {
 					}
 					else if (GameManager.Instance.CurrentAllianceEvent != null
 						&& !GameManager.Instance.CurrentAllianceEvent.m_episodeData.m_IsBranchNode
+					    && GameManager.Instance.CurrentAllianceEvent.PvEModeData != null
 						&& (GameManager.Instance.CurrentAllianceEvent.PvEModeData.SequentialDifficulty
 						|| GameManager.Instance.CurrentAllianceEvent.pveModeObjective == ePvEEventMode.TTL)
-					    && GameManager.Instance.CurrentAllianceEvent.PvEModeData != null
 					    && GameManager.Instance.CurrentAllianceEvent.PvEModeData.GetDifficultyStatus(0) != eStatus.COMPLETED)
 					{
 						// Sequential nodes
@@ -233,9 +233,9 @@ public class PanelMenuEpisodeSelectObject : MonoBehaviour {
 				{
 					if (GameManager.Instance.CurrentAllianceEvent != null
 						&& GameManager.Instance.CurrentAllianceEvent.m_episodeData.m_IsBranchNode
+					    && GameManager.Instance.CurrentAllianceEvent.PvEModeData != null
 						&& (GameManager.Instance.CurrentAllianceEvent.PvEModeData.SequentialDifficulty
 						|| GameManager.Instance.CurrentAllianceEvent.pveModeObjective == ePvEEventMode.TTL)
-					    && GameManager.Instance.CurrentAllianceEvent.PvEModeData != null
 					    && GameManager.Instance.CurrentEvent.PvEModeData.EpisodeData[0].DifficultyData[1].ReplayIterationIndex == 0)
 					{
 						// Branch Node
@@ -243,9 +243,9 @@ public class PanelMenuEpisodeSelectObject : MonoBehaviour {
 					}
 					else if (GameManager.Instance.CurrentAllianceEvent != null
 						&& !GameManager.Instance.CurrentAllianceEvent.m_episodeData.m_IsBranchNode
+					    && GameManager.Instance.CurrentAllianceEvent.PvEModeData != null
 						&& (GameManager.Instance.CurrentAllianceEvent.PvEModeData.SequentialDifficulty
 						|| GameManager.Instance.CurrentAllianceEvent.pveModeObjective == ePvEEventMode.TTL)
-					    && GameManager.Instance.CurrentAllianceEvent.PvEModeData != null
 					    && GameManager.Instance.CurrentAllianceEvent.PvEModeData.GetDifficultyStatus(1) != eStatus.COMPLETED)
 					{
 						// Sequential nodes
