@@ -249,6 +249,7 @@ public class PanelMenuEpisodeSelect : PanelBase
 
 		// set current episode
 		gm.CurrentEpisode = data;
+		countModes = countEpisodes;
 		for(i = 0; i < countEpisodes; i++)
 		{
 			// The override cost is applied per difficulty before reading m_traversalCost, so each
@@ -362,8 +363,7 @@ public class PanelMenuEpisodeSelect : PanelBase
 		// asks GetEpisodeObject for a card beyond the active ones.
 		index = Mathf.Clamp(index, 0, countModes);
         PanelMenuEpisodeSelectObject episode = GetEpisodeObject(index);
-        // countModes is only set by the season overload of LoadEpisodes; after a difficulty load
-        // it keeps the previous season's count.
+        // countModes is the card count of the last LoadEpisodes, season or difficulty.
         PanelMenuEpisodeSelectObject lastEpisode = GetEpisodeObject(countModes - 1);
         Vector3 EpisodePos = offsetModes + episode.transform.localPosition * scaleEpisodes;
         // Target x of the last card once it is placed against the right edge of the viewport; the
