@@ -1021,8 +1021,8 @@ public class FightProgression
 
 
     /// <summary>
-    /// The x10 pushed is fight + 1, the same as in MoveToNextFight. fightIndex only gates whether
-    /// anything is sent.
+    /// The x10 pushed is the requested fight index, as MoveToNextFight pushes the index of the
+    /// next fight. Nothing is sent for an index at or past fightMax.
     /// </summary>
     public void MoveToFightIndex(int fightIndex)
     {
@@ -1036,7 +1036,7 @@ public class FightProgression
             string leagueID = eventData.league.id;
 
             Dictionary<string, string> tags = new Dictionary<string, string>();
-            tags.Add("x10", (this.fight + 1).ToString());
+            tags.Add("x10", fightIndex.ToString());
 
             BriviTecMultiplayer.Instance.UpdateProfileScores(BriviTecMultiplayer.UserName, tags, eventData.league.id, leagueID);
         }
