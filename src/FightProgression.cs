@@ -245,7 +245,8 @@ public class FightProgression
     public RG_ClanLock AcquiredLock { get; private set; }
 
     /// <summary>
-    /// Coop progressions unsubscribe from the static clan events, then reset progress.
+    /// Coop progressions unsubscribe from the static clan events. The progress kept on the server
+    /// is left as it is: a collected progression is one that was dropped, not one that was reset.
     /// </summary>
     ~FightProgression()
     {
@@ -254,8 +255,6 @@ public class FightProgression
             BriviTecMultiplayer.OnClanInfoSuccessEvent -= OnClanInfoSuccessEvent;
             BriviTecMultiplayer.OnClanListMembersSuccessEvent -= OnClanListMembersSuccessEvent;
         }
-
-        Clear();
     }
 
     /// <summary>
