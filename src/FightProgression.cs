@@ -245,7 +245,8 @@ public class FightProgression
     public RG_ClanLock AcquiredLock { get; private set; }
 
     /// <summary>
-    /// Coop progressions unsubscribe from the static clan events, then reset progress.
+    /// Coop progressions unsubscribe from the static clan events. The progress kept on the server
+    /// is left as it is: a collected progression is one that was dropped, not one that was reset.
     /// </summary>
     ~FightProgression()
     {
@@ -254,8 +255,6 @@ public class FightProgression
             BriviTecMultiplayer.OnClanInfoSuccessEvent -= OnClanInfoSuccessEvent;
             BriviTecMultiplayer.OnClanListMembersSuccessEvent -= OnClanListMembersSuccessEvent;
         }
-
-        Clear();
     }
 
     /// <summary>
@@ -1021,8 +1020,8 @@ public class FightProgression
 
 
     /// <summary>
-    /// The x10 pushed is fight + 1, the same as in MoveToNextFight. fightIndex only gates whether
-    /// anything is sent.
+    /// The x10 pushed is the requested fight index, as MoveToNextFight pushes the index of the
+    /// next fight. Nothing is sent for an index at or past fightMax.
     /// </summary>
     public void MoveToFightIndex(int fightIndex)
     {
@@ -1036,7 +1035,7 @@ public class FightProgression
             string leagueID = eventData.league.id;
 
             Dictionary<string, string> tags = new Dictionary<string, string>();
-            tags.Add("x10", (this.fight + 1).ToString());
+            tags.Add("x10", fightIndex.ToString());
 
             BriviTecMultiplayer.Instance.UpdateProfileScores(BriviTecMultiplayer.UserName, tags, eventData.league.id, leagueID);
         }
