@@ -160,19 +160,16 @@ public class ProfileSelectData
         foreach(KeyValuePair<string, COwnedCharacter> entry in GameManager.Instance.MyPlayerData.OwnedCharacters.OrderByDescending(c => c.Value.CharacterRating))
         {
             COwnedCharacter ownedCharacter = entry.Value;
-            // The rating is added before the count check, so when the loop breaks, the sixth
-            // character's rating is already in the sum.
-            sumCharacterRating += entry.Value.CharacterRating;
 
             if(numCharactersUsed >= NUM_CHARACTERS_FOR_MEMBER_PRESTIGE)
             {
-                // Hitting the cap resets the count to zero, which skips the prestige update below
-                // and stores zero as the count.
-                numCharactersUsed = 0;
+                // Hitting the cap stops the walk, so only the top five ratings are summed and
+                // counted.
                 break;
             }
             else
             {
+                sumCharacterRating += entry.Value.CharacterRating;
                 ++numCharactersUsed;
             }
         }

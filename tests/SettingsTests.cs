@@ -30,7 +30,7 @@ public class SettingsTests
         Assert.Contains("\"AnaLi7\"", File.ReadAllText(Path.Combine(dir, "playblazer.json")));
     }
 
-    // Muted commentary stays a toggle that can be tapped again; the more-games popup lists the feed's games.
+    // Muted commentary stays a toggle that can be tapped again; the more-games popup lists the feed's games; the profile rates the five best superstars.
     [Fact]
     public void TheSoundTogglesAreKeptForTheNextRunAndMutedCommentaryCanBeTurnedBackOn()
     {
@@ -43,6 +43,12 @@ public class SettingsTests
         GameWorld.Run("call PanelMenuSettings OnButton_MoreGames", "wait 1");
         Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<PanelPopupMoreGamesObject>().Length);
         Assert.DoesNotContain(GameWorld.Log, l => l.Contains("Exception"));
+        // With six superstars, the profile sent to the server rates the five best: prestige, their count and their sum.
+        PlayerData player = GameManager.Instance.MyPlayerData;
+        foreach (eCharacterNames name in new[] { eCharacterNames.KevinOwens, eCharacterNames.BrockLesnar, eCharacterNames.AjStyles, eCharacterNames.TripleH })
+            player.OwnedCharacters[name + "STAR_2"] = new COwnedCharacter(name, eRarity.STAR_2);
+        long sum = player.OwnedCharacters.Values.Select(c => (long)c.CharacterRating).OrderByDescending(r => r).Take(5).Sum();
+        Assert.Equal(new[] { (sum / 5).ToString(), "5", sum.ToString() }, player.ProfileSelectData.Pack().Split('|').Skip(5).Take(3));
         GameWorld.Quit();
         JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(dir, "playerprefs.json")));
         Assert.Equal(1, (int)prefs["muteMusic"]);
