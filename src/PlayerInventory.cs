@@ -95,11 +95,11 @@ public class PlayerInventory
     }
 
     /// <summary>
-    /// The finalizer empties both inventories before dropping the references.
+    /// The finalizer only drops the references: it runs on the GC thread, and the inventories'
+    /// lists may still be held by other code.
     /// </summary>
     ~PlayerInventory()
     {
-	    Clear();
         m_ItemsInventory = null;
 	    m_StashInventory = null;
     }

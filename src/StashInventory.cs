@@ -17,12 +17,11 @@ public class StashInventory
 	}
 
 	/// <summary>
-	/// Finalizers run on the GC thread, so Clear here may run after the list has been handed to
-	/// other code through GetStashList.
+	/// Finalizers run on the GC thread, and the list may still be held by other code through
+	/// GetStashList or UpdateStashInventory, so only the reference is dropped here.
 	/// </summary>
 	~StashInventory()
 	{
-        Clear ();
         m_StashList = null;
 	}
 

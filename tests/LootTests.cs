@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -22,5 +24,23 @@ public class LootTests
         Assert.Contains("Lootcase_Open: STAR1", s[2]);
         Assert.Contains("Gacha_02/labelCount: x0", s[3]);
         Assert.DoesNotContain("Chest_006", s[3]);
+    }
+
+    // A stash's list, handed out, keeps its items when the stash (or the inventory holding it) is collected.
+    [Fact]
+    public void AStashListHandedOutKeepsItsItemsWhenItsInventoryIsCollected()
+    {
+        List<OwnedItem>[] lists = HandedOutStashLists();
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        Assert.All(lists, l => Assert.Single(l));
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static List<OwnedItem>[] HandedOutStashLists()
+    {
+        List<OwnedItem>[] lists = { new StashInventory().GetStashList(), new PlayerInventory().GetStashList() };
+        foreach (List<OwnedItem> l in lists) l.Add(new OwnedItem(Was_Properties.eItemCategory.BOOSTS));
+        return lists;
     }
 }
