@@ -67,14 +67,13 @@ public class TaskBase
     public virtual void TaskCompleted(int _TaskIterations)
     {
         Debug.Log("Quest Task Base Completed " + m_TaskDefn.m_eTaskType.ToString());
-        // The count goes up even when no quest is attached, but the next lines read m_MyQuest
-        // without a null check.
+        // The count goes up even when no quest is attached; only the quest's score is skipped.
         m_iTaskCompletionCount += _TaskIterations;
         if (m_MyQuest != null)
         {
             m_MyQuest.UpdateLocalQuestScoreOnTaskComplete(m_TaskDefn.m_RwdPoints, _TaskIterations);
+            m_MyQuest.m_isScoreUpdated = true;
         }
-        m_MyQuest.m_isScoreUpdated = true;
         // In the menu the update is sent right away; during a fight it waits for the fight-end
         // batch, which is selected by IsDirty.
         if (GameManager.State == eGameState.MENU)
