@@ -86,10 +86,18 @@ public class TaskFightWinFightType : TaskBase
             {
                 return string.Format(ScriptLocalization.Get("k_QUEST_FIGHT_WIN_TYPE_14"), GameVariables.GetClassName(eCharClass));
             }
+            else if (isRarity)
+            {
+                return string.Format(ScriptLocalization.Get("k_QUEST_FIGHT_WIN_TYPE_14"), GameVariables.GetRarityName(eRarity));
+            }
+            else if (isFightType)
+            {
+                return string.Format(ScriptLocalization.Get("k_QUEST_FIGHT_WIN_TYPE_15"), GameVariables.GetFightType(eFightType));
+            }
             else
             {
-                // Key 13 is the text with no filter, and key 14 handles class alone; the numbering
-                // does not follow branch order.
+                // Key 13 is the text with no filter, key 14 handles class or rarity alone and key
+                // 15 fight type alone; the numbering does not follow branch order.
                 return ScriptLocalization.Get("k_QUEST_FIGHT_WIN_TYPE_13");
             }
 

@@ -54,3 +54,18 @@ public class QuestTests
         Assert.Equal(StoreTests.Figure(s[2], "labelHardCurrency") + 10, StoreTests.Figure(s[3], "labelHardCurrency"));
     }
 }
+
+// Reads the game's texts in this process: one test at a time with the other such tests.
+[Collection("In process")]
+public class QuestTextTests
+{
+    // A fight-type task that sets only the fight type, or only the rarity, names it in its text.
+    [Fact]
+    public void AFightTypeTaskWithOneFilterNamesIt()
+    {
+        TaskFightWinFightType task = new TaskFightWinFightType { m_TaskDefn = new TaskDefinition { m_EnumParam1 = (int)Gameplay.eFightType.FIGHT_TAG, m_EnumParam3 = (int)eRarity.NONE } };
+        Assert.Equal("Win Tag team fights", task.TaskDescription);
+        task.m_TaskDefn = new TaskDefinition { m_EnumParam1 = (int)Gameplay.eFightType.NONE, m_EnumParam3 = (int)eRarity.STAR_1 };
+        Assert.Equal("Win fights against One star superstars", task.TaskDescription);
+    }
+}
