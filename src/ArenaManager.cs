@@ -21,7 +21,7 @@ public class ArenaManager : MonoBehaviour
     public RopeController m_ropeController;
     public MultiRopeController m_multiRopeController;
     public Light m_characterLight;
-    public ArensVfxDock m_arenaVFXDocks;
+    public ArenaVfxDock m_arenaVFXDocks;
     public ParticleSystem m_SpecialMomentVFX;
     public Renderer m_matRenderer;
     public Material m_matMaterialSP;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class ArensVfxDock : MonoBehaviour
+public class ArenaVfxDock : MonoBehaviour
 {
 	public List<ArenaVfxDockObject> m_dockList = null;
 
