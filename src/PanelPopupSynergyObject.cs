@@ -29,9 +29,9 @@ public class PanelPopupSynergyObject : MonoBehaviour
 		case eCharStatTypeID.CriticalDamage:
 			return ScriptLocalization.Get("k_CRITICAL_DAMAGE_SYNERGY");
 		case eCharStatTypeID.EnergyGain:
-			return ScriptLocalization.Get("k_BLOCK_PREVENT_SYNERGY");
-		case eCharStatTypeID.BlockPrevent:
 			return ScriptLocalization.Get("k_ENERGYGAIN_SYNERGY");
+		case eCharStatTypeID.BlockPrevent:
+			return ScriptLocalization.Get("k_BLOCK_PREVENT_SYNERGY");
 		default:
 			return string.Empty;
 		}

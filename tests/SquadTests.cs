@@ -28,6 +28,8 @@ public class SquadTests
         Assert.Contains("labelRank: 1 / ", s[5]);
         Assert.Contains("labelSelected: Outfits", s[5]);
         Assert.Equal(2, Regex.Matches(s[6], "PanelPopupSynergyObject\\(Clone\\)/labelCharacter: ").Count);
+        // Rex Cannon's energy synergy, enabled by Vance Ridley, reads as energy gain.
+        Assert.Contains("labelDescription: Vance Ridley: energy gain +5%", s[6]);
     }
 
     [Fact]
