@@ -12,17 +12,18 @@ public class StoreTests
         return int.Parse(Regex.Match(screen, Regex.Escape(label) + @": ([\d,]+)").Groups[1].Value.Replace(",", ""));
     }
 
+    // The items' tab opens first, so its tiles are made before the day's offer in Bundles takes one, and their names don't change with the weekday.
     [Fact]
     public void ARealMoneyItemStaysUnpaidAndASoftCurrencyItemTakesItsPriceFromTheWallet()
     {
         string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         string[] s = Regex.Split(GameWorld.RunStart(dataDir, GameWorld.Home.Concat(new[] {
-            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/04_Nav OnButton_Select", "wait 3",
-            "call objGroups/00_Group/gridItems/03_Item OnButton_Purchase", "call PanelPopupStoreBundleInfo OnButton_Purchase", "wait 3", "screen",
-            "call PanelPopupOk OnButton_Center", "call objGroups/00_Group/gridItems/05_Item OnButton_Purchase", "call PanelPopupStoreBundleInfo OnButton_Purchase",
+            "call PanelMenuNavigation OnAttemptNavigation STORE", "wait 3", "call gridNav/03_Nav OnButton_Select", "wait 3", "call gridNav/04_Nav OnButton_Select", "wait 3",
+            "call objGroups/00_Group/gridItems/08_Item OnButton_Purchase", "call PanelPopupStoreBundleInfo OnButton_Purchase", "wait 3", "screen",
+            "call PanelPopupOk OnButton_Center", "call objGroups/00_Group/gridItems/10_Item OnButton_Purchase", "call PanelPopupStoreBundleInfo OnButton_Purchase",
             "wait 1", "screen", "call PanelPopupSubscriptionInfo OnButton_Close", "wait 3",
             "call PanelPopupOk OnButton_Center", "call gridNav/03_Nav OnButton_Select", "wait 3", "screen",
-            "call objGroups/00_Group/gridItems/07_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen",
+            "call objGroups/00_Group/gridItems/03_Item OnButton_Purchase", "call PanelPopupStoreItemInfo OnButton_Purchase", "wait 3", "screen",
             "call PanelPopupItemReward ClosePopup", "call PanelMenuNavigation OnAttemptNavigation HOME", "wait 3", "call PanelPopupStoreBundleInfo OnButton_Close",
             "call featureNews/gridNews/00_Enemy OnButton_Select", "wait 3", "call PanelPopupStoreItemInfo OnButton_Close", "call gridNav/01_Nav OnButton_Select", "wait 3", "screen", "call gridNav/03_Nav OnButton_Select", "wait 3", "screen" }).ToArray()),
             "\n> screen\n");
@@ -37,7 +38,7 @@ public class StoreTests
         Assert.Equal(Figure(s[3], "labelHardCurrency"), Figure(s[1], "labelHardCurrency"));
         Assert.Equal(Figure(s[3], "labelSoftCurrency"), Figure(s[1], "labelSoftCurrency"));
         Assert.Contains("gridItems/01_Item/labelTitle", s[3]);
-        int price = Figure(s[3], "objGroups/00_Group/gridItems/07_Item/buttonCost/labelCost");
+        int price = Figure(s[3], "objGroups/00_Group/gridItems/03_Item/buttonCost/labelCost");
         Assert.True(price > 0);
         Assert.Equal(Figure(s[3], "labelSoftCurrency") - price, Figure(s[4], "labelSoftCurrency"));
         Assert.Equal(Figure(s[3], "labelHardCurrency"), Figure(s[4], "labelHardCurrency"));
