@@ -512,11 +512,12 @@ public class CooperativeTargets
                             }
                         }
                     }
-                    else
+                    else if (tag != CoopRefreshDataTag || !bAcquireLockInProgress || IsLockExpired)
                     {
                         // When the server copy wins, any pending lock state is dropped and the
-                        // server data replaces the local data. If the clan has no data yet but
-                        // this player has joined, participating again writes the first copy.
+                        // server data replaces the local data; a refresh leaves an update that is
+                        // still posting this player's progress alone. If the clan has no data yet
+                        // but this player has joined, participating again writes the first copy.
                         ResetLock();
                         if (metaData != null && metaData.Count > 0)
                         {
