@@ -159,9 +159,15 @@ public class FightTests
         Assert.Contains("gridTeam/Team_0/objSquad/PanelMenuSquadObject(Clone)/labelName: ACE MARLOW", next);
         Assert.Contains("shardObject/labelCount: 4/10", next);
         Assert.Contains("PVE_Node_Selection: SEO0_EP1_NODE3|", next);
-        // The header shows story's energy, the node's cost taken, and its refill timer.
-        Assert.Contains("labelEnergy: 14 / 20", next);
-        Assert.Matches("labelEnergyTimer: 0[0-3]:[0-5][0-9]", next);
+        // The header shows story's energy, the node's cost (2) taken at the select, and its refill timer. The energy refills a unit
+        // every 180 s of the clock, so the figures before the select are read off the node map; a unit refilled since shows as its
+        // timer starting again.
+        string[] n = Regex.Split(next, "\n> screen\n");
+        int before = StoreTests.Figure(n[1], "labelEnergy"), after = StoreTests.Figure(n[2], "labelEnergy");
+        Match timer = Regex.Match(n[1], "labelEnergyTimer: (0[0-3]:[0-5][0-9])"), timerAfter = Regex.Match(n[2], "labelEnergyTimer: (0[0-3]:[0-5][0-9])");
+        Assert.True(timerAfter.Success);
+        Assert.Contains("PVE_Node_Selection: SEO0_EP1_NODE3|EASY;;;;;;3;;;2|" + (before - 2) + "|20;", n[1]);
+        Assert.Equal(before - 2 + (timer.Success && string.CompareOrdinal(timerAfter.Groups[1].Value, timer.Groups[1].Value) > 0 ? 1 : 0), after);
         // The next node is the tag node: Duke Halberd, second in the team, with the health the fight left him.
         Match duke = Regex.Match(next, @"gridVSTag/1_Versus/labelHealth: (\d+) / 75\n.*\n  gridVSTag/1_Versus/labelName1: DUKE\n");
         Assert.True(duke.Success);
