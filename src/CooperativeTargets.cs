@@ -512,7 +512,7 @@ public class CooperativeTargets
                             }
                         }
                     }
-                    else if (tag != CoopRefreshDataTag || !bAcquireLockInProgress || IsLockExpired)
+                    else if (tag != CoopRefreshDataTag || IsLockExpired)
                     {
                         // When the server copy wins, any pending lock state is dropped and the
                         // server data replaces the local data; a refresh leaves an update that is
